@@ -81,7 +81,7 @@ public static class GameBoot
     public static IAPSettings[] iap(string holderPath)
     {
         List<IAPSettings> list = new List<IAPSettings>();
-        foreach (string id in LitJson.JsonMapper.ToObject<string[]>(text(holderPath).text)) list.Add(products[id]);
+        foreach (string id in LitJson.JsonMapper.ToObject<string[]>(text(holderPath).text)) list.Add(id == null ? null : products[id]);
         return list.ToArray();
     }
 
@@ -109,6 +109,8 @@ public static class GameBoot
         Transform t = root.transform;
         FrameworkInit init = root.AddComponent<FrameworkInit>();
         init.m_logo = make<Image>(t, "m_logo");
+        // The shops this build ships, all six.
+        init.isUnlockShop = new bool[] { true, true, true, true, true, true };
         init.m_logoSprite = new Sprite[] { Resources.Load<Sprite>("logo_0"), Resources.Load<Sprite>("logo_1") };
 
         make<TRPlatform>(t, "TRPlatform");
