@@ -74,6 +74,7 @@ public class FrameworkInit : MonoBehaviour {
     }
 
     void Start () {
+        GameBean.loadAll();  // 读取存档(在所有Awake之后, GameData已载入)
         Application.targetFrameRate = 60;
         //背景为黑色
         GL.Clear(false, true, Color.black);
