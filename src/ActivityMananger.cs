@@ -22,6 +22,7 @@ public class ActivityMananger : MonoBehaviour
     public static DateTime challenge_time;
 
     public static string[] str_targetTipe = { "并且在本关中\n满足所有客人所有需求", "并且在本关中\n没有客人愤怒离场", "并且在本关中\n不煮糊任意一个食物", "并且在营业时间为0时\n接待完所有客人" };
+    public enum gameType { needs = 0, golds = 1, time = 3 }    // level targetType numbers, as indexes of str_targetTipe
 
     public TextAsset ta_activityGameBean;
     public TextAsset ta_levelData;

@@ -66,7 +66,7 @@ public class FoodPlate2Control : FoodPlateControl
 			}
 			stepState[state] = true;
 			img_foods[state].SetActive(value: true);
-			setEnterBig(isSet: false);
+			setEnterBig(false, 0);
 			return true;
 		}
 		return false;

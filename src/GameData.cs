@@ -363,6 +363,7 @@ public class GameData : MonoBehaviour {
             playerPropDataList[i - 1].infor_en = _item[7];
         }
     }
+    public static class decorateType { public const int item_5 = 0, item_8 = 1, item_9 = 2, item_12 = 3; }    // getDecoratePlus types: tip, wait time, patience, guest count
     /// <summary>
     /// 获得装修数据总和
     /// 0豆豆最大次数

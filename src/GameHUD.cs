@@ -355,7 +355,7 @@ public class GameHUD : MonoBehaviour {
 		i_guestProgress.DOFillAmount ((float)(GameManager.instance.data_guestMaxNum - index) / (float)GameManager.instance.data_guestMaxNum, 1f);
 	}
 
-	public void setEarnGolds (int num, int tip, int exp = 0) {		// 设置游戏中获得的金币、小费和经验
+	public void setEarnGolds (int num, int tip = 0, int exp = 0) {		// 设置游戏中获得的金币、小费和经验
 		// A negative amount is a penalty, and it is taken from tips first. Example: tipGolds 5,
 		// num -8 leaves tipGolds 0 and num -3, which then comes out of earnGolds. earnGolds is
 		// clamped at 0 afterwards.

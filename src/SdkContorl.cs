@@ -29,7 +29,7 @@ public class SdkContorl : MonoBehaviour
 				skuString = skuString + skuList[i].iapID;
 			}
 		}
-
+		TRPlatform.PurchaseInit(skuString);
 		
 		TRPlatform.PurchaseItemComplete += successCallBack;
 		TRPlatform.CheckPay();

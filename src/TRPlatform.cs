@@ -721,7 +721,7 @@ public class TRPlatform : MonoBehaviour
 		return null;
 	}
 
-	public static void CustomEventLevelSuccess(string levelName, int star, int lastMan, int complete)
+	public static void CustomEventLevelSuccess(string levelName, int star, int lastMan, int complete = 0)
 	{
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		string text = levelName;

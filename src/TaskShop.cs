@@ -249,7 +249,7 @@ public class TaskShop : MonoBehaviour {
 	/// key is checked only for state, and if it is already past 0 nothing changes, not even its
 	/// linked missions.
 	/// </summary>
-	public static void updateChapterTask(string key, int value, bool isReset)
+	public static void updateChapterTask(string key, int value = 1, bool isReset = false)
 	{
 		TaskBean taskBean = TaskShop.taskShopMissionBeanList[key];
 		if (taskBean.state > 0)
@@ -866,7 +866,7 @@ public class TaskShop : MonoBehaviour {
 	/// <summary>
 	/// Same shape as updateChapterTask, but keys are independent of the selected chapter.
 	/// </summary>
-	public static void updateAchievementTask(string key, int value, bool isReset)
+	public static void updateAchievementTask(string key, int value = 1, bool isReset = false)
 	{
 		TaskBean taskBean = TaskShop.taskAchievementBeanList[key];
 		if (taskBean.state > 0)
