@@ -56,6 +56,7 @@ namespace UnityEngine
 		[NotCopied] internal RectTransform m_transform;
 		[NotCopied] internal bool m_activeSelf = true;
 		[NotCopied] internal SceneData m_scene;	// meaningful for root objects only
+		[NotCopied] internal bool m_prefab;		// EngineHost.MarkAsPrefab
 
 		public GameObject() : this("New Game Object") { }
 
@@ -82,7 +83,7 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = m_transform; t != null; t = t.m_parent)
-					if (!t.m_gameObject.m_activeSelf) return false;
+					if (!t.m_gameObject.m_activeSelf || t.m_gameObject.m_prefab) return false;
 				return !m_destroyed;
 			}
 		}

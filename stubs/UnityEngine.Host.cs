@@ -11,12 +11,13 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Stand-in only: drives the engine. One frame (RunFrame) runs, in order: pending Start calls,
-	/// Update, coroutines waiting on null/WaitForSeconds/an AsyncOperation, onFrame(scaled delta),
-	/// coroutines waiting on WaitForEndOfFrame, the Destroy queue, then the scene loads requested so far
-	/// (see SceneManager). A frame is 1/60 s of unscaled time; Time.deltaTime is that times timeScale.
-	/// Exceptions thrown by game code inside a message or coroutine are caught as in Unity: written to
-	/// standard error, added to `log` and to `exceptions`.
+	/// Stand-in only: drives the engine. A scene sets inspector fields before Awake; to do the same,
+	/// add components to an inactive object, assign the fields, then SetActive(true).
+	/// One frame (RunFrame) runs, in order: pending Start calls, Update, coroutines waiting on
+	/// null/WaitForSeconds/an AsyncOperation, onFrame(scaled delta), coroutines waiting on
+	/// WaitForEndOfFrame, the Destroy queue, then the scene loads requested so far (see SceneManager). A frame is 1/60 s of unscaled time; Time.deltaTime is that times timeScale.
+	/// Exceptions thrown inside a message, coroutine, onFrame or sceneLoaded handler are caught as in
+	/// Unity: written to standard error, added to `log` and to `exceptions`.
 	/// Reset: marks every object destroyed without calling OnDisable/OnDestroy (no game code runs),
 	/// clears scenes (the active scene becomes an empty one named ""), pending loads, coroutines,
 	/// SceneManager.sceneLoaded handlers, time (0, timeScale 1), input, logs, exceptions, opened URLs,
@@ -31,7 +32,7 @@ namespace UnityEngine
 
 		/// <summary>Every Debug line in order (errors as "Error: ...", warnings as "Warning: ..."), whether or not logEnabled.</summary>
 		public static readonly List<string> log = new List<string>();
-		/// <summary>Exceptions that game code threw inside messages, coroutines or sceneLoaded handlers.</summary>
+		/// <summary>Exceptions caught inside messages, coroutines, onFrame or sceneLoaded handlers.</summary>
 		public static readonly List<Exception> exceptions = new List<Exception>();
 
 		public static Vector3 mousePosition;
@@ -44,6 +45,19 @@ namespace UnityEngine
 		public static List<CrashReport> crashReports = new List<CrashReport>();
 
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+
+		/// <summary>
+		/// Makes a root object stand for a prefab asset: it leaves the scenes (no scene load or unload
+		/// destroys it), it and its children get no messages (they count as inactive in hierarchy) but keep
+		/// their activeSelf, so Instantiate makes active copies of it as Unity does from a prefab.
+		/// </summary>
+		public static void MarkAsPrefab(GameObject go)
+		{
+			if (go.transform.parent != null) throw new ArgumentException("MarkAsPrefab takes a root object.");
+			go.m_prefab = true;
+			go.m_scene = null;
+			Engine.Refresh(go);
+		}
 
 		/// <summary>Input.GetKeyDown(k) answers true until the end of the next frame.</summary>
 		public static void PressKey(KeyCode k) { keysDown.Add(k); }
@@ -88,7 +102,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void RaiseFrame(float dt) { onFrame?.Invoke(dt); }
+		internal static void RaiseFrame(float dt)
+		{
+			if (onFrame == null) return;
+			foreach (Action<float> handler in onFrame.GetInvocationList())
+			{
+				try { handler(dt); }
+				catch (Exception e) { Engine.ReportException(e); }
+			}
+		}
 	}
 
 	internal sealed class SceneData
@@ -562,7 +584,8 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (v is Object uo) return map.TryGetValue(uo, out object mapped) ? mapped : uo;
 			Type t = v.GetType();
-			if (t.IsValueType || v is string || v is Delegate) return v;
+			if (v is Delegate d) return CloneDelegate(d, map);
+			if (t.IsValueType || v is string) return v;
 			if (map.TryGetValue(v, out object seen)) return seen;
 			if (v is Array a && a.Rank == 1)
 			{
@@ -588,6 +611,36 @@ namespace UnityEngine
 				return n;
 			}
 			return v;
+		}
+
+		/// <summary>A listener aimed into the copied tree (a component's method, or a lambda whose captured objects are there) is aimed at the copies.</summary>
+		static Delegate CloneDelegate(Delegate d, Dictionary<object, object> map)
+		{
+			Delegate[] parts = d.GetInvocationList();
+			if (parts.Length > 1)
+			{
+				Delegate combined = null;
+				foreach (Delegate part in parts) combined = Delegate.Combine(combined, CloneDelegate(part, map));
+				return combined;
+			}
+			object target = d.Target, newTarget = target;
+			if (target is Object o)
+			{
+				if (map.TryGetValue(o, out object mapped)) newTarget = mapped;
+			}
+			else if (target != null && target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+			{
+				FieldInfo[] fields = target.GetType().GetFields(FieldFlags);
+				bool intoTree = false;
+				foreach (FieldInfo f in fields)
+					if (f.GetValue(target) is Object fo && map.ContainsKey(fo)) intoTree = true;
+				if (intoTree)
+				{
+					newTarget = RuntimeHelpers.GetUninitializedObject(target.GetType());
+					foreach (FieldInfo f in fields) f.SetValue(newTarget, CloneValue(f.GetValue(target), map));
+				}
+			}
+			return newTarget == target ? d : Delegate.CreateDelegate(d.GetType(), newTarget, d.Method);
 		}
 	}
 }

@@ -165,16 +165,48 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || !data.ContainsKey(f.Name)) continue;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)
+						|| !data.ContainsKey(f.Name) || data[f.Name] == null) continue;
 					JsonData value = data[f.Name];
-					if (value == null) continue;
 					object current = f.GetValue(obj);
-					if (value.IsObject && current != null && !(current is Object) && f.FieldType.IsClass && f.FieldType != typeof(string))
-						Overwrite(value, current);	// nested serializable class: overwrite in place
+					if (value.IsObject && current != null && !(current is Object) && f.FieldType.IsClass)
+						Overwrite(value, current);	// nested class: overwrite in place
 					else
-						f.SetValue(obj, JsonMapper.ToObject(value.ToJson(), f.FieldType));
+						f.SetValue(obj, Convert(value, f.FieldType));
 				}
 			}
+		}
+
+		// Lenient like Unity: numbers convert between number types; objects and lists are built field by field.
+		static object Convert(JsonData v, Type type)
+		{
+			if (v == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+			if (type == typeof(string)) return v.IsString ? (string)v : v.ToJson();
+			if (type == typeof(bool)) return v.IsBoolean && (bool)v;
+			if (type.IsEnum) return Enum.ToObject(type, (int)Convert(v, typeof(int)));
+			if (type.IsPrimitive)
+			{
+				object n = v.IsInt ? (int)v : v.IsLong ? (long)v : v.IsDouble ? (double)v : (object)0;
+				return System.Convert.ChangeType(n, type, System.Globalization.CultureInfo.InvariantCulture);
+			}
+			if (type.IsArray)
+			{
+				Type e = type.GetElementType();
+				Array a = Array.CreateInstance(e, v.IsArray ? v.Count : 0);
+				for (int i = 0; i < a.Length; i++) a.SetValue(Convert(v[i], e), i);
+				return a;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var list = (System.Collections.IList)Activator.CreateInstance(type);
+				Type e = type.GetGenericArguments()[0];
+				if (v.IsArray) for (int i = 0; i < v.Count; i++) list.Add(Convert(v[i], e));
+				return list;
+			}
+			if (typeof(Object).IsAssignableFrom(type) || !v.IsObject) return null;	// references to Unity objects are not in JSON
+			object obj = Activator.CreateInstance(type, true);
+			Overwrite(v, obj);
+			return obj;
 		}
 	}
 

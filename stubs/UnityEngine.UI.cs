@@ -14,11 +14,15 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	/// <summary>Runtime listeners only; Instantiate gives a copy an empty list, as Unity does.</summary>
+	/// <summary>
+	/// Instantiate carries the listeners over to the copy, aiming those aimed into the copied tree (a
+	/// component's method, or a lambda capturing its objects) at the copies, as Unity does with
+	/// inspector-wired listeners.
+	/// </summary>
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		[NonSerialized] List<Delegate> m_calls;
+		List<Delegate> m_calls;
 
 		internal List<Delegate> calls { get { return m_calls ??= new List<Delegate>(); } }
 
