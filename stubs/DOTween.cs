@@ -210,8 +210,13 @@ namespace DG.Tweening
 		static void update (float dt)
 		{
 			foreach (Tween t in tweens.ToArray ()) {
-				if (t.active && t.playing)
-					t.update (dt);
+				// A throwing callback is reported and the other tweens still run.
+				try {
+					if (t.active && t.playing)
+						t.update (dt);
+				} catch (Exception e) {
+					Engine.ReportException (e);
+				}
 			}
 			tweens.RemoveAll (t => !t.active);
 		}
