@@ -175,11 +175,7 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Transform parent
-		{
-			get { return m_parent; }
-			set { SetParent(value, true); }
-		}
+		public Transform parent { get { return m_parent; } }
 
 		public int childCount { get { return m_children.Count; } }
 
@@ -223,8 +219,6 @@ namespace UnityEngine
 			if (wasActive != m_gameObject.activeInHierarchy) Engine.Refresh(m_gameObject);
 		}
 
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_parent == null) return;
@@ -239,7 +233,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// anchoredPosition is localPosition's x/y (anchors are taken as meeting at the parent's pivot);
-	/// the size is sizeDelta, 100 x 100 at first as in Unity.
+	/// the size (set by SetSizeWithCurrentAnchors) is 100 x 100 at first as in Unity.
 	/// </summary>
 	public sealed class RectTransform : Transform
 	{
@@ -260,7 +254,6 @@ namespace UnityEngine
 		public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
 		public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
 		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
-		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
 
 		public Rect rect
 		{

@@ -28,7 +28,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 
 		public string name { get { return data?.name; } }
-		public bool isLoaded { get { return data != null && data.loaded; } }
 	}
 
 	/// <summary>

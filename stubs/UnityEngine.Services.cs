@@ -12,7 +12,7 @@ using LitJson;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Kept in a JSON file ({"int":{..},"float":{..},"string":{..}}): the path given to EngineHost.Reset,
+	/// Kept in a JSON file ({"int":{..},"string":{..}}): the path given to EngineHost.Reset,
 	/// else the environment variable GAME_PREFS, else "game.prefs" in the working folder. Read lazily
 	/// on first use, written on Save and on every Set or Delete.
 	/// </summary>
@@ -20,7 +20,6 @@ namespace UnityEngine
 	{
 		static string path;
 		static Dictionary<string, int> ints;
-		static Dictionary<string, double> floats;
 		static Dictionary<string, string> strings;
 
 		internal static void Reload(string prefsPath)
@@ -35,13 +34,10 @@ namespace UnityEngine
 			path ??= Environment.GetEnvironmentVariable("GAME_PREFS");
 			if (string.IsNullOrEmpty(path)) path = "game.prefs";
 			ints = new Dictionary<string, int>();
-			floats = new Dictionary<string, double>();
 			strings = new Dictionary<string, string>();
 			if (!File.Exists(path)) return;
 			JsonData data = JsonMapper.ToObject(File.ReadAllText(path, Encoding.UTF8));
 			foreach (KeyValuePair<string, JsonData> e in Section(data, "int")) ints[e.Key] = (int)e.Value;
-			foreach (KeyValuePair<string, JsonData> e in Section(data, "float"))
-				floats[e.Key] = e.Value.IsDouble ? (double)e.Value : e.Value.IsLong ? (long)e.Value : (int)e.Value;
 			foreach (KeyValuePair<string, JsonData> e in Section(data, "string")) strings[e.Key] = (string)e.Value;
 		}
 
@@ -60,10 +56,6 @@ namespace UnityEngine
 			writer.WriteObjectStart();
 			foreach (var e in ints) { writer.WritePropertyName(e.Key); writer.Write(e.Value); }
 			writer.WriteObjectEnd();
-			writer.WritePropertyName("float");
-			writer.WriteObjectStart();
-			foreach (var e in floats) { writer.WritePropertyName(e.Key); writer.Write(e.Value); }
-			writer.WriteObjectEnd();
 			writer.WritePropertyName("string");
 			writer.WriteObjectStart();
 			foreach (var e in strings) { writer.WritePropertyName(e.Key); writer.Write(e.Value); }
@@ -77,20 +69,15 @@ namespace UnityEngine
 		}
 
 		// A key holds one type, as in Unity: setting it under another type replaces it.
-		static void Remove(string key) { ints.Remove(key); floats.Remove(key); strings.Remove(key); }
+		static void Remove(string key) { ints.Remove(key); strings.Remove(key); }
 
 		public static int GetInt(string key, int defaultValue = 0) { Load(); return ints.TryGetValue(key, out int v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { Load(); Remove(key); ints[key] = value; Save(); }
 
-		public static float GetFloat(string key, float defaultValue = 0f) { Load(); return floats.TryGetValue(key, out double v) ? (float)v : defaultValue; }
-		public static void SetFloat(string key, float value) { Load(); Remove(key); floats[key] = value; Save(); }
-
 		public static string GetString(string key, string defaultValue = "") { Load(); return strings.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Load(); Remove(key); strings[key] = value ?? ""; Save(); }
 
-		public static bool HasKey(string key) { Load(); return ints.ContainsKey(key) || floats.ContainsKey(key) || strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Load(); Remove(key); Save(); }
-		public static void DeleteAll() { Load(); ints.Clear(); floats.Clear(); strings.Clear(); Save(); }
 	}
 
 	public class TextAsset : Object

@@ -138,8 +138,6 @@ namespace UnityEngine.UI
 		readonly List<UIVertex> m_Verts = new List<UIVertex>();
 		readonly List<int> m_Indices = new List<int>();
 
-		public int currentVertCount { get { return m_Verts.Count; } }
-
 		public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
 
 		public void AddVert(UIVertex v) { m_Verts.Add(v); }
@@ -267,12 +265,10 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float minValue { get; set; } = 0f;
-		public float maxValue { get; set; } = 1f;
-		float m_Value;
+		internal float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
 
-		/// <summary>Clamped to minValue..maxValue.</summary>
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
+		/// <summary>Clamped to 0..1 (the default range).</summary>
+		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); } }
 	}
 
 	public class ScrollRect : UIBehaviour
@@ -325,8 +321,6 @@ namespace UnityEngine.UI
 				if (graphic != null) graphic.SetVerticesDirty();
 			}
 		}
-
-		public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; } }
 
 		/// <summary>
 		/// Appends a copy of verts[start, end) and turns the originals into the shadow: moved by (x, y)
