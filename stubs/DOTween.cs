@@ -355,7 +355,7 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		public static Tweener DOMove (this Transform target, Vector3 endValue, float duration)
+		public static Tweener DOMove (this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
 			return DOTween.to (() => target.position, x => target.position = x, endValue, duration, DOTween.lerp, target);
 		}
