@@ -28,6 +28,11 @@ public static class GameBoot
     public static bool bootToLobby(string prefsPath = null)
     {
         boot(prefsPath);
+        return runToLobby();
+    }
+
+    public static bool runToLobby()
+    {
         return EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 30f);
     }
 

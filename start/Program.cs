@@ -10,8 +10,9 @@ public static class Program
 {
     public static int Main()
     {
+        GameBoot.boot();
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name + " (" + mode + ")");
-        bool reached = GameBoot.bootToLobby();
+        bool reached = GameBoot.runToLobby();
         Console.WriteLine("engine log:");
         foreach (string line in EngineHost.log) Console.WriteLine("  " + line);
         if (!reached)

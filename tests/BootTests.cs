@@ -11,16 +11,9 @@ public class BootTests
     public void BootReachesTheLobbyWithTablesAndStateLoaded()
     {
         var scenes = new System.Collections.Generic.List<string>();
-        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> record = (s, m) => scenes.Add(s.name);
-        SceneManager.sceneLoaded += record;
-        try
-        {
-            Assert.True(GameBoot.bootToLobby(TestGame.newPrefsPath()));
-        }
-        finally
-        {
-            SceneManager.sceneLoaded -= record;
-        }
+        GameBoot.boot(TestGame.newPrefsPath());
+        SceneManager.sceneLoaded += (s, m) => scenes.Add(s.name);
+        Assert.True(GameBoot.runToLobby());
         Assert.Equal(new[] { "Start", "LoadingHUD", "Lobby" }, scenes.ToArray());
         Assert.Equal("Lobby", LoadLevel.sceneName);
         Assert.Null(LoadLevel.addSceneName);
