@@ -21,6 +21,7 @@ public class BootTests
         Assert.Equal(6, GameBean.shopBeans.Length);
         Assert.Equal(1, GameBean.shopBeans[0].shopState);
         Assert.True(LoadingHUDControl.instance == null);
+        Assert.Empty(EngineHost.exceptions);
     }
 
     [Fact]
