@@ -367,7 +367,7 @@ public class ActivityMananger : MonoBehaviour
                 updateActivityTime();
             }
 
-            t_time.text = activityTime.TotalHours.ToString("00") + "小时" + activityTime.Minutes.ToString("00") + "分钟";
+            t_time.text = ((int)activityTime.TotalHours).ToString("00") + "小时" + activityTime.Minutes.ToString("00") + "分钟";
 
             yield return new WaitForSeconds(1);
         }

@@ -142,8 +142,6 @@ public class ActivitySdjLibaoManager : MonoBehaviour
 
     private void updateTime()
     {
-        // TotalHours is rounded by the "00" format, so the hour figure can read one ahead of the
-        // minutes and seconds.
-        t_time.text = "剩余时间：" + ActivityMananger.activityLibaoEndTime.TotalHours.ToString("00") + ":" + ActivityMananger.activityLibaoEndTime.Minutes.ToString("00") + ":" + ActivityMananger.activityLibaoEndTime.Seconds.ToString("00");
+        t_time.text = "剩余时间：" + ((int)ActivityMananger.activityLibaoEndTime.TotalHours).ToString("00") + ":" + ActivityMananger.activityLibaoEndTime.Minutes.ToString("00") + ":" + ActivityMananger.activityLibaoEndTime.Seconds.ToString("00");
     }
 }

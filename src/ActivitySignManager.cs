@@ -107,7 +107,7 @@ public class ActivitySignManager : MonoBehaviour
                 }
             }
         }
-        if (isSignToDay == 2 || isSignToDay == 5)
+        if (signDay == 2 || signDay == 5)
         {
             eff_daiqiandao.SetActive(false);
         }
@@ -226,6 +226,6 @@ public class ActivitySignManager : MonoBehaviour
 
     private void updateTime()
     {
-        t_time.text = ActivityMananger.activityEndTime.TotalHours.ToString("00") + "小时" + ActivityMananger.activityEndTime.Minutes.ToString("00") + "分钟";
+        t_time.text = ((int)ActivityMananger.activityEndTime.TotalHours).ToString("00") + "小时" + ActivityMananger.activityEndTime.Minutes.ToString("00") + "分钟";
     }
 }

@@ -340,7 +340,7 @@ public class SdkContorl : MonoBehaviour
 		if(AcitvityPackage.instance){
 			AcitvityPackage.instance.hidePackage ();
 		}
-		if(LobbyControl.instance){
+		if(AcitvityPackage.instance){
 			AcitvityPackage.instance.canShowPackage = false;
 		}
 	}

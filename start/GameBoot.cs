@@ -18,6 +18,9 @@ public static class GameBoot
     /// <summary>A fresh engine with the boot scenes hooked in, and the first scene's Bootstrap.</summary>
     public static void boot(string prefsPath = null)
     {
+        // The last game's managers close first: their OnDestroy drops their static event handlers
+        // (SdkContorl's store callback would otherwise pay into the next game too).
+        if (root) UnityEngine.Object.DestroyImmediate(root);
         EngineHost.Reset(prefsPath);
         SceneManager.sceneLoaded -= onSceneLoaded;
         SceneManager.sceneLoaded += onSceneLoaded;
@@ -151,6 +154,7 @@ public static class GameBoot
         activity.p_activityLevelInfor = obj(activity.transform, "p_activityLevelInfor");
         activity.spine_levelList = new SkeletonGraphic[0];
         activity.b_start_debug = obj(activity.transform, "b_start_debug");
+        activity.t_time = make<Text>(activity.transform, "t_time"); // the countdown Start runs while the event is open
 
         ActivityChongciManager chongci = make<ActivityChongciManager>(t, "ActivityChongciManager");
         chongci.ta_chongci = text("ActivityChongciManager/ta_chongci");
@@ -195,6 +199,7 @@ public static class GameBoot
 
         AcitvityPackage package = make<AcitvityPackage>(t, "AcitvityPackage");
         package.m_back = obj(package.transform, "m_back");
+        package.m_time = make<Text>(package.m_back.transform, "m_time"); // the countdown Start runs while the pack is on
 
         root.SetActive(true);
     }

@@ -1,0 +1,146 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using Spine.Unity;
+using Xunit;
+
+/// <summary>
+/// The activity tests' part of the scenes: the boot with the clock set, and the panels of the
+/// persistent managers (activity, reward pop-up, tips) with the fields their jobs read.
+/// </summary>
+public static class ActivityScene
+{
+	/// <summary>Boots to the Lobby with FrameworkInit.nowTime set to now once the Start scene is built
+	/// (after FrameworkInit.Awake read the real clock, before the managers' Start read it).</summary>
+	public static string bootAt(DateTime now)
+	{
+		string prefs = TestGame.newPrefsPath();
+		GameBoot.boot(prefs);
+		SceneManager.sceneLoaded += (s, m) => { if (s.name == "Start") FrameworkInit.nowTime = now; };
+		Assert.True(GameBoot.runToLobby());
+		return prefs;
+	}
+
+	static Text text(Transform parent, string name) { return GameBoot.make<Text>(parent, name); }
+
+	static GameObject prefab(string name)
+	{
+		GameObject go = new GameObject(name);
+		EngineHost.MarkAsPrefab(go);
+		return go;
+	}
+
+	/// <summary>The activity panel and the level panel of ActivityMananger: five level stands, one shop picture per chapter.</summary>
+	public static ActivityMananger activityPanel()
+	{
+		ActivityMananger a = ActivityMananger.instance;
+		Transform p = a.p_activity.transform, l = a.p_activityLevelInfor.transform;
+		a.b_start = GameBoot.obj(p, "b_start");
+		a.b_getAwarde = GameBoot.obj(p, "b_getAwarde");
+		a.t_shopName = text(p, "t_shopName");
+		a.i_arrow = GameBoot.obj(p, "i_arrow").transform;
+		a.trans_pointShop = GameBoot.obj(p, "trans_pointShop").transform;
+		a.spine_levelList = new SkeletonGraphic[5];
+		a.i_pointTaizi = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			a.spine_levelList[i] = GameBoot.make<SkeletonGraphic>(p, "spine_level" + (i + 1));
+			a.i_pointTaizi[i] = GameBoot.obj(p, "i_pointTaizi" + i, false);
+			a.i_pointTaizi[i].transform.localPosition = new Vector3(100 * i, 0, 0);
+		}
+		a.pb_shopList = new GameObject[6];
+		for (int i = 0; i < 6; i++) a.pb_shopList[i] = prefab("pb_shop" + (i + 1));
+		a.t_levelName = text(l, "t_levelName");
+		MyTextLanguageExtension name = a.t_levelName.gameObject.AddComponent<MyTextLanguageExtension>();
+		name.str_cn = "第x关";
+		name.str_en = "Level x";
+		a.t_targetValue = text(l, "t_targetValue");
+		a.t_targetTips = text(l, "t_targetTips");
+		return a;
+	}
+
+	/// <summary>GetResControl's pop-up: the back, one icon, count and target per item type (gold, gems, three props, exp) and their flying copies.</summary>
+	public static GetResControl rewardPopup()
+	{
+		GetResControl g = GetResControl.instance;
+		Transform t = MarketControl.instance.p_getres.transform;
+		g.cg = GameBoot.make<Image>(t, "cg");
+		g.eff_boxOpen = GameBoot.obj(t, "eff_boxOpen", false);
+		g.i_item = new GameObject[6];
+		g.t_item = new Text[6];
+		g.tr_item = new Transform[6];
+		g.eff_ = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+		{
+			g.i_item[i] = GameBoot.obj(t, "i_item" + i, false);
+			g.i_item[i].transform.position = new Vector3(i, 0, 0);
+			g.t_item[i] = text(g.i_item[i].transform, "t_item");
+			g.tr_item[i] = GameBoot.obj(t, "tr_item" + i).transform;
+			g.tr_item[i].position = new Vector3(-5, 3 + i, 0);
+			g.eff_[i] = prefab("eff_" + i);
+		}
+		return g;
+	}
+
+	/// <summary>The activity sign-in panel (TipsManager.p_sign_sdj): seven day slots, each in its own frame.</summary>
+	public static ActivitySignManager signPanel()
+	{
+		Transform t = TipsManager.instance.p_sign_sdj.transform;
+		GameObject holder = GameBoot.obj(t, "sign", false);
+		ActivitySignManager s = holder.AddComponent<ActivitySignManager>();
+		s.img_backList = new Image[7];
+		for (int i = 0; i < 7; i++)
+		{
+			Transform slot = GameBoot.obj(holder.transform, "slot" + i).transform;
+			slot.position = new Vector3(i, 0, 0);
+			s.img_backList[i] = GameBoot.make<Image>(slot, "back");
+			s.img_backList[i].transform.localPosition = Vector3.zero;
+		}
+		s.spx_notGet = new Sprite("notGet");
+		s.spx_get = new Sprite("get");
+		s.b_get = GameBoot.obj(holder.transform, "b_get");
+		s.eff_daiqiandao = GameBoot.obj(holder.transform, "eff_daiqiandao");
+		s.eff_box_2 = prefab("eff_box_2");
+		s.eff_getNormal = prefab("eff_getNormal");
+		s.trans_arrow = GameBoot.obj(holder.transform, "trans_arrow").transform;
+		s.t_time = text(holder.transform, "t_time");
+		s.view_awarde = GameBoot.obj(holder.transform, "view_awarde");
+		s.t_awarde = text(s.view_awarde.transform, "t_awarde");
+		s.m_Close = GameBoot.obj(holder.transform, "m_Close");
+		holder.SetActive(true);
+		return s;
+	}
+
+	/// <summary>The holiday pack window (MarketControl.p_sdj_libao on the market canvas), three tiers.</summary>
+	public static ActivitySdjLibaoManager sdjPack()
+	{
+		MarketControl m = MarketControl.instance;
+		m.p_sdj_libao = GameBoot.obj(m.MarktingCanvas.transform, "p_sdj_libao", false);
+		Transform t = m.p_sdj_libao.transform;
+		ActivitySdjLibaoManager s = m.p_sdj_libao.AddComponent<ActivitySdjLibaoManager>();
+		s.iapData = GameBoot.iap("ActivitySdjLibaoManager/iapData");
+		s.i_pic = GameBoot.make<Image>(t, "i_pic");
+		s.i_original_price = GameBoot.make<Image>(t, "i_original_price");
+		s.i_sale = GameBoot.make<Image>(t, "i_sale");
+		s.i_name = GameBoot.make<Image>(t, "i_name");
+		s.t_price = text(t, "t_price");
+		s.t_time = text(t, "t_time");
+		s.t_item = text(t, "t_item");
+		s.t_gems = text(t, "t_gems");
+		s.spx_pic = tierSprites("pic");
+		s.spx_original_price = tierSprites("original_price");
+		s.spx_sale = tierSprites("sale");
+		s.spx_name = tierSprites("name");
+		s.eff_box_1 = GameBoot.obj(t, "eff_box_1");
+		s.eff_box_2 = GameBoot.obj(t, "eff_box_2");
+		s.eff_box_3 = GameBoot.obj(t, "eff_box_3");
+		s.spine_libao = GameBoot.make<SkeletonGraphic>(t, "spine_libao");
+		return s;
+	}
+
+	static Sprite[] tierSprites(string name)
+	{
+		return new Sprite[] { new Sprite(name + "_0"), new Sprite(name + "_1"), new Sprite(name + "_2") };
+	}
+}

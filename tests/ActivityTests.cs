@@ -1,0 +1,223 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The Dragon Boat activity (2019-06-04 to 06-10), its sign-in and packs, the children's-day pack, the chongci event.</summary>
+public class ActivityTests
+{
+	// Day index 1 of the event; 13 h 40 m 30 s left in the day, 4 days 13 h 40 m 30 s in the event.
+	static readonly DateTime day1 = new DateTime(2019, 6, 5, 10, 19, 30);
+
+	static TRPlatform platform()
+	{
+		return GameBoot.root.transform.Find("TRPlatform").GetComponent<TRPlatform>();
+	}
+
+	[Fact]
+	public void InsideTheDatesTheDayPicksItsChapterAndCountsDown()
+	{
+		ActivityScene.bootAt(day1);
+		Assert.Equal(1, ActivityMananger.isOpenActivity);
+		Assert.Equal(1, ActivityMananger.progress_index);
+		Assert.Equal(1, ActivityMananger.progress_chapter);
+		Assert.Equal(0, ActivityMananger.progress_level);
+		Assert.Equal(1, PlayerPrefs.GetInt("progress_chapter_dwj"));
+		// Whole hours left, not rounded up from 13.67.
+		Assert.Equal("13小时40分钟", ActivityMananger.instance.t_time.text);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void OutsideTheDatesTheActivityIsClosed()
+	{
+		ActivityScene.bootAt(new DateTime(2019, 6, 10, 0, 0, 0));
+		Assert.Equal(0, ActivityMananger.isOpenActivity);
+		Assert.Equal("", ActivityMananger.instance.t_time.text);
+	}
+
+	[Fact]
+	public void DayRewardGrantsTheChaptersRowOnce()
+	{
+		string prefs = ActivityScene.bootAt(day1);
+		ActivityMananger a = ActivityScene.activityPanel();
+		GetResControl res = ActivityScene.rewardPopup();
+		// The day's five levels are cleared: the panel offers the reward.
+		ActivityMananger.setAwardeState(1);
+		a.showActivity();
+		Assert.True(a.b_getAwarde.activeSelf);
+		Assert.False(a.b_start.activeSelf);
+		Assert.Equal("本次挑战店铺：烧烤店", a.t_shopName.text);
+		int gold = GameBean.playerGolds, gems = GameBean.playerGems;
+
+		a.getAwarde();
+		Assert.Equal(gold + 1000, GameBean.playerGolds);
+		Assert.Equal(gems + 20, GameBean.playerGems);
+		Assert.False(a.b_getAwarde.activeSelf);
+		Assert.Equal("[0,2,0,0,0,0]", PlayerPrefs.GetString("awardeState_dwj"));
+		Assert.Equal(1, PlayerPrefs.GetInt("isGetAwarde_dwj"));
+		EngineHost.RunFrames(120);
+		Assert.Equal("x 1000", res.t_item[0].text);
+		Assert.Equal("x 20", res.t_item[1].text);
+
+		// Claimed: the panel offers neither start nor reward again.
+		a.closeActivity();
+		a.showActivity();
+		Assert.False(a.b_getAwarde.activeSelf);
+		Assert.False(a.b_start.activeSelf);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void SignInPaysThreeGemsOncePerDay()
+	{
+		ActivityScene.bootAt(day1);
+		GetResControl res = ActivityScene.rewardPopup();
+		ActivitySignManager sign = ActivityScene.signPanel();
+		TipsManager.instance.showSignSdj();
+		Assert.True(sign.b_get.activeSelf);
+		Assert.True(sign.eff_daiqiandao.activeSelf);
+		int gems = GameBean.playerGems;
+
+		sign.getAwarde();
+		Assert.Equal(gems + 3, GameBean.playerGems);
+		Assert.Equal(1, PlayerPrefs.GetInt("signDay_dwj"));
+		Assert.Equal(1, PlayerPrefs.GetInt("isSignToDay_dwj"));
+		Assert.Equal(day1.Ticks + "", PlayerPrefs.GetString("signTime_dwj"));
+		Assert.False(sign.b_get.activeSelf);
+		Assert.True(sign.m_Close.activeSelf);
+		Assert.Equal(1, sign.img_backList[0].transform.parent.childCount - 1);
+
+		sign.getAwarde();
+		Assert.Equal(gems + 3, GameBean.playerGems);
+		EngineHost.RunFrames(120);
+		Assert.Equal("x 3", res.t_item[1].text);
+		// The event's countdown in whole hours: 4 days 13 h 40 m.
+		Assert.StartsWith("109小时40分钟", sign.t_time.text);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void SignInOnABoxDayPaysTheBoxAndShowsNoToBeSignedMark()
+	{
+		ActivityScene.bootAt(day1);
+		ActivityScene.rewardPopup();
+		// Signed on two earlier days, the last one yesterday.
+		PlayerPrefs.SetInt(ActivityMananger.prefs_signDay, 2);
+		PlayerPrefs.SetInt(ActivityMananger.prefs_isSignToDay, 1);
+		PlayerPrefs.SetString(ActivityMananger.prefs_signTime, day1.AddDays(-1).Ticks + "");
+		ActivitySignManager sign = ActivityScene.signPanel();
+		TipsManager.instance.showSignSdj();
+		Assert.Equal(0, ActivitySignManager.isSignToDay);
+		Assert.True(sign.b_get.activeSelf);
+		Assert.False(sign.eff_daiqiandao.activeSelf);
+		int gems = GameBean.playerGems;
+
+		sign.getAwarde();
+		Assert.Equal(gems + 20, GameBean.playerGems);
+		Assert.Equal(3, ActivitySignManager.signDay);
+		Assert.Equal("eff_box_2(Clone)", sign.img_backList[2].transform.parent.GetChild(1).name);
+	}
+
+	[Fact]
+	public void TappingABoxPreviewsItsGemsForTwoSeconds()
+	{
+		ActivityScene.bootAt(day1);
+		ActivitySignManager sign = ActivityScene.signPanel();
+		TipsManager.instance.showSignSdj();
+		sign.OnClick_box(5);
+		Assert.Equal("25", sign.t_awarde.text);
+		Assert.True(sign.view_awarde.activeSelf);
+		Assert.Equal(new Vector3(5, 0.3f, 0), sign.view_awarde.transform.position);
+		EngineHost.RunFrames(60);
+		Assert.True(sign.view_awarde.activeSelf);
+		EngineHost.RunFrames(100);
+		Assert.False(sign.view_awarde.activeSelf);
+		sign.OnClick_box(1);
+		Assert.Equal("0", sign.t_awarde.text);
+	}
+
+	[Fact]
+	public void HolidayPackIsPaidOnlyByTheStoreCallback()
+	{
+		ActivityScene.bootAt(new DateTime(2019, 6, 8, 12, 0, 30));
+		ActivityScene.activityPanel();
+		ActivityScene.rewardPopup();
+		ActivitySdjLibaoManager pack = ActivityScene.sdjPack();
+		MarketControl.instance.showSDJLibao();
+		EngineHost.RunFrames(70);
+		Assert.Equal("15元", pack.t_price.text);
+		Assert.Equal("88", pack.t_gems.text);
+		// Whole hours left: 35 h 59 m.
+		Assert.StartsWith("剩余时间：35:59:", pack.t_time.text);
+		int gems = GameBean.playerGems, prop = GameBean.playerProp[0];
+
+		pack.buy();
+		EngineHost.RunFrames(30);
+		Assert.Equal(gems, GameBean.playerGems);
+		Assert.Equal(0, GameBean.isBuySDJLibao);
+		Assert.True(MarketControl.instance.p_sdj_libao.activeSelf);
+
+		platform().onPurchaseItemComplete("0,iap_gift_sdj_1");
+		Assert.Equal(gems + 88, GameBean.playerGems);
+		Assert.Equal(prop + 1, GameBean.playerProp[0]);
+		Assert.Equal(1, GameBean.isBuySDJLibao);
+		Assert.Equal(6, GameBean.totalPrice);
+		Assert.False(MarketControl.instance.p_sdj_libao.activeSelf);
+		// The activity panel follows the closed pack.
+		EngineHost.RunFrames(20);
+		Assert.True(ActivityMananger.instance.p_activity.activeSelf);
+
+		MarketControl.instance.showSDJLibao();
+		Assert.Equal("35元", pack.t_price.text);
+		Assert.Equal("三种道具x2", pack.t_item.text);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void ChildrensDayPackIsPaidOnlyByTheStoreCallback()
+	{
+		ActivityScene.bootAt(new DateTime(2019, 6, 1, 12, 0, 30));
+		ActivityScene.rewardPopup();
+		AcitvityPackage pack = AcitvityPackage.instance;
+		pack.m_iapData = GameBoot.iap("AcitvityPackage/m_iapData")[0];
+		Assert.True(pack.canShowPackage);
+		Assert.StartsWith("剩余时间：35:59:", pack.m_time.text);
+		pack.showPackage();
+		int gold = GameBean.playerGolds, gems = GameBean.playerGems, prop = GameBean.playerProp[2];
+
+		pack.onClickBuy();
+		EngineHost.RunFrames(30);
+		Assert.Equal(gems, GameBean.playerGems);
+		Assert.True(pack.m_back.activeSelf);
+
+		platform().onPurchaseItemComplete("0,iap_gift_child_1");
+		Assert.Equal(gold + 1000, GameBean.playerGolds);
+		Assert.Equal(gems + 88, GameBean.playerGems);
+		Assert.Equal(prop + 3, GameBean.playerProp[2]);
+		Assert.Equal(1, PlayerPrefs.GetInt(AcitvityPackage.BUYSTATY));
+		Assert.False(pack.m_back.activeSelf);
+		Assert.False(pack.canShowPackage);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void ChildrensDayPackEndsOnItsDate()
+	{
+		ActivityScene.bootAt(new DateTime(2019, 6, 2, 23, 59, 0));
+		Assert.True(AcitvityPackage.instance.canShowPackage);
+		PlayerPrefs.SetInt(AcitvityPackage.BUYSTATY, 1);
+		Assert.True(EngineHost.RunUntil(() => !AcitvityPackage.instance.canShowPackage, 90f));
+		Assert.True(FrameworkInit.nowTime >= new DateTime(2019, 6, 3));
+		Assert.Equal(-1, PlayerPrefs.GetInt(AcitvityPackage.BUYSTATY, -1));
+	}
+
+	[Fact]
+	public void ChongciStaysOffInsideTheActivityDates()
+	{
+		ActivityScene.bootAt(day1);
+		Assert.Equal(0, ActivityChongciManager.isOpenChongci);
+		int progress = ActivityChongciManager.progress_num;
+		ActivityChongciManager.updateChongciProgress(ActivityChongciManager.chongciData[ActivityChongciManager.progress_chongci].type, 5);
+		Assert.Equal(progress, ActivityChongciManager.progress_num);
+	}
+}
