@@ -281,7 +281,8 @@ public class GameBean
 		if (FrameworkInit.nowTime.Date > signTime.Date) {
 			isSignToDay = 0;
 		}
-		if (FrameworkInit.nowTime.Date > loginGameTime.Date) {
+		bool isNewDay = FrameworkInit.nowTime.Date > loginGameTime.Date;
+		if (isNewDay) {
 			adOpenValues = 0;
 			watchVideoWinNum = 0;
 			watchVideoGetPropNum = 0;
@@ -290,7 +291,8 @@ public class GameBean
 
 		isLoaded = true;
 		logicTehuiTime ();
-		if (isNewGame) {
+		// the reset is saved: once the Lobby records today's login, a later start would not redo it
+		if (isNewGame || isNewDay) {
 			saveAll ();
 		}
 	}

@@ -178,6 +178,15 @@ public static class GameBoot
         TipsManager tips = make<TipsManager>(t, "TipsManager");
         Transform tt = tips.transform;
         tips.p_levelup = obj(tt, "p_levelup");
+        // The level-up panel's parts that logicLevelUp fills in.
+        Transform lv = tips.p_levelup.transform;
+        tips.t_infor = make<Text>(lv, "t_infor");
+        tips.t_goldNum = make<Text>(lv, "t_goldNum");
+        tips.t_gemNum = make<Text>(lv, "t_gemNum");
+        tips.t_newShopInfor = make<Text>(lv, "t_newShopInfor");
+        tips.newShopPic = make<Image>(lv, "newShopPic");
+        tips.rt_p_back = (RectTransform)obj(lv, "p_back").transform;
+        tips.view_button = (RectTransform)obj(lv, "view_button").transform;
         tips.p_pingjia = obj(tt, "p_pingjia");
         tips.p_cloud = obj(tt, "p_cloud");
         tips.p_cloud.AddComponent<CloudControl>();
