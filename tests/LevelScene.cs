@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using Spine.Unity;
+
+/// <summary>
+/// What the "Game&lt;N&gt;" and "GameHUD" scenes hold for a level, put in place when the engine
+/// stand-in loads them (as GameBoot does for the boot scenes). The common part (GameManager,
+/// GuestManager and its guest prefab, coins, bin, GameHUD) is here; a shop's kitchen comes from a
+/// ShopBuilder such as Shop1Scene.build. Only the fields the code reads are assigned.
+/// </summary>
+public static class LevelScene
+{
+	/// <summary>Builds a shop's food controls under root (prefabs go under the inactive holder) and
+	/// returns the plates a guest's order shows, one per food type the shop sells.</summary>
+	public delegate FoodPlateControl[] ShopBuilder(Transform root, Transform prefabs);
+
+	static ShopBuilder shop;
+	static string gameScene;
+
+	/// <summary>The Game scene's root and its inactive prefab holder.</summary>
+	public static Transform root, prefabs;
+	public static RubbishControl rubbish;
+
+	/// <summary>Builds the level's scenes from now on when "Game&lt;chapter+1&gt;" and "GameHUD" load.</summary>
+	public static void hook(int chapter, ShopBuilder shopBuilder)
+	{
+		shop = shopBuilder;
+		gameScene = LoadLevel.SceneName.Game.ToString() + (chapter + 1);
+		SceneManager.sceneLoaded -= onSceneLoaded;
+		SceneManager.sceneLoaded += onSceneLoaded;
+	}
+
+	/// <summary>
+	/// Picks the level and starts it as the level panel's start button does (LoadingHUD, then the Game
+	/// and GameHUD scenes); runs until the target banner has gone and the clock runs.
+	/// </summary>
+	public static bool play(int chapter, int level, ShopBuilder shopBuilder)
+	{
+		hook(chapter, shopBuilder);
+		GameBean.setSelectLevel(chapter, level);
+		LoadLevel.loadSceneLoadingHUD(gameScene, LoadLevel.SceneName.GameHUD.ToString());
+		return EngineHost.RunUntil(() => GameHUD.instance && !GameHUD.instance.isPauseGame && !GameHUD.instance.p_tagert.gameObject.activeSelf, 30f);
+	}
+
+	static void onSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (scene.name == gameScene) buildGame();
+		else if (scene.name == LoadLevel.SceneName.GameHUD.ToString()) buildHUD();
+	}
+
+	static GameObject go(Transform parent, string name) { return GameBoot.obj(parent, name); }
+	static Text text(Transform parent, string name) { return GameBoot.make<Text>(parent, name); }
+	static Image image(Transform parent, string name) { return GameBoot.make<Image>(parent, name); }
+
+	public static Sprite[] sprites(string name, int count)
+	{
+		Sprite[] list = new Sprite[count];
+		for (int i = 0; i < count; i++) list[i] = new Sprite(name + "_" + i);
+		return list;
+	}
+
+	/// <summary>The "Game&lt;N&gt;" scene: GameManager, the canvas, guest spots, GuestManager, bin and the shop's kitchen.</summary>
+	public static void buildGame()
+	{
+		GameObject scene = GameBoot.obj(null, gameScene, false);
+		root = scene.transform;
+		prefabs = GameBoot.obj(root, "prefabs", false).transform;
+
+		GameManager game = scene.AddComponent<GameManager>();
+		game.mCanvas = GameBoot.make<Canvas>(root, "Canvas");
+		game.mCamera = GameBoot.make<Camera>(root, "Camera");
+		game.spx_timeBack = sprites("timeBack", 3);
+		game.spx_time = sprites("time", 3);
+		game.spx_timeLight = sprites("timeLight", 3);
+
+		// The persistent managers' prefabs that coins and the bin instantiate.
+		GetResControl.instance.eff_ = new GameObject[6];
+		GetResControl.instance.eff_[5] = go(prefabs, "eff_exp");
+		DeductGoldControl deduct = GameBoot.make<DeductGoldControl>(prefabs, "pb_t_deductGold");
+		deduct.t_num = text(deduct.transform, "t_num");
+		TipsManager.instance.pb_t_deductGold = deduct.gameObject;
+
+		FoodPlateControl[] orders = shop(root, prefabs);
+
+		GuestManager guests = GameBoot.make<GuestManager>(root, "GuestManager");
+		Transform g = guests.transform;
+		guests.createLiftPoint = (RectTransform)go(g, "createLiftPoint").transform;
+		guests.createLiftPoint.anchoredPosition = new Vector2(-40, 0);
+		guests.createRightPoint = (RectTransform)go(g, "createRightPoint").transform;
+		guests.createRightPoint.anchoredPosition = new Vector2(40, 0);
+		int spots = 3;
+		guests.guestsList = new Transform[spots];
+		guests.goldsList = new Transform[spots];
+		for (int i = 0; i < spots; i++)
+		{
+			guests.guestsList[i] = go(g, "guest_" + i).transform;
+			guests.goldsList[i] = go(g, "gold_" + i).transform;
+		}
+		GameObject guest = guestPrefab(orders);
+		guests.pb_guest = new GameObject[] { guest, guest, guest };
+
+		rubbish = GameBoot.make<RubbishControl>(root, "rubbish");
+		rubbish.i_cap = rubbish.gameObject.AddComponent<Image>();
+		rubbish.sp_cap = sprites("cap", 2);
+
+		scene.SetActive(true);
+	}
+
+	/// <summary>A guest: its patience bar, its order bubble with three points, its Spine body and its coin.</summary>
+	static GameObject guestPrefab(FoodPlateControl[] orders)
+	{
+		GuestControl guest = GameBoot.make<GuestControl>(prefabs, "pb_guest");
+		Transform t = guest.transform;
+		guest.eff_time = GameBoot.make<ParticleSystem>(t, "eff_time");
+		guest.imgWaitTime = image(t, "imgWaitTime");
+		guest.spx_time = sprites("wait", 3);
+		guest.viewNeedFood = go(t, "viewNeedFood");
+		guest.pointList = new Transform[3];
+		for (int i = 0; i < 3; i++) guest.pointList[i] = go(guest.viewNeedFood.transform, "point_" + i).transform;
+		guest.needsList = orders;
+		guest.skeletonAnimation = GameBoot.make<SkeletonGraphic>(t, "skeleton");
+		guest.eff_done = go(prefabs, "eff_done");
+
+		GoldControl gold = GameBoot.make<GoldControl>(prefabs, "pb_gold");
+		gold.i_image = gold.gameObject.AddComponent<Image>();
+		gold.sprite_list = sprites("gold", 3);
+		gold.eff_get = go(prefabs, "eff_get");
+		guest.gold = gold.gameObject;
+		return guest.gameObject;
+	}
+
+	/// <summary>A dish as a kitchen slot or an order shows it: a plate with one image per part.</summary>
+	public static T plate<T>(Transform parent, string name, FoodItemControl.FoodType type, ShopUpgradeData data, int parts) where T : FoodPlateControl
+	{
+		T plate = GameBoot.make<T>(parent, name);
+		plate.gameObject.AddComponent<PolygonCollider2D>();
+		plate.foodType = type;
+		plate.myData = data;
+		plate.mySeasoningData = new ShopUpgradeData[0];
+		plate.stepState = new bool[parts];
+		plate.img_foods = new GameObject[parts];
+		for (int i = 0; i < parts; i++) plate.img_foods[i] = GameBoot.obj(plate.transform, "img_food_" + i, false);
+		return plate;
+	}
+
+	/// <summary>The shop's ShopUpgradeData of that key, from GameData.instance.shopUpgradeList[chapter].</summary>
+	public static ShopUpgradeData data(string key)
+	{
+		foreach (ShopUpgradeData d in GameData.instance.shopUpgradeList[GameBean.select_chapter].list)
+			if (d.key == key) return d;
+		throw new ArgumentException(key);
+	}
+
+	/// <summary>The "GameHUD" scene: clock, coins, stars, guests left, target banner, pause and result panels.</summary>
+	public static void buildHUD()
+	{
+		GameObject scene = GameBoot.obj(null, "GameHUD", false);
+		Transform t = scene.transform;
+		GameHUD hud = scene.AddComponent<GameHUD>();
+		hud.mCanvas = GameBoot.make<Canvas>(t, "Canvas");
+		hud.mCamera = GameBoot.make<Camera>(t, "Camera");
+		hud.t_exp_xp = text(t, "t_exp_xp");
+		hud.i_expLine = image(t, "i_expLine");
+		hud.t_lv = text(t, "t_lv");
+		hud.eff_levelup = go(t, "eff_levelup");
+		hud.pos_exp = go(t, "pos_exp").transform;
+		hud.t_golds = text(t, "t_golds");
+		hud.i_progress = image(t, "i_progress");
+		hud.i_stars = new Image[3];
+		hud.eff_stars = new GameObject[3];
+		hud.itemEffList = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			hud.i_stars[i] = image(t, "i_star_" + i);
+			hud.eff_stars[i] = go(t, "eff_star_" + i);
+			hud.itemEffList[i] = go(t, "itemEff_" + i);
+		}
+		hud.t_lastPeopleNum = text(t, "t_lastPeopleNum");
+		hud.i_guestProgress = image(t, "i_guestProgress");
+		hud.t_cutTime = text(t, "t_cutTime");
+		hud.i_timeProgress = image(t, "i_timeProgress");
+		hud.eff_time = GameBoot.make<ParticleSystem>(t, "eff_time");
+		hud.i_alert = go(t, "i_alert");
+		hud.mask_alert = go(t, "mask_alert");
+		hud.view_debug = go(t, "view_debug");
+		hud.p_setting = go(t, "p_setting");
+		hud.p_playInterstitial = go(t, "p_playInterstitial");
+		hud.p_activityEnd = go(t, "p_activityEnd");
+		hud.t_targetTips = text(go(t, "targetTips").transform, "t_targetTips");
+		hud.p_showVideo = go(t, "p_showVideo");
+
+		hud.p_pause = go(t, "p_pause");
+		hud.ads_pausePosition = (RectTransform)go(hud.p_pause.transform, "ads_pausePosition").transform;
+
+		hud.p_tagert = image(t, "p_tagert");
+		hud.i_tagertBack = image(hud.p_tagert.transform, "i_tagertBack");
+		hud.t_tagertValue = text(hud.p_tagert.transform, "t_tagertValue");
+
+		hud.p_end = go(t, "p_end");
+		Transform e = hud.p_end.transform;
+		hud.view_endButton = go(e, "view_endButton");
+		hud.b_share = go(e, "b_share");
+		hud.b_getFreeGems = go(e, "b_getFreeGems");
+		hud.view_win = go(e, "view_win");
+		hud.view_fail = go(e, "view_fail");
+		hud.eff_piaodai = GameBoot.make<ParticleSystem>(e, "eff_piaodai");
+		hud.spine_star = GameBoot.make<SkeletonGraphic>(e, "spine_star");
+		hud.spine_laba_left = GameBoot.make<SkeletonGraphic>(e, "spine_laba_left");
+		hud.spine_laba_right = GameBoot.make<SkeletonGraphic>(e, "spine_laba_right");
+		hud.i_end_title = image(e, "i_end_title");
+		hud.spx_end_title_complete = new Sprite("end_title_complete");
+		hud.spx_end_title_fail = new Sprite("end_title_fail");
+		hud.t_complete = text(e, "t_complete");
+		hud.t_shouyi = text(e, "t_shouyi");
+		hud.t_xiaofei = text(e, "t_xiaofei");
+		hud.t_exp = text(e, "t_exp");
+		hud.t_guestes = text(e, "t_guestes");
+		hud.t_allEarnings = text(e, "t_allEarnings");
+		scene.SetActive(true);
+	}
+
+	/// <summary>A prop slot of the level panel (ShopInforHUD), named "prop_&lt;id&gt;" as PropControl reads its id.</summary>
+	public static PropControl prop(Transform parent, int id)
+	{
+		GameObject holder = GameBoot.obj(parent, "props_" + id, false);
+		GameObject slot = go(holder.transform, "prop_" + id);
+		slot.AddComponent<Image>();
+		PropControl prop = slot.AddComponent<PropControl>();
+		Transform t = slot.transform;
+		prop.i_select = go(t, "i_select");
+		prop.i_itemNumBack = go(t, "i_itemNumBack");
+		prop.t_num = text(prop.i_itemNumBack.transform, "t_num");
+		prop.i_lock = go(t, "i_lock");
+		prop.i_puls = go(t, "i_puls");
+		prop.i_video = go(t, "i_video");
+		holder.SetActive(true);
+		return prop;
+	}
+}
+
+/// <summary>
+/// Shop 1's kitchen (chapter 0): the bacon grills and the sandwich plates, the meatball grills and
+/// boxes, as Shop1MakeFoodManager reads them. Its data are the chapter's ShopUpgradeData:
+/// 0_0 bacon grill, 0_1 sandwich, 0_2 sandwich seats, 0_3 meatball grill, 0_4 meatball, 0_5 boxes.
+/// </summary>
+public static class Shop1Scene
+{
+	public static Shop1MakeFoodManager kitchen;
+
+	public static FoodPlateControl[] build(Transform root, Transform prefabs)
+	{
+		kitchen = GameBoot.make<Shop1MakeFoodManager>(root, "Shop1MakeFoodManager");
+		Transform t = kitchen.transform;
+		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
+
+		kitchen.data_peigenM = LevelScene.data("0_0");
+		kitchen.pb_peigen_sheng = food(prefabs, "pb_peigen_sheng", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"));
+		kitchen.group_peigenM = slots(t, "peigenM", 5);
+		kitchen.data_hanbaoR = LevelScene.data("0_2");
+		kitchen.pb_hanbaoPanzi = LevelScene.plate<FoodPlateControl>(prefabs, "pb_hanbaoPanzi", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"), 1).gameObject;
+		kitchen.group_hanbaoR = slots(t, "hanbaoR", 5);
+		kitchen.lock_mianbao_canwei = slots(t, "lock_mianbao", 5);
+
+		kitchen.data_wanziM = LevelScene.data("0_3");
+		kitchen.pb_wanzi_sheng = food(prefabs, "pb_wanzi_sheng", FoodItemControl.FoodType.wanzi, LevelScene.data("0_4"));
+		kitchen.group_wanziM = slots(t, "wanziM", 5);
+		kitchen.data_wanziR = LevelScene.data("0_5");
+		kitchen.pd_wanziBox = LevelScene.plate<FoodPlateControl>(prefabs, "pd_wanziBox", FoodItemControl.FoodType.wanzi, LevelScene.data("0_4"), 1).gameObject;
+		kitchen.group_wanziR = slots(t, "wanziR", 5);
+		kitchen.lock_jipai_canwei = slots(t, "lock_jipai", 5);
+
+		return new FoodPlateControl[] {
+			kitchen.pb_hanbaoPanzi.GetComponent<FoodPlateControl>(),
+			kitchen.pd_wanziBox.GetComponent<FoodPlateControl>(),
+		};
+	}
+
+	static GameObject[] slots(Transform parent, string name, int count)
+	{
+		GameObject[] list = new GameObject[count];
+		for (int i = 0; i < count; i++) list[i] = GameBoot.obj(parent, name + "_" + i);
+		return list;
+	}
+
+	/// <summary>A raw food that cooks on a grill: its image per state, and its timer images.</summary>
+	static GameObject food(Transform prefabs, string name, FoodItemControl.FoodType type, ShopUpgradeData data)
+	{
+		FoodItemControl food = GameBoot.make<FoodItemControl>(prefabs, name);
+		Transform t = food.transform;
+		food.foodType = type;
+		food.myData = data;
+		food.mImage = food.gameObject.AddComponent<Image>();
+		food.img_states = new FoodItemControl.SpxStateList[data.price.Length];
+		for (int i = 0; i < food.img_states.Length; i++)
+		{
+			food.img_states[i] = new FoodItemControl.SpxStateList();
+			food.img_states[i].spxs = LevelScene.sprites(name, 3);
+		}
+		food.img_timeBack = GameBoot.make<Image>(t, "img_timeBack");
+		food.img_time = GameBoot.make<Image>(food.img_timeBack.transform, "img_time");
+		food.img_timeLight = GameBoot.make<Image>(food.img_timeBack.transform, "img_timeLight");
+		food.timeAnim = food.img_timeBack.gameObject.AddComponent<Animation>();
+		return food.gameObject;
+	}
+}

@@ -1,0 +1,183 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Playing level 1 of shop 1 (chapter 0): serving guests, the coins, the end of the round and props.</summary>
+public class LevelTests
+{
+	static Shop1MakeFoodManager kitchen { get { return Shop1Scene.kitchen; } }
+
+	/// <summary>A guest who has arrived and shows its order.</summary>
+	static GuestControl waitingGuest()
+	{
+		foreach (Transform spot in GuestManager.instance.guestsList)
+		{
+			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
+			if (g && g.viewNeedFood.activeSelf) return g;
+		}
+		return null;
+	}
+
+	/// <summary>A bacon done on one of the two grills the shop has at its first level.</summary>
+	static FoodItemControl cookedBacon()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Transform grill = kitchen.group_peigenM[i].transform;
+			if (grill.childCount > 0 && grill.GetChild(0).GetComponent<FoodItemControl>().getFoodState() == 1)
+				return grill.GetChild(0).GetComponent<FoodItemControl>();
+		}
+		return null;
+	}
+
+	/// <summary>Presses the grill button while one of the two grills is free.</summary>
+	static void keepGrilling()
+	{
+		if (kitchen.group_peigenM[0].transform.childCount == 0 || kitchen.group_peigenM[1].transform.childCount == 0)
+			kitchen.createKaoPeigen();
+	}
+
+	/// <summary>Puts the bacon on a new sandwich plate and drags the plate onto the guest, as the touches do; returns the coin.</summary>
+	static GoldControl serve(GuestControl guest, FoodItemControl bacon)
+	{
+		kitchen.createPeigenPanzi();
+		EngineHost.RunFrame();
+		FoodPlateControl plate = kitchen.group_hanbaoR[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		bacon.touchDown();
+		bacon.drag();
+		plate.enter();
+		bacon.touchUp();
+		plate.exit();
+		Assert.True(plate.stepState[0]);
+
+		plate.touchDown();
+		plate.drag();
+		guest.enter();
+		plate.touchUp();
+		EngineHost.RunFrame();
+		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
+		return spot.GetChild(0).GetComponent<GoldControl>();
+	}
+
+	/// <summary>Keeps the grills busy, serves every guest as it comes and takes each coin at once.</summary>
+	static void playWell(int guests)
+	{
+		for (int served = 0; served < guests; served++)
+		{
+			GuestControl guest = null;
+			FoodItemControl bacon = null;
+			Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
+			serve(guest, bacon).touchDown();
+		}
+	}
+
+	static bool endShown()
+	{
+		return EngineHost.RunUntil(() => GameHUD.instance.p_end.activeSelf && GameHUD.instance.view_endButton.activeSelf, 60f);
+	}
+
+	[Fact]
+	public void AGuestServedItsOrderPaysACoinThatCountsWhenTaken()
+	{
+		TestGame.boot();
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		GameHUD hud = GameHUD.instance;
+		Assert.Equal("39", hud.t_tagertValue.text);
+		Assert.Equal("3", hud.t_lastPeopleNum.text);
+
+		GuestControl guest = null;
+		FoodItemControl bacon = null;
+		Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.sanmingzhi }, guest.needFoodType);
+		GoldControl coin = serve(guest, bacon);
+
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop1MakeFoodManager.salePeigenCount);	// the sale reached the kitchen's burst task
+		Assert.Equal(0, hud.earnGolds);							// nothing counts before the coin is taken
+
+		coin.touchDown();
+		EngineHost.RunFrame();
+		Assert.False(coin);
+		Assert.Equal(10, hud.earnGolds);						// the sandwich's price at level 0
+		Assert.InRange(hud.tipGolds, 0, 7);
+		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
+		Assert.Equal(7, hud.exp);								// 20 exp over 3 dishes, rounded up
+		Assert.Equal(7, GameBean.playerExp);
+	}
+
+	[Fact]
+	public void ALevelEndingWithItsTargetMetSavesItsStarsAndPaysGoldAndExp()
+	{
+		string prefs = TestGame.boot();
+		int golds = GameBean.playerGolds;
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		GameHUD hud = GameHUD.instance;
+
+		playWell(3);
+		Assert.True(hud.earnGolds + hud.tipGolds >= GameManager.instance.data_targetGolds);
+		Assert.True(endShown());		// the star animation's Complete showed the awards and the buttons
+
+		Assert.True(hud.view_win.activeSelf);
+		Assert.Equal("关卡 1 完成", hud.t_complete.text);
+		Assert.Equal(3, GameBean.shopBeans[0].level_stars[0]);
+		Assert.True(ShopInforControl.isOpenNewLevel);
+		Assert.Equal(golds + hud.earnGolds + hud.tipGolds, GameBean.playerGolds);
+		Assert.Equal(21, GameBean.playerExp);
+
+		hud.contineGame();
+		Assert.Equal("Lobby", LoadLevel.sceneName);
+		Assert.Equal("ShopInforHUD", LoadLevel.addSceneName);
+		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 10f));
+
+		int paid = GameBean.playerGolds;
+		Assert.True(GameBoot.bootToLobby(prefs));		// the saved game keeps the result
+		Assert.Equal(3, GameBean.shopBeans[0].level_stars[0]);
+		Assert.Equal(paid, GameBean.playerGolds);
+		Assert.Equal(21, GameBean.playerExp);
+	}
+
+	[Fact]
+	public void ALevelEndingUnderItsTargetIsALossWithNoStars()
+	{
+		TestGame.boot();
+		int golds = GameBean.playerGolds;
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		GameHUD hud = GameHUD.instance;
+
+		Assert.True(endShown());		// nobody served: the guests leave and the round ends
+		Assert.True(hud.view_fail.activeSelf);
+		Assert.False(hud.view_win.activeSelf);
+		Assert.Equal("关卡 1 失败", hud.t_complete.text);
+		Assert.Equal("0/3", hud.t_guestes.text);
+		Assert.Equal(0, GameBean.shopBeans[0].level_stars[0]);
+		Assert.False(ShopInforControl.isOpenNewLevel);
+		Assert.Equal(golds, GameBean.playerGolds);
+
+		hud.retry();
+		Assert.True(EngineHost.RunUntil(() => GameHUD.instance && GameHUD.instance != hud && SceneManager.GetActiveScene().name == "Game1", 10f));
+	}
+
+	[Fact]
+	public void APropUsedInALevelIsSpent()
+	{
+		string prefs = TestGame.boot();
+		GameBean.playerLv = 1;			// player level 2 unlocks prop 0, no burning
+		PropControl slot = LevelScene.prop(null, 0);
+		EngineHost.RunFrame();
+		slot.selectProp();
+		Assert.True(PropManager.selectPropList[0]);
+		Assert.True(slot.i_select.activeSelf);
+
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		Assert.True(GameHUD.instance.itemEffList[0].activeSelf);
+		kitchen.createKaoPeigen();
+		EngineHost.RunUntil(() => false, 20f);		// done at 5 s, it would burn 12 s later
+		Assert.Equal(1, kitchen.group_peigenM[0].transform.GetChild(0).GetComponent<FoodItemControl>().getFoodState());
+
+		Assert.True(endShown());
+		Assert.Equal(new[] { 2, 3, 3 }, GameBean.playerProp);
+		Assert.True(GameBoot.bootToLobby(prefs));
+		Assert.Equal(new[] { 2, 3, 3 }, GameBean.playerProp);
+	}
+}
