@@ -171,6 +171,15 @@ public static class GameBoot
         market.p_ui = obj(m, "p_ui");
         market.p_quitGame = obj(m, "p_quitGame");
         market.p_chaozhilibao = make<MarketTeHuiControl>(m, "p_chaozhilibao");
+        // The value pack: updateUI (on MarketControl.updateHUD, raised by every addPlayerGolds), its
+        // timer and showMarketTeHuiLibao (at a round's first end under 3 stars) set these.
+        MarketTeHuiControl tehui = market.p_chaozhilibao;
+        Transform th = tehui.transform;
+        tehui.i_pic = new GameObject[] { obj(th, "i_pic_0"), obj(th, "i_pic_1"), obj(th, "i_pic_2") };
+        tehui.i_qiqiu2 = obj(th, "i_qiqiu2");
+        tehui.i_piaodai1 = obj(th, "i_piaodai1");
+        tehui.i_piaodai2 = obj(th, "i_piaodai2");
+        tehui.t_getCdTime = make<Text>(th, "t_getCdTime");
         market.tog_gold = make<Toggle>(m, "tog_gold");
         market.tog_gem = make<Toggle>(m, "tog_gem");
         market.tog_giftBag = make<Toggle>(m, "tog_giftBag");

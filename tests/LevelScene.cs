@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -33,16 +32,28 @@ public static class LevelScene
 		SceneManager.sceneLoaded += onSceneLoaded;
 	}
 
-	/// <summary>
-	/// Picks the level and starts it as the level panel's start button does (LoadingHUD, then the Game
-	/// and GameHUD scenes); runs until the target banner has gone and the clock runs.
-	/// </summary>
-	public static bool play(int chapter, int level, ShopBuilder shopBuilder)
+	/// <summary>Picks the level as LevelControl.startGame and the level panel do (no prop chosen yet).</summary>
+	public static void select(int chapter, int level, ShopBuilder shopBuilder)
 	{
 		hook(chapter, shopBuilder);
 		GameBean.setSelectLevel(chapter, level);
+		PropManager.selectPropList = new bool[3];
+	}
+
+	/// <summary>
+	/// The panel's start button: LoadingHUD, then the Game and GameHUD scenes; runs until the target
+	/// banner has gone and the clock runs.
+	/// </summary>
+	public static bool start()
+	{
 		LoadLevel.loadSceneLoadingHUD(gameScene, LoadLevel.SceneName.GameHUD.ToString());
 		return EngineHost.RunUntil(() => GameHUD.instance && !GameHUD.instance.isPauseGame && !GameHUD.instance.p_tagert.gameObject.activeSelf, 30f);
+	}
+
+	public static bool play(int chapter, int level, ShopBuilder shopBuilder)
+	{
+		select(chapter, level, shopBuilder);
+		return start();
 	}
 
 	static void onSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -117,7 +128,7 @@ public static class LevelScene
 		guest.eff_time = GameBoot.make<ParticleSystem>(t, "eff_time");
 		guest.imgWaitTime = image(t, "imgWaitTime");
 		guest.spx_time = sprites("wait", 3);
-		guest.viewNeedFood = go(t, "viewNeedFood");
+		guest.viewNeedFood = GameBoot.obj(t, "viewNeedFood", false);
 		guest.pointList = new Transform[3];
 		for (int i = 0; i < 3; i++) guest.pointList[i] = go(guest.viewNeedFood.transform, "point_" + i).transform;
 		guest.needsList = orders;

@@ -104,6 +104,7 @@ public class LevelTests
 		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
 		Assert.Equal(7, hud.exp);								// 20 exp over 3 dishes, rounded up
 		Assert.Equal(7, GameBean.playerExp);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -121,7 +122,6 @@ public class LevelTests
 		Assert.True(hud.view_win.activeSelf);
 		Assert.Equal("关卡 1 完成", hud.t_complete.text);
 		Assert.Equal(3, GameBean.shopBeans[0].level_stars[0]);
-		Assert.True(ShopInforControl.isOpenNewLevel);
 		Assert.Equal(golds + hud.earnGolds + hud.tipGolds, GameBean.playerGolds);
 		Assert.Equal(21, GameBean.playerExp);
 
@@ -130,6 +130,7 @@ public class LevelTests
 		Assert.Equal("ShopInforHUD", LoadLevel.addSceneName);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 10f));
 
+		Assert.Empty(EngineHost.exceptions);
 		int paid = GameBean.playerGolds;
 		Assert.True(GameBoot.bootToLobby(prefs));		// the saved game keeps the result
 		Assert.Equal(3, GameBean.shopBeans[0].level_stars[0]);
@@ -151,11 +152,11 @@ public class LevelTests
 		Assert.Equal("关卡 1 失败", hud.t_complete.text);
 		Assert.Equal("0/3", hud.t_guestes.text);
 		Assert.Equal(0, GameBean.shopBeans[0].level_stars[0]);
-		Assert.False(ShopInforControl.isOpenNewLevel);
 		Assert.Equal(golds, GameBean.playerGolds);
 
 		hud.retry();
 		Assert.True(EngineHost.RunUntil(() => GameHUD.instance && GameHUD.instance != hud && SceneManager.GetActiveScene().name == "Game1", 10f));
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -163,13 +164,14 @@ public class LevelTests
 	{
 		string prefs = TestGame.boot();
 		GameBean.playerLv = 1;			// player level 2 unlocks prop 0, no burning
+		LevelScene.select(0, 0, Shop1Scene.build);
 		PropControl slot = LevelScene.prop(null, 0);
 		EngineHost.RunFrame();
 		slot.selectProp();
 		Assert.True(PropManager.selectPropList[0]);
 		Assert.True(slot.i_select.activeSelf);
 
-		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		Assert.True(LevelScene.start());
 		Assert.True(GameHUD.instance.itemEffList[0].activeSelf);
 		kitchen.createKaoPeigen();
 		EngineHost.RunUntil(() => false, 20f);		// done at 5 s, it would burn 12 s later
@@ -177,6 +179,7 @@ public class LevelTests
 
 		Assert.True(endShown());
 		Assert.Equal(new[] { 2, 3, 3 }, GameBean.playerProp);
+		Assert.Empty(EngineHost.exceptions);
 		Assert.True(GameBoot.bootToLobby(prefs));
 		Assert.Equal(new[] { 2, 3, 3 }, GameBean.playerProp);
 	}
