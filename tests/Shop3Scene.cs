@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Spine.Unity;
+
+/// <summary>
+/// Shop 3's kitchen (chapter 2): the ice-cream cup seats as Shop3MakeFoodManager reads them, and
+/// the candy-floss machine with its yellow sugar. Its data are the chapter's ShopUpgradeData:
+/// 2_1 ice cream, 2_2 cup seats, 2_3 candy-floss machine, 2_4 candy floss.
+/// </summary>
+public static class Shop3Scene
+{
+	public static Shop3MakeFoodManager kitchen;
+	public static CottonCandyManager machine;
+	public static CottonCandyControl sugar;
+
+	public static FoodPlateControl[] build(Transform root, Transform prefabs)
+	{
+		kitchen = GameBoot.make<Shop3MakeFoodManager>(root, "Shop3MakeFoodManager");
+		Transform t = kitchen.transform;
+		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
+		kitchen.data_canwei = LevelScene.data("2_2");
+		kitchen.group_canwei = Shop2Scene.slots(t, "canwei", 5);
+		kitchen.group_canweiSuo = Shop2Scene.slots(t, "canweiSuo", 4);
+		FoodPlateIceCreamControl cup = LevelScene.plate<FoodPlateIceCreamControl>(prefabs, "pd_iceBox", FoodItemControl.FoodType.shop3_IceCream, LevelScene.data("2_1"), 8);
+		cup.obj_creamList = Shop2Scene.slots(cup.transform, "cream", 2);
+		kitchen.pd_iceBox = cup.gameObject;
+
+		machine = GameBoot.make<CottonCandyManager>(root, "CottonCandyManager");
+		Transform m = machine.transform;
+		machine.myData = LevelScene.data("2_3");
+		FoodItemControl.FoodType[] colours = { FoodItemControl.FoodType.shop3_candy_yellow, FoodItemControl.FoodType.shop3_candy_red, FoodItemControl.FoodType.shop3_candy_purple };
+		machine.obj_cottoncandy = new GameObject[colours.Length];
+		for (int i = 0; i < colours.Length; i++)
+		{
+			// A candy floss is a plate with its one part present.
+			FoodPlate3Control candy = LevelScene.plate<FoodPlate3Control>(prefabs, "pb_candy_" + i, colours[i], LevelScene.data("2_4"), 1);
+			candy.stepState[0] = true;
+			candy.img_foods[0].SetActive(true);
+			machine.obj_cottoncandy[i] = candy.gameObject;
+		}
+		machine.pointList = Shop2Scene.transforms(m, "point", 3);
+		machine.skeletonAnimation = GameBoot.make<SkeletonGraphic>(m, "skeleton");
+		machine.img_timeBack = GameBoot.make<Image>(m, "img_timeBack");
+		machine.img_time = GameBoot.make<Image>(machine.img_timeBack.transform, "img_time");
+
+		sugar = GameBoot.make<CottonCandyControl>(GameBoot.obj(root, "sugar_slot").transform, "sugar_yellow");
+		sugar.gameObject.AddComponent<PolygonCollider2D>();
+		sugar.myData = LevelScene.data("2_4");
+		sugar.foodType = FoodItemControl.FoodType.shop3_candy_yellow;
+		sugar.mImage = sugar.gameObject.AddComponent<Image>();
+		sugar.pic = LevelScene.sprites("sugar_yellow", 2 * sugar.myData.price.Length);
+
+		FoodPlateControl[] orders = new FoodPlateControl[1 + colours.Length];
+		orders[0] = cup;
+		for (int i = 0; i < colours.Length; i++) orders[i + 1] = machine.obj_cottoncandy[i].GetComponent<FoodPlateControl>();
+		return orders;
+	}
+}

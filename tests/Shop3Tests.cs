@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Shop 3 (chapter 2): a dish made at its own machine and served.</summary>
+public class Shop3Tests
+{
+	[Fact]
+	public void CandyFlossSpunFromSugarIsServedToTheGuestWhoOrderedItAndTheCoinCounts()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 8; i++) GameBean.shopBeans[2].level_stars[i] = 3;	// played up to level 9
+		Assert.True(LevelScene.play(2, 8, Shop3Scene.build));
+		GameHUD hud = GameHUD.instance;
+		CottonCandyManager machine = Shop3Scene.machine;
+		CottonCandyControl sugar = Shop3Scene.sugar;
+		Assert.True(machine.gameObject.activeSelf);
+
+		// The yellow sugar dragged onto the machine starts a batch.
+		sugar.touchDown();
+		sugar.drag();
+		machine.pointEnter();
+		sugar.touchUp();
+		machine.pointUpExit();
+		Assert.Equal("sugar_slot", sugar.transform.parent.name);		// the sugar goes back to its slot
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && machine.pointList[0].childCount > 0, 30f));
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop3_candy_yellow }, guest.needFoodType);
+		FoodPlateControl candy = machine.pointList[0].GetChild(0).GetComponent<FoodPlateControl>();
+		Assert.Equal(FoodItemControl.FoodType.shop3_candy_yellow, candy.foodType);
+		Assert.Equal(0, machine.pointList[1].childCount);		// one candy floss a batch
+
+		GoldControl coin = Shop2Scene.serve(candy, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(0, hud.earnGolds);
+		coin.touchDown();
+		EngineHost.RunFrame();
+		Assert.Equal(10, hud.earnGolds);						// the candy floss's price at level 0
+		Assert.InRange(hud.tipGolds, 3, 7);
+		Assert.Equal(8, hud.exp);								// 36 exp over 5 dishes, rounded up
+		Assert.Empty(EngineHost.exceptions);
+	}
+}
