@@ -14,7 +14,7 @@ namespace UnityEngine
 	/// Stand-in only: drives the engine. A scene sets inspector fields before Awake; to do the same,
 	/// add components to an inactive object, assign the fields, then SetActive(true).
 	/// One frame (RunFrame) runs, in order: pending Start calls, Update, coroutines waiting on
-	/// null/WaitForSeconds/an AsyncOperation, onFrame(scaled delta), coroutines waiting on
+	/// null/WaitForSeconds/an AsyncOperation, onFrame(scaled delta), OnGUI, coroutines waiting on
 	/// WaitForEndOfFrame, the Destroy queue, then the scene loads requested so far (see SceneManager). A frame is 1/60 s of unscaled time; Time.deltaTime is that times timeScale.
 	/// Exceptions thrown inside a message, coroutine, onFrame or sceneLoaded handler are caught as in
 	/// Unity: written to standard error, added to `log` and to `exceptions`.
@@ -43,6 +43,10 @@ namespace UnityEngine
 		public static int screenWidth = 1334, screenHeight = 750;
 		/// <summary>What CrashReport.reports answers.</summary>
 		public static List<CrashReport> crashReports = new List<CrashReport>();
+		/// <summary>What the last frame's OnGUI pass drew (see GUILayout); guiClick: the button to press in the next pass (-1: none).</summary>
+		public static List<string> gui = new List<string>();
+		public static int guiClick = -1;
+		internal static int guiButtons;
 
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
@@ -75,6 +79,8 @@ namespace UnityEngine
 			screenWidth = 1334;
 			screenHeight = 750;
 			crashReports = new List<CrashReport>();
+			gui = new List<string>();
+			guiClick = -1;
 			Debug.unityLogger.logEnabled = true;
 			Application.targetFrameRate = -1;
 			Random.InitState(0);
@@ -210,6 +216,13 @@ namespace UnityEngine
 
 			EngineHost.RaiseFrame(deltaTime);
 
+			// One OnGUI pass a frame.
+			EngineHost.gui.Clear();
+			EngineHost.guiButtons = 0;
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (!b.m_destroyed && b.m_on && b.m_started) Send(b, Messages(b).onGUI);
+			EngineHost.guiClick = -1;
+
 			inEndOfFrame = true;
 			try
 			{
@@ -230,7 +243,7 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		internal sealed class MessageSet { internal MethodInfo awake, onEnable, start, update, onDisable, onDestroy; }
+		internal sealed class MessageSet { internal MethodInfo awake, onEnable, start, update, onDisable, onDestroy, onGUI; }
 
 		static readonly Dictionary<Type, MessageSet> messageCache = new Dictionary<Type, MessageSet>();
 
@@ -247,6 +260,7 @@ namespace UnityEngine
 					update = FindMessage(type, "Update"),
 					onDisable = FindMessage(type, "OnDisable"),
 					onDestroy = FindMessage(type, "OnDestroy"),
+					onGUI = FindMessage(type, "OnGUI"),
 				};
 				messageCache[type] = m;
 			}

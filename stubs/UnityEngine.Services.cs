@@ -303,13 +303,15 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption { }
 
-	/// <summary>Nothing is drawn; Button answers false.</summary>
+	/// <summary>Nothing is drawn: each call is written to EngineHost.gui ("Label text", "Button text",
+	/// "BeginHorizontal", "EndHorizontal"); the Button whose place among the frame's buttons (from 0) is
+	/// EngineHost.guiClick answers true.</summary>
 	public static class GUILayout
 	{
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
+		public static void Label(string text, params GUILayoutOption[] options) { EngineHost.gui.Add("Label " + text); }
+		public static bool Button(string text, params GUILayoutOption[] options) { EngineHost.gui.Add("Button " + text); return EngineHost.guiButtons++ == EngineHost.guiClick; }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { EngineHost.gui.Add("BeginHorizontal"); }
+		public static void EndHorizontal() { EngineHost.gui.Add("EndHorizontal"); }
 	}
 
 	public static class GL
