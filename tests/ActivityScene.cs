@@ -143,4 +143,50 @@ public static class ActivityScene
 	{
 		return new Sprite[] { new Sprite(name + "_0"), new Sprite(name + "_1"), new Sprite(name + "_2") };
 	}
+
+	/// <summary>
+	/// Starts the day's activity level as the level panel's start button does (startGame); the
+	/// shared LevelScene builds its Game and GameHUD scenes, and the HUD gets its activity parts.
+	/// Runs until the target banner has gone and the clock runs.
+	/// </summary>
+	public static bool startLevel(LevelScene.ShopBuilder shop)
+	{
+		LevelScene.hook(ActivityMananger.progress_chapter, shop);
+		SceneManager.sceneLoaded -= onSceneLoaded;
+		SceneManager.sceneLoaded += onSceneLoaded;
+		ActivityMananger.instance.startGame();
+		return EngineHost.RunUntil(() => GameHUD.instance && !GameHUD.instance.isPauseGame && !GameHUD.instance.p_tagert.gameObject.activeSelf, 30f);
+	}
+
+	static void onSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (scene.name == LoadLevel.SceneName.GameHUD.ToString()) activityHUD(GameHUD.instance);
+	}
+
+	/// <summary>The GameHUD's activity parts: the end panel with its buttons, the five level stands and the arrow.</summary>
+	static void activityHUD(GameHUD hud)
+	{
+		Transform e = hud.p_activityEnd.transform;
+		hud.spine_activityEnd = GameBoot.make<SkeletonGraphic>(e, "spine_activityEnd");
+		hud.i_endLoseTips = GameBoot.obj(e, "i_endLoseTips");
+		hud.i_retryBack = GameBoot.obj(e, "i_retryBack");
+		hud.i_quitTips = GameBoot.obj(e, "i_quitTips");
+		hud.b_close = GameBoot.obj(e, "b_close");
+		hud.b_closeQuit = GameBoot.obj(e, "b_closeQuit");
+		hud.b_quitActivity = GameBoot.obj(e, "b_quitActivity");
+		hud.b_continueActivity = GameBoot.obj(e, "b_continueActivity");
+		hud.b_retryActivity = GameBoot.obj(e, "b_retryActivity");
+		hud.i_arrow = GameBoot.make<Image>(e, "i_arrow");
+		hud.spx_arrow = new Sprite[] { new Sprite("arrow_0"), new Sprite("arrow_1") };
+		hud.spine_levelList = new SkeletonGraphic[5];
+		hud.i_pointTaizi = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			hud.spine_levelList[i] = GameBoot.make<SkeletonGraphic>(e, "spine_level" + (i + 1));
+			hud.i_pointTaizi[i] = GameBoot.obj(e, "i_pointTaizi" + i);
+		}
+		GameObject retry = GameBoot.obj(hud.transform, "b_retry");
+		retry.AddComponent<Image>();
+		hud.b_retry = retry.AddComponent<Button>();
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -219,5 +220,179 @@ public class ActivityTests
 		int progress = ActivityChongciManager.progress_num;
 		ActivityChongciManager.updateChongciProgress(ActivityChongciManager.chongciData[ActivityChongciManager.progress_chongci].type, 5);
 		Assert.Equal(progress, ActivityChongciManager.progress_num);
+	}
+
+	// The event's first day: chapter 0, shop 1.
+	static readonly DateTime day0 = new DateTime(2019, 6, 4, 10, 0, 0);
+
+	/// <summary>Opens the activity panel and the level panel, and starts the level.</summary>
+	static GameHUD startLevel(ActivityMananger a)
+	{
+		a.showActivity();
+		a.showActivityLevelInfor();
+		Assert.True(ActivityScene.startLevel(Shop1Scene.build));
+		return GameHUD.instance;
+	}
+
+	static bool activityEndShown()
+	{
+		return EngineHost.RunUntil(() => GameHUD.instance.p_activityEnd.activeSelf, 120f);
+	}
+
+	/// <summary>
+	/// Waits for a guest who ordered a sandwich or a meatball box, cooks it, plates it and drags the
+	/// plate onto the guest, as the touches do; takes the coin.
+	/// </summary>
+	static void serve(FoodItemControl.FoodType food, HashSet<GuestControl> served)
+	{
+		Shop1MakeFoodManager k = Shop1Scene.kitchen;
+		bool meatball = food == FoodItemControl.FoodType.wanzi;
+		Transform spot = null;
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			foreach (Transform s in GuestManager.instance.guestsList)
+			{
+				GuestControl g = s.childCount > 0 ? s.GetChild(0).GetComponent<GuestControl>() : null;
+				if (g && g.viewNeedFood.activeSelf && !served.Contains(g) && g.needFoodType.Length == 1 && g.needFoodType[0] == food) { spot = s; guest = g; }
+			}
+			return guest;
+		}, 60f));
+		served.Add(guest);
+		if (meatball) k.createKaoWanzi(); else k.createKaoPeigen();
+		Transform grill = (meatball ? k.group_wanziM : k.group_peigenM)[0].transform;
+		Assert.True(EngineHost.RunUntil(() => grill.GetChild(0).GetComponent<FoodItemControl>().getFoodState() == 1, 10f));
+		FoodItemControl cooked = grill.GetChild(0).GetComponent<FoodItemControl>();
+		if (meatball) k.creatWanziBox(); else k.createPeigenPanzi();
+		EngineHost.RunFrame();
+		FoodPlateControl plate = (meatball ? k.group_wanziR : k.group_hanbaoR)[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		cooked.touchDown();
+		cooked.drag();
+		plate.enter();
+		cooked.touchUp();
+		plate.exit();
+		plate.touchDown();
+		plate.drag();
+		guest.enter();
+		plate.touchUp();
+		EngineHost.RunFrame();
+		GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, spot)].GetChild(0).GetComponent<GoldControl>().touchDown();
+		EngineHost.RunFrame();
+	}
+
+	[Fact]
+	public void ActivityLevelPlaysOnTheActivitysShopAndALossAtTheFirstLevelRetriesFree()
+	{
+		string prefs = ActivityScene.bootAt(day0);
+		ActivityMananger a = ActivityScene.activityPanel();
+		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
+		a.showActivity();
+		Assert.True(a.b_start.activeSelf);
+		Assert.Equal("本次挑战店铺：汉堡店", a.t_shopName.text);
+		a.showActivityLevelInfor();
+		Assert.Equal("第1关", a.t_levelName.text);
+		Assert.Equal("目标：62", a.t_targetValue.text);
+		Assert.True(ActivityScene.startLevel(Shop1Scene.build));
+		GameHUD hud = GameHUD.instance;
+		Assert.Equal("Game1", LoadLevel.sceneName);
+		Assert.Same(ActivityMananger.activity_shopBean[0], GameBean.getShopBean());
+		Assert.Equal(62, GameManager.instance.data_targetGolds);
+		Assert.Equal("5", hud.t_lastPeopleNum.text);	// 4, and one from the activity shop's decoration
+		Assert.False(hud.b_retry.interactable);
+
+		// The activity's shop is upgraded: its sandwich sells at the level-2 price.
+		serve(FoodItemControl.FoodType.sanmingzhi, new HashSet<GuestControl>());
+		Assert.Equal(14, hud.earnGolds);
+
+		// The others are not served: the round ends under its target.
+		Assert.True(activityEndShown());
+		Assert.True(hud.b_retryActivity.activeSelf);
+		Assert.False(hud.b_continueActivity.activeSelf);
+		Assert.True(hud.i_endLoseTips.activeSelf);
+		Assert.False(hud.i_retryBack.activeSelf);
+		Assert.Equal(0, ActivityMananger.progress_level);
+		Assert.Equal(1, PlayerPrefs.GetInt("isJoinGame_dwj"));
+		Assert.Equal(golds, GameBean.playerGolds);      // the activity's coins stay in the activity
+
+		hud.retry_activity();
+		Assert.Equal(gems, GameBean.playerGems);
+		Assert.True(a.p_activityLevelInfor.activeSelf);
+		a.startGame();
+		Assert.True(EngineHost.RunUntil(() => GameHUD.instance && GameHUD.instance != hud && GameHUD.instance.p_tagert != null, 10f));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void ALossAfterTheFirstLevelCostsTwentyGemsToRetry()
+	{
+		ActivityScene.bootAt(day0);
+		ActivityMananger a = ActivityScene.activityPanel();
+		ActivityMananger.progress_level = 2;
+		GameHUD hud = startLevel(a);
+		Assert.Equal(75, GameManager.instance.data_targetGolds);
+		Assert.True(activityEndShown());
+		Assert.True(hud.i_retryBack.activeSelf);
+		GameBean.addPlayerGems(25 - GameBean.playerGems);
+
+		hud.retry_activity();
+		Assert.Equal(5, GameBean.playerGems);
+		Assert.True(a.p_activityLevelInfor.activeSelf);
+		Assert.Equal("第3关", a.t_levelName.text);
+
+		// Without 20 gems the market's prompt opens instead.
+		MarketControl.instance.p_notEnoughGems = GameBoot.obj(MarketControl.instance.MarktingCanvas.transform, "p_notEnoughGems", false);
+		hud.retry_activity();
+		Assert.Equal(5, GameBean.playerGems);
+		Assert.True(MarketControl.instance.p_notEnoughGems.activeSelf);
+	}
+
+	[Fact]
+	public void ClosingALostActivityLevelAsksThenQuitsToTheLobby()
+	{
+		ActivityScene.bootAt(day0);
+		ActivityMananger a = ActivityScene.activityPanel();
+		GameHUD hud = startLevel(a);
+		Assert.True(activityEndShown());
+		hud.closeActivityEnd();
+		Assert.True(hud.b_quitActivity.activeSelf);
+		Assert.True(hud.i_quitTips.activeSelf);
+		hud.closeQuit();
+		Assert.True(hud.b_retryActivity.activeSelf);
+
+		hud.closeActivityEnd();
+		hud.quitActivity(false);
+		Assert.False(ActivityMananger.isPlayActivityMode);
+		Assert.Equal("Lobby", LoadLevel.sceneName);
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Lobby", 10f));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void AWonActivityLevelMovesToTheNextAndContinuesThere()
+	{
+		ActivityScene.bootAt(day0);
+		ActivityMananger a = ActivityScene.activityPanel();
+		GameHUD hud = startLevel(a);
+		// Guests 0 and 4 order sandwiches, guest 1 a meatball; the others drinks and popcorn.
+		var served = new HashSet<GuestControl>();
+		serve(FoodItemControl.FoodType.sanmingzhi, served);
+		serve(FoodItemControl.FoodType.wanzi, served);
+		serve(FoodItemControl.FoodType.sanmingzhi, served);
+		Assert.InRange(hud.earnGolds + hud.tipGolds, 44, 62);
+
+		Assert.True(activityEndShown());
+		Assert.True(hud.b_continueActivity.activeSelf);
+		Assert.False(hud.b_retryActivity.activeSelf);
+		Assert.Equal(1, ActivityMananger.progress_level);
+		Assert.Equal(1, PlayerPrefs.GetInt("progress_level_dwj"));
+		Assert.Equal(0, ActivityMananger.getAwardeState());
+
+		hud.continueActicity();
+		Assert.True(a.p_activityLevelInfor.activeSelf);
+		Assert.Equal("第2关", a.t_levelName.text);
+		a.startGame();
+		Assert.True(EngineHost.RunUntil(() => GameHUD.instance && GameHUD.instance != hud, 10f));
+		Assert.True(ActivityMananger.isPlayActivityMode);
+		Assert.Empty(EngineHost.exceptions);
 	}
 }
