@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Shop 6 (chapter 5): its second level, whose guests order pineapple from the pineapple machine
+/// (the first level plays the shop's tutorial, GuideShop6).
+/// </summary>
+public class Shop6Tests
+{
+	[Fact]
+	public void APineappleFromTheMachineServedToAGuestPaysItsPrice()
+	{
+		TestGame.boot();
+		Assert.True(LevelScene.play(5, 1, Shop6Scene.build));
+		Transform slot = Shop6Scene.machine.group_canwei_boluorou[0].transform;
+		Shop6Scene.machine.startWorking();
+		Assert.True(EngineHost.RunUntil(() => slot.childCount > 0, 10f));
+		EngineHost.RunFrame();
+		Assert.Equal(1, Shop6Scene.machine.group_canwei_boluorou[1].transform.childCount);	// two portions a run at level 0
+		FoodPlate6Control pineapple = slot.GetChild(0).GetComponent<FoodPlate6Control>();
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = Shop456.waitingGuest()), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluo }, guest.needFoodType);
+		GoldControl coin = Shop456.serve(pineapple, guest);
+		Assert.False(pineapple);
+		Assert.Equal(0, slot.childCount);
+		Assert.Equal(1, GameManager.guestCount);
+
+		coin.touchDown();
+		EngineHost.RunFrame();
+		GameHUD hud = GameHUD.instance;
+		Assert.Equal(10, hud.earnGolds);		// the pineapple's price at upgrade level 0
+		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
+		Assert.Empty(EngineHost.exceptions);
+	}
+}
