@@ -4,8 +4,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The Dragon Boat activity (2019-06-04 to 06-10), its sign-in and packs, the children's-day pack, the chongci event.</summary>
-public class ActivityTests
+public class ActivityTests : IDisposable
 {
+	// Activity mode is a static the game keeps; a new run of the game starts outside it.
+	public void Dispose()
+	{
+		ActivityMananger.isPlayActivityMode = false;
+	}
+
 	// Day index 1 of the event; 13 h 40 m 30 s left in the day, 4 days 13 h 40 m 30 s in the event.
 	static readonly DateTime day1 = new DateTime(2019, 6, 5, 10, 19, 30);
 
