@@ -51,6 +51,7 @@ public class SdkContorl : MonoBehaviour
 				break;
 			}
 		}
+		if (result != 0) isChaozhiLibao = false;	// a value pack not paid is no longer pending
 		if (result == 0) {
 			successCallBack (iapEventData);
 			TRPlatform.StatisticsCustomEvent (iapEventData.iapName + ":购买成功");

@@ -1,0 +1,258 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The market canvas as the Lobby scene holds it, put onto the boot's MarketControl: the tab panels,
+/// the not-enough prompts, the free-gem button, and the items of the gem, gold and gift tabs, the
+/// starter, limited-time and value packs, the 7-day pack and the piggy bank; plus the resource bar,
+/// the tip and reward pop-ups, and the lobby's piggy and pack buttons. Products come from the data
+/// files. Only the fields the market's code reads are assigned.
+/// </summary>
+public static class MarketScene
+{
+	public static ResourceUiControl bar;
+	public static MarketItemControl gem, gold, freeGems, xinshou;
+	/// <summary>Limited-time items, slot i = GameBean.isBuytehuiItem[i].</summary>
+	public static MarketItemControl[] tehui;
+	public static Market7PackageItem item7;
+	public static Market7Package package7;
+	public static MarketPiggy piggy;
+	public static LobbyControl lobby;
+
+	static GameObject go(Transform parent, string name, bool active = true) { return GameBoot.obj(parent, name, active); }
+	static Text text(Transform parent, string name) { return GameBoot.make<Text>(parent, name); }
+	static Image image(Transform parent, string name) { return GameBoot.make<Image>(parent, name); }
+
+	static T[] list<T>(Func<int, T> make, int count)
+	{
+		T[] items = new T[count];
+		for (int i = 0; i < count; i++) items[i] = make(i);
+		return items;
+	}
+
+	static Sprite[] sprites(string name, int count) { return list(i => new Sprite(name + "_" + i), count); }
+
+	/// <summary>A product of the market items' list, by key.</summary>
+	public static IAPSettings product(string key)
+	{
+		return Array.Find(GameBoot.iap("MarketItemControl/iapData"), p => p.iapKey == key);
+	}
+
+	/// <summary>The store's answer, as the native side sends it: "result,productId".</summary>
+	public static void storeAnswers(string productId, int result = 0)
+	{
+		GameBoot.root.transform.Find("TRPlatform").GetComponent<TRPlatform>().onPurchaseItemComplete(result + "," + productId);
+	}
+
+	/// <summary>The rewarded video ends, as the native side reports it.</summary>
+	public static void videoFinishes()
+	{
+		GameBoot.root.transform.Find("TRPlatform").GetComponent<TRPlatform>().onFinishWatchVideo("");
+	}
+
+	/// <summary>The newest tip TipsManager.showTipes put up, or null.</summary>
+	public static string lastTip()
+	{
+		Transform t = TipsManager.instance.transform;
+		for (int i = t.childCount - 1; i >= 0; i--)
+		{
+			TipsControl tip = t.GetChild(i).GetComponent<TipsControl>();
+			if (tip) return tip.t_infor.text;
+		}
+		return null;
+	}
+
+	public static void build()
+	{
+		FrameworkInit.instance.mat_grey = new Material();
+		popups();
+
+		MarketControl m = MarketControl.instance;
+		Transform market = m.p_market.transform;
+		m.p_gold = go(market, "p_gold");
+		m.p_gem = go(market, "p_gem");
+		m.p_gift = go(market, "p_gift");
+		m.i_gold_icon1 = go(market, "i_gold_icon1");
+		m.i_gold_icon2 = go(market, "i_gold_icon2");
+		m.i_gem_icon1 = go(market, "i_gem_icon1");
+		m.i_gem_icon2 = go(market, "i_gem_icon2");
+		m.i_giftBag_icon1 = go(market, "i_giftBag_icon1");
+		m.i_giftBag_icon2 = go(market, "i_giftBag_icon2");
+		m.i_noadsInfor = go(market, "i_noadsInfor");
+		m.p_notEnoughGems = go(m.transform, "p_notEnoughGems", false);
+		m.p_sdj_libao = go(m.transform, "p_sdj_libao", false);
+		m.b_getFreeGem = image(m.p_ui.transform, "b_getFreeGem");
+		m.t_getFreeGemCdTime = text(m.b_getFreeGem.transform, "t_getFreeGemCdTime");
+
+		Transform gems = m.p_gem.transform;
+		m.grid_gems = GameBoot.make<GridLayoutGroup>(gems, "grid_gems");
+		m.i_gemsLight = go(gems, "i_gemsLight");
+		m.p_gemItem_0 = go(gems, "p_gemItem_0");
+		gem = item(m.grid_gems.transform, "iap_gem_1", MarketItemControl.MarketType.purchase);
+		freeGems = item(m.grid_gems.transform, "free_gems", MarketItemControl.MarketType.free_gems);
+		gold = item(m.p_gold.transform, "iap_gold_3", MarketItemControl.MarketType.gold);
+
+		xinshou = item(m.p_xinshoulibao.transform, "iap_gift_noob", MarketItemControl.MarketType.purchase);
+		tehui = new MarketItemControl[] {
+			item(m.p_xianshitehui.transform, "iap_gold_3_sale", MarketItemControl.MarketType.gold, 0),
+			item(m.p_xianshitehui.transform, "iap_gold_5_sale", MarketItemControl.MarketType.gold, 1),
+			item(m.p_xianshitehui.transform, "iap_gem_4_sale", MarketItemControl.MarketType.purchase, 2),
+			item(m.p_xianshitehui.transform, "iap_gem_6_sale", MarketItemControl.MarketType.purchase, 3),
+			item(m.p_xianshitehui.transform, "iap_gift_1_sale", MarketItemControl.MarketType.purchase, 4),
+		};
+
+		valuePack(m.p_chaozhilibao);
+		sevenDay(m);
+		piggyBank(m);
+		buildLobby();
+		buildBar();
+	}
+
+	/// <summary>A market item; built off so its fields are in place before it wakes.</summary>
+	static MarketItemControl item(Transform parent, string key, MarketItemControl.MarketType type, int index = -1)
+	{
+		GameObject o = go(parent, key, false);
+		MarketItemControl c = o.AddComponent<MarketItemControl>();
+		c.type = type;
+		c.index = index;
+		c.iapData = product(key);
+		c.t_price = text(image(o.transform, "i_price").transform, "t_price");
+		c.t_name = text(o.transform, "t_name");
+		text(image(o.transform, "b_buy").transform, "t_nameFree");
+		o.SetActive(true);
+		return c;
+	}
+
+	/// <summary>The tip prefab and the reward pop-up's rows (gold, gem, three props).</summary>
+	static void popups()
+	{
+		TipsControl tip = GameBoot.make<TipsControl>(null, "pb_tips");
+		tip.t_infor = text(tip.transform, "t_infor");
+		EngineHost.MarkAsPrefab(tip.gameObject);
+		TipsManager.instance.pb_tips = tip.gameObject;
+
+		GetResControl res = GetResControl.instance;
+		Transform r = MarketControl.instance.p_getres.transform;
+		res.cg = image(r, "cg");
+		res.i_item = list(i => go(r, "i_item_" + i, false), 5);
+		res.t_item = list(i => text(res.i_item[i].transform, "t_item"), 5);
+		res.tr_item = list(i => go(r, "tr_item_" + i).transform, 5);
+		res.eff_ = list(i => go(res.transform, "eff_" + i, false), 6);
+		res.eff_boxOpen = go(r, "eff_boxOpen");
+	}
+
+	/// <summary>The value pack's panel (MarketControl.p_chaozhilibao): three tiers by money spent.</summary>
+	static void valuePack(MarketTeHuiControl pack)
+	{
+		Transform t = pack.transform;
+		pack.iapData = GameBoot.iap("MarketTeHuiControl/iapData");
+		pack.iapOriginal = GameBoot.iap("MarketTeHuiControl/iapOriginal");
+		pack.t_price = text(t, "t_price");
+		pack.t_price_original = text(t, "t_price_original");
+		pack.i_pic ??= list(i => go(t, "i_pic_" + i), 3);
+		pack.i_qiqiu2 ??= go(t, "i_qiqiu2");
+		pack.i_piaodai1 ??= go(t, "i_piaodai1");
+		pack.i_piaodai2 ??= go(t, "i_piaodai2");
+		pack.t_getCdTime ??= text(t, "t_getCdTime");
+	}
+
+	/// <summary>The gift tab's 7-day item and its claim panel (MarketControl.p_7dayPackage).</summary>
+	static void sevenDay(MarketControl m)
+	{
+		GameObject o = go(m.p_gift.transform, "Market7PackageItem", false);
+		item7 = o.AddComponent<Market7PackageItem>();
+		item7.mIapData = GameBoot.iap("Market7PackageItem/mIapData")[0];
+		item7.mBtnSpr = sprites("btn7", 2);
+		item7.mBtnBuy = GameBoot.make<Button>(o.transform, "mBtnBuy");
+		item7.mBtnBuy.gameObject.AddComponent<Image>();
+		item7.mTimeImg = image(o.transform, "mTimeImg");
+		item7.mBtnTimeTxt = text(o.transform, "mBtnTimeTxt");
+		item7.mBtnTitleTxt = text(o.transform, "mBtnTitleTxt");
+		item7.mSubTitle = text(o.transform, "mSubTitle");
+		item7.mTitle = text(o.transform, "mTitle");
+		o.SetActive(true);
+
+		GameObject p = go(m.transform, "p_7dayPackage", false);
+		m.p_7dayPackage = p;
+		package7 = p.AddComponent<Market7Package>();
+		package7.MarktingCanvas = m.MarktingCanvas;
+		package7.mTitle = text(p.transform, "mTitle");
+		package7.mNumAll = text(p.transform, "mNumAll");
+		package7.mCardSpr = sprites("card", 3);
+		package7.mTextColor = new Color[] { Color.white, new Color(1, 1, 0), new Color(0.5f, 0.5f, 0.5f) };
+		package7.mImgCard = list(i => image(p.transform, "card_" + i), 7);
+		foreach (Image card in package7.mImgCard) card.gameObject.AddComponent<Button>();
+		package7.mImgSign = list(i => go(package7.mImgCard[i].transform, "sign"), 7);
+		package7.mColorTxt = list(i => GameBoot.make<CircleOutline>(package7.mImgCard[i].transform, "day"), 7);
+		package7.mGet = GameBoot.make<Button>(p.transform, "mGet");
+		package7.mGet.gameObject.AddComponent<Image>();
+		package7.mGetTitle = text(package7.mGet.transform, "mGetTitle");
+	}
+
+	/// <summary>The piggy-bank panel (MarketControl.mPiggy).</summary>
+	static void piggyBank(MarketControl m)
+	{
+		GameObject p = go(m.transform, "mPiggy", false);
+		m.mPiggy = p;
+		Transform t = p.transform;
+		piggy = p.AddComponent<MarketPiggy>();
+		piggy.mMarketCanves = m.MarktingCanvas;
+		piggy.mHelp = go(t, "mHelp");
+		piggy.mPiggyBack = go(t, "mPiggyBack");
+		piggy.mBtnBugGet = GameBoot.make<Button>(t, "mBtnBugGet");
+		piggy.mBtnBugGet.gameObject.AddComponent<Image>();
+		piggy.mBtnGetTxt = text(piggy.mBtnBugGet.transform, "mBtnGetTxt");
+		piggy.mBtnBuyTxt = text(piggy.mBtnBugGet.transform, "mBtnBuyTxt");
+		piggy.mGemNum = text(t, "mGemNum");
+		piggy.mFullLab = go(t, "mFullLab");
+		piggy.mLostObj = go(t, "mLostObj");
+		piggy.mLossGemTxt = text(piggy.mLostObj.transform, "mLossGemTxt");
+		piggy.mTips = text(t, "mTips");
+		piggy.mIapData = GameBoot.iap("MarketPiggy/mIapData")[0];
+	}
+
+	/// <summary>
+	/// The lobby's market buttons, timers and piggy icon. Its own build (Start → init: map, guide,
+	/// sign-in, ...) is the lobby's job and is left out: the script stays off, so only Awake runs and
+	/// the market's calls into it (resumeLobby's timers, piggy UI, pack buttons) work as written.
+	/// </summary>
+	static void buildLobby()
+	{
+		GameObject o = go(null, "Lobby", false);
+		Transform t = o.transform;
+		lobby = o.AddComponent<LobbyControl>();
+		lobby.enabled = false;
+		lobby.b_xinshou = go(t, "b_xinshou");
+		lobby.b_xianshitehui = go(t, "b_xianshitehui");
+		lobby.b_chaozhiLibao = go(t, "b_chaozhiLibao");
+		lobby.t_xinshouTime = text(t, "t_xinshouTime");
+		lobby.t_tehuiTime = text(t, "t_tehuiTime");
+		lobby.t_chaozhiLibaoTime = text(t, "t_chaozhiLibaoTime");
+		lobby.mPiggyIcon = image(t, "mPiggyIcon").gameObject;
+		lobby.mPiggyShake = lobby.mPiggyIcon.AddComponent<Animation>();
+		lobby.mPiggyEmpty = new Sprite("piggy_empty");
+		lobby.mPiggyFull = new Sprite("piggy_full");
+		lobby.mProcess = image(t, "mProcess");
+		lobby.mProcessTxt = text(t, "mProcessTxt");
+		lobby.p_p_achievement = go(t, "p_p_achievement", false);
+		lobby.p_setting = go(t, "p_setting", false);
+		lobby.p_buyShop = go(t, "p_buyShop", false);
+		o.SetActive(true);
+		MarketControl.instance.p_ui.SetActive(true);	// as LobbyControl.init does
+	}
+
+	static void buildBar()
+	{
+		GameObject o = go(MarketControl.instance.p_ui.transform, "ResourceUi", false);
+		Transform t = o.transform;
+		bar = o.AddComponent<ResourceUiControl>();
+		bar.t_gold = text(t, "t_gold");
+		bar.t_gem = text(t, "t_gem");
+		bar.t_exp = text(t, "t_exp");
+		bar.t_lv = text(t, "t_lv");
+		bar.i_expLine = image(t, "i_expLine");
+		bar.eff_levelup = go(t, "eff_levelup");
+		o.SetActive(true);
+	}
+}
