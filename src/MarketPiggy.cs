@@ -256,9 +256,10 @@ public class MarketPiggy : MonoBehaviour
         GameBean.indexPiggy++;
 
         //indexPiggy 大于 储存罐的个数，储存罐功能 关闭
-        if (GameBean.indexPiggy > GameData.mPiggyBankDic.Count)
+        if (GameBean.indexPiggy >= GameData.mPiggyBankDic.Count)
         {
             GameBean.isFinishPiggy = 1;
+            GameBean.indexPiggy--;  // stays on the last jar, marked bought: no jar past it is read
             LobbyControl.instance.hidePiggyIcon();
         }
         GameBean.savePiggy();

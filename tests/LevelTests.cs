@@ -61,7 +61,7 @@ public class LevelTests
 	}
 
 	/// <summary>Keeps the grills busy, serves every guest as it comes and takes each coin at once.</summary>
-	static void playWell(int guests)
+	internal static void playWell(int guests)
 	{
 		for (int served = 0; served < guests; served++)
 		{

@@ -118,8 +118,12 @@ public static class MarketScene
 		c.index = index;
 		c.iapData = product(key);
 		c.t_price = text(image(o.transform, "i_price").transform, "t_price");
-		c.t_name = text(o.transform, "t_name");
-		text(image(o.transform, "b_buy").transform, "t_nameFree");
+		Image buy = image(o.transform, "b_buy");
+		if (type == MarketItemControl.MarketType.free_gems)
+		{
+			c.t_name = text(o.transform, "t_name");
+			text(buy.transform, "t_nameFree");
+		}
 		o.SetActive(true);
 		return c;
 	}
@@ -147,14 +151,7 @@ public static class MarketScene
 	{
 		Transform t = pack.transform;
 		pack.iapData = GameBoot.iap("MarketTeHuiControl/iapData");
-		pack.iapOriginal = GameBoot.iap("MarketTeHuiControl/iapOriginal");
 		pack.t_price = text(t, "t_price");
-		pack.t_price_original = text(t, "t_price_original");
-		pack.i_pic ??= list(i => go(t, "i_pic_" + i), 3);
-		pack.i_qiqiu2 ??= go(t, "i_qiqiu2");
-		pack.i_piaodai1 ??= go(t, "i_piaodai1");
-		pack.i_piaodai2 ??= go(t, "i_piaodai2");
-		pack.t_getCdTime ??= text(t, "t_getCdTime");
 	}
 
 	/// <summary>The gift tab's 7-day item and its claim panel (MarketControl.p_7dayPackage).</summary>
@@ -228,16 +225,12 @@ public static class MarketScene
 		lobby.b_chaozhiLibao = go(t, "b_chaozhiLibao");
 		lobby.t_xinshouTime = text(t, "t_xinshouTime");
 		lobby.t_tehuiTime = text(t, "t_tehuiTime");
-		lobby.t_chaozhiLibaoTime = text(t, "t_chaozhiLibaoTime");
 		lobby.mPiggyIcon = image(t, "mPiggyIcon").gameObject;
 		lobby.mPiggyShake = lobby.mPiggyIcon.AddComponent<Animation>();
 		lobby.mPiggyEmpty = new Sprite("piggy_empty");
 		lobby.mPiggyFull = new Sprite("piggy_full");
 		lobby.mProcess = image(t, "mProcess");
 		lobby.mProcessTxt = text(t, "mProcessTxt");
-		lobby.p_p_achievement = go(t, "p_p_achievement", false);
-		lobby.p_setting = go(t, "p_setting", false);
-		lobby.p_buyShop = go(t, "p_buyShop", false);
 		o.SetActive(true);
 		MarketControl.instance.p_ui.SetActive(true);	// as LobbyControl.init does
 	}

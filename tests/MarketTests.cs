@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -200,6 +201,60 @@ public class MarketTests
 		Assert.Equal(0, GameBean.isBuy7Day);
 		Assert.Equal(0, GameBean.gemsDay);
 		Assert.Equal(0, PlayerPrefs.GetInt("isBuy7Day", -1));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	/// <summary>The piggy panel opened from the lobby's icon, with the jar's gems set full.</summary>
+	static MarketPiggy openFullJar()
+	{
+		GameBean.hadPiggyGems = GameData.mPiggyBankDic[GameBean.indexPiggy + 1].ceiling;
+		MarketScene.lobby.onClick_showPiggy();
+		return MarketScene.piggy;
+	}
+
+	[Fact]
+	public void PiggyFillsFromServedGuestsIsBoughtAndPaysOutPastTheLastJar()
+	{
+		TestGame.boot();
+		GameBean.hadPiggyGems = 98;
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		LevelTests.playWell(2);
+		Assert.Equal(99, GameBean.hadPiggyGems);		// a gem for every second guest served
+		EngineHost.RunFrames(60);						// the coins' exp balls land
+		GameHUD.instance.backToLobby();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby" && !LoadingHUDControl.instance, 30f));
+		MarketScene.build();
+
+		int gems = GameBean.playerGems;
+		MarketScene.lobby.onClick_showPiggy();
+		MarketPiggy piggy = MarketScene.piggy;
+		Assert.Equal("99/100", piggy.mGemNum.text);
+		Assert.True(piggy.mBtnBugGet.enabled);
+		piggy.onClick_Buy_Get();
+		Assert.Equal(gems, GameBean.playerGems);
+		MarketScene.storeAnswers("iap_gem_piggy");
+		Assert.Equal(gems + 99, GameBean.playerGems);
+		Assert.Equal(6, GameBean.totalPrice);
+		Assert.Equal("0/300", piggy.mGemNum.text);
+
+		piggy.onClick_Close();
+		openFullJar().onClick_Buy_Get();
+		MarketScene.storeAnswers("iap_gem_piggy");
+		piggy.onClick_Close();
+		openFullJar().onClick_Buy_Get();
+		MarketScene.storeAnswers("iap_gem_piggy");
+		Assert.Equal(gems + 99 + 300 + 500, GameBean.playerGems);
+		Assert.Equal(6 + 12 + 18, GameBean.totalPrice);
+		Assert.Equal(1, GameBean.isFinishPiggy);
+		Assert.False(MarketScene.lobby.mPiggyIcon.activeSelf);
+		EngineHost.RunFrames(300);						// the reward pop-up plays out
+		Assert.Empty(EngineHost.exceptions);
+
+		// Past the last jar: the lobby's piggy bar and served guests no longer reach a jar.
+		MarketScene.lobby.updatePiggyUI();
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		LevelTests.playWell(2);
+		Assert.Equal(0, GameBean.hadPiggyGems);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
