@@ -255,7 +255,7 @@ public class MarketPiggy : MonoBehaviour
 
         GameBean.indexPiggy++;
 
-        //indexPiggy 大于 储存罐的个数，储存罐功能 关闭
+        //indexPiggy 到达 储存罐的个数，储存罐功能 关闭
         if (GameBean.indexPiggy >= GameData.mPiggyBankDic.Count)
         {
             GameBean.isFinishPiggy = 1;
