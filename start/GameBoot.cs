@@ -18,8 +18,7 @@ public static class GameBoot
     /// <summary>A fresh engine with the boot scenes hooked in, and the first scene's Bootstrap.</summary>
     public static void boot(string prefsPath = null)
     {
-        // The last game's managers close first: their OnDestroy drops their static event handlers
-        // (SdkContorl's store callback would otherwise pay into the next game too).
+        // A former boot's managers go as on quitting (OnDestroy), taking their static-event handlers.
         if (root) UnityEngine.Object.DestroyImmediate(root);
         EngineHost.Reset(prefsPath);
         SceneManager.sceneLoaded -= onSceneLoaded;
