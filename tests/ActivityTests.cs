@@ -45,7 +45,7 @@ public class ActivityTests : IDisposable
 	[Fact]
 	public void DayRewardGrantsTheChaptersRowOnce()
 	{
-		string prefs = ActivityScene.bootAt(day1);
+		ActivityScene.bootAt(day1);
 		ActivityMananger a = ActivityScene.activityPanel();
 		GetResControl res = ActivityScene.rewardPopup();
 		// The day's five levels are cleared: the panel offers the reward.
@@ -289,7 +289,7 @@ public class ActivityTests : IDisposable
 	[Fact]
 	public void ActivityLevelPlaysOnTheActivitysShopAndALossAtTheFirstLevelRetriesFree()
 	{
-		string prefs = ActivityScene.bootAt(day0);
+		ActivityScene.bootAt(day0);
 		ActivityMananger a = ActivityScene.activityPanel();
 		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
 		a.showActivity();

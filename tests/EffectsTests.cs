@@ -84,7 +84,7 @@ public class EffectsTests
 	[Fact]
 	public void ClosingTheLevelUpPanelPaysTheLevelsReward()
 	{
-		string prefs = TestGame.boot();
+		TestGame.boot();
 		TipsManager tips = TipsManager.instance;
 		GameBean.addPlayerExp(100);
 		EngineHost.RunFrames(70);
