@@ -33,6 +33,9 @@ public class FoodPlate2Control : FoodPlateControl
 						TaskShop.updateChapterTask("1_8");
 					}
 					break;
+				default:
+					GameManager.saleFood(foodType);
+					break;
 				}
 			}
 			else

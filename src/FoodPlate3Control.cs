@@ -25,6 +25,7 @@ public class FoodPlate3Control : FoodPlateControl
         {
             if (GameManager.instance.tempGuest.isEat(this))
             {
+                GameManager.saleFood(foodType);
                 Destroy(gameObject);
             }
             else

@@ -22,6 +22,7 @@ public class FoodPlate4Control : FoodPlateControl
     public override void touchUp(){
         if(GameManager.instance.tempGuest){
             if(GameManager.instance.tempGuest.isEat(this)){
+                GameManager.saleFood(foodType);
                 Destroy(gameObject);
             }else{
                 resetPoint();

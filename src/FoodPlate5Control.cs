@@ -22,6 +22,7 @@ public class FoodPlate5Control : FoodPlateControl
         {
             if (GameManager.instance.tempGuest.isEat(this))
             {
+                GameManager.saleFood(foodType);
                 destroyFood();
             }
             else

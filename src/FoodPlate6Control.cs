@@ -54,6 +54,7 @@ public class FoodPlate6Control : FoodPlateControl
         {
             if (GameManager.instance.tempGuest.isEat(this))
             {
+                GameManager.saleFood(foodType);
                 destroyFood();
             }
         }

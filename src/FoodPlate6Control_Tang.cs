@@ -23,7 +23,6 @@ public class FoodPlate6Control_Tang : FoodPlateControl
         {
             if (GameManager.instance.tempGuest.isEat(this))
             {
-                // Only this bowl reports a sale itself on serving.
                 GameManager.saleFood(foodType);
                 destroyFood();
             }

@@ -40,6 +40,7 @@ public class FoodPlateIceCreamControl : FoodPlateControl
         {
             if (GameManager.instance.tempGuest.isEat(this))
             {
+                GameManager.saleFood(foodType);
                 Destroy(gameObject);
             }
             else

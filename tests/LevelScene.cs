@@ -297,7 +297,7 @@ public static class Shop1Scene
 	}
 
 	/// <summary>A raw food that cooks on a grill: its image per state, and its timer images.</summary>
-	static GameObject food(Transform prefabs, string name, FoodItemControl.FoodType type, ShopUpgradeData data)
+	public static GameObject food(Transform prefabs, string name, FoodItemControl.FoodType type, ShopUpgradeData data)
 	{
 		FoodItemControl food = GameBoot.make<FoodItemControl>(prefabs, name);
 		Transform t = food.transform;

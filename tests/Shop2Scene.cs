@@ -3,10 +3,10 @@ using UnityEngine.UI;
 using Spine.Unity;
 
 /// <summary>
-/// Shop 2's kitchen (chapter 1): the plate seats, grills and sausage machines as
-/// Shop2MakeFoodManager reads them, and the oyster station. Its data are the chapter's
-/// ShopUpgradeData: 1_0 grill, 1_1 plate, 1_2 plate seats, 1_3 sausage machine, 1_6 oyster
-/// station, 1_7 oyster.
+/// Shop 2's kitchen (chapter 1): the plate seats, grills (with their raw meat) and sausage machines
+/// as Shop2MakeFoodManager reads them, and the oyster station. Its data are the chapter's
+/// ShopUpgradeData: 1_0 grill, 1_1 plate and its meat, 1_2 plate seats, 1_3 sausage machine,
+/// 1_6 oyster station, 1_7 oyster.
 /// </summary>
 public static class Shop2Scene
 {
@@ -23,6 +23,7 @@ public static class Shop2Scene
 		kitchen.group_suo = slots(t, "suo", 1);
 		kitchen.pd_plant = LevelScene.plate<FoodPlate2Control>(prefabs, "pd_plant", FoodItemControl.FoodType.shop_plate, LevelScene.data("1_1"), 2).gameObject;
 		kitchen.data_bbqM = LevelScene.data("1_0");
+		kitchen.pb_bbq_sheng = Shop1Scene.food(prefabs, "pb_bbq_sheng", FoodItemControl.FoodType.shop2_bbq, LevelScene.data("1_1"));
 		kitchen.group_bbqM = slots(t, "bbqM", 4);
 		kitchen.group_kaorou = slots(t, "kaorou", 3);
 		kitchen.group_kourouEff = slots(t, "kourouEff", 3);

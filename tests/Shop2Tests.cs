@@ -23,12 +23,45 @@ public class Shop2Tests
 
 		GoldControl coin = Shop2Scene.serve(station.pointList[0].GetChild(0).GetComponent<FoodPlateControl>(), guest);
 		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop2MakeFoodManager.saleShenghaoCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);
 		coin.touchDown();
 		EngineHost.RunFrame();
 		Assert.Equal(10, hud.earnGolds);						// the oyster's price at level 0
 		Assert.InRange(hud.tipGolds, 3, 7);
 		Assert.Equal(8, hud.exp);								// 36 exp over 5 dishes, rounded up
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void GrilledMeatPutOnAPlateIsServedToTheGuestWhoOrderedThePlate()
+	{
+		TestGame.boot();
+		GameBean.shopBeans[1].level_stars[0] = 3;
+		Assert.True(LevelScene.play(1, 1, Shop2Scene.build));
+		Shop2MakeFoodManager kitchen = Shop2Scene.kitchen;
+		kitchen.createBbq();
+		kitchen.creatPlant();
+		FoodItemControl meat = kitchen.group_bbqM[0].transform.GetChild(0).GetComponent<FoodItemControl>();
+		FoodPlateControl plate = kitchen.group_canwei[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && meat.getFoodState() == 1, 30f));
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop_plate }, guest.needFoodType);
+
+		meat.touchDown();
+		meat.drag();
+		plate.enter();
+		meat.touchUp();
+		plate.exit();
+		Assert.Equal(new[] { true, false }, plate.stepState);	// the meat's part; the sausage's stays empty
+
+		GoldControl coin = Shop2Scene.serve(plate, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop2MakeFoodManager.saleKaorouCount);
+		coin.touchDown();
+		EngineHost.RunFrame();
+		Assert.Equal(10, GameHUD.instance.earnGolds);			// the plate's price at level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

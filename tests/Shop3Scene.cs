@@ -4,14 +4,17 @@ using Spine.Unity;
 
 /// <summary>
 /// Shop 3's kitchen (chapter 2): the ice-cream cup seats as Shop3MakeFoodManager reads them, and
-/// the candy-floss machine with its yellow sugar. Its data are the chapter's ShopUpgradeData:
-/// 2_1 ice cream, 2_2 cup seats, 2_3 candy-floss machine, 2_4 candy floss.
+/// the candy-floss machine with its yellow sugar, the waffle machine and the first cream flavour.
+/// Its data are the chapter's ShopUpgradeData: 2_0 waffle machine, 2_1 ice cream, 2_2 cup seats,
+/// 2_3 candy-floss machine, 2_4 candy floss.
 /// </summary>
 public static class Shop3Scene
 {
 	public static Shop3MakeFoodManager kitchen;
 	public static CottonCandyManager machine;
 	public static CottonCandyControl sugar;
+	public static WaffleManager waffles;
+	public static AccessoriesItemControl flavour;
 
 	public static FoodPlateControl[] build(Transform root, Transform prefabs)
 	{
@@ -49,6 +52,27 @@ public static class Shop3Scene
 		sugar.foodType = FoodItemControl.FoodType.shop3_candy_yellow;
 		sugar.mImage = sugar.gameObject.AddComponent<Image>();
 		sugar.pic = LevelScene.sprites("sugar_yellow", 2 * sugar.myData.price.Length);
+
+		// A cup's part 0 is the waffle from the machine, parts 1 to 4 the flavours.
+		IngredientsControl waffle = GameBoot.make<IngredientsControl>(prefabs, "pb_waffle");
+		waffle.gameObject.AddComponent<PolygonCollider2D>();
+		waffle.myData = LevelScene.data("2_1");
+		waffle.foodType = FoodItemControl.FoodType.shop3_IceCream;
+		waffles = GameBoot.make<WaffleManager>(root, "WaffleManager");
+		waffles.myData = LevelScene.data("2_0");
+		waffles.obj_waffle = waffle.gameObject;
+		waffles.pointList = Shop2Scene.transforms(waffles.transform, "point", 2);
+		waffles.lockList = Shop2Scene.slots(waffles.transform, "lock", 1);
+		waffles.spine_machine = GameBoot.make<SkeletonGraphic>(waffles.transform, "spine");
+		waffles.img_timeBack = GameBoot.make<Image>(waffles.transform, "img_timeBack");
+		waffles.img_time = GameBoot.make<Image>(waffles.img_timeBack.transform, "img_time");
+
+		flavour = GameBoot.make<AccessoriesItemControl>(GameBoot.obj(root, "flavour_slot").transform, "flavour_0");
+		flavour.gameObject.AddComponent<PolygonCollider2D>();
+		flavour.myData = LevelScene.data("2_1");
+		flavour.mImage = flavour.gameObject.AddComponent<Image>();
+		flavour.pic = LevelScene.sprites("flavour_0", 2 * flavour.myData.price.Length);
+		flavour.foodType = FoodItemControl.FoodType.shop3_IceCream;
 
 		FoodPlateControl[] orders = new FoodPlateControl[1 + colours.Length];
 		orders[0] = cup;

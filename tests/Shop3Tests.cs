@@ -33,12 +33,51 @@ public class Shop3Tests
 
 		GoldControl coin = Shop2Scene.serve(candy, guest);
 		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop3MakeFoodManager.saleCandyCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);
 		coin.touchDown();
 		EngineHost.RunFrame();
 		Assert.Equal(10, hud.earnGolds);						// the candy floss's price at level 0
 		Assert.InRange(hud.tipGolds, 3, 7);
 		Assert.Equal(8, hud.exp);								// 36 exp over 5 dishes, rounded up
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	/// <summary>Drops a dragged item on the cup as the touches do.</summary>
+	static void intoCup(FoodPlateControl cup, System.Action touchDown, System.Action touchUp)
+	{
+		touchDown();
+		cup.enter();
+		touchUp();
+		cup.exit();
+	}
+
+	[Fact]
+	public void AWaffleWithOneFlavourIsServedToTheGuestWhoOrderedIceCream()
+	{
+		TestGame.boot();
+		GameBean.shopBeans[2].level_stars[0] = 3;
+		Assert.True(LevelScene.play(2, 1, Shop3Scene.build));
+		Shop3Scene.kitchen.creatIceBox();
+		Shop3Scene.waffles.touchDown();
+		Transform point = Shop3Scene.waffles.pointList[0];
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && point.childCount > 0, 30f));
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop3_IceCream }, guest.needFoodType);
+
+		FoodPlateControl cup = Shop3Scene.kitchen.group_canwei[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		IngredientsControl waffle = point.GetChild(0).GetComponent<IngredientsControl>();
+		intoCup(cup, waffle.touchDown, waffle.touchUp);
+		intoCup(cup, Shop3Scene.flavour.touchDown, Shop3Scene.flavour.touchUp);
+		Assert.Equal(new[] { true, true, false, false, false, false, false, false }, cup.stepState);
+
+		GoldControl coin = Shop2Scene.serve(cup, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop3MakeFoodManager.saleIceCreamCount);
+		coin.touchDown();
+		EngineHost.RunFrame();
+		Assert.Equal(10, GameHUD.instance.earnGolds);			// the ice cream's price at level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

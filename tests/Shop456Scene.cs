@@ -200,6 +200,12 @@ public static class Shop456
 		return null;
 	}
 
+	/// <summary>A private field the kitchen keeps to itself (its sale counters have no public reader).</summary>
+	public static T field<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+	}
+
 	/// <summary>Drags a dish onto a guest as the touches do; returns the coin the guest leaves.</summary>
 	public static GoldControl serve(FoodPlateControl dish, GuestControl guest)
 	{

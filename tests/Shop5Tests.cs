@@ -46,6 +46,7 @@ public class Shop5Tests
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_shousi }, guest.needFoodType);
 		GoldControl coin = Shop456.serve(plate, guest);
 		Assert.False(plate);
+		Assert.Equal(1, Shop456.field<int>(Shop5Scene.kitchen, "saleShousiCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
 

@@ -24,6 +24,7 @@ public class Shop6Tests
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluo }, guest.needFoodType);
 		GoldControl coin = Shop456.serve(pineapple, guest);
 		Assert.False(pineapple);
+		Assert.Equal(1, Shop456.field<int>(Shop6Scene.kitchen, "saleBoluorouCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(0, slot.childCount);
 		Assert.Equal(1, GameManager.guestCount);
 
