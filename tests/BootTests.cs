@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The start: Bootstrap → Start → LoadingHUD → Lobby, with the tables and the player's state loaded.</summary>
@@ -50,5 +51,31 @@ public class BootTests
         Assert.Equal(3, GameData.playerPropDataList.Length);
         Assert.NotEmpty(GameData.mPiggyBankDic);
         Assert.Equal(GameData.tips_cn.Length, GameData.tips_en.Length);
+    }
+
+    [Fact]
+    public void LogoFollowsTheSystemLanguageFirstThenTheSavedLanguage()
+    {
+        string prefs = TestGame.newPrefsPath();
+        Assert.Equal("logo_en", firstSceneLogo(prefs, SystemLanguage.English));
+        Assert.True(GameBoot.runToLobby());
+        GameBean.gameLanguage = 0;
+        GameBean.saveGameData();
+        Assert.Equal("logo_cn", firstSceneLogo(prefs, SystemLanguage.English));
+    }
+
+    /// <summary>The first scene's logo, as LogoManager picks it when the game starts.</summary>
+    private static string firstSceneLogo(string prefs, SystemLanguage language)
+    {
+        GameBoot.boot(prefs);
+        EngineHost.systemLanguage = language;
+        GameObject logo = GameBoot.obj(null, "Logo", false);
+        LogoManager manager = logo.AddComponent<LogoManager>();
+        manager.spx_logo_cn = new Sprite("logo_cn");
+        manager.spx_logo_en = new Sprite("logo_en");
+        Image image = logo.AddComponent<Image>();
+        logo.SetActive(true);
+        EngineHost.RunFrame();
+        return image.sprite.name;
     }
 }
