@@ -1,0 +1,386 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Upgrades, missions, daily sign-in, the lucky wheel, settings and the guides, each through the
+/// lobby or the shop screen it is opened from.
+/// </summary>
+public class MetaTests : IDisposable
+{
+	public void Dispose() { LobbyScene.teardown(); }
+
+	static LobbyControl lobby { get { return LobbyScene.lobby; } }
+	static ShopBean shop0 { get { return GameBean.shopBeans[0]; } }
+
+	static TRPlatform platform()
+	{
+		return GameBoot.root.transform.Find("TRPlatform").GetComponent<TRPlatform>();
+	}
+
+	[Fact]
+	public void AnUpgradePaysRaisesTheLevelGivesExpAndUpdatesItsTask()
+	{
+		string prefs = TestGame.boot();
+		GameBean.playerGolds = 1000;
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		ShopInforControl.instance.onClick_showChufang();
+		ShopUpgradeControl card = LobbyScene.card("0_1");	// the sandwich
+		Assert.Equal("50", card.t_golds.text);
+
+		card.upgrade();
+		card.upgrade();
+
+		Assert.Equal(800, GameBean.playerGolds);	// 50 + 150
+		Assert.Equal(2, shop0.shopUpgradeList_lv["0_1"]);
+		Assert.Equal(5 + 10, GameBean.playerExp);
+		Assert.Equal("300", card.t_golds.text);
+		Assert.Equal(1, TaskShop.taskShopMissionBeanList["0_16"].state);	// "sandwich to level 2" done
+		Assert.Empty(EngineHost.exceptions);
+
+		Assert.True(LobbyScene.restart(prefs));
+		Assert.Equal(800, GameBean.playerGolds);
+		Assert.Equal(2, GameBean.shopBeans[0].shopUpgradeList_lv["0_1"]);
+	}
+
+	[Fact]
+	public void AnUpgradeWithoutEnoughGoldPromptsAndChargesNothing()
+	{
+		TestGame.boot();
+		GameBean.playerGolds = 10;
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		ShopInforControl.instance.onClick_showChufang();
+
+		LobbyScene.card("0_1").upgrade();
+
+		Assert.True(MarketControl.instance.p_notEnoughCoins.activeSelf);
+		Assert.Equal(10, GameBean.playerGolds);
+		Assert.Equal(0, shop0.shopUpgradeList_lv["0_1"]);
+	}
+
+	[Fact]
+	public void ADecorationRenovatesForItsTimeOrIsSpedUpAndRaisesItsBonus()
+	{
+		string prefs = TestGame.boot();
+		GameBean.playerGolds = 1000;
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		ShopInforControl.instance.onClick_showZhuangshi();
+		ShopUpgradeControl tips = LobbyScene.card("0_14");		// raises the tip limit
+		ShopUpgradeControl patience = LobbyScene.card("0_15");	// raises guests' patience
+		Assert.Equal(0, GameData.instance.getDecoratePlus(0));
+
+		tips.upgrade();
+		Assert.Equal(900, GameBean.playerGolds);
+		Assert.Equal(1, shop0.getUpgradeState("0_14").state);
+		Assert.Equal(0, shop0.shopUpgradeList_lv["0_14"]);
+		Assert.True(tips.b_speedUp.activeSelf);
+		Assert.False(tips.b_upgrade.activeSelf);
+		Assert.Equal("1", tips.t_gems_speedup.text);	// one gem per started 5 minutes
+		int gems = GameBean.playerGems;
+		tips.speedUp();
+		Assert.Equal(gems - 1, GameBean.playerGems);
+		Assert.Equal(0, shop0.getUpgradeState("0_14").state);
+		Assert.Equal(1, shop0.shopUpgradeList_lv["0_14"]);
+		Assert.Equal(5, GameData.instance.getDecoratePlus(0));
+
+		patience.upgrade();
+		shop0.getUpgradeState("0_15").upgradeTime = DateTime.Now.AddSeconds(-1);	// its minute has passed
+		LobbyScene.wait(1.1f);	// the card's countdown ticks each second
+		Assert.Equal(0, shop0.getUpgradeState("0_15").state);
+		Assert.Equal(1, shop0.shopUpgradeList_lv["0_15"]);
+		Assert.Equal(5, GameData.instance.getDecoratePlus(2));
+		Assert.Empty(EngineHost.exceptions);
+
+		Assert.True(LobbyScene.restart(prefs));
+		Assert.Equal(1, GameBean.shopBeans[0].shopUpgradeList_lv["0_15"]);
+		Assert.Equal(5, GameData.instance.getDecoratePlus(2));
+	}
+
+	[Fact]
+	public void AMissionClaimPaysItsExpAndGoldOnceAndIsSaved()
+	{
+		string prefs = TestGame.boot();
+		TaskShop.updateChapterTask("0_16", 1, false);	// done in play
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		ShopInforControl.instance.onClick_showTask();
+		MissionControl row = ShopInforControl.instance.sv_task.GetChild(0).GetComponent<MissionControl>();
+		Assert.True(row.b_get.activeSelf);
+		int golds = GameBean.playerGolds, exp = GameBean.playerExp;
+
+		row.getAwards();
+
+		Assert.Equal(golds + 100, GameBean.playerGolds);
+		Assert.Equal(exp + 10, GameBean.playerExp);
+		Assert.Equal(2, TaskShop.taskShopMissionBeanList["0_16"].state);
+		Assert.False(row.b_get.activeSelf);
+		Assert.True(row.i_done.activeSelf);
+		Assert.Same(row.transform, ShopInforControl.instance.sv_task.GetChild(ShopInforControl.instance.sv_task.childCount - 1));
+		LobbyScene.wait(1f);
+		Assert.Empty(EngineHost.exceptions);
+
+		Assert.True(LobbyScene.restart(prefs));
+		Assert.Equal(golds + 100, GameBean.playerGolds);
+		Assert.Equal(2, TaskShop.taskShopMissionBeanList["0_16"].state);
+	}
+
+	[Fact]
+	public void SignInPaysTheDaysRewardOnceADay()
+	{
+		string prefs = TestGame.boot();
+		LobbyScene.build();
+		EngineHost.RunFrames(2);
+		Assert.True(TipsManager.instance.p_sign.activeSelf);
+		int golds = GameBean.playerGolds;
+
+		LobbyScene.sign.getRewards();
+
+		Assert.Equal(golds + 100, GameBean.playerGolds);	// day 1: 100 gold
+		Assert.Equal(1, GameBean.signDay);
+		Assert.Equal(1, GameBean.isSignToDay);
+		Assert.False(TipsManager.instance.p_sign.activeSelf);
+		LobbyScene.wait(1f);
+		Assert.Empty(EngineHost.exceptions);
+
+		Assert.True(LobbyScene.restart(prefs));	// later the same day
+		LobbyScene.build();
+		EngineHost.RunFrames(2);
+		Assert.False(TipsManager.instance.p_sign.activeSelf);
+		Assert.Equal(golds + 100, GameBean.playerGolds);
+
+		GameBean.signTime = FrameworkInit.nowTime.AddDays(-1);	// signed yesterday
+		GameBean.saveSignData();
+		Assert.True(LobbyScene.restart(prefs));
+		LobbyScene.build();
+		EngineHost.RunFrames(2);
+		Assert.True(TipsManager.instance.p_sign.activeSelf);
+		LobbyScene.sign.getRewards();
+		Assert.Equal(golds + 100 + 200, GameBean.playerGolds);	// day 2: 200 gold
+		Assert.Equal(2, GameBean.signDay);
+	}
+
+	[Fact]
+	public void SignInDoubledByAVideoPaysWhenTheVideoFinishes()
+	{
+		TestGame.boot();
+		LobbyScene.build();
+		EngineHost.RunFrames(2);
+		int golds = GameBean.playerGolds;
+
+		LobbyScene.sign.getDoubleGold();
+		EngineHost.RunFrames(2);
+		Assert.Equal(golds, GameBean.playerGolds);
+		Assert.Equal(0, GameBean.isSignToDay);
+
+		platform().onFinishWatchVideo("");
+
+		Assert.Equal(golds + 200, GameBean.playerGolds);
+		Assert.Equal(1, GameBean.isSignToDay);
+		Assert.False(TipsManager.instance.p_sign.activeSelf);
+	}
+
+	/// <summary>The slot under the pointer: the wheel turns 36 degrees per slot (plus up to 15 either way).</summary>
+	static int stoppedSlot(AwheelControl wheel)
+	{
+		Quaternion q = wheel.trans_wheel.localRotation;
+		double turned = -2 * Math.Atan2(q.z, q.w) * 180 / Math.PI;
+		return (int)Math.Round((((turned % 360) + 360) % 360) / 36) % 10;
+	}
+
+	[Theory]
+	[InlineData(0, 1)]
+	[InlineData(1, 5)]
+	[InlineData(2, 10)]
+	public void TheWheelPaysThePrizeItStopsOnAsItShowsIt(int stake, int rate)
+	{
+		string prefs = TestGame.boot();
+		GameBean.playerGolds = 10000;
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		lobby.showAwheel();
+		EngineHost.RunFrames(2);
+		Assert.Equal(new[] { "Awheel" }, LobbyScene.added.ToArray());
+		AwheelControl wheel = LobbyScene.awheel;
+		wheel.selectRate(stake);
+		Assert.Equal((400 * rate).ToString(), wheel.t_rollPrice.text);
+		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
+		int[] props = (int[])GameBean.playerProp.Clone();
+
+		wheel.spin(0);
+		Assert.False(wheel.b_close.activeSelf);
+		Assert.True(EngineHost.RunUntil(() => wheel.b_close.activeSelf, 10f));
+
+		int slot = stoppedSlot(wheel);
+		int shownType = Array.IndexOf(wheel.mItem, wheel.mSlot[slot].transform.Find("i_icon").GetComponent<UnityEngine.UI.Image>().sprite);
+		int shownValue = int.Parse(wheel.t_valuesList[slot].text.Substring(2));
+		int[] paid = { GameBean.playerGolds - golds + 400 * rate, GameBean.playerGems - gems,
+			GameBean.playerProp[0] - props[0], GameBean.playerProp[1] - props[1], GameBean.playerProp[2] - props[2] };
+		for (int type = 0; type < paid.Length; type++)
+			Assert.Equal(type == shownType ? shownValue : 0, paid[type]);
+		Assert.Equal(slot == 0 ? 0 : 1, GameBean.awheelGetAwradsCount);
+		Assert.Empty(EngineHost.exceptions);
+
+		Assert.True(LobbyScene.restart(prefs));
+		Assert.Equal(golds - 400 * rate + paid[0], GameBean.playerGolds);
+	}
+
+	[Fact]
+	public void TheWheelsVideoSpinNeedsAReadyVideo()
+	{
+		TestGame.boot();
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		lobby.showAwheel();
+		EngineHost.RunFrames(2);
+		AwheelControl wheel = LobbyScene.awheel;
+		Assert.True(wheel.t_playVideoInfor.activeSelf);	// the free spin is due
+		int golds = GameBean.playerGolds;
+
+		wheel.click_playVideo();
+		platform().onFinishWatchVideo("");
+		LobbyScene.wait(5f);
+
+		// The desktop player has no rewarded video ready (TRPlatform.HasRewardAd), so the wheel says so
+		// and no spin follows.
+		Transform tips = TipsManager.instance.transform;
+		TipsControl tip = tips.GetChild(tips.childCount - 1).GetComponent<TipsControl>();
+		Assert.Equal("视频还没有准备好，请稍后再试。", tip.t_infor.text);
+		Assert.Equal(golds, GameBean.playerGolds);
+		Assert.Equal(new DateTime(0), GameBean.awheelTimeCountDown);
+		Assert.True(wheel.b_close.activeSelf);
+	}
+
+	[Fact]
+	public void MusicAndSoundSwitchOffAndOnAndAreSaved()
+	{
+		TestGame.boot();
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		lobby.showSetting();
+		EngineHost.RunFrame();
+		SettingControl setting = LobbyScene.setting;
+		Assert.True(MusicControl.instance.c_music.isPlaying);
+
+		setting.changeMusic();
+		Assert.False(MusicControl.instance.c_music.isPlaying);
+		Assert.True(setting.i_iconMusiceClose.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("isMusicOn", 1));
+		setting.changeMusic();
+		Assert.True(MusicControl.instance.c_music.isPlaying);
+		Assert.Equal(1, PlayerPrefs.GetInt("isMusicOn", 0));
+
+		setting.changeSound();
+		Assert.Equal(0, GameBean.isSoundOn);
+		Assert.True(setting.i_iconSoundClose.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("isSoundOn", 1));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void TheLanguageSwitchChangesTextsImagesAndSpineSkins()
+	{
+		TestGame.boot();
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		lobby.showSetting();
+		EngineHost.RunFrame();
+		UnityEngine.UI.Text title = LobbyScene.langText.GetComponent<UnityEngine.UI.Text>();
+		Assert.Equal("餐厅", title.text);
+
+		LobbyScene.setting.to_english.isOn = true;	// the English tab
+
+		Assert.Equal(1, GameBean.gameLanguage);
+		Assert.Equal(1, PlayerPrefs.GetInt("gameLanguage", 0));
+		Assert.Equal("Restaurant", title.text);
+		Assert.Same(LobbyScene.langImage.spx_en, LobbyScene.langImage.GetComponent<UnityEngine.UI.Image>().sprite);
+		Assert.Equal("en", LobbyScene.langSpine.GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.Skin.Name);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void ACdKeyGoesToThePlatformAndPaysNothingByItself()
+	{
+		TestGame.boot();
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		lobby.showSetting();
+		EngineHost.RunFrame();
+		SettingControl setting = LobbyScene.setting;
+		setting.showCDKey();
+		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
+
+		setting.useCDKey();	// no code typed: ignored
+		Assert.False(SettingControl.isUseCDKey);
+		setting.if_cdkey.text = "GIFT2019";
+		setting.useCDKey();
+		LobbyScene.wait(1f);
+
+		Assert.True(SettingControl.isUseCDKey);
+		Assert.Equal(golds, GameBean.playerGolds);
+		Assert.Equal(gems, GameBean.playerGems);
+		setting.closeCDKey();
+		Assert.False(SettingControl.isUseCDKey);
+	}
+
+	[Fact]
+	public void TheLobbyGuideAdvancesStepByStep()
+	{
+		TestGame.boot();
+		FrameworkInit.instance.isShowGuide = true;	// the released game shows its guides
+		GuideManange.readGuideSave();
+		Assert.Equal(0, GuideManange.guideIndex);
+		LobbyScene.build();
+		LobbyScene.wait(0.5f);
+		GuideLobby guide = GuideLobby.instance;
+		Assert.True(guide.gameObject.activeSelf);
+		Assert.False(TipsManager.instance.p_sign.activeSelf);	// no sign-in over the guide
+
+		guide.clickBack();	// the whole line at once
+		Assert.True(guide.t_talk.text.Length > 10);
+		guide.clickBack();
+		Assert.Equal(1, GuideManange.guideIndex);
+		LobbyScene.wait(0.5f);
+		Transform shop1 = lobby.sg_shopList[0].transform.parent;
+		Assert.Same(guide.transform, shop1.parent);	// the first shop is lifted over the dark layer
+
+		LobbyScene.openShop(0);
+		Assert.Equal(2, GuideManange.guideIndex);	// the shop screen's welcome
+		Assert.Same(lobby.contentTransform, shop1.parent);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void TheLobbyGuideResumesFromItsSaveAndSavesItsSteps()
+	{
+		TestGame.boot();
+		PlayerPrefs.SetInt("guideIndex", 22);	// saved as step 22 began, before the app was closed
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		Assert.Equal(23, GuideManange.guideIndex);	// steps 22 to 24 resume at 23
+		shop0.level_stars[0] = 3;	// the first game was won
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		LobbyScene.wait(0.5f);
+		GuideLobby guide = GuideLobby.instance;
+		Transform level2 = ShopInforControl.instance.guide_step23;
+		Assert.Same(guide.transform, level2.parent);	// "try the upgrades: tap here to start"
+
+		level2.GetComponent<LevelControl>().startGame();
+		Assert.Equal(24, GuideManange.guideIndex);
+		Assert.Equal(24, PlayerPrefs.GetInt("guideIndex", 0));
+		Assert.Same(ShopInforControl.instance.sw_LevelContent, level2.parent);
+		LobbyScene.wait(0.5f);
+		Assert.Same(guide.transform, ShopInforControl.instance.guide_step4.parent);	// the start button
+
+		ShopInforControl.instance.onClick_startGame();
+		Assert.Equal(25, GuideManange.guideIndex);
+		Assert.Equal(25, PlayerPrefs.GetInt("guideIndex", 0));
+		Assert.False(GuideManange.isDoGuide);
+		Assert.Empty(EngineHost.exceptions);
+		GuideManange.readGuideSave();
+		Assert.Equal(25, GuideManange.guideIndex);
+	}
+}
