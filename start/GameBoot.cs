@@ -18,6 +18,8 @@ public static class GameBoot
     /// <summary>A fresh engine with the boot scenes hooked in, and the first scene's Bootstrap.</summary>
     public static void boot(string prefsPath = null)
     {
+        // A former boot's managers go as on quitting (OnDestroy), taking their static-event handlers.
+        if (root) UnityEngine.Object.DestroyImmediate(root);
         EngineHost.Reset(prefsPath);
         SceneManager.sceneLoaded -= onSceneLoaded;
         SceneManager.sceneLoaded += onSceneLoaded;

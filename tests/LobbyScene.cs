@@ -60,14 +60,15 @@ public static class LobbyScene
 		Transform t = scene.transform;
 
 		// The guide's overlay stays up over the shop screen, which hides the lobby.
-		GameObject overlay = GameBoot.obj(null, "GuideLobby");
+		GameObject overlay = GameBoot.obj(null, "GuideLobby", false);
 		roots.Add(overlay);
+		overlay.AddComponent<Image>();
 		GuideLobby guide = overlay.AddComponent<GuideLobby>();
-		guide.gameObject.AddComponent<Image>();
 		guide.t_talk = text(guide.transform, "t_talk");
 		guide.i_talkBack = go(guide.transform, "i_talkBack");
 		guide.i_finger = go(guide.transform, "i_finger");
 		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		overlay.SetActive(true);
 
 		lobby = scene.AddComponent<LobbyControl>();
 		lobby.GuideCamera = go(t, "GuideCamera");
@@ -124,7 +125,7 @@ public static class LobbyScene
 		lobby.t_shopPrice_gem = text(b, "t_shopPrice_gem");
 		lobby.t_buyTips = text(go(b, "buyTips").transform, "t_buyTips");
 		lobby.i_shopPic = image(b, "i_shopPic");
-		lobby.spxShop_list = LevelSprites("shop", 6);
+		lobby.spxShop_list = LevelScene.sprites("shop", 6);
 
 		// The shop map: each shop's Spine building (its first child and "eff"), upgrade marker and
 		// earnings button.
@@ -202,13 +203,6 @@ public static class LobbyScene
 		return lobby;
 	}
 
-	static Sprite[] LevelSprites(string name, int count)
-	{
-		Sprite[] list = new Sprite[count];
-		for (int i = 0; i < count; i++) list[i] = new Sprite(name + "_" + i);
-		return list;
-	}
-
 	/// <summary>
 	/// The Start scene's parts that the lobby's jobs show: the reward panel (GetResControl), the
 	/// not-enough prompts and the free-gem button (MarketControl), the tip and the 7 sign-in cells.
@@ -277,11 +271,10 @@ public static class LobbyScene
 		AchievementControl a = row.AddComponent<AchievementControl>();
 		Transform t = row.transform;
 		a.i_back = row.AddComponent<Image>();
-		a.s_back = LevelSprites("achievement_back", 2);
+		a.s_back = LevelScene.sprites("achievement_back", 2);
 		a.t_missionName = outlined(t, "t_missionName");
 		a.t_missionInfor = text(t, "t_missionInfor");
 		a.t_awards = text(t, "t_awards");
-		a.t_get = text(t, "t_get");
 		a.b_get = go(t, "b_get");
 		a.g_awards = go(t, "g_awards");
 		a.t_goldValue = outlined(a.g_awards.transform, "t_goldValue");
@@ -306,15 +299,15 @@ public static class LobbyScene
 	}
 
 	/// <summary>
-	/// Destroys the game as quitting does (OnDisable/OnDestroy run), so that no static event keeps a
-	/// handler of this game's objects; an engine reset alone runs no game code.
+	/// Destroys the scenes built here as quitting does (OnDisable/OnDestroy run), so that no static
+	/// event keeps a handler of them; an engine reset alone runs no game code (GameBoot.boot drops the
+	/// managers the same way).
 	/// </summary>
 	public static void teardown()
 	{
 		foreach (GameObject root in roots)
 			if (root) UnityEngine.Object.DestroyImmediate(root);
 		roots.Clear();
-		if (GameBoot.root) UnityEngine.Object.DestroyImmediate(GameBoot.root);
 	}
 
 	/// <summary>The next launch on the same saved game.</summary>
@@ -371,7 +364,7 @@ public static class LobbyScene
 		for (int i = 0; i < shop.unlockItemIconList.Length; i++)
 		{
 			shop.unlockItemIconList[i] = new ShopInforControl.UnlockItemIcon();
-			shop.unlockItemIconList[i].spx_itemIcon = LevelSprites("newFood_" + i, 4);
+			shop.unlockItemIconList[i].spx_itemIcon = LevelScene.sprites("newFood_" + i, 4);
 		}
 
 		shop.p_levelInfor = go(t, "p_levelInfor");
@@ -431,11 +424,10 @@ public static class LobbyScene
 		MissionControl m = row.AddComponent<MissionControl>();
 		Transform t = row.transform;
 		m.i_back = row.AddComponent<Image>();
-		m.s_back = LevelSprites("mission_back", 2);
+		m.s_back = LevelScene.sprites("mission_back", 2);
 		m.t_missionName = outlined(t, "t_missionName");
 		m.t_missionInfor = text(t, "t_missionInfor");
 		m.t_awards = text(t, "t_awards");
-		m.t_get = text(t, "t_get");
 		GameObject buttons = go(t, "buttons");	// the guide turns its layout off at step 26
 		buttons.AddComponent<VerticalLayoutGroup>();
 		m.b_get = go(buttons.transform, "b_get");
@@ -549,14 +541,14 @@ public static class LobbyScene
 		awheel.t_countDownTime = text(t, "t_countDownTime");
 		awheel.t_playVideoInfor = go(t, "t_playVideoInfor");
 		awheel.v_video = go(t, "v_video");
-		awheel.spx_buttonState = LevelSprites("rate", 2);
+		awheel.spx_buttonState = LevelScene.sprites("rate", 2);
 		awheel.b_rate = new Button[3];
 		for (int i = 0; i < 3; i++)
 		{
 			awheel.b_rate[i] = GameBoot.make<Button>(t, "b_rate_" + i);
 			awheel.b_rate[i].gameObject.AddComponent<Image>();
 		}
-		awheel.mItem = LevelSprites("awheelItem", 5);
+		awheel.mItem = LevelScene.sprites("awheelItem", 5);
 		awheel.mSlot = new GameObject[10];
 		awheel.t_valuesList = new Text[10];
 		for (int i = 0; i < 10; i++)

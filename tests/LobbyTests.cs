@@ -83,6 +83,7 @@ public class LobbyTests : IDisposable
 		Assert.True(lobby.p_buyShop.activeSelf);
 		Assert.False(lobby.b_buyShop.activeSelf);
 		Assert.Equal("等级3解锁", lobby.t_buyTips.text);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -99,6 +100,7 @@ public class LobbyTests : IDisposable
 		Assert.True(MarketControl.instance.p_notEnoughCoins.activeSelf);
 		Assert.Equal(0, GameBean.shopBeans[1].shopState);
 		Assert.Equal(100, GameBean.playerGolds);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -162,9 +164,10 @@ public class LobbyTests : IDisposable
 	public void AnAchievementClaimPaysOnceAndIsSaved()
 	{
 		string prefs = TestGame.boot();
-		TaskShop.updateAchievementTask("task_0", 1, false);	// reached in play
 		LobbyScene.build();
 		EngineHost.RunFrame();
+		Assert.False(lobby.i_achievementMark.activeSelf);
+		TaskShop.updateAchievementTask("task_0", 1, false);	// reached
 		Assert.True(lobby.i_achievementMark.activeSelf);
 		lobby.showAchievement();
 		AchievementControl row = LobbyScene.achievement("task_0");

@@ -58,6 +58,7 @@ public class MetaTests : IDisposable
 		Assert.True(MarketControl.instance.p_notEnoughCoins.activeSelf);
 		Assert.Equal(10, GameBean.playerGolds);
 		Assert.Equal(0, shop0.shopUpgradeList_lv["0_1"]);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -95,8 +96,10 @@ public class MetaTests : IDisposable
 		Assert.Empty(EngineHost.exceptions);
 
 		Assert.True(LobbyScene.restart(prefs));
-		Assert.Equal(1, GameBean.shopBeans[0].shopUpgradeList_lv["0_15"]);
-		Assert.Equal(5, GameData.instance.getDecoratePlus(2));
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));	// the shop's next game
+		Assert.Equal(0.05f, GameManager.instance.upperLimitTip);
+		Assert.Equal(0.05f, GameManager.instance.upperPatience);
+		Assert.Equal(0f, GameManager.instance.upperWaitTime);
 	}
 
 	[Fact]
@@ -180,6 +183,7 @@ public class MetaTests : IDisposable
 		Assert.Equal(golds + 200, GameBean.playerGolds);
 		Assert.Equal(1, GameBean.isSignToDay);
 		Assert.False(TipsManager.instance.p_sign.activeSelf);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	/// <summary>The slot under the pointer: the wheel turns 36 degrees per slot (plus up to 15 either way).</summary>
@@ -251,6 +255,7 @@ public class MetaTests : IDisposable
 		Assert.Equal(golds, GameBean.playerGolds);
 		Assert.Equal(new DateTime(0), GameBean.awheelTimeCountDown);
 		Assert.True(wheel.b_close.activeSelf);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -321,8 +326,12 @@ public class MetaTests : IDisposable
 		Assert.True(SettingControl.isUseCDKey);
 		Assert.Equal(golds, GameBean.playerGolds);
 		Assert.Equal(gems, GameBean.playerGems);
-		setting.closeCDKey();
+
+		platform().onPurchaseItemComplete("0,iap_cdkey");	// the platform accepts the code
+		Assert.Equal(golds + 1000, GameBean.playerGolds);
+		Assert.Equal(gems + 5, GameBean.playerGems);
 		Assert.False(SettingControl.isUseCDKey);
+		Assert.Empty(EngineHost.exceptions);
 	}
 
 	[Fact]
@@ -382,5 +391,48 @@ public class MetaTests : IDisposable
 		Assert.Empty(EngineHost.exceptions);
 		GuideManange.readGuideSave();
 		Assert.Equal(25, GuideManange.guideIndex);
+	}
+
+	/// <summary>The first shop's guide overlay in the Game1 scene; the bread plate is its step-7 target.</summary>
+	static GuideShop1 guideShop1(Transform root, Transform bread)
+	{
+		GameObject overlay = GameBoot.obj(root, "GuideShop1", false);
+		GuideShop1 guide = overlay.AddComponent<GuideShop1>();
+		overlay.AddComponent<UnityEngine.UI.Image>();
+		guide.t_talk = GameBoot.make<UnityEngine.UI.Text>(overlay.transform, "t_talk");
+		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
+		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
+		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		guide.trans_mianbao = bread;
+		overlay.SetActive(true);
+		return guide;
+	}
+
+	[Fact]
+	public void TheFirstShopsGuideStartsAtTheFirstLevelAndAdvances()
+	{
+		TestGame.boot();
+		PlayerPrefs.SetInt("guideIndex", 5);	// the lobby guide has led to the first level
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		GuideShop1 guide = null;
+		Assert.True(LevelScene.play(0, 0, (root, prefabs) => {
+			FoodPlateControl[] orders = Shop1Scene.build(root, prefabs);
+			guide = guideShop1(root, Shop1Scene.kitchen.group_hanbaoR[0].transform);
+			return orders;
+		}));
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(guide.gameObject.activeSelf);	// step 5: a clear overlay until the first guest stands
+
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guideIndex == 6, 30f));
+		LobbyScene.wait(0.1f);
+		Assert.Same(guide.transform, guide.trans_guest1.parent);	// the guest's order is lifted
+		guide.clickBack();	// the whole line at once
+		guide.clickBack();
+		Assert.Equal(7, GuideManange.guideIndex);
+		LobbyScene.wait(0.1f);
+		Assert.Same(guide.transform, guide.trans_mianbao.parent);	// "tap here to place the bread"
+		Assert.True(guide.i_talkBack.activeSelf);
+		Assert.Empty(EngineHost.exceptions);
 	}
 }
