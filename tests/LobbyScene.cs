@@ -150,17 +150,6 @@ public static class LobbyScene
 		}
 		guide.trans_shop1 = lobby.sg_shopList[0].transform.parent;
 
-		// Resource bar
-		resources = GameBoot.obj(t, "ResourceUi", false).AddComponent<ResourceUiControl>();
-		Transform r = resources.transform;
-		resources.t_gold = text(r, "t_gold");
-		resources.t_gem = text(r, "t_gem");
-		resources.t_exp = text(r, "t_exp");
-		resources.t_lv = text(r, "t_lv");
-		resources.i_expLine = image(r, "i_expLine");
-		resources.eff_levelup = go(r, "eff_levelup");
-		resources.gameObject.SetActive(true);
-
 		// Settings panel
 		lobby.p_setting = go(t, "p_setting");
 		setting = lobby.p_setting.AddComponent<SettingControl>();
@@ -204,29 +193,18 @@ public static class LobbyScene
 	}
 
 	/// <summary>
-	/// The Start scene's parts that the lobby's jobs show: the reward panel (GetResControl), the
-	/// not-enough prompts and the free-gem button (MarketControl), the tip and the 7 sign-in cells.
+	/// The Start scene's parts that the lobby's jobs show: the reward panel, the tip and the resource
+	/// bar (as the market builds them), the gem prompt and the free-gem button (MarketControl), and the
+	/// 7 sign-in cells.
 	/// </summary>
 	static void managers()
 	{
 		FrameworkInit.instance.mat_grey = new Material();
 		FrameworkInit.instance.mat_spine = new Material();
 
-		GetResControl res = GetResControl.instance;
-		Transform p = MarketControl.instance.p_getres.transform;
-		res.cg = image(p, "cg");
-		res.eff_boxOpen = go(p, "eff_boxOpen");
-		res.i_item = new GameObject[6];
-		res.t_item = new Text[6];
-		res.tr_item = new Transform[6];
-		res.eff_ = new GameObject[6];
-		for (int i = 0; i < 6; i++)
-		{
-			res.i_item[i] = go(p, "i_item_" + i);
-			res.t_item[i] = text(res.i_item[i].transform, "t_item");
-			res.tr_item[i] = go(p, "tr_item_" + i).transform;
-			res.eff_[i] = prefab("eff_" + i);
-		}
+		MarketScene.popups();
+		MarketScene.buildBar();
+		resources = MarketScene.bar;
 
 		MarketControl market = MarketControl.instance;
 		market.p_notEnoughGems = go(market.transform, "p_notEnoughGems");
@@ -235,10 +213,6 @@ public static class LobbyScene
 		market.t_getFreeGemCdTime = text(market.transform, "t_getFreeGemCdTime");
 
 		TipsManager tips = TipsManager.instance;
-		TipsControl tip = prefab("pb_tips").AddComponent<TipsControl>();
-		tip.t_infor = text(tip.transform, "t_infor");
-		tips.pb_tips = tip.gameObject;
-
 		// The sign-in popup (TipsManager.p_sign, hidden by TipsManager.Start): its 7 day cells with
 		// their rewards from the inspector data.
 		sign = tips.p_sign.AddComponent<SignInMananger>();

@@ -128,8 +128,8 @@ public static class MarketScene
 		return c;
 	}
 
-	/// <summary>The tip prefab and the reward pop-up's rows (gold, gem, three props).</summary>
-	static void popups()
+	/// <summary>The tip prefab and the reward pop-up's rows (gold, gem, three props, exp).</summary>
+	public static void popups()
 	{
 		TipsControl tip = GameBoot.make<TipsControl>(null, "pb_tips");
 		tip.t_infor = text(tip.transform, "t_infor");
@@ -139,9 +139,9 @@ public static class MarketScene
 		GetResControl res = GetResControl.instance;
 		Transform r = MarketControl.instance.p_getres.transform;
 		res.cg = image(r, "cg");
-		res.i_item = list(i => go(r, "i_item_" + i, false), 5);
-		res.t_item = list(i => text(res.i_item[i].transform, "t_item"), 5);
-		res.tr_item = list(i => go(r, "tr_item_" + i).transform, 5);
+		res.i_item = list(i => go(r, "i_item_" + i, false), 6);
+		res.t_item = list(i => text(res.i_item[i].transform, "t_item"), 6);
+		res.tr_item = list(i => go(r, "tr_item_" + i).transform, 6);
 		res.eff_ = list(i => go(res.transform, "eff_" + i, false), 6);
 		res.eff_boxOpen = go(r, "eff_boxOpen");
 	}
@@ -235,7 +235,8 @@ public static class MarketScene
 		MarketControl.instance.p_ui.SetActive(true);	// as LobbyControl.init does
 	}
 
-	static void buildBar()
+	/// <summary>The resource bar on the market canvas' p_ui layer.</summary>
+	public static void buildBar()
 	{
 		GameObject o = go(MarketControl.instance.p_ui.transform, "ResourceUi", false);
 		Transform t = o.transform;
