@@ -482,19 +482,6 @@ public static class LobbyScene
 		return null;
 	}
 
-	/// <summary>The shop screen's mission row of the selected chapter's mission id.</summary>
-	public static MissionControl mission(int id)
-	{
-		TaskShopData data = TaskShop.taskShopData[GameBean.select_chapter][id];
-		Transform list = ShopInforControl.instance.sv_task;
-		for (int i = 0; i < list.childCount; i++)
-		{
-			MissionControl row = list.GetChild(i).GetComponent<MissionControl>();
-			if (row.t_missionName.text == data.name[GameBean.gameLanguage]) return row;
-		}
-		return null;
-	}
-
 	/// <summary>The "Awheel" scene: the wheel, its ten slots, the three stakes and the video button.</summary>
 	static void buildAwheel()
 	{
