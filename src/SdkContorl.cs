@@ -341,7 +341,7 @@ public class SdkContorl : MonoBehaviour
 		if(AcitvityPackage.instance){
 			AcitvityPackage.instance.hidePackage ();
 		}
-		if(LobbyControl.instance){
+		if(AcitvityPackage.instance){
 			AcitvityPackage.instance.canShowPackage = false;
 		}
 	}
