@@ -150,7 +150,7 @@ public class AwheelControl : MonoBehaviour
 
 		anim_light.SetBool ("flash", false);
 		yield return new WaitForSeconds (0.5f);
-		int _id = id;
+		int _id = id + offset;
 		int[][] _datas = new int[1][];
 		_datas [0] = new int[3] {
 			GameData.awheelSlotAwradType [_id],
@@ -225,7 +225,7 @@ public class AwheelControl : MonoBehaviour
 		m_price [0].text = m_price [0].text.Replace ("~", (spinPrice * rateValue) + "");
 
 		for (int i = 0; i < t_valuesList.Length; i++) {
-			t_valuesList [i].text = "x " + GameData.awheelValue [i] * rateValue;
+			t_valuesList [i].text = "x " + GameData.awheelValue [i + offset] * rateValue;
 		}
 
 		for (int i = 0; i < mSlot.Length; i++) {
