@@ -171,6 +171,15 @@ public static class GameBoot
         market.p_ui = obj(m, "p_ui");
         market.p_quitGame = obj(m, "p_quitGame");
         market.p_chaozhilibao = make<MarketTeHuiControl>(m, "p_chaozhilibao");
+        // The value pack: updateUI (on MarketControl.updateHUD, raised by every addPlayerGolds), its
+        // timer and showMarketTeHuiLibao (at a round's first end under 3 stars) set these.
+        MarketTeHuiControl tehui = market.p_chaozhilibao;
+        Transform th = tehui.transform;
+        tehui.i_pic = new GameObject[] { obj(th, "i_pic_0"), obj(th, "i_pic_1"), obj(th, "i_pic_2") };
+        tehui.i_qiqiu2 = obj(th, "i_qiqiu2");
+        tehui.i_piaodai1 = obj(th, "i_piaodai1");
+        tehui.i_piaodai2 = obj(th, "i_piaodai2");
+        tehui.t_getCdTime = make<Text>(th, "t_getCdTime");
         market.tog_gold = make<Toggle>(m, "tog_gold");
         market.tog_gem = make<Toggle>(m, "tog_gem");
         market.tog_giftBag = make<Toggle>(m, "tog_giftBag");
@@ -178,6 +187,15 @@ public static class GameBoot
         TipsManager tips = make<TipsManager>(t, "TipsManager");
         Transform tt = tips.transform;
         tips.p_levelup = obj(tt, "p_levelup");
+        // The level-up panel's parts that logicLevelUp fills in.
+        Transform lv = tips.p_levelup.transform;
+        tips.t_infor = make<Text>(lv, "t_infor");
+        tips.t_goldNum = make<Text>(lv, "t_goldNum");
+        tips.t_gemNum = make<Text>(lv, "t_gemNum");
+        tips.t_newShopInfor = make<Text>(lv, "t_newShopInfor");
+        tips.newShopPic = make<Image>(lv, "newShopPic");
+        tips.rt_p_back = (RectTransform)obj(lv, "p_back").transform;
+        tips.view_button = (RectTransform)obj(lv, "view_button").transform;
         tips.p_pingjia = obj(tt, "p_pingjia");
         tips.p_cloud = obj(tt, "p_cloud");
         tips.p_cloud.AddComponent<CloudControl>();
