@@ -164,6 +164,19 @@ public class ShopInforTests
     }
 
     [Fact]
+    public void AnOpenStarterPackShowsItsButtonAndPopsUpOnce()
+    {
+        boot();
+        GameBean.showXinshouLibaoState = 0;
+        ShopInforControl.isShowXinshou = true;
+        ShopInforControl shop = ShopInforScene.open(0);
+        Assert.True(shop.b_xinshou.activeSelf);
+        Assert.True(MarketControl.instance.p_xinshoulibao.activeSelf);
+        Assert.False(ShopInforControl.isShowXinshou);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void ClosingUnloadsTheScreen()
     {
         boot();
