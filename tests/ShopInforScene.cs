@@ -26,6 +26,15 @@ public static class ShopInforScene
         return ShopInforControl.instance;
     }
 
+    static GameObject built;
+
+    /// <summary>Destroys the screen as leaving does (its OnDestroy clears CloudControl.isJumpShop); an engine reset runs no game code.</summary>
+    public static void teardown()
+    {
+        if (built) Object.DestroyImmediate(built);
+        built = null;
+    }
+
     static GameObject go(Transform parent, string name) { return GameBoot.obj(parent, name); }
     static Text text(Transform parent, string name) { return GameBoot.make<Text>(parent, name); }
     static Image image(Transform parent, string name) { return GameBoot.make<Image>(parent, name); }
@@ -50,6 +59,7 @@ public static class ShopInforScene
     static void build()
     {
         GameObject scene = GameBoot.obj(null, "ShopInforHUD", false);
+        built = scene;
         Transform t = scene.transform;
         ShopInforControl shop = scene.AddComponent<ShopInforControl>();
         shop.b_upgrade_chufang = go(t, "b_upgrade_chufang");

@@ -4,11 +4,14 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>The shop screen (issue 7): its lists, the level start, waiters, star chests and closing.</summary>
-public class ShopInforTests
+public class ShopInforTests : System.IDisposable
 {
+    public void Dispose() { ShopInforScene.teardown(); LobbyScene.teardown(); }
+
     static void boot()
     {
         TestGame.boot();
+        GuideManange.isDoGuide = false;	// as at launch; a guide test may leave it set
         ShopInforScene.install();
     }
 
@@ -177,12 +180,15 @@ public class ShopInforTests
     }
 
     [Fact]
-    public void ClosingUnloadsTheScreen()
+    public void ClosingBringsTheLobbyBack()
     {
-        boot();
-        ShopInforScene.open(0);
-        ShopInforControl.instance.close();
+        TestGame.boot();
+        LobbyScene.build();
+        ShopInforControl shop = LobbyScene.openShop(0);
+        Assert.False(LobbyScene.lobby.gameObject.activeSelf);
+        shop.close();
         EngineHost.RunFrame();
+        Assert.True(LobbyScene.lobby.gameObject.activeSelf);
         Assert.True(ShopInforControl.instance == null);
         Assert.False(CloudControl.isJumpShop);
         Assert.Empty(EngineHost.exceptions);
