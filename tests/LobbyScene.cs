@@ -50,10 +50,7 @@ public static class LobbyScene
 	/// </summary>
 	public static LobbyControl build()
 	{
-		managers();
-		added.Clear();
-		SceneManager.sceneLoaded -= onSceneLoaded;
-		SceneManager.sceneLoaded += onSceneLoaded;
+		hook();
 
 		GameObject scene = GameBoot.obj(null, "Lobby", false);
 		roots.Add(scene);
@@ -193,6 +190,19 @@ public static class LobbyScene
 	}
 
 	/// <summary>
+	/// The persistent managers' scene parts (managers) and the hook that builds the scenes the lobby
+	/// adds; build calls it, and the shop screen's tests call it alone (after GameBoot.boot, which
+	/// clears the handlers) to open that screen without the lobby.
+	/// </summary>
+	public static void hook()
+	{
+		managers();
+		added.Clear();
+		SceneManager.sceneLoaded -= onSceneLoaded;
+		SceneManager.sceneLoaded += onSceneLoaded;
+	}
+
+	/// <summary>
 	/// The Start scene's parts that the lobby's jobs show: the reward panel, the tip and the resource
 	/// bar (as the market builds them), the gem prompt and the free-gem button (MarketControl), and the
 	/// 7 sign-in cells.
@@ -315,6 +325,15 @@ public static class LobbyScene
 		lobby.onClick_ShowShopInfor(chapter);
 		TipsManager.instance.p_cloud.GetComponent<CloudControl>().isMoveDone();
 		EngineHost.RunUntil(() => ShopInforControl.instance && !LobbyControl.instance.gameObject.activeSelf, 2f);
+		return ShopInforControl.instance;
+	}
+
+	/// <summary>Opens the screen for a chapter as the lobby does (select_chapter, then the additive load) and runs its Start.</summary>
+	public static ShopInforControl openShopInfor(int chapter)
+	{
+		GameBean.select_chapter = chapter;
+		LoadLevel.loadSceneAdd(LoadLevel.SceneName.ShopInforHUD.ToString());
+		EngineHost.RunFrames(2);
 		return ShopInforControl.instance;
 	}
 

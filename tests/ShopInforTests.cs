@@ -6,20 +6,20 @@ using Xunit;
 /// <summary>The shop screen (issue 7): its lists, the level start, waiters, star chests and closing.</summary>
 public class ShopInforTests : System.IDisposable
 {
-    public void Dispose() { ShopInforScene.teardown(); LobbyScene.teardown(); }
+    public void Dispose() { LobbyScene.teardown(); }
 
     static void boot()
     {
         TestGame.boot();
         GuideManange.isDoGuide = false;	// as at launch; a guide test may leave it set
-        ShopInforScene.install();
+        LobbyScene.hook();
     }
 
     [Fact]
     public void OpeningAChapterBuildsItsLevelsMissionsAndCards()
     {
         boot();
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         Assert.Equal(GameData.levelDataList[0].getLevelMax(), shop.sw_LevelContent.childCount);
         Assert.Equal("1", shop.sw_LevelContent.GetChild(0).GetComponent<LevelControl>().t_level.text);
         Assert.Equal(TaskShop.taskShopData[0].Length, shop.sv_task.childCount);
@@ -37,7 +37,7 @@ public class ShopInforTests : System.IDisposable
     {
         boot();
         GameBean.shopBeans[2].level_stars[0] = 2;
-        ShopInforControl shop = ShopInforScene.open(2);
+        ShopInforControl shop = LobbyScene.openShopInfor(2);
         var scenes = new List<string>();
         SceneManager.sceneLoaded += (s, m) => scenes.Add(s.name);
 
@@ -63,7 +63,7 @@ public class ShopInforTests : System.IDisposable
         ShopBean sb = GameBean.shopBeans[0];
         sb.level_stars[0] = 1;	// the first waiter needs 1 level cleared
         GameBean.playerGolds = 600;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         shop.onClick_showWaiter();
         Assert.Equal("0/" + sb.getWaiterMaxNum(), shop.t_waiterNum.text);
         Assert.Equal(GameData.shopDataList[0].waiterDataList[0].priceGolds + "", shop.t_waiterPriceGold.text);
@@ -83,7 +83,7 @@ public class ShopInforTests : System.IDisposable
         boot();
         GameBean.shopBeans[0].level_stars[0] = 1;
         GameBean.playerGolds = GameData.shopDataList[0].waiterDataList[0].priceGolds - 1;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         shop.onClick_hireWaiter();
         Assert.Equal(0, GameBean.shopBeans[0].haveWaiterNum);
         Assert.Equal(GameData.shopDataList[0].waiterDataList[0].priceGolds - 1, GameBean.playerGolds);
@@ -96,7 +96,7 @@ public class ShopInforTests : System.IDisposable
     {
         boot();
         GameBean.playerGolds = 10000;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         shop.onClick_hireWaiter();
         Assert.Equal(0, GameBean.shopBeans[0].haveWaiterNum);
         Assert.Equal(10000, GameBean.playerGolds);
@@ -109,7 +109,7 @@ public class ShopInforTests : System.IDisposable
         boot();
         ShopBean sb = GameBean.shopBeans[0];
         for (int i = 0; sb.getLevelAllStar() < sb.getRewardsNeedStar()[0]; i++) sb.level_stars[i] = 3;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         Assert.True(shop.b_getBox[0].activeSelf);
         int golds = GameBean.playerGolds, gems = GameBean.playerGems;
         int[] props = (int[])GameBean.playerProp.Clone();
@@ -145,7 +145,7 @@ public class ShopInforTests : System.IDisposable
         boot();
         ShopBean sb = GameBean.shopBeans[0];
         for (int i = 0; sb.getLevelAllStar() < sb.getRewardsNeedStar()[0]; i++) sb.level_stars[i] = 3;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         Assert.False(shop.b_getBox[1].activeSelf);
         int golds = GameBean.playerGolds, gems = GameBean.playerGems;
         shop.onClick_getBox(1);
@@ -160,7 +160,7 @@ public class ShopInforTests : System.IDisposable
     {
         boot();
         ShopInforControl.isOpenUpgrade = true;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         Assert.True(shop.p_chufang.activeSelf);
         Assert.False(ShopInforControl.isOpenUpgrade);
         Assert.Empty(EngineHost.exceptions);
@@ -172,7 +172,7 @@ public class ShopInforTests : System.IDisposable
         boot();
         GameBean.showXinshouLibaoState = 0;
         ShopInforControl.isShowXinshou = true;
-        ShopInforControl shop = ShopInforScene.open(0);
+        ShopInforControl shop = LobbyScene.openShopInfor(0);
         Assert.True(shop.b_xinshou.activeSelf);
         Assert.True(MarketControl.instance.p_xinshoulibao.activeSelf);
         Assert.False(ShopInforControl.isShowXinshou);
