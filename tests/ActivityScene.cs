@@ -60,10 +60,14 @@ public static class ActivityScene
 		return a;
 	}
 
-	/// <summary>GetResControl's pop-up: the back, one icon, count and target per item type (gold, gems, three props, exp) and their flying copies.</summary>
+	/// <summary>
+	/// GetResControl's pop-up: the back, one icon, count and target per item type (gold, gems, three
+	/// props, exp) and their flying copies. The Start scene holds it once: a later call keeps it.
+	/// </summary>
 	public static GetResControl rewardPopup()
 	{
 		GetResControl g = GetResControl.instance;
+		if (g.cg) return g;
 		Transform t = MarketControl.instance.p_getres.transform;
 		g.cg = GameBoot.make<Image>(t, "cg");
 		g.eff_boxOpen = GameBoot.obj(t, "eff_boxOpen", false);

@@ -87,9 +87,8 @@ public static class LevelScene
 		game.spx_time = sprites("time", 3);
 		game.spx_timeLight = sprites("timeLight", 3);
 
-		// The persistent managers' prefabs that coins and the bin instantiate.
-		GetResControl.instance.eff_ = new GameObject[6];
-		GetResControl.instance.eff_[5] = go(prefabs, "eff_exp");
+		// The persistent managers' parts that coins and the bin use: the reward pop-up's flying exp, the deducted gold.
+		ActivityScene.rewardPopup();
 		DeductGoldControl deduct = GameBoot.make<DeductGoldControl>(prefabs, "pb_t_deductGold");
 		deduct.t_num = text(deduct.transform, "t_num");
 		TipsManager.instance.pb_t_deductGold = deduct.gameObject;

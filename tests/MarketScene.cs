@@ -128,22 +128,14 @@ public static class MarketScene
 		return c;
 	}
 
-	/// <summary>The tip prefab and the reward pop-up's rows (gold, gem, three props, exp).</summary>
+	/// <summary>The tip prefab and the reward pop-up (ActivityScene.rewardPopup).</summary>
 	public static void popups()
 	{
 		TipsControl tip = GameBoot.make<TipsControl>(null, "pb_tips");
 		tip.t_infor = text(tip.transform, "t_infor");
 		EngineHost.MarkAsPrefab(tip.gameObject);
 		TipsManager.instance.pb_tips = tip.gameObject;
-
-		GetResControl res = GetResControl.instance;
-		Transform r = MarketControl.instance.p_getres.transform;
-		res.cg = image(r, "cg");
-		res.i_item = list(i => go(r, "i_item_" + i, false), 6);
-		res.t_item = list(i => text(res.i_item[i].transform, "t_item"), 6);
-		res.tr_item = list(i => go(r, "tr_item_" + i).transform, 6);
-		res.eff_ = list(i => go(res.transform, "eff_" + i, false), 6);
-		res.eff_boxOpen = go(r, "eff_boxOpen");
+		ActivityScene.rewardPopup();
 	}
 
 	/// <summary>The value pack's panel (MarketControl.p_chaozhilibao): three tiers by money spent.</summary>
