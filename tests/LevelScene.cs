@@ -232,6 +232,48 @@ public static class LevelScene
 		scene.SetActive(true);
 	}
 
+	/// <summary>Objects name_0 .. name_(count-1) under parent: a kitchen's seats, locks and spots.</summary>
+	public static GameObject[] slots(Transform parent, string name, int count)
+	{
+		GameObject[] list = new GameObject[count];
+		for (int i = 0; i < count; i++) list[i] = GameBoot.obj(parent, name + "_" + i);
+		return list;
+	}
+
+	public static Transform[] transforms(Transform parent, string name, int count)
+	{
+		return Array.ConvertAll(slots(parent, name, count), o => o.transform);
+	}
+
+	/// <summary>A guest who has arrived and shows its order.</summary>
+	public static GuestControl waitingGuest()
+	{
+		foreach (Transform spot in GuestManager.instance.guestsList)
+		{
+			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
+			if (g && g.viewNeedFood.activeSelf) return g;
+		}
+		return null;
+	}
+
+	/// <summary>Drags a dish onto a guest as the touches do; returns the coin the guest leaves.</summary>
+	public static GoldControl serve(FoodPlateControl dish, GuestControl guest)
+	{
+		dish.touchDown();
+		dish.drag();
+		guest.enter();
+		dish.touchUp();
+		EngineHost.RunFrame();
+		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
+		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
+	}
+
+	/// <summary>A private field the kitchen keeps to itself (its sale counters have no public reader).</summary>
+	public static T field<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+	}
+
 	/// <summary>A prop slot of the level panel (ShopInforHUD), named "prop_&lt;id&gt;" as PropControl reads its id.</summary>
 	public static PropControl prop(Transform parent, int id)
 	{
@@ -268,31 +310,24 @@ public static class Shop1Scene
 
 		kitchen.data_peigenM = LevelScene.data("0_0");
 		kitchen.pb_peigen_sheng = food(prefabs, "pb_peigen_sheng", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"));
-		kitchen.group_peigenM = slots(t, "peigenM", 5);
+		kitchen.group_peigenM = LevelScene.slots(t, "peigenM", 5);
 		kitchen.data_hanbaoR = LevelScene.data("0_2");
 		kitchen.pb_hanbaoPanzi = LevelScene.plate<FoodPlateControl>(prefabs, "pb_hanbaoPanzi", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"), 1).gameObject;
-		kitchen.group_hanbaoR = slots(t, "hanbaoR", 5);
-		kitchen.lock_mianbao_canwei = slots(t, "lock_mianbao", 5);
+		kitchen.group_hanbaoR = LevelScene.slots(t, "hanbaoR", 5);
+		kitchen.lock_mianbao_canwei = LevelScene.slots(t, "lock_mianbao", 5);
 
 		kitchen.data_wanziM = LevelScene.data("0_3");
 		kitchen.pb_wanzi_sheng = food(prefabs, "pb_wanzi_sheng", FoodItemControl.FoodType.wanzi, LevelScene.data("0_4"));
-		kitchen.group_wanziM = slots(t, "wanziM", 5);
+		kitchen.group_wanziM = LevelScene.slots(t, "wanziM", 5);
 		kitchen.data_wanziR = LevelScene.data("0_5");
 		kitchen.pd_wanziBox = LevelScene.plate<FoodPlateControl>(prefabs, "pd_wanziBox", FoodItemControl.FoodType.wanzi, LevelScene.data("0_4"), 1).gameObject;
-		kitchen.group_wanziR = slots(t, "wanziR", 5);
-		kitchen.lock_jipai_canwei = slots(t, "lock_jipai", 5);
+		kitchen.group_wanziR = LevelScene.slots(t, "wanziR", 5);
+		kitchen.lock_jipai_canwei = LevelScene.slots(t, "lock_jipai", 5);
 
 		return new FoodPlateControl[] {
 			kitchen.pb_hanbaoPanzi.GetComponent<FoodPlateControl>(),
 			kitchen.pd_wanziBox.GetComponent<FoodPlateControl>(),
 		};
-	}
-
-	static GameObject[] slots(Transform parent, string name, int count)
-	{
-		GameObject[] list = new GameObject[count];
-		for (int i = 0; i < count; i++) list[i] = GameBoot.obj(parent, name + "_" + i);
-		return list;
 	}
 
 	/// <summary>A raw food that cooks on a grill: its image per state, and its timer images.</summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -7,17 +6,6 @@ using Xunit;
 public class LevelTests
 {
 	static Shop1MakeFoodManager kitchen { get { return Shop1Scene.kitchen; } }
-
-	/// <summary>A guest who has arrived and shows its order.</summary>
-	static GuestControl waitingGuest()
-	{
-		foreach (Transform spot in GuestManager.instance.guestsList)
-		{
-			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
-			if (g && g.viewNeedFood.activeSelf) return g;
-		}
-		return null;
-	}
 
 	/// <summary>A bacon done on one of the two grills the shop has at its first level.</summary>
 	static FoodItemControl cookedBacon()
@@ -50,14 +38,7 @@ public class LevelTests
 		bacon.touchUp();
 		plate.exit();
 		Assert.True(plate.stepState[0]);
-
-		plate.touchDown();
-		plate.drag();
-		guest.enter();
-		plate.touchUp();
-		EngineHost.RunFrame();
-		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
-		return spot.GetChild(0).GetComponent<GoldControl>();
+		return LevelScene.serve(plate, guest);
 	}
 
 	/// <summary>Keeps the grills busy, serves every guest as it comes and takes each coin at once.</summary>
@@ -67,7 +48,7 @@ public class LevelTests
 		{
 			GuestControl guest = null;
 			FoodItemControl bacon = null;
-			Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
+			Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = LevelScene.waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
 			serve(guest, bacon).touchDown();
 		}
 	}
@@ -88,7 +69,7 @@ public class LevelTests
 
 		GuestControl guest = null;
 		FoodItemControl bacon = null;
-		Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
+		Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = LevelScene.waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
 		Assert.Equal(new[] { FoodItemControl.FoodType.sanmingzhi }, guest.needFoodType);
 		GoldControl coin = serve(guest, bacon);
 

@@ -19,18 +19,18 @@ public static class Shop2Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_canwei = LevelScene.data("1_2");
-		kitchen.group_canwei = slots(t, "canwei", 4);
-		kitchen.group_suo = slots(t, "suo", 1);
+		kitchen.group_canwei = LevelScene.slots(t, "canwei", 4);
+		kitchen.group_suo = LevelScene.slots(t, "suo", 1);
 		kitchen.pd_plant = LevelScene.plate<FoodPlate2Control>(prefabs, "pd_plant", FoodItemControl.FoodType.shop_plate, LevelScene.data("1_1"), 2).gameObject;
 		kitchen.data_bbqM = LevelScene.data("1_0");
 		kitchen.pb_bbq_sheng = Shop1Scene.food(prefabs, "pb_bbq_sheng", FoodItemControl.FoodType.shop2_bbq, LevelScene.data("1_1"));
-		kitchen.group_bbqM = slots(t, "bbqM", 4);
-		kitchen.group_kaorou = slots(t, "kaorou", 3);
-		kitchen.group_kourouEff = slots(t, "kourouEff", 3);
+		kitchen.group_bbqM = LevelScene.slots(t, "bbqM", 4);
+		kitchen.group_kaorou = LevelScene.slots(t, "kaorou", 3);
+		kitchen.group_kourouEff = LevelScene.slots(t, "kourouEff", 3);
 		kitchen.data_sausageM = LevelScene.data("1_3");
-		kitchen.group_sausageM = slots(t, "sausageM", 3);
-		kitchen.group_xiangchang = slots(t, "xiangchang", 3);
-		kitchen.group_kaochangEff = slots(t, "kaochangEff", 3);
+		kitchen.group_sausageM = LevelScene.slots(t, "sausageM", 3);
+		kitchen.group_xiangchang = LevelScene.slots(t, "xiangchang", 3);
+		kitchen.group_kaochangEff = LevelScene.slots(t, "kaochangEff", 3);
 
 		// A done oyster is a plate with its one part present.
 		FoodPlate2Control oyster = LevelScene.plate<FoodPlate2Control>(prefabs, "pb_oyster", FoodItemControl.FoodType.shop2_shenghao, LevelScene.data("1_7"), 1);
@@ -41,50 +41,13 @@ public static class Shop2Scene
 		Transform o = oysters.transform;
 		oysters.myData = LevelScene.data("1_6");
 		oysters.pb_oyster = oyster.gameObject;
-		oysters.pointList = transforms(o, "point", 4);
-		oysters.lockList = slots(o, "lock", 3);
-		oysters.raw_list = slots(o, "raw", oysters.myData.price.Length);
+		oysters.pointList = LevelScene.transforms(o, "point", 4);
+		oysters.lockList = LevelScene.slots(o, "lock", 3);
+		oysters.raw_list = LevelScene.slots(o, "raw", oysters.myData.price.Length);
 		oysters.skeletonAnimation = GameBoot.make<SkeletonGraphic>(o, "skeleton");
 		oysters.img_timeBack = GameBoot.make<Image>(o, "img_timeBack");
 		oysters.img_time = GameBoot.make<Image>(oysters.img_timeBack.transform, "img_time");
 
 		return new FoodPlateControl[] { kitchen.pd_plant.GetComponent<FoodPlateControl>(), oyster };
-	}
-
-	public static GameObject[] slots(Transform parent, string name, int count)
-	{
-		GameObject[] list = new GameObject[count];
-		for (int i = 0; i < count; i++) list[i] = GameBoot.obj(parent, name + "_" + i);
-		return list;
-	}
-
-	public static Transform[] transforms(Transform parent, string name, int count)
-	{
-		Transform[] list = new Transform[count];
-		for (int i = 0; i < count; i++) list[i] = GameBoot.obj(parent, name + "_" + i).transform;
-		return list;
-	}
-
-	/// <summary>A guest who has arrived and shows its order.</summary>
-	public static GuestControl waitingGuest()
-	{
-		foreach (Transform spot in GuestManager.instance.guestsList)
-		{
-			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
-			if (g && g.viewNeedFood.activeSelf) return g;
-		}
-		return null;
-	}
-
-	/// <summary>Drags a plate onto the guest as the touches do; returns the coin the guest leaves.</summary>
-	public static GoldControl serve(FoodPlateControl plate, GuestControl guest)
-	{
-		plate.touchDown();
-		plate.drag();
-		guest.enter();
-		plate.touchUp();
-		EngineHost.RunFrame();
-		Transform spot = GuestManager.instance.goldsList[System.Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
-		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
 	}
 }

@@ -16,12 +16,12 @@ public class Shop2Tests
 
 		station.touchDown();
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && station.pointList[1].childCount > 0, 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && station.pointList[1].childCount > 0, 30f));
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop2_shenghao }, guest.needFoodType);
 		Assert.Equal(0, station.pointList[2].childCount);		// two oysters at the station's first level
 
-		GoldControl coin = Shop2Scene.serve(station.pointList[0].GetChild(0).GetComponent<FoodPlateControl>(), guest);
+		GoldControl coin = LevelScene.serve(station.pointList[0].GetChild(0).GetComponent<FoodPlateControl>(), guest);
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop2MakeFoodManager.saleShenghaoCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);
@@ -45,7 +45,7 @@ public class Shop2Tests
 		FoodItemControl meat = kitchen.group_bbqM[0].transform.GetChild(0).GetComponent<FoodItemControl>();
 		FoodPlateControl plate = kitchen.group_canwei[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && meat.getFoodState() == 1, 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && meat.getFoodState() == 1, 30f));
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop_plate }, guest.needFoodType);
 
@@ -56,7 +56,7 @@ public class Shop2Tests
 		plate.exit();
 		Assert.Equal(new[] { true, false }, plate.stepState);	// the meat's part; the sausage's stays empty
 
-		GoldControl coin = Shop2Scene.serve(plate, guest);
+		GoldControl coin = LevelScene.serve(plate, guest);
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop2MakeFoodManager.saleKaorouCount);
 		coin.touchDown();

@@ -22,10 +22,10 @@ public static class Shop3Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_canwei = LevelScene.data("2_2");
-		kitchen.group_canwei = Shop2Scene.slots(t, "canwei", 5);
-		kitchen.group_canweiSuo = Shop2Scene.slots(t, "canweiSuo", 4);
+		kitchen.group_canwei = LevelScene.slots(t, "canwei", 5);
+		kitchen.group_canweiSuo = LevelScene.slots(t, "canweiSuo", 4);
 		FoodPlateIceCreamControl cup = LevelScene.plate<FoodPlateIceCreamControl>(prefabs, "pd_iceBox", FoodItemControl.FoodType.shop3_IceCream, LevelScene.data("2_1"), 8);
-		cup.obj_creamList = Shop2Scene.slots(cup.transform, "cream", 2);
+		cup.obj_creamList = LevelScene.slots(cup.transform, "cream", 2);
 		kitchen.pd_iceBox = cup.gameObject;
 
 		machine = GameBoot.make<CottonCandyManager>(root, "CottonCandyManager");
@@ -41,7 +41,7 @@ public static class Shop3Scene
 			candy.img_foods[0].SetActive(true);
 			machine.obj_cottoncandy[i] = candy.gameObject;
 		}
-		machine.pointList = Shop2Scene.transforms(m, "point", 3);
+		machine.pointList = LevelScene.transforms(m, "point", 3);
 		machine.skeletonAnimation = GameBoot.make<SkeletonGraphic>(m, "skeleton");
 		machine.img_timeBack = GameBoot.make<Image>(m, "img_timeBack");
 		machine.img_time = GameBoot.make<Image>(machine.img_timeBack.transform, "img_time");
@@ -61,8 +61,8 @@ public static class Shop3Scene
 		waffles = GameBoot.make<WaffleManager>(root, "WaffleManager");
 		waffles.myData = LevelScene.data("2_0");
 		waffles.obj_waffle = waffle.gameObject;
-		waffles.pointList = Shop2Scene.transforms(waffles.transform, "point", 2);
-		waffles.lockList = Shop2Scene.slots(waffles.transform, "lock", 1);
+		waffles.pointList = LevelScene.transforms(waffles.transform, "point", 2);
+		waffles.lockList = LevelScene.slots(waffles.transform, "lock", 1);
 		waffles.spine_machine = GameBoot.make<SkeletonGraphic>(waffles.transform, "spine");
 		waffles.img_timeBack = GameBoot.make<Image>(waffles.transform, "img_timeBack");
 		waffles.img_time = GameBoot.make<Image>(waffles.img_timeBack.transform, "img_time");

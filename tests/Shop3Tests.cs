@@ -24,14 +24,14 @@ public class Shop3Tests
 		Assert.Equal("sugar_slot", sugar.transform.parent.name);		// the sugar goes back to its slot
 
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && machine.pointList[0].childCount > 0, 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && machine.pointList[0].childCount > 0, 30f));
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop3_candy_yellow }, guest.needFoodType);
 		FoodPlateControl candy = machine.pointList[0].GetChild(0).GetComponent<FoodPlateControl>();
 		Assert.Equal(FoodItemControl.FoodType.shop3_candy_yellow, candy.foodType);
 		Assert.Equal(0, machine.pointList[1].childCount);		// one candy floss a batch
 
-		GoldControl coin = Shop2Scene.serve(candy, guest);
+		GoldControl coin = LevelScene.serve(candy, guest);
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop3MakeFoodManager.saleCandyCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);
@@ -62,7 +62,7 @@ public class Shop3Tests
 		Shop3Scene.waffles.touchDown();
 		Transform point = Shop3Scene.waffles.pointList[0];
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop2Scene.waitingGuest()) && point.childCount > 0, 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && point.childCount > 0, 30f));
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop3_IceCream }, guest.needFoodType);
 
@@ -72,7 +72,7 @@ public class Shop3Tests
 		intoCup(cup, Shop3Scene.flavour.touchDown, Shop3Scene.flavour.touchUp);
 		Assert.Equal(new[] { true, true, false, false, false, false, false, false }, cup.stepState);
 
-		GoldControl coin = Shop2Scene.serve(cup, guest);
+		GoldControl coin = LevelScene.serve(cup, guest);
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop3MakeFoodManager.saleIceCreamCount);
 		coin.touchDown();

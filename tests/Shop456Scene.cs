@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
@@ -19,8 +18,8 @@ public static class Shop4Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_canwei_juanbing = LevelScene.data("3_5");
-		kitchen.group_canwei_juanbing = Shop456.slots(t, "canwei_juanbing", 2);
-		kitchen.group_canweiSuo_juanbing = Shop456.slots(t, "canweiSuo_juanbing", 2);
+		kitchen.group_canwei_juanbing = LevelScene.slots(t, "canwei_juanbing", 2);
+		kitchen.group_canweiSuo_juanbing = LevelScene.slots(t, "canweiSuo_juanbing", 2);
 		kitchen.data_mian = LevelScene.data("3_7");
 		kitchen.view_suo_mian = GameBoot.obj(t, "view_suo_mian");
 		kitchen.data_canwei_mian = LevelScene.data("3_8");
@@ -70,20 +69,20 @@ public static class Shop5Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_canwei_shousi = LevelScene.data("4_2");
-		kitchen.group_canwei_shousi = Shop456.slots(t, "canwei_shousi", 2);
-		kitchen.group_canweiSuo_shousi = Shop456.slots(t, "canweiSuo_shousi", 2);
+		kitchen.group_canwei_shousi = LevelScene.slots(t, "canwei_shousi", 2);
+		kitchen.group_canweiSuo_shousi = LevelScene.slots(t, "canweiSuo_shousi", 2);
 		kitchen.pd_shousi = LevelScene.plate<FoodPlate5Control>(prefabs, "pd_shousi", sushi, LevelScene.data("4_1"), 5).gameObject;
 		kitchen.data_tianfuluo = LevelScene.data("4_4");
 		kitchen.view_suo_tianfuluo = GameBoot.obj(t, "view_suo_tianfuluo");
 		kitchen.data_canwei_tianfuluo = LevelScene.data("4_5");
-		kitchen.group_canwei_tianfuluo = Shop456.slots(t, "canwei_tianfuluo", 2);
+		kitchen.group_canwei_tianfuluo = LevelScene.slots(t, "canwei_tianfuluo", 2);
 
 		riceStack = GameBoot.make<Shop5StackItemControl>(root, "riceStack");
 		riceStack.gameObject.AddComponent<PolygonCollider2D>();
 		riceStack.myData = LevelScene.data("4_1");
 		riceStack.foodType = sushi;
 		riceStack.mRectTransformChild = (RectTransform)GameBoot.obj(riceStack.transform, "rice").transform;
-		riceStack.i_itemList = Shop456.slots(riceStack.transform, "item", 3);
+		riceStack.i_itemList = LevelScene.slots(riceStack.transform, "item", 3);
 
 		rice = GameBoot.make<RiceManager>(root, "RiceManager");
 		rice.myData = LevelScene.data("4_0");
@@ -109,7 +108,7 @@ public static class Shop5Scene
 		for (int i = 0; i < 5; i++)
 		{
 			board.stepState[i] = new MyBoolList { value = new bool[1] };
-			board.img_shousi[i] = new MyGameObjectList { value = Shop456.slots(b, "img_shousi_" + i, 1) };
+			board.img_shousi[i] = new MyGameObjectList { value = LevelScene.slots(b, "img_shousi_" + i, 1) };
 		}
 
 		jiemo = topping(root, "jiemo", Shop5SushiType.jiemo);
@@ -151,10 +150,10 @@ public static class Shop6Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_kaoxiaM = LevelScene.data("5_9");
-		kitchen.group_kaoxiaMList = Shop456.slots(t, "kaoxiaM", 2);
+		kitchen.group_kaoxiaMList = LevelScene.slots(t, "kaoxiaM", 2);
 		kitchen.data_canwei_boluofanR = LevelScene.data("5_11");
-		kitchen.group_canwei_boluofan = Shop456.slots(t, "canwei_boluofan", 2);
-		kitchen.group_canweiSuo_boluofan = Shop456.slots(t, "canweiSuo_boluofan", 2);
+		kitchen.group_canwei_boluofan = LevelScene.slots(t, "canwei_boluofan", 2);
+		kitchen.group_canweiSuo_boluofan = LevelScene.slots(t, "canweiSuo_boluofan", 2);
 		kitchen.view_boluoWan = GameBoot.obj(t, "view_boluoWan");
 
 		machine = GameBoot.make<Shop6BoluojiControl>(root, "Shop6BoluojiControl");
@@ -162,10 +161,10 @@ public static class Shop6Scene
 		machine.data_boluoji = LevelScene.data("5_0");
 		machine.data_boluorouR = LevelScene.data("5_2");
 		machine.data_boluoWanR = LevelScene.data("5_11");
-		machine.group_canwei_boluorou = Shop456.slots(m, "canwei_boluorou", 2);
-		machine.group_canweiSuo_boluorou = Shop456.slots(m, "canweiSuo_boluorou", 2);
-		machine.group_canwei_boluowan = Shop456.slots(m, "canwei_boluowan", 2);
-		machine.group_canweiSuo_boluowan = Shop456.slots(m, "canweiSuo_boluowan", 2);
+		machine.group_canwei_boluorou = LevelScene.slots(m, "canwei_boluorou", 2);
+		machine.group_canweiSuo_boluorou = LevelScene.slots(m, "canweiSuo_boluorou", 2);
+		machine.group_canwei_boluowan = LevelScene.slots(m, "canwei_boluowan", 2);
+		machine.group_canweiSuo_boluowan = LevelScene.slots(m, "canweiSuo_boluowan", 2);
 		machine.baoluoWan_list = new Transform[0];
 		machine.spine_skeleton = new SkeletonGraphic[] { GameBoot.make<SkeletonGraphic>(m, "spine") };
 		machine.img_timeBack = GameBoot.make<Image>(m, "img_timeBack");
@@ -176,45 +175,5 @@ public static class Shop6Scene
 		portion.i_drag = GameBoot.obj(portion.transform, "i_drag", false);
 		machine.pb_boluorou = portion.gameObject;
 		return new FoodPlateControl[] { portion };
-	}
-}
-
-/// <summary>What the shop 4-6 tests share: slots, the guest waiting with its order, its coin.</summary>
-public static class Shop456
-{
-	public static GameObject[] slots(Transform parent, string name, int count)
-	{
-		GameObject[] list = new GameObject[count];
-		for (int i = 0; i < count; i++) list[i] = GameBoot.obj(parent, name + "_" + i);
-		return list;
-	}
-
-	/// <summary>A guest who has arrived and shows its order.</summary>
-	public static GuestControl waitingGuest()
-	{
-		foreach (Transform spot in GuestManager.instance.guestsList)
-		{
-			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
-			if (g && g.viewNeedFood.activeSelf) return g;
-		}
-		return null;
-	}
-
-	/// <summary>A private field the kitchen keeps to itself (its sale counters have no public reader).</summary>
-	public static T field<T>(object owner, string name)
-	{
-		return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
-	}
-
-	/// <summary>Drags a dish onto a guest as the touches do; returns the coin the guest leaves.</summary>
-	public static GoldControl serve(FoodPlateControl dish, GuestControl guest)
-	{
-		dish.touchDown();
-		dish.drag();
-		guest.enter();
-		dish.touchUp();
-		EngineHost.RunFrame();
-		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
-		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
 	}
 }

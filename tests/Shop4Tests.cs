@@ -25,11 +25,11 @@ public class Shop4Tests
 		Assert.True(LevelScene.play(3, 1, Shop4Scene.build));
 		GuestControl guest = null;
 		Shop4DrinksControl tea = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop456.waitingGuest()) && (tea = fullCup()), 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && (tea = fullCup()), 30f));
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_tea }, guest.needFoodType);
 		Transform point = tea.transform.parent;
 
-		GoldControl coin = Shop456.serve(tea, guest);
+		GoldControl coin = LevelScene.serve(tea, guest);
 		Assert.False(tea);
 		Assert.Equal(1, Shop4MakeFoodManager.saleTeaCount);		// the sale reached the kitchen's burst task
 		Assert.Equal(0, point.GetChild(0).GetComponent<Shop4DrinksControl>().state);	// a new cup is filling

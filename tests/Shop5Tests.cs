@@ -42,11 +42,11 @@ public class Shop5Tests
 		Assert.False(board.myBaseState);		// the board is clear for the next sushi
 
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop456.waitingGuest()), 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_shousi }, guest.needFoodType);
-		GoldControl coin = Shop456.serve(plate, guest);
+		GoldControl coin = LevelScene.serve(plate, guest);
 		Assert.False(plate);
-		Assert.Equal(1, Shop456.field<int>(Shop5Scene.kitchen, "saleShousiCount"));	// the sale reached the kitchen's burst task
+		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleShousiCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
 

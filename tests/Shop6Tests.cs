@@ -20,11 +20,11 @@ public class Shop6Tests
 		FoodPlate6Control pineapple = slot.GetChild(0).GetComponent<FoodPlate6Control>();
 
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = Shop456.waitingGuest()), 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluo }, guest.needFoodType);
-		GoldControl coin = Shop456.serve(pineapple, guest);
+		GoldControl coin = LevelScene.serve(pineapple, guest);
 		Assert.False(pineapple);
-		Assert.Equal(1, Shop456.field<int>(Shop6Scene.kitchen, "saleBoluorouCount"));	// the sale reached the kitchen's burst task
+		Assert.Equal(1, LevelScene.field<int>(Shop6Scene.kitchen, "saleBoluorouCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(0, slot.childCount);
 		Assert.Equal(1, GameManager.guestCount);
 
