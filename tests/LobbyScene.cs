@@ -217,10 +217,9 @@ public static class LobbyScene
 		resources = MarketScene.bar;
 
 		MarketControl market = MarketControl.instance;
-		market.p_notEnoughGems = go(market.transform, "p_notEnoughGems");
-		market.p_notEnoughGems.SetActive(false);
-		market.b_getFreeGem = image(market.transform, "b_getFreeGem");
-		market.t_getFreeGemCdTime = text(market.transform, "t_getFreeGemCdTime");
+		market.p_notEnoughGems = GameBoot.obj(market.transform, "p_notEnoughGems", false);
+		market.b_getFreeGem = image(market.p_ui.transform, "b_getFreeGem");
+		market.t_getFreeGemCdTime = text(market.b_getFreeGem.transform, "t_getFreeGemCdTime");
 
 		TipsManager tips = TipsManager.instance;
 		// The sign-in popup (TipsManager.p_sign, hidden by TipsManager.Start): its 7 day cells with

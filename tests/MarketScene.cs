@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The market canvas as the Lobby scene holds it, put onto the boot's MarketControl: the tab panels,
-/// the not-enough prompts, the free-gem button, and the items of the gem, gold and gift tabs, the
-/// starter, limited-time and value packs, the 7-day pack and the piggy bank; plus the resource bar,
-/// the tip and reward pop-ups, and the lobby's piggy and pack buttons. Products come from the data
-/// files. Only the fields the market's code reads are assigned.
+/// The market canvas as the Lobby scene holds it, put onto the boot's MarketControl: the tab panels
+/// and the items of the gem, gold and gift tabs, the starter, limited-time and value packs, the
+/// 7-day pack and the piggy bank; over the lobby (LobbyScene.build), with the resource bar and the
+/// tip and reward pop-ups built here. Products come from the data files. Only the fields the
+/// market's code reads are assigned.
 /// </summary>
 public static class MarketScene
 {
@@ -18,7 +18,6 @@ public static class MarketScene
 	public static Market7PackageItem item7;
 	public static Market7Package package7;
 	public static MarketPiggy piggy;
-	public static LobbyControl lobby;
 
 	static GameObject go(Transform parent, string name, bool active = true) { return GameBoot.obj(parent, name, active); }
 	static Text text(Transform parent, string name) { return GameBoot.make<Text>(parent, name); }
@@ -63,10 +62,10 @@ public static class MarketScene
 		return null;
 	}
 
+	/// <summary>The lobby (LobbyScene.build: its scene, the resource bar, the pop-ups, the prompts), then the market's own parts.</summary>
 	public static void build()
 	{
-		FrameworkInit.instance.mat_grey = new Material();
-		popups();
+		LobbyScene.build();
 
 		MarketControl m = MarketControl.instance;
 		Transform market = m.p_market.transform;
@@ -80,10 +79,7 @@ public static class MarketScene
 		m.i_giftBag_icon1 = go(market, "i_giftBag_icon1");
 		m.i_giftBag_icon2 = go(market, "i_giftBag_icon2");
 		m.i_noadsInfor = go(market, "i_noadsInfor");
-		m.p_notEnoughGems = go(m.transform, "p_notEnoughGems", false);
 		m.p_sdj_libao = go(m.transform, "p_sdj_libao", false);
-		m.b_getFreeGem = image(m.p_ui.transform, "b_getFreeGem");
-		m.t_getFreeGemCdTime = text(m.b_getFreeGem.transform, "t_getFreeGemCdTime");
 
 		Transform gems = m.p_gem.transform;
 		m.grid_gems = GameBoot.make<GridLayoutGroup>(gems, "grid_gems");
@@ -105,8 +101,6 @@ public static class MarketScene
 		valuePack(m.p_chaozhilibao);
 		sevenDay(m);
 		piggyBank(m);
-		buildLobby();
-		buildBar();
 	}
 
 	/// <summary>A market item; built off so its fields are in place before it wakes.</summary>
@@ -199,32 +193,6 @@ public static class MarketScene
 		piggy.mLossGemTxt = text(piggy.mLostObj.transform, "mLossGemTxt");
 		piggy.mTips = text(t, "mTips");
 		piggy.mIapData = GameBoot.iap("MarketPiggy/mIapData")[0];
-	}
-
-	/// <summary>
-	/// The lobby's market buttons, timers and piggy icon. Its own build (Start → init: map, guide,
-	/// sign-in, ...) is the lobby's job and is left out: the script stays off, so only Awake runs and
-	/// the market's calls into it (resumeLobby's timers, piggy UI, pack buttons) work as written.
-	/// </summary>
-	static void buildLobby()
-	{
-		GameObject o = go(null, "Lobby", false);
-		Transform t = o.transform;
-		lobby = o.AddComponent<LobbyControl>();
-		lobby.enabled = false;
-		lobby.b_xinshou = go(t, "b_xinshou");
-		lobby.b_xianshitehui = go(t, "b_xianshitehui");
-		lobby.b_chaozhiLibao = go(t, "b_chaozhiLibao");
-		lobby.t_xinshouTime = text(t, "t_xinshouTime");
-		lobby.t_tehuiTime = text(t, "t_tehuiTime");
-		lobby.mPiggyIcon = image(t, "mPiggyIcon").gameObject;
-		lobby.mPiggyShake = lobby.mPiggyIcon.AddComponent<Animation>();
-		lobby.mPiggyEmpty = new Sprite("piggy_empty");
-		lobby.mPiggyFull = new Sprite("piggy_full");
-		lobby.mProcess = image(t, "mProcess");
-		lobby.mProcessTxt = text(t, "mProcessTxt");
-		o.SetActive(true);
-		MarketControl.instance.p_ui.SetActive(true);	// as LobbyControl.init does
 	}
 
 	/// <summary>The resource bar on the market canvas' p_ui layer.</summary>

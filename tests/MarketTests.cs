@@ -8,13 +8,17 @@ using Xunit;
 /// gem-to-gold exchange, free gems by video, the 7-day pack, the piggy bank, and the starter,
 /// limited-time and value packs.
 /// </summary>
-public class MarketTests
+public class MarketTests : IDisposable
 {
+	public void Dispose() { LobbyScene.teardown(); }
+
 	static MarketControl market { get { return MarketControl.instance; } }
+	static LobbyControl lobby { get { return LobbyScene.lobby; } }
 
 	static void bootMarket()
 	{
 		TestGame.boot();
+		GameBean.isSignToDay = 1;	// signed in today: the lobby puts no sign-in pop-up over the market
 		MarketScene.build();
 		EngineHost.RunFrame();
 	}
@@ -208,7 +212,7 @@ public class MarketTests
 	static MarketPiggy openFullJar()
 	{
 		GameBean.hadPiggyGems = GameData.mPiggyBankDic[GameBean.indexPiggy + 1].ceiling;
-		MarketScene.lobby.onClick_showPiggy();
+		lobby.onClick_showPiggy();
 		return MarketScene.piggy;
 	}
 
@@ -226,7 +230,7 @@ public class MarketTests
 		MarketScene.build();
 
 		int gems = GameBean.playerGems;
-		MarketScene.lobby.onClick_showPiggy();
+		lobby.onClick_showPiggy();
 		MarketPiggy piggy = MarketScene.piggy;
 		Assert.Equal("99/100", piggy.mGemNum.text);
 		Assert.True(piggy.mBtnBugGet.enabled);
@@ -246,12 +250,12 @@ public class MarketTests
 		Assert.Equal(gems + 99 + 300 + 500, GameBean.playerGems);
 		Assert.Equal(6 + 12 + 18, GameBean.totalPrice);
 		Assert.Equal(1, GameBean.isFinishPiggy);
-		Assert.False(MarketScene.lobby.mPiggyIcon.activeSelf);
+		Assert.False(lobby.mPiggyIcon.activeSelf);
 		EngineHost.RunFrames(300);						// the reward pop-up plays out
 		Assert.Empty(EngineHost.exceptions);
 
 		// Past the last jar: the lobby's piggy bar and served guests no longer reach a jar.
-		MarketScene.lobby.updatePiggyUI();
+		lobby.updatePiggyUI();
 		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
 		LevelTests.playWell(2);
 		Assert.Equal(0, GameBean.hadPiggyGems);
@@ -265,11 +269,11 @@ public class MarketTests
 		// Armed as a round's end arms it (GameHUD.showAwardsBox).
 		GameBean.showXinshouLibaoState = 0;
 		GameBean.xinshouLibaoTime = DateTime.Now.AddHours(30);
-		MarketScene.lobby.resumeLobby();
+		lobby.resumeLobby();
 		EngineHost.RunFrame();
-		Assert.StartsWith("29:59:", MarketScene.lobby.t_xinshouTime.text);
+		Assert.StartsWith("29:59:", lobby.t_xinshouTime.text);
 
-		MarketScene.lobby.onClick_showXinshoulibao();
+		lobby.onClick_showXinshoulibao();
 		Assert.True(market.p_xinshoulibao.activeSelf);
 		int gems = GameBean.playerGems, golds = GameBean.playerGolds, props = GameBean.playerProp[0];
 		MarketScene.xinshou.onBilling();
@@ -281,7 +285,7 @@ public class MarketTests
 		Assert.Equal(props + 3, GameBean.playerProp[0]);
 		Assert.Equal(1, GameBean.showXinshouLibaoState);
 		Assert.False(market.p_xinshoulibao.activeSelf);
-		Assert.False(MarketScene.lobby.b_xinshou.activeSelf);
+		Assert.False(lobby.b_xinshou.activeSelf);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -291,11 +295,11 @@ public class MarketTests
 		bootMarket();
 		GameBean.showXinshouLibaoState = 0;
 		GameBean.xinshouLibaoTime = DateTime.Now.AddHours(30);
-		MarketScene.lobby.resumeLobby();
-		MarketScene.lobby.onClick_showXinshoulibao();
+		lobby.resumeLobby();
+		lobby.onClick_showXinshoulibao();
 		GameBean.xinshouLibaoTime = DateTime.Now;
 		Assert.True(EngineHost.RunUntil(() => GameBean.showXinshouLibaoState == 1, 4f));
-		Assert.False(MarketScene.lobby.b_xinshou.activeSelf);
+		Assert.False(lobby.b_xinshou.activeSelf);
 		Assert.False(market.p_xinshoulibao.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("showXinshouLibaoState", 0));
 	}
@@ -308,10 +312,10 @@ public class MarketTests
 		GameBean.tehuiLibaoTime = DateTime.Now.AddDays(-1);
 		GameBean.logicTehuiTime();
 		Assert.Equal(1, GameBean.showTehuiLibaoState);
-		MarketScene.lobby.resumeLobby();
+		lobby.resumeLobby();
 		EngineHost.RunFrame();
-		Assert.StartsWith("23:59:", MarketScene.lobby.t_tehuiTime.text);
-		MarketScene.lobby.onClick_showXianshitehui();
+		Assert.StartsWith("23:59:", lobby.t_tehuiTime.text);
+		lobby.onClick_showXianshitehui();
 		Assert.True(market.p_xianshitehui.activeSelf);
 
 		int gems = GameBean.playerGems;
@@ -335,11 +339,11 @@ public class MarketTests
 		GameBean.showTehuiLibaoState = 1;
 		GameBean.tehuiLibaoTime = DateTime.Now.AddHours(24);
 		GameBean.isBuytehuiItem[0] = 1;
-		MarketScene.lobby.resumeLobby();
-		MarketScene.lobby.onClick_showXianshitehui();
+		lobby.resumeLobby();
+		lobby.onClick_showXianshitehui();
 		GameBean.tehuiLibaoTime = DateTime.Now;
 		Assert.True(EngineHost.RunUntil(() => GameBean.showTehuiLibaoState == 0, 4f));
-		Assert.False(MarketScene.lobby.b_xianshitehui.activeSelf);
+		Assert.False(lobby.b_xianshitehui.activeSelf);
 		Assert.False(market.p_xianshitehui.activeSelf);
 		Assert.Equal(0, GameBean.isBuytehuiItem[0]);
 	}
@@ -350,7 +354,7 @@ public class MarketTests
 		GameBean.showChaozhiLibaoState = 0;
 		GameBean.chaozhiLibaoTime = DateTime.Now.AddHours(11);
 		market.doCutChaozhiLibaoTime();
-		MarketScene.lobby.onClick_showChaozhiLibao();
+		lobby.onClick_showChaozhiLibao();
 	}
 
 	[Fact]
@@ -371,7 +375,7 @@ public class MarketTests
 		Assert.Equal(gems + 300, GameBean.playerGems);
 		Assert.Equal(1, GameBean.showChaozhiLibaoState);
 		Assert.False(pack.gameObject.activeSelf);
-		Assert.False(MarketScene.lobby.b_chaozhiLibao.activeSelf);
+		Assert.False(lobby.b_chaozhiLibao.activeSelf);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
