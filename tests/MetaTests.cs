@@ -8,7 +8,12 @@ using Xunit;
 /// </summary>
 public class MetaTests : IDisposable
 {
-	public void Dispose() { LobbyScene.teardown(); }
+	// The guides leave GuideManange.isDoGuide set, a static the game keeps; a new run starts without it.
+	public void Dispose()
+	{
+		LobbyScene.teardown();
+		GuideManange.isDoGuide = false;
+	}
 
 	static LobbyControl lobby { get { return LobbyScene.lobby; } }
 	static ShopBean shop0 { get { return GameBean.shopBeans[0]; } }

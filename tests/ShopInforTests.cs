@@ -11,7 +11,6 @@ public class ShopInforTests : System.IDisposable
     static void boot()
     {
         TestGame.boot();
-        GuideManange.isDoGuide = false;	// as at launch; a guide test may leave it set
         LobbyScene.hook();
     }
 
