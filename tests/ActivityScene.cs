@@ -24,13 +24,6 @@ public static class ActivityScene
 
 	static Text text(Transform parent, string name) { return GameBoot.make<Text>(parent, name); }
 
-	static GameObject prefab(string name)
-	{
-		GameObject go = new GameObject(name);
-		EngineHost.MarkAsPrefab(go);
-		return go;
-	}
-
 	/// <summary>The activity panel and the level panel of ActivityMananger: five level stands, one shop picture per chapter.</summary>
 	public static ActivityMananger activityPanel()
 	{
@@ -50,7 +43,7 @@ public static class ActivityScene
 			a.i_pointTaizi[i].transform.localPosition = new Vector3(100 * i, 0, 0);
 		}
 		a.pb_shopList = new GameObject[6];
-		for (int i = 0; i < 6; i++) a.pb_shopList[i] = prefab("pb_shop" + (i + 1));
+		for (int i = 0; i < 6; i++) a.pb_shopList[i] = LevelScene.prefab("pb_shop" + (i + 1));
 		a.t_levelName = text(l, "t_levelName");
 		MyTextLanguageExtension name = a.t_levelName.gameObject.AddComponent<MyTextLanguageExtension>();
 		name.str_cn = "第x关";
@@ -82,7 +75,7 @@ public static class ActivityScene
 			g.t_item[i] = text(g.i_item[i].transform, "t_item");
 			g.tr_item[i] = GameBoot.obj(t, "tr_item" + i).transform;
 			g.tr_item[i].position = new Vector3(-5, 3 + i, 0);
-			g.eff_[i] = prefab("eff_" + i);
+			g.eff_[i] = LevelScene.prefab("eff_" + i);
 		}
 		return g;
 	}
@@ -105,8 +98,8 @@ public static class ActivityScene
 		s.spx_get = new Sprite("get");
 		s.b_get = GameBoot.obj(holder.transform, "b_get");
 		s.eff_daiqiandao = GameBoot.obj(holder.transform, "eff_daiqiandao");
-		s.eff_box_2 = prefab("eff_box_2");
-		s.eff_getNormal = prefab("eff_getNormal");
+		s.eff_box_2 = LevelScene.prefab("eff_box_2");
+		s.eff_getNormal = LevelScene.prefab("eff_getNormal");
 		s.trans_arrow = GameBoot.obj(holder.transform, "trans_arrow").transform;
 		s.t_time = text(holder.transform, "t_time");
 		s.view_awarde = GameBoot.obj(holder.transform, "view_awarde");
@@ -132,20 +125,15 @@ public static class ActivityScene
 		s.t_time = text(t, "t_time");
 		s.t_item = text(t, "t_item");
 		s.t_gems = text(t, "t_gems");
-		s.spx_pic = tierSprites("pic");
-		s.spx_original_price = tierSprites("original_price");
-		s.spx_sale = tierSprites("sale");
-		s.spx_name = tierSprites("name");
+		s.spx_pic = LevelScene.sprites("pic", 3);
+		s.spx_original_price = LevelScene.sprites("original_price", 3);
+		s.spx_sale = LevelScene.sprites("sale", 3);
+		s.spx_name = LevelScene.sprites("name", 3);
 		s.eff_box_1 = GameBoot.obj(t, "eff_box_1");
 		s.eff_box_2 = GameBoot.obj(t, "eff_box_2");
 		s.eff_box_3 = GameBoot.obj(t, "eff_box_3");
 		s.spine_libao = GameBoot.make<SkeletonGraphic>(t, "spine_libao");
 		return s;
-	}
-
-	static Sprite[] tierSprites(string name)
-	{
-		return new Sprite[] { new Sprite(name + "_0"), new Sprite(name + "_1"), new Sprite(name + "_2") };
 	}
 
 	/// <summary>
@@ -181,7 +169,7 @@ public static class ActivityScene
 		hud.b_continueActivity = GameBoot.obj(e, "b_continueActivity");
 		hud.b_retryActivity = GameBoot.obj(e, "b_retryActivity");
 		hud.i_arrow = GameBoot.make<Image>(e, "i_arrow");
-		hud.spx_arrow = new Sprite[] { new Sprite("arrow_0"), new Sprite("arrow_1") };
+		hud.spx_arrow = LevelScene.sprites("arrow", 2);
 		hud.spine_levelList = new SkeletonGraphic[5];
 		hud.i_pointTaizi = new GameObject[5];
 		for (int i = 0; i < 5; i++)

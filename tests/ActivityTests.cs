@@ -15,11 +15,6 @@ public class ActivityTests : IDisposable
 	// Day index 1 of the event; 13 h 40 m 30 s left in the day, 4 days 13 h 40 m 30 s in the event.
 	static readonly DateTime day1 = new DateTime(2019, 6, 5, 10, 19, 30);
 
-	static TRPlatform platform()
-	{
-		return GameBoot.root.transform.Find("TRPlatform").GetComponent<TRPlatform>();
-	}
-
 	[Fact]
 	public void InsideTheDatesTheDayPicksItsChapterAndCountsDown()
 	{
@@ -164,7 +159,7 @@ public class ActivityTests : IDisposable
 		Assert.Equal(0, GameBean.isBuySDJLibao);
 		Assert.True(MarketControl.instance.p_sdj_libao.activeSelf);
 
-		platform().onPurchaseItemComplete("0,iap_gift_sdj_1");
+		MarketScene.storeAnswers("iap_gift_sdj_1");
 		Assert.Equal(gems + 88, GameBean.playerGems);
 		Assert.Equal(prop + 1, GameBean.playerProp[0]);
 		Assert.Equal(1, GameBean.isBuySDJLibao);
@@ -197,7 +192,7 @@ public class ActivityTests : IDisposable
 		Assert.Equal(gems, GameBean.playerGems);
 		Assert.True(pack.m_back.activeSelf);
 
-		platform().onPurchaseItemComplete("0,iap_gift_child_1");
+		MarketScene.storeAnswers("iap_gift_child_1");
 		Assert.Equal(gold + 1000, GameBean.playerGolds);
 		Assert.Equal(gems + 88, GameBean.playerGems);
 		Assert.Equal(prop + 3, GameBean.playerProp[2]);

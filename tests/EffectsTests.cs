@@ -14,13 +14,6 @@ public class EffectsTests
 		Assert.True(expected == actual, "expected " + expected + ", was " + actual);
 	}
 
-	static GameObject prefab(string name)
-	{
-		GameObject go = new GameObject(name);
-		EngineHost.MarkAsPrefab(go);
-		return go;
-	}
-
 	[Fact]
 	public void RewardPopupCountsUpAndFliesTheIconsAlongTheCurve()
 	{
@@ -385,7 +378,7 @@ public class EffectsTests
 	public void DeductedGoldRisesFadesAndGoes()
 	{
 		TestGame.boot();
-		DeductGoldControl pb = prefab("pb_t_deductGold").AddComponent<DeductGoldControl>();
+		DeductGoldControl pb = LevelScene.prefab("pb_t_deductGold").AddComponent<DeductGoldControl>();
 		pb.t_num = GameBoot.make<Text>(pb.transform, "t_num");
 		TipsManager.instance.pb_t_deductGold = pb.gameObject;
 		TipsManager.instance.create_t_deductGold(30, new Vector3(1, 2, 0));

@@ -73,6 +73,14 @@ public static class LevelScene
 		return list;
 	}
 
+	/// <summary>A template object that stays out of the scenes (EngineHost.MarkAsPrefab).</summary>
+	public static GameObject prefab(string name)
+	{
+		GameObject p = new GameObject(name);
+		EngineHost.MarkAsPrefab(p);
+		return p;
+	}
+
 	/// <summary>The "Game&lt;N&gt;" scene: GameManager, the canvas, guest spots, GuestManager, bin and the shop's kitchen.</summary>
 	public static void buildGame()
 	{

@@ -155,7 +155,7 @@ public class LevelTests
 		Assert.True(LevelScene.start());
 		Assert.True(GameHUD.instance.itemEffList[0].activeSelf);
 		kitchen.createKaoPeigen();
-		EngineHost.RunUntil(() => false, 20f);		// done at 5 s, it would burn 12 s later
+		LobbyScene.wait(20f);		// done at 5 s, it would burn 12 s later
 		Assert.Equal(1, kitchen.group_peigenM[0].transform.GetChild(0).GetComponent<FoodItemControl>().getFoodState());
 
 		Assert.True(endShown());

@@ -36,12 +36,6 @@ public static class LobbyScene
 		t.gameObject.AddComponent<Outline>();
 		return t;
 	}
-	static GameObject prefab(string name)
-	{
-		GameObject p = new GameObject(name);
-		EngineHost.MarkAsPrefab(p);
-		return p;
-	}
 
 	/// <summary>
 	/// The Lobby scene's objects, built into the loaded Lobby scene; also the scene parts of the
@@ -250,7 +244,7 @@ public static class LobbyScene
 	/// <summary>An achievement row (LobbyControl.pb_Achievement).</summary>
 	static GameObject achievementRow()
 	{
-		GameObject row = prefab("pb_Achievement");
+		GameObject row = LevelScene.prefab("pb_Achievement");
 		AchievementControl a = row.AddComponent<AchievementControl>();
 		Transform t = row.transform;
 		a.i_back = row.AddComponent<Image>();
@@ -351,7 +345,7 @@ public static class LobbyScene
 		shop.b_renwu = go(t, "b_renwu");
 		shop.b_waiter = go(t, "b_waiter");
 		shop.b_xinshou = go(t, "b_xinshou");
-		shop.eff_shengji = prefab("eff_shengji");
+		shop.eff_shengji = LevelScene.prefab("eff_shengji");
 		shop.unlockItemIconList = new ShopInforControl.UnlockItemIcon[GameBean.shopBeans.Length];
 		for (int i = 0; i < shop.unlockItemIconList.Length; i++)
 		{
@@ -394,7 +388,7 @@ public static class LobbyScene
 
 	static GameObject levelButton()
 	{
-		GameObject item = prefab("pb_level");
+		GameObject item = LevelScene.prefab("pb_level");
 		Transform t = item.transform;
 		item.AddComponent<Button>();
 		LevelControl level = item.AddComponent<LevelControl>();
@@ -412,7 +406,7 @@ public static class LobbyScene
 	/// <summary>A mission row (ShopInforControl.pb_mission).</summary>
 	static GameObject missionRow()
 	{
-		GameObject row = prefab("pb_mission");
+		GameObject row = LevelScene.prefab("pb_mission");
 		MissionControl m = row.AddComponent<MissionControl>();
 		Transform t = row.transform;
 		m.i_back = row.AddComponent<Image>();
@@ -433,7 +427,7 @@ public static class LobbyScene
 	/// <summary>An upgrade card (ShopInforControl.pb_upgradeItem): its stat panels, prices, level dots and buttons.</summary>
 	static GameObject upgradeCard()
 	{
-		GameObject card = prefab("pb_upgradeItem");
+		GameObject card = LevelScene.prefab("pb_upgradeItem");
 		ShopUpgradeControl u = card.AddComponent<ShopUpgradeControl>();
 		Transform t = card.transform;
 		Transform grid = go(go(t, "i_picBack").transform, "LevelLayoutGrid").transform;

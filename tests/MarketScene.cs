@@ -30,8 +30,6 @@ public static class MarketScene
 		return items;
 	}
 
-	static Sprite[] sprites(string name, int count) { return list(i => new Sprite(name + "_" + i), count); }
-
 	/// <summary>A product of the market items' list, by key.</summary>
 	public static IAPSettings product(string key)
 	{
@@ -146,7 +144,7 @@ public static class MarketScene
 		GameObject o = go(m.p_gift.transform, "Market7PackageItem", false);
 		item7 = o.AddComponent<Market7PackageItem>();
 		item7.mIapData = GameBoot.iap("Market7PackageItem/mIapData")[0];
-		item7.mBtnSpr = sprites("btn7", 2);
+		item7.mBtnSpr = LevelScene.sprites("btn7", 2);
 		item7.mBtnBuy = GameBoot.make<Button>(o.transform, "mBtnBuy");
 		item7.mBtnBuy.gameObject.AddComponent<Image>();
 		item7.mTimeImg = image(o.transform, "mTimeImg");
@@ -162,7 +160,7 @@ public static class MarketScene
 		package7.MarktingCanvas = m.MarktingCanvas;
 		package7.mTitle = text(p.transform, "mTitle");
 		package7.mNumAll = text(p.transform, "mNumAll");
-		package7.mCardSpr = sprites("card", 3);
+		package7.mCardSpr = LevelScene.sprites("card", 3);
 		package7.mTextColor = new Color[] { Color.white, new Color(1, 1, 0), new Color(0.5f, 0.5f, 0.5f) };
 		package7.mImgCard = list(i => image(p.transform, "card_" + i), 7);
 		foreach (Image card in package7.mImgCard) card.gameObject.AddComponent<Button>();

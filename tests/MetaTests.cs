@@ -18,11 +18,6 @@ public class MetaTests : IDisposable
 	static LobbyControl lobby { get { return LobbyScene.lobby; } }
 	static ShopBean shop0 { get { return GameBean.shopBeans[0]; } }
 
-	static TRPlatform platform()
-	{
-		return GameBoot.root.transform.Find("TRPlatform").GetComponent<TRPlatform>();
-	}
-
 	[Fact]
 	public void AnUpgradePaysRaisesTheLevelGivesExpAndUpdatesItsTask()
 	{
@@ -183,7 +178,7 @@ public class MetaTests : IDisposable
 		Assert.Equal(golds, GameBean.playerGolds);
 		Assert.Equal(0, GameBean.isSignToDay);
 
-		platform().onFinishWatchVideo("");
+		MarketScene.videoFinishes();
 
 		Assert.Equal(golds + 200, GameBean.playerGolds);
 		Assert.Equal(1, GameBean.isSignToDay);
@@ -249,7 +244,7 @@ public class MetaTests : IDisposable
 		int golds = GameBean.playerGolds;
 
 		wheel.click_playVideo();
-		platform().onFinishWatchVideo("");
+		MarketScene.videoFinishes();
 		LobbyScene.wait(5f);
 
 		// The desktop player has no rewarded video ready (TRPlatform.HasRewardAd), so the wheel says so
@@ -332,7 +327,7 @@ public class MetaTests : IDisposable
 		Assert.Equal(golds, GameBean.playerGolds);
 		Assert.Equal(gems, GameBean.playerGems);
 
-		platform().onPurchaseItemComplete("0,iap_cdkey");	// the platform accepts the code
+		MarketScene.storeAnswers("iap_cdkey");	// the platform accepts the code
 		Assert.Equal(golds + 1000, GameBean.playerGolds);
 		Assert.Equal(gems + 5, GameBean.playerGems);
 		Assert.False(SettingControl.isUseCDKey);
