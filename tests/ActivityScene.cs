@@ -147,7 +147,7 @@ public static class ActivityScene
 		SceneManager.sceneLoaded -= onSceneLoaded;
 		SceneManager.sceneLoaded += onSceneLoaded;
 		ActivityMananger.instance.startGame();
-		return EngineHost.RunUntil(() => GameHUD.instance && !GameHUD.instance.isPauseGame && !GameHUD.instance.p_tagert.gameObject.activeSelf, 30f);
+		return LevelScene.playing();
 	}
 
 	static void onSceneLoaded(Scene scene, LoadSceneMode mode)

@@ -248,14 +248,13 @@ public class ActivityTests : IDisposable
 	{
 		Shop1MakeFoodManager k = Shop1Scene.kitchen;
 		bool meatball = food == FoodItemControl.FoodType.wanzi;
-		Transform spot = null;
 		GuestControl guest = null;
 		Assert.True(EngineHost.RunUntil(() =>
 		{
 			foreach (Transform s in GuestManager.instance.guestsList)
 			{
 				GuestControl g = s.childCount > 0 ? s.GetChild(0).GetComponent<GuestControl>() : null;
-				if (g && g.viewNeedFood.activeSelf && !served.Contains(g) && g.needFoodType.Length == 1 && g.needFoodType[0] == food) { spot = s; guest = g; }
+				if (g && g.viewNeedFood.activeSelf && !served.Contains(g) && g.needFoodType.Length == 1 && g.needFoodType[0] == food) guest = g;
 			}
 			return guest;
 		}, 60f));
@@ -267,17 +266,8 @@ public class ActivityTests : IDisposable
 		if (meatball) k.creatWanziBox(); else k.createPeigenPanzi();
 		EngineHost.RunFrame();
 		FoodPlateControl plate = (meatball ? k.group_wanziR : k.group_hanbaoR)[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
-		cooked.touchDown();
-		cooked.drag();
-		plate.enter();
-		cooked.touchUp();
-		plate.exit();
-		plate.touchDown();
-		plate.drag();
-		guest.enter();
-		plate.touchUp();
-		EngineHost.RunFrame();
-		GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, spot)].GetChild(0).GetComponent<GoldControl>().touchDown();
+		LevelScene.putOn(cooked, plate);
+		LevelScene.serve(plate, guest).touchDown();
 		EngineHost.RunFrame();
 	}
 

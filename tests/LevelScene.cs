@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Spine.Unity;
+using Xunit;
 
 /// <summary>
 /// What the "Game&lt;N&gt;" and "GameHUD" scenes hold for a level, put in place when the engine
@@ -47,6 +48,12 @@ public static class LevelScene
 	public static bool start()
 	{
 		LoadLevel.loadSceneLoadingHUD(gameScene, LoadLevel.SceneName.GameHUD.ToString());
+		return playing();
+	}
+
+	/// <summary>Runs until the level's target banner has gone and the clock runs.</summary>
+	public static bool playing()
+	{
 		return EngineHost.RunUntil(() => GameHUD.instance && !GameHUD.instance.isPauseGame && !GameHUD.instance.p_tagert.gameObject.activeSelf, 30f);
 	}
 
@@ -264,6 +271,16 @@ public static class LevelScene
 		return null;
 	}
 
+	/// <summary>Drags a cooked food onto a plate as the touches do.</summary>
+	public static void putOn(FoodItemControl food, FoodPlateControl plate)
+	{
+		food.touchDown();
+		food.drag();
+		plate.enter();
+		food.touchUp();
+		plate.exit();
+	}
+
 	/// <summary>Drags a dish onto a guest as the touches do; returns the coin the guest leaves.</summary>
 	public static GoldControl serve(FoodPlateControl dish, GuestControl guest)
 	{
@@ -274,6 +291,16 @@ public static class LevelScene
 		EngineHost.RunFrame();
 		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
 		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
+	}
+
+	/// <summary>Takes a guest's coin as a touch does: the HUD counts the dish's price and shows it with the tip.</summary>
+	public static void takeCoin(GoldControl coin, int price)
+	{
+		coin.touchDown();
+		EngineHost.RunFrame();
+		GameHUD hud = GameHUD.instance;
+		Assert.Equal(price, hud.earnGolds);
+		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
 	}
 
 	/// <summary>A private field the kitchen keeps to itself (its sale counters have no public reader).</summary>

@@ -32,11 +32,7 @@ public class LevelTests
 		kitchen.createPeigenPanzi();
 		EngineHost.RunFrame();
 		FoodPlateControl plate = kitchen.group_hanbaoR[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
-		bacon.touchDown();
-		bacon.drag();
-		plate.enter();
-		bacon.touchUp();
-		plate.exit();
+		LevelScene.putOn(bacon, plate);
 		Assert.True(plate.stepState[0]);
 		return LevelScene.serve(plate, guest);
 	}
@@ -77,12 +73,9 @@ public class LevelTests
 		Assert.Equal(1, Shop1MakeFoodManager.salePeigenCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);							// nothing counts before the coin is taken
 
-		coin.touchDown();
-		EngineHost.RunFrame();
+		LevelScene.takeCoin(coin, 10);							// the sandwich's price at level 0
 		Assert.False(coin);
-		Assert.Equal(10, hud.earnGolds);						// the sandwich's price at level 0
 		Assert.InRange(hud.tipGolds, 0, 7);
-		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
 		Assert.Equal(7, hud.exp);								// 20 exp over 3 dishes, rounded up
 		Assert.Equal(7, GameBean.playerExp);
 		Assert.Empty(EngineHost.exceptions);

@@ -25,9 +25,7 @@ public class Shop2Tests
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop2MakeFoodManager.saleShenghaoCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);
-		coin.touchDown();
-		EngineHost.RunFrame();
-		Assert.Equal(10, hud.earnGolds);						// the oyster's price at level 0
+		LevelScene.takeCoin(coin, 10);							// the oyster's price at level 0
 		Assert.InRange(hud.tipGolds, 3, 7);
 		Assert.Equal(8, hud.exp);								// 36 exp over 5 dishes, rounded up
 		Assert.Empty(EngineHost.exceptions);
@@ -49,19 +47,13 @@ public class Shop2Tests
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop_plate }, guest.needFoodType);
 
-		meat.touchDown();
-		meat.drag();
-		plate.enter();
-		meat.touchUp();
-		plate.exit();
+		LevelScene.putOn(meat, plate);
 		Assert.Equal(new[] { true, false }, plate.stepState);	// the meat's part; the sausage's stays empty
 
 		GoldControl coin = LevelScene.serve(plate, guest);
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop2MakeFoodManager.saleKaorouCount);
-		coin.touchDown();
-		EngineHost.RunFrame();
-		Assert.Equal(10, GameHUD.instance.earnGolds);			// the plate's price at level 0
+		LevelScene.takeCoin(coin, 10);							// the plate's price at level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

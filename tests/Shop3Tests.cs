@@ -35,9 +35,7 @@ public class Shop3Tests
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop3MakeFoodManager.saleCandyCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);
-		coin.touchDown();
-		EngineHost.RunFrame();
-		Assert.Equal(10, hud.earnGolds);						// the candy floss's price at level 0
+		LevelScene.takeCoin(coin, 10);							// the candy floss's price at level 0
 		Assert.InRange(hud.tipGolds, 3, 7);
 		Assert.Equal(8, hud.exp);								// 36 exp over 5 dishes, rounded up
 		Assert.Empty(EngineHost.exceptions);
@@ -75,9 +73,7 @@ public class Shop3Tests
 		GoldControl coin = LevelScene.serve(cup, guest);
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.Equal(1, Shop3MakeFoodManager.saleIceCreamCount);
-		coin.touchDown();
-		EngineHost.RunFrame();
-		Assert.Equal(10, GameHUD.instance.earnGolds);			// the ice cream's price at level 0
+		LevelScene.takeCoin(coin, 10);							// the ice cream's price at level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

@@ -35,11 +35,7 @@ public class Shop4Tests
 		Assert.Equal(0, point.GetChild(0).GetComponent<Shop4DrinksControl>().state);	// a new cup is filling
 		Assert.Equal(1, GameManager.guestCount);
 
-		coin.touchDown();
-		EngineHost.RunFrame();
-		GameHUD hud = GameHUD.instance;
-		Assert.Equal(10, hud.earnGolds);		// the tea's price at upgrade level 0
-		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
+		LevelScene.takeCoin(coin, 10);		// the tea's price at upgrade level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

@@ -50,11 +50,7 @@ public class Shop5Tests
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
 
-		coin.touchDown();
-		EngineHost.RunFrame();
-		GameHUD hud = GameHUD.instance;
-		Assert.Equal(10, hud.earnGolds);		// the sushi's price at upgrade level 0
-		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
+		LevelScene.takeCoin(coin, 10);		// the sushi's price at upgrade level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

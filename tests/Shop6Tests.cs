@@ -28,11 +28,7 @@ public class Shop6Tests
 		Assert.Equal(0, slot.childCount);
 		Assert.Equal(1, GameManager.guestCount);
 
-		coin.touchDown();
-		EngineHost.RunFrame();
-		GameHUD hud = GameHUD.instance;
-		Assert.Equal(10, hud.earnGolds);		// the pineapple's price at upgrade level 0
-		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
+		LevelScene.takeCoin(coin, 10);		// the pineapple's price at upgrade level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }
