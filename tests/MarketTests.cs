@@ -262,14 +262,19 @@ public class MarketTests : IDisposable
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	[Fact]
-	public void StarterPackShowsItsTimeIsBoughtThroughTheStoreAndCloses()
+	static void armStarterPack()
 	{
-		bootMarket();
 		// Armed as a round's end arms it (GameHUD.showAwardsBox).
 		GameBean.showXinshouLibaoState = 0;
 		GameBean.xinshouLibaoTime = DateTime.Now.AddHours(30);
 		lobby.resumeLobby();
+	}
+
+	[Fact]
+	public void StarterPackShowsItsTimeIsBoughtThroughTheStoreAndCloses()
+	{
+		bootMarket();
+		armStarterPack();
 		EngineHost.RunFrame();
 		Assert.StartsWith("29:59:", lobby.t_xinshouTime.text);
 
@@ -293,9 +298,7 @@ public class MarketTests : IDisposable
 	public void StarterPackEndsWhenItsTimeRunsOut()
 	{
 		bootMarket();
-		GameBean.showXinshouLibaoState = 0;
-		GameBean.xinshouLibaoTime = DateTime.Now.AddHours(30);
-		lobby.resumeLobby();
+		armStarterPack();
 		lobby.onClick_showXinshoulibao();
 		GameBean.xinshouLibaoTime = DateTime.Now;
 		Assert.True(EngineHost.RunUntil(() => GameBean.showXinshouLibaoState == 1, 4f));

@@ -18,13 +18,20 @@ public class MetaTests : IDisposable
 	static LobbyControl lobby { get { return LobbyScene.lobby; } }
 	static ShopBean shop0 { get { return GameBean.shopBeans[0]; } }
 
+	/// <summary>A new game with that much gold, its lobby, and the first shop's screen opened from it; returns its PlayerPrefs file.</summary>
+	static string bootToFirstShop(int golds)
+	{
+		string prefs = TestGame.boot();
+		GameBean.playerGolds = golds;
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		return prefs;
+	}
+
 	[Fact]
 	public void AnUpgradePaysRaisesTheLevelGivesExpAndUpdatesItsTask()
 	{
-		string prefs = TestGame.boot();
-		GameBean.playerGolds = 1000;
-		LobbyScene.build();
-		LobbyScene.openShop(0);
+		string prefs = bootToFirstShop(1000);
 		ShopInforControl.instance.onClick_showChufang();
 		ShopUpgradeControl card = LobbyScene.card("0_1");	// the sandwich
 		Assert.Equal("50", card.t_golds.text);
@@ -47,10 +54,7 @@ public class MetaTests : IDisposable
 	[Fact]
 	public void AnUpgradeWithoutEnoughGoldPromptsAndChargesNothing()
 	{
-		TestGame.boot();
-		GameBean.playerGolds = 10;
-		LobbyScene.build();
-		LobbyScene.openShop(0);
+		bootToFirstShop(10);
 		ShopInforControl.instance.onClick_showChufang();
 
 		LobbyScene.card("0_1").upgrade();
@@ -64,10 +68,7 @@ public class MetaTests : IDisposable
 	[Fact]
 	public void ADecorationRenovatesForItsTimeOrIsSpedUpAndRaisesItsBonus()
 	{
-		string prefs = TestGame.boot();
-		GameBean.playerGolds = 1000;
-		LobbyScene.build();
-		LobbyScene.openShop(0);
+		string prefs = bootToFirstShop(1000);
 		ShopInforControl.instance.onClick_showZhuangshi();
 		ShopUpgradeControl tips = LobbyScene.card("0_14");		// raises the tip limit
 		ShopUpgradeControl patience = LobbyScene.card("0_15");	// raises guests' patience
@@ -194,6 +195,16 @@ public class MetaTests : IDisposable
 		return (int)Math.Round((((turned % 360) + 360) % 360) / 36) % 10;
 	}
 
+	/// <summary>The lucky wheel, opened from the lobby.</summary>
+	static AwheelControl openWheel()
+	{
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		lobby.showAwheel();
+		EngineHost.RunFrames(2);
+		return LobbyScene.awheel;
+	}
+
 	[Theory]
 	[InlineData(0, 1)]
 	[InlineData(1, 5)]
@@ -202,12 +213,8 @@ public class MetaTests : IDisposable
 	{
 		string prefs = TestGame.boot();
 		GameBean.playerGolds = 10000;
-		LobbyScene.build();
-		EngineHost.RunFrame();
-		lobby.showAwheel();
-		EngineHost.RunFrames(2);
+		AwheelControl wheel = openWheel();
 		Assert.Equal(new[] { "Awheel" }, LobbyScene.added.ToArray());
-		AwheelControl wheel = LobbyScene.awheel;
 		wheel.selectRate(stake);
 		Assert.Equal((400 * rate).ToString(), wheel.t_rollPrice.text);
 		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
@@ -235,11 +242,7 @@ public class MetaTests : IDisposable
 	public void TheWheelsVideoSpinNeedsAReadyVideo()
 	{
 		TestGame.boot();
-		LobbyScene.build();
-		EngineHost.RunFrame();
-		lobby.showAwheel();
-		EngineHost.RunFrames(2);
-		AwheelControl wheel = LobbyScene.awheel;
+		AwheelControl wheel = openWheel();
 		Assert.True(wheel.t_playVideoInfor.activeSelf);	// the free spin is due
 		int golds = GameBean.playerGolds;
 
@@ -258,15 +261,21 @@ public class MetaTests : IDisposable
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	[Fact]
-	public void MusicAndSoundSwitchOffAndOnAndAreSaved()
+	/// <summary>The lobby's settings panel, opened as the player does.</summary>
+	static SettingControl openSetting()
 	{
-		TestGame.boot();
 		LobbyScene.build();
 		EngineHost.RunFrame();
 		lobby.showSetting();
 		EngineHost.RunFrame();
-		SettingControl setting = LobbyScene.setting;
+		return LobbyScene.setting;
+	}
+
+	[Fact]
+	public void MusicAndSoundSwitchOffAndOnAndAreSaved()
+	{
+		TestGame.boot();
+		SettingControl setting = openSetting();
 		Assert.True(MusicControl.instance.c_music.isPlaying);
 
 		setting.changeMusic();
@@ -288,14 +297,11 @@ public class MetaTests : IDisposable
 	public void TheLanguageSwitchChangesTextsImagesAndSpineSkins()
 	{
 		TestGame.boot();
-		LobbyScene.build();
-		EngineHost.RunFrame();
-		lobby.showSetting();
-		EngineHost.RunFrame();
+		SettingControl setting = openSetting();
 		UnityEngine.UI.Text title = LobbyScene.langText.GetComponent<UnityEngine.UI.Text>();
 		Assert.Equal("餐厅", title.text);
 
-		LobbyScene.setting.to_english.isOn = true;	// the English tab
+		setting.to_english.isOn = true;	// the English tab
 
 		Assert.Equal(1, GameBean.gameLanguage);
 		Assert.Equal(1, PlayerPrefs.GetInt("gameLanguage", 0));
@@ -309,11 +315,7 @@ public class MetaTests : IDisposable
 	public void ACdKeyGoesToThePlatformAndPaysNothingByItself()
 	{
 		TestGame.boot();
-		LobbyScene.build();
-		EngineHost.RunFrame();
-		lobby.showSetting();
-		EngineHost.RunFrame();
-		SettingControl setting = LobbyScene.setting;
+		SettingControl setting = openSetting();
 		setting.showCDKey();
 		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
 
