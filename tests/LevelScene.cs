@@ -255,6 +255,7 @@ public static class LevelScene
 		return list;
 	}
 
+	/// <summary>The same as slots, as transforms: a machine's points.</summary>
 	public static Transform[] transforms(Transform parent, string name, int count)
 	{
 		return Array.ConvertAll(slots(parent, name, count), o => o.transform);
