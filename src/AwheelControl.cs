@@ -202,7 +202,7 @@ public class AwheelControl : MonoBehaviour
 		}
 		b_rate [index].GetComponent<Image> ().sprite = spx_buttonState [1];
 		b_rate [index].GetComponent<Image> ().SetNativeSize();
-		// offset moves the slot icons to a 10-entry block of the award table for each stake. Stake
+		// offset moves the slots (icons, values and prize) to a 10-entry block of the award table for each stake. Stake
 		// x5 uses entries 10 to 19.
 		if (index == 0) {
 			rateValue = 1;
