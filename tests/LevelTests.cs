@@ -157,4 +157,54 @@ public class LevelTests
 		Assert.True(GameBoot.bootToLobby(prefs));
 		Assert.Equal(new[] { 2, 3, 3 }, GameBean.playerProp);
 	}
+
+	[Fact]
+	public void FoodThrownInTheBinCostsHalfItsPrice()
+	{
+		TestGame.boot();
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		playWell(1);
+		GameHUD hud = GameHUD.instance;
+		int earned = hud.earnGolds + hud.tipGolds;
+		Assert.True(EngineHost.RunUntil(() => !GameManager.instance.tempGuest, 30f));	// the served guest has left
+		FoodItemControl bacon = null;
+		Assert.True(EngineHost.RunUntil(() => { keepGrilling(); return bacon = cookedBacon(); }, 30f));
+		kitchen.createPeigenPanzi();
+		EngineHost.RunFrame();
+		FoodPlateControl plate = kitchen.group_hanbaoR[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		LevelScene.putOn(bacon, plate);
+		int price = plate.getPrice();
+
+		plate.touchDown();
+		plate.drag();
+		LevelScene.rubbish.enter();
+		plate.touchUp();
+		EngineHost.RunFrame();
+
+		Assert.False(plate);
+		Assert.Equal(earned - price / 2, hud.earnGolds + hud.tipGolds);
+		Assert.Null(GameManager.instance.tempRubbish);
+		Assert.Equal(1, TaskShop.taskAchievementBeanList["task_75"].value);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void PauseStopsTheClockAndTheBackKeyResumesIt()
+	{
+		TestGame.boot();
+		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
+		GameHUD hud = GameHUD.instance;
+		hud.showPause();
+		string paused = hud.t_cutTime.text;
+		EngineHost.RunFrames(300);
+		Assert.Equal(paused, hud.t_cutTime.text);
+		Assert.Equal(0f, Time.timeScale);
+
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.RunFrame();
+		Assert.False(hud.p_pause.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(EngineHost.RunUntil(() => hud.t_cutTime.text != paused, 3f));
+		Assert.Empty(EngineHost.exceptions);
+	}
 }
