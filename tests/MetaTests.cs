@@ -340,7 +340,7 @@ public class MetaTests : IDisposable
 	public void TheLobbyGuideAdvancesStepByStep()
 	{
 		TestGame.boot();
-		FrameworkInit.instance.isShowGuide = true;	// the released game shows its guides
+		FrameworkInit.instance.isShowGuide = true;	// the inspector switch that shows the guides (off by default)
 		GuideManange.readGuideSave();
 		Assert.Equal(0, GuideManange.guideIndex);
 		LobbyScene.build();
