@@ -6,12 +6,14 @@ using Spine.Unity;
 /// Shop 2's kitchen (chapter 1): the plate seats, grills (with their raw meat) and sausage machines
 /// as Shop2MakeFoodManager reads them, and the oyster station. Its data are the chapter's
 /// ShopUpgradeData: 1_0 grill, 1_1 plate and its meat, 1_2 plate seats, 1_3 sausage machine,
-/// 1_6 oyster station, 1_7 oyster.
+/// 1_4 sausage, 1_5 beer machine and beer, 1_6 oyster station, 1_7 oyster, 1_9 chips machine, 1_10 chips.
 /// </summary>
 public static class Shop2Scene
 {
 	public static Shop2MakeFoodManager kitchen;
 	public static OysterManager oysters;
+	public static ChipsManager chips;
+	public static BeerManager beer;
 
 	public static FoodPlateControl[] build(Transform root, Transform prefabs)
 	{
@@ -28,6 +30,7 @@ public static class Shop2Scene
 		kitchen.group_kaorou = LevelScene.slots(t, "kaorou", 3);
 		kitchen.group_kourouEff = LevelScene.slots(t, "kourouEff", 3);
 		kitchen.data_sausageM = LevelScene.data("1_3");
+		kitchen.pb_sausage_sheng = Shop1Scene.food(prefabs, "pb_sausage_sheng", FoodItemControl.FoodType.shop2_sausage, LevelScene.data("1_4"));
 		kitchen.group_sausageM = LevelScene.slots(t, "sausageM", 3);
 		kitchen.group_xiangchang = LevelScene.slots(t, "xiangchang", 3);
 		kitchen.group_kaochangEff = LevelScene.slots(t, "kaochangEff", 3);
@@ -48,6 +51,49 @@ public static class Shop2Scene
 		oysters.img_timeBack = GameBoot.make<Image>(o, "img_timeBack");
 		oysters.img_time = GameBoot.make<Image>(oysters.img_timeBack.transform, "img_time");
 
-		return new FoodPlateControl[] { kitchen.pd_plant.GetComponent<FoodPlateControl>(), oyster };
+		// A batch of chips fills the station's free points; each is a plate with its one part present.
+		FoodPlate2Control chip = LevelScene.plate<FoodPlate2Control>(prefabs, "pb_chips", FoodItemControl.FoodType.shop2_chip, LevelScene.data("1_10"), 1);
+		chip.stepState[0] = true;
+		chip.img_foods[0].SetActive(true);
+
+		chips = GameBoot.make<ChipsManager>(root, "ChipsManager");
+		Transform c = chips.transform;
+		chips.mRectTransform = (RectTransform)GameBoot.obj(c, "burnt").transform;
+		chips.myData = LevelScene.data("1_9");
+		chips.pb_chips = chip.gameObject;
+		chips.pointList = LevelScene.transforms(c, "point", 5);
+		chips.lockList = LevelScene.slots(c, "lock", 4);
+		chips.skeletonAnimation = GameBoot.make<SkeletonGraphic>(c, "skeleton");
+		chips.img_timeBack = GameBoot.make<Image>(c, "img_timeBack");
+		chips.img_time = GameBoot.make<Image>(chips.img_timeBack.transform, "img_time");
+		chips.img_timeLight = GameBoot.make<Image>(chips.img_timeBack.transform, "img_timeLight");
+		chips.timeAnim = chips.img_timeBack.gameObject.AddComponent<Animation>();
+
+		// A beer fills at the tap, then is dragged as a plate.
+		DrinksControl drink = LevelScene.plate<DrinksControl>(prefabs, "pb_beer", FoodItemControl.FoodType.shop2_beer, LevelScene.data("1_5"), 0);
+		drink.gameObject.AddComponent<Image>();
+		drink.img_empty = GameBoot.obj(drink.transform, "img_empty");
+		drink.img_full = GameBoot.obj(drink.transform, "img_full");
+		drink.img_drag = GameBoot.obj(drink.transform, "img_drag");
+		drink.img_timeBack = GameBoot.make<Image>(drink.transform, "img_timeBack");
+		drink.img_time = GameBoot.make<Image>(drink.img_timeBack.transform, "img_time");
+
+		beer = GameBoot.make<BeerManager>(root, "BeerManager");
+		Transform b = beer.transform;
+		beer.data = LevelScene.data("1_5");
+		beer.pb_drink = drink.gameObject;
+		int taps = beer.data.useNum[beer.data.useNum.Length - 1];
+		beer.isUse = new bool[taps];
+		beer.ponit = LevelScene.transforms(b, "ponit", taps);
+		beer.sf_drink = new ParticleSystem[taps];
+		beer.img_list = new Image[taps];
+		for (int i = 0; i < taps; i++)
+		{
+			beer.sf_drink[i] = GameBoot.make<ParticleSystem>(b, "sf_drink_" + i);
+			beer.img_list[i] = GameBoot.make<Image>(b, "img_" + i);
+		}
+		beer.spx_list = LevelScene.sprites("beer", beer.data.useNum.Length);
+
+		return new FoodPlateControl[] { kitchen.pd_plant.GetComponent<FoodPlateControl>(), oyster, chip, drink };
 	}
 }

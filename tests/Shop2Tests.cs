@@ -56,4 +56,103 @@ public class Shop2Tests
 		LevelScene.takeCoin(coin, 10);							// the plate's price at level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
+
+	/// <summary>A guest who has arrived and shows an order with that dish.</summary>
+	static GuestControl guestWanting(FoodItemControl.FoodType type)
+	{
+		foreach (Transform spot in GuestManager.instance.guestsList)
+		{
+			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
+			if (g && g.viewNeedFood.activeSelf && System.Array.IndexOf(g.needFoodType, type) >= 0) return g;
+		}
+		return null;
+	}
+
+	[Fact]
+	public void ChipsAndASausagePlateAreServedToTheGuestWhoOrderedBoth()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 9; i++) GameBean.shopBeans[1].level_stars[i] = 3;	// played up to level 10
+		Assert.True(LevelScene.play(1, 9, Shop2Scene.build));
+		Shop2MakeFoodManager kitchen = Shop2Scene.kitchen;
+		ChipsManager station = Shop2Scene.chips;
+		Assert.True(station.gameObject.activeSelf);
+		station.touchDown();									// the fryer starts
+		kitchen.createSausage();
+		kitchen.creatPlant();
+		FoodItemControl sausage = kitchen.group_sausageM[0].transform.GetChild(0).GetComponent<FoodItemControl>();
+		FoodPlateControl plate = kitchen.group_canwei[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		Assert.True(EngineHost.RunUntil(() => sausage.getFoodState() == 1 && LevelScene.field<int>(station, "state") == 1, 30f));
+
+		station.touchDown();									// the chips are taken out
+		LevelScene.putOn(sausage, plate);
+		Assert.Equal(new[] { false, true }, plate.stepState);	// the sausage's part, not the meat's
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = guestWanting(FoodItemControl.FoodType.shop2_chip)) && station.pointList[0].childCount > 0, 30f));
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop2_chip, FoodItemControl.FoodType.shop_plate }, guest.needFoodType);
+		Assert.Equal(1, station.pointList[1].childCount);		// two portions a batch at the fryer's first level
+		Assert.Equal(0, station.pointList[2].childCount);
+
+		Assert.Null(LevelScene.serve(station.pointList[0].GetChild(0).GetComponent<FoodPlateControl>(), guest));
+		GoldControl coin = LevelScene.serve(plate, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop2MakeFoodManager.saleChipCount);		// the chips reached the kitchen's burst task
+		Assert.Equal(0, Shop2MakeFoodManager.saleKaorouCount);	// a sausage plate is no grilled-meat sale
+		LevelScene.takeCoin(coin, 20);							// chips and plate, 10 each at level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void BurntChipsDraggedIntoTheBinCostTenAndFreeTheFryer()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 9; i++) GameBean.shopBeans[1].level_stars[i] = 3;
+		Assert.True(LevelScene.play(1, 9, Shop2Scene.build));
+		ChipsManager station = Shop2Scene.chips;
+		station.touchDown();
+		Assert.True(EngineHost.RunUntil(() => LevelScene.field<int>(station, "state") == 2, 30f));	// done at 5 s, burnt 12 s later
+		Assert.Equal(1, TaskShop.taskAchievementBeanList["task_80"].value);
+
+		station.touchDown();
+		Assert.True(station.mRectTransform.gameObject.activeSelf);	// the burnt chips follow the finger
+		station.drag();
+		LevelScene.rubbish.enter();
+		station.touchUp();
+		EngineHost.RunFrame();
+		Transform tips = TipsManager.instance.transform;
+		Assert.Equal("-10", tips.GetChild(tips.childCount - 1).GetComponent<DeductGoldControl>().t_num.text);
+		Assert.Equal(0, GameHUD.instance.earnGolds);			// nothing earned yet, and it stays at 0
+		Assert.Equal(-1, LevelScene.field<int>(station, "state"));
+		Assert.Equal(station.transform, station.mRectTransform.parent);
+		Assert.False(station.mRectTransform.gameObject.activeSelf);
+		Assert.Equal(0, station.pointList[0].childCount);		// nothing came out
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void BeerFromTheTapIsServedToTheGuestWhoOrderedItAndTheTapRefills()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 3; i++) GameBean.shopBeans[1].level_stars[i] = 3;	// played up to level 4
+		Assert.True(LevelScene.play(1, 3, Shop2Scene.build));
+		BeerManager taps = Shop2Scene.beer;
+		Assert.Equal("beer_0", taps.img_list[1].sprite.name);	// two taps at level 0, with the level's look
+		Assert.Null(taps.img_list[2].sprite);
+		DrinksControl beer = null;
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && taps.ponit[0].childCount > 0 && (beer = taps.ponit[0].GetChild(0).GetComponent<DrinksControl>()).state == 1, 30f));
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop2_beer }, guest.needFoodType);
+		Assert.Equal(1, taps.ponit[1].childCount);
+
+		GoldControl coin = LevelScene.serve(beer, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop2MakeFoodManager.saleBeefCount);	// the sale reached the kitchen's burst task
+		Assert.Equal(1, TaskShop.taskAchievementBeanList["task_32"].value);
+		Assert.False(beer);
+		Assert.Equal(0, taps.ponit[0].GetChild(0).GetComponent<DrinksControl>().state);	// a new glass is filling
+		LevelScene.takeCoin(coin, 10);							// the beer's price at level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
 }

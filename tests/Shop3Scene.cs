@@ -4,9 +4,10 @@ using Spine.Unity;
 
 /// <summary>
 /// Shop 3's kitchen (chapter 2): the ice-cream cup seats as Shop3MakeFoodManager reads them, and
-/// the candy-floss machine with its yellow sugar, the waffle machine and the first cream flavour.
+/// the candy-floss machine with its yellow sugar, the waffle machine, the first cream flavour and
+/// the shelf of oranges, masks and straw hats.
 /// Its data are the chapter's ShopUpgradeData: 2_0 waffle machine, 2_1 ice cream, 2_2 cup seats,
-/// 2_3 candy-floss machine, 2_4 candy floss.
+/// 2_3 candy-floss machine, 2_4 candy floss, 2_5 orange, 2_6 mask, 2_7 straw hat (the shelf items).
 /// </summary>
 public static class Shop3Scene
 {
@@ -15,6 +16,7 @@ public static class Shop3Scene
 	public static CottonCandyControl sugar;
 	public static WaffleManager waffles;
 	public static AccessoriesItemControl flavour;
+	public static ShopItemManager[] shelf;
 
 	public static FoodPlateControl[] build(Transform root, Transform prefabs)
 	{
@@ -74,9 +76,22 @@ public static class Shop3Scene
 		flavour.pic = LevelScene.sprites("flavour_0", 2 * flavour.myData.price.Length);
 		flavour.foodType = FoodItemControl.FoodType.shop3_IceCream;
 
-		FoodPlateControl[] orders = new FoodPlateControl[1 + colours.Length];
+		// A shelf item never runs out: a drag image follows the finger and goes back under it.
+		FoodItemControl.FoodType[] goods = { FoodItemControl.FoodType.shop3_orange, FoodItemControl.FoodType.shop3_mask, FoodItemControl.FoodType.shop3_strawhat };
+		Transform s = GameBoot.obj(root, "shelf").transform;
+		shelf = new ShopItemManager[goods.Length];
+		for (int i = 0; i < goods.Length; i++)
+		{
+			shelf[i] = LevelScene.plate<ShopItemManager>(s, "item_" + i, goods[i], LevelScene.data("2_" + (5 + i)), 1);
+			shelf[i].stepState[0] = true;
+			shelf[i].img_foods[0].SetActive(true);
+			shelf[i].targetRectTransform = (RectTransform)GameBoot.obj(shelf[i].transform, "drag").transform;
+		}
+
+		FoodPlateControl[] orders = new FoodPlateControl[1 + colours.Length + goods.Length];
 		orders[0] = cup;
 		for (int i = 0; i < colours.Length; i++) orders[i + 1] = machine.obj_cottoncandy[i].GetComponent<FoodPlateControl>();
+		for (int i = 0; i < goods.Length; i++) orders[1 + colours.Length + i] = shelf[i];
 		return orders;
 	}
 }

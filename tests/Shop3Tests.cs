@@ -76,4 +76,30 @@ public class Shop3Tests
 		LevelScene.takeCoin(coin, 10);							// the ice cream's price at level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
+
+	[Fact]
+	public void AnOrangeAMaskAndAStrawHatFromTheShelfAreServedToTheGuestWhoOrderedThemAll()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 3; i++) GameBean.shopBeans[2].level_stars[i] = 3;	// played up to level 4
+		Assert.True(LevelScene.play(2, 3, Shop3Scene.build));
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => guest = LevelScene.waitingGuest(), 30f));
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop3_orange, FoodItemControl.FoodType.shop3_mask, FoodItemControl.FoodType.shop3_strawhat }, guest.needFoodType);
+
+		GoldControl coin = null;
+		foreach (ShopItemManager item in Shop3Scene.shelf)
+		{
+			coin = LevelScene.serve(item, guest);
+			Assert.Equal(item.transform, item.targetRectTransform.parent);	// the shelf keeps its item
+			Assert.False(item.targetRectTransform.gameObject.activeSelf);
+		}
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.Equal(1, Shop3MakeFoodManager.saleOrangeCount);	// the orange reached the kitchen's burst task
+		foreach (string task in new[] { "2_3", "2_8", "2_9" })		// orange, mask, straw hat chapter tasks
+			Assert.Equal(1, TaskShop.taskShopMissionBeanList[task].value);
+		LevelScene.takeCoin(coin, 30);							// 10 each at level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
 }
