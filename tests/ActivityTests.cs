@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +9,7 @@ public class ActivityTests : IDisposable
 	public void Dispose()
 	{
 		ActivityMananger.isPlayActivityMode = false;
+		LobbyScene.teardown();
 	}
 
 	// Day index 1 of the event; 13 h 40 m 30 s left in the day, 4 days 13 h 40 m 30 s in the event.
@@ -240,34 +240,12 @@ public class ActivityTests : IDisposable
 		return EngineHost.RunUntil(() => GameHUD.instance.p_activityEnd.activeSelf, 120f);
 	}
 
-	/// <summary>
-	/// Waits for a guest who ordered a sandwich or a meatball box, cooks it, plates it and drags the
-	/// plate onto the guest, as the touches do; takes the coin.
-	/// </summary>
-	static void serve(FoodItemControl.FoodType food, HashSet<GuestControl> served)
+	/// <summary>Waits for a guest who ordered only that dish, makes and serves it as the touches do; takes the coin.</summary>
+	static void serve(FoodItemControl.FoodType food)
 	{
-		Shop1MakeFoodManager k = Shop1Scene.kitchen;
-		bool meatball = food == FoodItemControl.FoodType.wanzi;
 		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() =>
-		{
-			foreach (Transform s in GuestManager.instance.guestsList)
-			{
-				GuestControl g = s.childCount > 0 ? s.GetChild(0).GetComponent<GuestControl>() : null;
-				if (g && g.viewNeedFood.activeSelf && !served.Contains(g) && g.needFoodType.Length == 1 && g.needFoodType[0] == food) guest = g;
-			}
-			return guest;
-		}, 60f));
-		served.Add(guest);
-		if (meatball) k.createKaoWanzi(); else k.createKaoPeigen();
-		Transform grill = (meatball ? k.group_wanziM : k.group_peigenM)[0].transform;
-		Assert.True(EngineHost.RunUntil(() => grill.GetChild(0).GetComponent<FoodItemControl>().getFoodState() == 1, 10f));
-		FoodItemControl cooked = grill.GetChild(0).GetComponent<FoodItemControl>();
-		if (meatball) k.creatWanziBox(); else k.createPeigenPanzi();
-		EngineHost.RunFrame();
-		FoodPlateControl plate = (meatball ? k.group_wanziR : k.group_hanbaoR)[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
-		LevelScene.putOn(cooked, plate);
-		LevelScene.serve(plate, guest).touchDown();
+		Assert.True(EngineHost.RunUntil(() => guest = Shop1Scene.waiting(g => g.needFoodType.Length == 1 && g.needFoodType[0] == food), 60f));
+		Shop1Scene.serveOrder(guest).touchDown();
 		EngineHost.RunFrame();
 	}
 
@@ -292,7 +270,7 @@ public class ActivityTests : IDisposable
 		Assert.False(hud.b_retry.interactable);
 
 		// The activity's shop is upgraded: its sandwich sells at the level-2 price.
-		serve(FoodItemControl.FoodType.sanmingzhi, new HashSet<GuestControl>());
+		serve(FoodItemControl.FoodType.sanmingzhi);
 		Assert.Equal(14, hud.earnGolds);
 
 		// The others are not served: the round ends under its target.
@@ -365,10 +343,9 @@ public class ActivityTests : IDisposable
 		ActivityMananger a = ActivityScene.activityPanel();
 		GameHUD hud = startLevel(a);
 		// Guests 0 and 4 order sandwiches, guest 1 a meatball; the others drinks and popcorn.
-		var served = new HashSet<GuestControl>();
-		serve(FoodItemControl.FoodType.sanmingzhi, served);
-		serve(FoodItemControl.FoodType.wanzi, served);
-		serve(FoodItemControl.FoodType.sanmingzhi, served);
+		serve(FoodItemControl.FoodType.sanmingzhi);
+		serve(FoodItemControl.FoodType.wanzi);
+		serve(FoodItemControl.FoodType.sanmingzhi);
 		Assert.InRange(hud.earnGolds + hud.tipGolds, 44, 62);
 
 		Assert.True(activityEndShown());
@@ -384,6 +361,49 @@ public class ActivityTests : IDisposable
 		a.startGame();
 		Assert.True(EngineHost.RunUntil(() => GameHUD.instance && GameHUD.instance != hud, 10f));
 		Assert.True(ActivityMananger.isPlayActivityMode);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void TheDaysLastLevelWonWithEveryGuestServedLeadsToTheDaysReward()
+	{
+		ActivityScene.bootAt(day0);
+		ActivityMananger a = ActivityScene.activityPanel();
+		ActivityScene.rewardPopup();
+		ActivityMananger.progress_level = 4;
+		GameHUD hud = startLevel(a);
+		Assert.Equal(98, GameManager.instance.data_targetGolds);
+		Assert.Equal((int)ActivityMananger.gameType.needs, GameManager.gameType);	// every guest must be served
+		Assert.Equal(7, GameManager.instance.data_guestMaxNum);		// 6, and one from the decoration
+
+		// Sandwiches, meatballs, colas and popcorn: each guest is served its whole order in turn.
+		for (int served = 0; served < 7; served++)
+		{
+			GuestControl guest = null;
+			Assert.True(EngineHost.RunUntil(() => guest = Shop1Scene.waiting(g => true), 60f));
+			Shop1Scene.serveOrder(guest).touchDown();
+		}
+		Assert.True(activityEndShown());
+		Assert.Equal(7, GameManager.guestCount);
+		Assert.True(hud.b_continueActivity.activeSelf);
+		Assert.Equal(5, ActivityMananger.progress_level);
+		Assert.Equal(1, ActivityMananger.getAwardeState());		// the day is cleared
+		Assert.Equal("[1,0,0,0,0,0]", PlayerPrefs.GetString("awardeState_dwj"));
+
+		// Continue leaves the activity for the Lobby, which opens the activity panel with its reward.
+		hud.continueActicity();
+		Assert.False(ActivityMananger.isPlayActivityMode);
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Lobby", 10f));
+		Assert.False(a.p_activity.activeSelf);
+		LobbyScene.build();
+		EngineHost.RunFrame();
+		Assert.True(a.p_activity.activeSelf);
+		Assert.True(a.b_getAwarde.activeSelf);
+		Assert.False(a.b_start.activeSelf);
+		int gold = GameBean.playerGolds, gems = GameBean.playerGems;
+		a.getAwarde();
+		Assert.Equal(gold + 500, GameBean.playerGolds);		// chapter 0's row
+		Assert.Equal(gems + 10, GameBean.playerGems);
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

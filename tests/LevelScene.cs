@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Spine.Unity;
 using Xunit;
@@ -331,12 +332,16 @@ public static class LevelScene
 
 /// <summary>
 /// Shop 1's kitchen (chapter 0): the bacon grills and the sandwich plates, the meatball grills and
-/// boxes, as Shop1MakeFoodManager reads them. Its data are the chapter's ShopUpgradeData:
-/// 0_0 bacon grill, 0_1 sandwich, 0_2 sandwich seats, 0_3 meatball grill, 0_4 meatball, 0_5 boxes.
+/// boxes, as Shop1MakeFoodManager reads them, the drinks machine and the popcorn machine. Its data
+/// are the chapter's ShopUpgradeData: 0_0 bacon grill, 0_1 sandwich, 0_2 sandwich seats, 0_3
+/// meatball grill, 0_4 meatball, 0_5 boxes, 0_6 drinks machine, 0_7 cola, 0_9 popcorn machine
+/// (open from 3 starred levels), 0_10 popcorn.
 /// </summary>
 public static class Shop1Scene
 {
 	public static Shop1MakeFoodManager kitchen;
+	public static DrinksManager drinks;
+	public static PopcornManager popcorn;
 
 	public static FoodPlateControl[] build(Transform root, Transform prefabs)
 	{
@@ -360,10 +365,62 @@ public static class Shop1Scene
 		kitchen.group_wanziR = LevelScene.slots(t, "wanziR", 5);
 		kitchen.lock_jipai_canwei = LevelScene.slots(t, "lock_jipai", 5);
 
+		// Five points per machine, the most any upgrade level uses.
+		drinks = GameBoot.make<DrinksManager>(root, "DrinksManager");
+		drinks.data = LevelScene.data("0_6");
+		drinks.pb_drink = cola(prefabs).gameObject;
+		drinks.isUse = new bool[5];
+		drinks.ponit = LevelScene.transforms(drinks.transform, "ponit", 5);
+		drinks.sf_drink = new ParticleSystem[5];
+		for (int i = 0; i < 5; i++) drinks.sf_drink[i] = GameBoot.make<ParticleSystem>(drinks.transform, "sf_drink_" + i);
+
+		// A bag of popcorn is ready as the machine makes it: its one part is there.
+		FoodPlateControl bag = LevelScene.plate<FoodPlateControl>(prefabs, "pb_popcorn", FoodItemControl.FoodType.baomihua, LevelScene.data("0_10"), 1);
+		bag.stepState[0] = true;
+		bag.img_foods[0].SetActive(true);
+		popcorn = GameBoot.make<PopcornManager>(root, "PopcornManager");
+		Transform p = popcorn.transform;
+		popcorn.myData = LevelScene.data("0_9");
+		popcorn.pb_popcorn = bag.gameObject;
+		popcorn.pointList = LevelScene.transforms(p, "point", 5);
+		popcorn.lockList = LevelScene.slots(p, "lock", 4);
+		popcorn.Skeleton_list = new SkeletonGraphic[popcorn.myData.price.Length];
+		for (int i = 0; i < popcorn.Skeleton_list.Length; i++) popcorn.Skeleton_list[i] = GameBoot.make<SkeletonGraphic>(p, "machine_" + i);
+		popcorn.img_timeBack = GameBoot.make<Image>(p, "img_timeBack");
+		popcorn.img_time = GameBoot.make<Image>(popcorn.img_timeBack.transform, "img_time");
+
 		return new FoodPlateControl[] {
 			kitchen.pb_hanbaoPanzi.GetComponent<FoodPlateControl>(),
 			kitchen.pd_wanziBox.GetComponent<FoodPlateControl>(),
+			bag,
+			drinks.pb_drink.GetComponent<FoodPlateControl>(),
 		};
+	}
+
+	/// <summary>A cola cup: its images per state, its timer, and the EventTrigger the machine forwards touches to.</summary>
+	static DrinksControl cola(Transform prefabs)
+	{
+		DrinksControl cup = LevelScene.plate<DrinksControl>(prefabs, "pb_drink", FoodItemControl.FoodType.kele, LevelScene.data("0_7"), 0);
+		Transform c = cup.transform;
+		cup.gameObject.AddComponent<Image>();
+		cup.img_empty = GameBoot.obj(c, "img_empty");
+		cup.img_full = GameBoot.obj(c, "img_full");
+		cup.img_drag = GameBoot.obj(c, "img_drag");
+		cup.img_timeBack = GameBoot.make<Image>(c, "img_timeBack");
+		cup.img_time = GameBoot.make<Image>(cup.img_timeBack.transform, "img_time");
+		EventTrigger touches = cup.gameObject.AddComponent<EventTrigger>();
+		touches.triggers.Add(entry(EventTriggerType.PointerDown, e => cup.touchDown()));
+		touches.triggers.Add(entry(EventTriggerType.Drag, e => cup.drag()));
+		touches.triggers.Add(entry(EventTriggerType.PointerUp, e => cup.touchUp()));
+		return cup;
+	}
+
+	static EventTrigger.Entry entry(EventTriggerType id, UnityEngine.Events.UnityAction<BaseEventData> call)
+	{
+		EventTrigger.Entry e = new EventTrigger.Entry();
+		e.eventID = id;
+		e.callback.AddListener(call);
+		return e;
 	}
 
 	/// <summary>A raw food that cooks on a grill: its image per state, and its timer images.</summary>
@@ -385,5 +442,107 @@ public static class Shop1Scene
 		food.img_timeLight = GameBoot.make<Image>(food.img_timeBack.transform, "img_timeLight");
 		food.timeAnim = food.img_timeBack.gameObject.AddComponent<Animation>();
 		return food.gameObject;
+	}
+
+	/// <summary>The dishes of a guest's order not served yet (a served dish's icon is gone from its point).</summary>
+	public static System.Collections.Generic.List<FoodItemControl.FoodType> unserved(GuestControl guest)
+	{
+		var list = new System.Collections.Generic.List<FoodItemControl.FoodType>();
+		for (int i = 0; i < guest.needFoodType.Length; i++)
+			if (guest.pointList[i].childCount > 0) list.Add(guest.needFoodType[i]);
+		return list;
+	}
+
+	/// <summary>A guest who has arrived, shows its order and still waits for something, if any.</summary>
+	public static GuestControl waiting(Func<GuestControl, bool> which)
+	{
+		foreach (Transform spot in GuestManager.instance.guestsList)
+		{
+			GuestControl g = spot.childCount > 0 ? spot.GetChild(0).GetComponent<GuestControl>() : null;
+			if (g && g.viewNeedFood.activeSelf && unserved(g).Count > 0 && which(g)) return g;
+		}
+		return null;
+	}
+
+	/// <summary>Makes and hands over every dish the guest still waits for; returns the coin it leaves.</summary>
+	public static GoldControl serveOrder(GuestControl guest)
+	{
+		GoldControl coin = null;
+		foreach (FoodItemControl.FoodType food in unserved(guest)) coin = serve(food, guest);
+		return coin;
+	}
+
+	/// <summary>Makes one dish and hands it to the guest as the touches do; returns the guest's coin once it leaves one.</summary>
+	public static GoldControl serve(FoodItemControl.FoodType food, GuestControl guest)
+	{
+		if (food == FoodItemControl.FoodType.kele)
+		{
+			Assert.True(EngineHost.RunUntil(() => readyDrink(), 10f));
+			PointerEventData touch = new PointerEventData(EventSystem.current);
+			drinks.OnPointerDown(touch);
+			drinks.OnDrag(touch);
+			guest.enter();
+			drinks.OnPointerUp(touch);
+			EngineHost.RunFrame();
+			return coinOf(guest);
+		}
+		if (food == FoodItemControl.FoodType.baomihua)
+		{
+			if (!readyPopcorn()) popcorn.touchDown();
+			Assert.True(EngineHost.RunUntil(() => readyPopcorn(), 10f));
+			EngineHost.RunFrame();		// a new bag starts (its Start) before a touch can reach it
+			return LevelScene.serve(readyPopcorn(), guest);
+		}
+		bool meatball = food == FoodItemControl.FoodType.wanzi;
+		GameObject[] grills = meatball ? kitchen.group_wanziM : kitchen.group_peigenM;
+		if (!onGrill(grills, 1) && !onGrill(grills, 0))
+		{
+			if (meatball) kitchen.createKaoWanzi(); else kitchen.createKaoPeigen();
+		}
+		Assert.True(EngineHost.RunUntil(() => onGrill(grills, 1), 10f));
+		if (meatball) kitchen.creatWanziBox(); else kitchen.createPeigenPanzi();
+		EngineHost.RunFrame();
+		FoodPlateControl plate = null;
+		foreach (GameObject seat in meatball ? kitchen.group_wanziR : kitchen.group_hanbaoR)
+			if (!plate && seat.transform.childCount > 0 && !seat.transform.GetChild(0).GetComponent<FoodPlateControl>().stepState[0])
+				plate = seat.transform.GetChild(0).GetComponent<FoodPlateControl>();
+		LevelScene.putOn(onGrill(grills, 1), plate);
+		return LevelScene.serve(plate, guest);
+	}
+
+	/// <summary>A food on one of the grills in that state (0 cooking, 1 done).</summary>
+	static FoodItemControl onGrill(GameObject[] grills, int state)
+	{
+		foreach (GameObject grill in grills)
+		{
+			FoodItemControl f = grill.transform.childCount > 0 ? grill.transform.GetChild(0).GetComponent<FoodItemControl>() : null;
+			if (f && f.getFoodState() == state) return f;
+		}
+		return null;
+	}
+
+	/// <summary>A full cup in the drinks machine.</summary>
+	public static DrinksControl readyDrink()
+	{
+		foreach (Transform point in drinks.ponit)
+		{
+			DrinksControl cup = point.childCount > 0 ? point.GetChild(0).GetComponent<DrinksControl>() : null;
+			if (cup && cup.state > 0) return cup;
+		}
+		return null;
+	}
+
+	/// <summary>A bag of popcorn on the machine's points.</summary>
+	public static FoodPlateControl readyPopcorn()
+	{
+		foreach (Transform point in popcorn.pointList)
+			if (point.childCount > 0) return point.GetChild(0).GetComponent<FoodPlateControl>();
+		return null;
+	}
+
+	static GoldControl coinOf(GuestControl guest)
+	{
+		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
+		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
 	}
 }

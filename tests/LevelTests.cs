@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -205,6 +206,38 @@ public class LevelTests
 		Assert.False(hud.p_pause.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(EngineHost.RunUntil(() => hud.t_cutTime.text != paused, 3f));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void PopcornAndAColaServedToTheGuestsWhoOrderedThemPayTheirCoins()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 10; i++) GameBean.shopBeans[0].level_stars[i] = 3;	// ten levels played: the popcorn machine is open
+		Assert.True(LevelScene.play(0, 10, Shop1Scene.build));
+		GameHUD hud = GameHUD.instance;
+		Assert.True(Shop1Scene.popcorn.gameObject.activeSelf);
+
+		// Guest 0 orders a cola: the machine fills its two cups by itself.
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => guest = Shop1Scene.waiting(g => g.needFoodType[0] == FoodItemControl.FoodType.kele), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.kele }, guest.needFoodType);
+		GoldControl coin = Shop1Scene.serve(FoodItemControl.FoodType.kele, guest);
+		Assert.Equal(1, Shop1MakeFoodManager.saleKeleCount);
+		Assert.Equal(0, Shop1Scene.drinks.ponit[0].GetChild(0).GetComponent<DrinksControl>().state);	// a new cup is filling
+		LevelScene.takeCoin(coin, 10);				// the cola's price at level 0
+
+		// Guest 1 orders popcorn: a press runs the machine, which then fills its points.
+		Assert.True(EngineHost.RunUntil(() => guest = Shop1Scene.waiting(g => g.needFoodType[0] == FoodItemControl.FoodType.baomihua), 30f));
+		Assert.Null(Shop1Scene.readyPopcorn());
+		Shop1Scene.popcorn.touchDown();
+		Assert.True(EngineHost.RunUntil(() => Shop1Scene.readyPopcorn(), 10f));
+		EngineHost.RunFrame();
+		Assert.Equal(2, Shop1Scene.popcorn.pointList.Count(p => p.childCount > 0));	// two bags at level 0
+		coin = LevelScene.serve(Shop1Scene.readyPopcorn(), guest);
+		Assert.Equal(1, Shop1MakeFoodManager.salePopcornCount);
+		LevelScene.takeCoin(coin, 20);				// and the popcorn's
+		Assert.Equal(2, GameManager.guestCount);
 		Assert.Empty(EngineHost.exceptions);
 	}
 }
