@@ -335,13 +335,14 @@ public static class LevelScene
 /// boxes, as Shop1MakeFoodManager reads them, the drinks machine and the popcorn machine. Its data
 /// are the chapter's ShopUpgradeData: 0_0 bacon grill, 0_1 sandwich, 0_2 sandwich seats, 0_3
 /// meatball grill, 0_4 meatball, 0_5 boxes, 0_6 drinks machine, 0_7 cola, 0_9 popcorn machine
-/// (open from 3 starred levels), 0_10 popcorn.
+/// (open from 3 starred levels), 0_10 popcorn, 0_13 the sandwich's topping (open from 4).
 /// </summary>
 public static class Shop1Scene
 {
 	public static Shop1MakeFoodManager kitchen;
 	public static DrinksManager drinks;
 	public static PopcornManager popcorn;
+	public static AccessoriesItemControl topping;
 
 	public static FoodPlateControl[] build(Transform root, Transform prefabs)
 	{
@@ -353,9 +354,20 @@ public static class Shop1Scene
 		kitchen.pb_peigen_sheng = food(prefabs, "pb_peigen_sheng", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"));
 		kitchen.group_peigenM = LevelScene.slots(t, "peigenM", 5);
 		kitchen.data_hanbaoR = LevelScene.data("0_2");
-		kitchen.pb_hanbaoPanzi = LevelScene.plate<FoodPlateControl>(prefabs, "pb_hanbaoPanzi", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"), 1).gameObject;
+		// A sandwich plate's part 0 is the bacon, part 1 the topping; their data line up with the parts.
+		FoodPlateControl sandwich = LevelScene.plate<FoodPlateControl>(prefabs, "pb_hanbaoPanzi", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"), 2);
+		sandwich.mySeasoningData = new ShopUpgradeData[] { LevelScene.data("0_1"), LevelScene.data("0_13") };
+		kitchen.pb_hanbaoPanzi = sandwich.gameObject;
 		kitchen.group_hanbaoR = LevelScene.slots(t, "hanbaoR", 5);
 		kitchen.lock_mianbao_canwei = LevelScene.slots(t, "lock_mianbao", 5);
+
+		topping = GameBoot.make<AccessoriesItemControl>(GameBoot.obj(root, "topping_slot").transform, "topping_0");
+		topping.gameObject.AddComponent<PolygonCollider2D>();
+		topping.myData = LevelScene.data("0_13");
+		topping.mImage = topping.gameObject.AddComponent<Image>();
+		topping.pic = LevelScene.sprites("topping_0", 2 * topping.myData.price.Length);
+		topping.foodType = FoodItemControl.FoodType.sanmingzhi;
+		topping.link_Lock = GameBoot.obj(root, "topping_lock");
 
 		kitchen.data_wanziM = LevelScene.data("0_3");
 		kitchen.pb_wanzi_sheng = food(prefabs, "pb_wanzi_sheng", FoodItemControl.FoodType.wanzi, LevelScene.data("0_4"));
@@ -507,7 +519,27 @@ public static class Shop1Scene
 			if (!plate && seat.transform.childCount > 0 && !seat.transform.GetChild(0).GetComponent<FoodPlateControl>().stepState[0])
 				plate = seat.transform.GetChild(0).GetComponent<FoodPlateControl>();
 		LevelScene.putOn(onGrill(grills, 1), plate);
+		if (!meatball && ordered(guest, food).stepState[1]) addTopping(plate);
 		return LevelScene.serve(plate, guest);
+	}
+
+	/// <summary>The guest's order icon of that dish not served yet.</summary>
+	static FoodPlateControl ordered(GuestControl guest, FoodItemControl.FoodType food)
+	{
+		foreach (Transform point in guest.pointList)
+			if (point.childCount > 0 && point.GetChild(0).GetComponent<FoodPlateControl>().foodType == food)
+				return point.GetChild(0).GetComponent<FoodPlateControl>();
+		return null;
+	}
+
+	/// <summary>Drags the topping onto a sandwich plate as the touches do.</summary>
+	public static void addTopping(FoodPlateControl plate)
+	{
+		topping.touchDown();
+		topping.drag();
+		plate.enter();
+		topping.touchUp();
+		plate.exit();
 	}
 
 	/// <summary>A food on one of the grills in that state (0 cooking, 1 done).</summary>

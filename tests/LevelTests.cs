@@ -240,4 +240,42 @@ public class LevelTests
 		Assert.Equal(2, GameManager.guestCount);
 		Assert.Empty(EngineHost.exceptions);
 	}
+
+	[Fact]
+	public void ASandwichWithTheToppingPutOnIsServedToTheGuestWhoOrderedItAndPaysForTheTopping()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 4; i++) GameBean.shopBeans[0].level_stars[i] = 3;	// four levels played: the topping is open
+		GameBean.shopBeans[0].shopUpgradeList_lv["0_13"] = 1;					// and upgraded once
+		Assert.True(LevelScene.play(0, 4, Shop1Scene.build));
+		AccessoriesItemControl topping = Shop1Scene.topping;
+		Transform home = topping.transform.parent;
+		Assert.True(home.gameObject.activeSelf);
+		Assert.False(topping.link_Lock.activeSelf);
+
+		// The level's first guest orders a sandwich with the topping.
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => guest = Shop1Scene.waiting(g => g.needFoodType.Length == 1 && g.needFoodType[0] == FoodItemControl.FoodType.sanmingzhi), 30f));
+		kitchen.createKaoPeigen();
+		FoodItemControl bacon = null;
+		Assert.True(EngineHost.RunUntil(() => bacon = cookedBacon(), 10f));
+		kitchen.createPeigenPanzi();
+		EngineHost.RunFrame();
+		FoodPlateControl plate = kitchen.group_hanbaoR[0].transform.GetChild(0).GetComponent<FoodPlateControl>();
+		LevelScene.putOn(bacon, plate);
+
+		// Without the topping the guest refuses the sandwich: it goes back to its seat.
+		Assert.Null(LevelScene.serve(plate, guest));
+		Assert.Same(kitchen.group_hanbaoR[0].transform, plate.transform.parent);
+		Assert.Equal(0, GameManager.guestCount);
+
+		Shop1Scene.addTopping(plate);
+		Assert.Equal(new[] { true, true }, plate.stepState);
+		Assert.Same(home, topping.transform.parent);			// the topping is back in its place
+
+		GoldControl coin = LevelScene.serve(plate, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 22);							// the sandwich at level 0 and the topping at level 1: 10 + 12
+		Assert.Empty(EngineHost.exceptions);
+	}
 }
