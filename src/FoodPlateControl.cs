@@ -287,11 +287,11 @@ public class FoodPlateControl : MonoBehaviour
 
     public int getPrice()
     {
-        // The base price is at this plate's own upgrade level, and each present topping (part 1 up) adds its
+        // The base price is at this plate's own upgrade level, and each present part adds its
         // seasoning price at its own level. Slots with no seasoning data add nothing. For example,
         // a base of 10 plus toppings of 3 and 2 gives 15.
         int total = myData.price[GameBean.getShopBean().shopUpgradeList_lv[myData.key]];
-        for (int i = 1; i < stepState.Length; i++)
+        for (int i = 0; i < stepState.Length; i++)
         {
             if (stepState[i] && i < mySeasoningData.Length)
             {

@@ -269,9 +269,9 @@ public class ActivityTests : IDisposable
 		Assert.Equal("5", hud.t_lastPeopleNum.text);	// 4, and one from the activity shop's decoration
 		Assert.False(hud.b_retry.interactable);
 
-		// The activity's shop is upgraded: its sandwich sells at the level-2 price.
+		// The activity's shop is upgraded: its sandwich (plate and bacon) sells at the level-2 prices.
 		serve(FoodItemControl.FoodType.sanmingzhi);
-		Assert.Equal(14, hud.earnGolds);
+		Assert.Equal(14 + 14, hud.earnGolds);
 
 		// The others are not served: the round ends under its target.
 		Assert.True(activityEndShown());
@@ -346,7 +346,7 @@ public class ActivityTests : IDisposable
 		serve(FoodItemControl.FoodType.sanmingzhi);
 		serve(FoodItemControl.FoodType.wanzi);
 		serve(FoodItemControl.FoodType.sanmingzhi);
-		Assert.InRange(hud.earnGolds + hud.tipGolds, 44, 62);
+		Assert.InRange(hud.earnGolds + hud.tipGolds, 28 + 28 + 14, 28 + 28 + 14 + 3 * 7);	// at the level-2 prices, and a tip of up to 7 each
 
 		Assert.True(activityEndShown());
 		Assert.True(hud.b_continueActivity.activeSelf);

@@ -354,7 +354,8 @@ public static class Shop1Scene
 		kitchen.pb_peigen_sheng = food(prefabs, "pb_peigen_sheng", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"));
 		kitchen.group_peigenM = LevelScene.slots(t, "peigenM", 5);
 		kitchen.data_hanbaoR = LevelScene.data("0_2");
-		// A sandwich plate's part 0 is the bacon, part 1 the topping; their data line up with the parts.
+		// A sandwich plate's part 0 is the bacon, part 1 the topping; their data line up with the parts, so the
+		// plate sells for its own price plus the bacon's (and the topping's), as FoodPlateControl.getPrice adds them.
 		FoodPlateControl sandwich = LevelScene.plate<FoodPlateControl>(prefabs, "pb_hanbaoPanzi", FoodItemControl.FoodType.sanmingzhi, LevelScene.data("0_1"), 2);
 		sandwich.mySeasoningData = new ShopUpgradeData[] { LevelScene.data("0_1"), LevelScene.data("0_13") };
 		kitchen.pb_hanbaoPanzi = sandwich.gameObject;

@@ -74,7 +74,7 @@ public class LevelTests
 		Assert.Equal(1, Shop1MakeFoodManager.salePeigenCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(0, hud.earnGolds);							// nothing counts before the coin is taken
 
-		LevelScene.takeCoin(coin, 10);							// the sandwich's price at level 0
+		LevelScene.takeCoin(coin, 20);							// the plate's and the bacon's prices at level 0: 10 + 10
 		Assert.False(coin);
 		Assert.InRange(hud.tipGolds, 0, 7);
 		Assert.Equal(7, hud.exp);								// 20 exp over 3 dishes, rounded up
@@ -275,7 +275,7 @@ public class LevelTests
 
 		GoldControl coin = LevelScene.serve(plate, guest);
 		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 22);							// the sandwich at level 0 and the topping at level 1: 10 + 12
+		LevelScene.takeCoin(coin, 32);							// plate and bacon at level 0, the topping at level 1: 10 + 10 + 12
 		Assert.Empty(EngineHost.exceptions);
 	}
 }
