@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shop 4 (chapter 3): its second level, whose guests order tea from the tea machines (the first
-/// level plays the shop's tutorial, GuideShop4).
+/// Shop 4 (chapter 3): tea from the machines at its second level (the first plays the shop's
+/// tutorial, GuideShop4), a duck jianbing at level 4 and noodles with sauce at level 11.
 /// </summary>
 public class Shop4Tests
 {
@@ -36,6 +36,79 @@ public class Shop4Tests
 		Assert.Equal(1, GameManager.guestCount);
 
 		LevelScene.takeCoin(coin, 10);		// the tea's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void ADuckRoastedCutAndWrappedInAJianbingIsServedToTheGuestWhoOrderedIt()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 3; i++) GameBean.shopBeans[3].level_stars[i] = 3;	// played up to level 4
+		Assert.True(LevelScene.play(3, 3, Shop4Scene.build));
+		Shop4Scene.kitchen.spawnJianbing();		// the jianbing seat's button
+		FoodPlate4Control box = Shop4Scene.kitchen.group_canwei_juanbing[0].transform.GetChild(0).GetComponent<FoodPlate4Control>();
+
+		Shop4Scene.oven.spawnDuck();				// the raw duck's button
+		Shop4Scene.oven.touchDown();
+		Assert.Equal(0, Shop4Scene.board.point_list[0].childCount);	// still roasting: nothing to take
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
+		EngineHost.RunFrames(5 * 60);				// the oven's 5 s at level 0
+		Shop4Scene.oven.touchDown();				// the roast duck goes to the board
+		Shop4Scene.board.touchDown();				// each of its three cuts gives a portion at level 0
+		EngineHost.RunFrame();
+		IngredientsControl duck = Shop4Scene.board.point_list[0].GetChild(0).GetComponent<IngredientsControl>();
+		duck.touchDown();
+		duck.drag();
+		box.enter();
+		duck.touchUp();
+		box.exit();
+		Assert.Equal(new[] { true }, box.stepState);
+
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_jianbing }, guest.needFoodType);
+		GoldControl coin = LevelScene.serve(box, guest);
+		Assert.False(duck);						// the portion went into the jianbing
+		Assert.Equal(1, Shop4MakeFoodManager.saleJuanbingCount);	// the sale reached the kitchen's burst task
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);		// the jianbing's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void NoodlesFromThePotWithSauceFromTheWokAreServedToTheGuestWhoOrderedThem()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 10; i++) GameBean.shopBeans[3].level_stars[i] = 3;	// played up to level 11
+		Assert.True(LevelScene.play(3, 10, Shop4Scene.build));
+		Shop4Scene.kitchen.spawnZhajiangmian();	// the noodle seat's button
+		FoodPlate4Control bowl = Shop4Scene.kitchen.group_canwei_mian[0].transform.GetChild(0).GetComponent<FoodPlate4Control>();
+		Shop4Scene.pot.spawnFood();				// the raw noodles' button
+		foreach (AccessoriesItemControl raw in new[] { Shop4Scene.mianjiang, Shop4Scene.roumo })
+		{
+			raw.touchDown();
+			Shop4Scene.wok.enter();
+			raw.touchUp();
+			Shop4Scene.wok.exit();
+		}
+		StackItemControl noodles = Shop4Scene.noodles, sauce = Shop4Scene.sauce;
+		Assert.True(EngineHost.RunUntil(() => noodles.i_itemList[2].activeSelf && sauce.i_itemList[2].activeSelf, 10f));
+
+		foreach (StackItemControl stack in new[] { sauce, noodles, sauce })	// sauce goes on only after the noodles
+		{
+			stack.touchDown();
+			bowl.enter();
+			stack.touchUp();
+			bowl.exit();
+		}
+		Assert.Equal(new[] { true, true }, bowl.stepState);
+		Assert.True(sauce.i_itemList[1].activeSelf && !sauce.i_itemList[2].activeSelf);	// the refused portion went back
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_zhajiangmian }, guest.needFoodType);
+		GoldControl coin = LevelScene.serve(bowl, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);		// the noodles' price at upgrade level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
-/// Shop 5 (chapter 4): its second level, whose guests order salmon sushi (the first level plays the
-/// shop's tutorial, GuideShop5).
+/// Shop 5 (chapter 4): salmon sushi at its second level (the first plays the shop's tutorial,
+/// GuideShop5), tempura at level 4, sake at level 9 and a torch-grilled eel sushi at level 25.
 /// </summary>
 public class Shop5Tests
 {
@@ -14,6 +15,11 @@ public class Shop5Tests
 		Shop5Scene.board.enter();
 		touchUp();
 		Shop5Scene.board.exit();
+	}
+
+	static T child<T>(Transform t) where T : Component
+	{
+		return t.childCount > 0 ? t.GetChild(0).GetComponent<T>() : null;
 	}
 
 	[Fact]
@@ -50,6 +56,111 @@ public class Shop5Tests
 		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
 
+		LevelScene.takeCoin(coin, 10);		// the sushi's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void AnEggplantFriedAndPlatedIsServedAsTempuraToTheGuestWhoOrderedIt()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 3; i++) GameBean.shopBeans[4].level_stars[i] = 3;	// played up to level 4
+		Assert.True(LevelScene.play(4, 3, Shop5Scene.build));
+		Shop5MGManager trays = Shop5Scene.trays;
+		Shop5ZhaguoControl fryer = Shop5Scene.eggplantFryer;
+		trays.addItem(0);		// the eggplant button puts a piece on the first free tray
+		trays.touchDown(0);		// the tray's piece goes into the free eggplant fryer
+		Assert.Equal(0, fryer.getState());
+		Assert.True(EngineHost.RunUntil(() => fryer.getState() == 1, 10f));
+		Assert.Equal(1, trays.point_list[0].transform.childCount);	// the tray is free again
+
+		Transform seat = Shop5Scene.kitchen.group_canwei_tianfuluo[0].transform;
+		FoodPlate5Control plate = seat.GetChild(0).GetComponent<FoodPlate5Control>();
+		fryer.touchDown();
+		fryer.drag();
+		plate.enter();
+		fryer.touchUp();
+		plate.exit();
+		Assert.Equal(new[] { true, false }, plate.stepState);
+		Assert.Equal(-1, fryer.getState());		// the fryer is empty for the next piece
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_tianfuluo }, guest.needFoodType);
+		GoldControl coin = LevelScene.serve(plate, guest);
+		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleTianfuluoCount"));	// the sale reached the kitchen's burst task
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
+		LevelScene.takeCoin(coin, 10);		// the tempura's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void SakeTakenAtTheMachinesCounterIsServedToTheGuestWhoOrderedIt()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 8; i++) GameBean.shopBeans[4].level_stars[i] = 3;	// played up to level 9
+		Assert.True(LevelScene.play(4, 8, Shop5Scene.build));
+		Shop5DrinksManager sake = Shop5Scene.sake;
+		Shop5DrinksControl bottle = null;
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && (bottle = child<Shop5DrinksControl>(sake.ponit[0])) && bottle.state > 0, 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_qingjiu }, guest.needFoodType);
+
+		// The counter over the machines hands the touch to the first full bottle's EventTrigger.
+		PointerEventData touch = new PointerEventData(EventSystem.current);
+		sake.OnPointerDown(touch);
+		sake.OnDrag(touch);
+		guest.enter();
+		sake.OnPointerUp(touch);
+		EngineHost.RunFrame();
+		Assert.False(bottle);
+		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleQingjiuCount"));	// the sale reached the kitchen's burst task
+		Assert.Equal(0, child<Shop5DrinksControl>(sake.ponit[0]).state);	// a new bottle is filling
+		Assert.Equal(1, GameManager.guestCount);
+
+		Transform spot = GuestManager.instance.goldsList[System.Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
+		LevelScene.takeCoin(child<GoldControl>(spot), 10);		// the sake's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void AnEelSushiGrilledWithTheTorchIsServedToTheGuestWhoOrderedIt()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 24; i++) GameBean.shopBeans[4].level_stars[i] = 3;	// played up to level 25
+		Assert.True(LevelScene.play(4, 24, Shop5Scene.build));
+		Shop5SushiMakeManager board = Shop5Scene.board;
+		Shop5KaoqiangControl torch = Shop5Scene.torch;
+		Shop5Scene.rice.touchDown();
+		Assert.True(EngineHost.RunUntil(() => Shop5Scene.riceStack.i_itemList[0].activeSelf, 10f));
+		onBoard(Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
+		onBoard(Shop5Scene.eel.touchDown, Shop5Scene.eel.touchUp);
+		onBoard(Shop5Scene.yolkSauce.touchDown, Shop5Scene.yolkSauce.touchUp);
+		Assert.True(board.isManyuZuheDone);
+		Assert.False(board.isDone);			// raw eel still needs the torch
+
+		torch.touchDown();
+		board.enter();
+		Assert.True(EngineHost.RunUntil(() => board.isDone, 10f));	// held over the board for the torch's time
+		torch.touchUp();
+		board.exit();
+		Assert.True(board.img_manyu_cooked.activeSelf);
+
+		Transform seat = Shop5Scene.kitchen.group_canwei_shousi[0].transform;
+		FoodPlate5Control plate = seat.GetChild(0).GetComponent<FoodPlate5Control>();
+		board.touchDown();
+		plate.enter();
+		board.touchUp();
+		plate.exit();
+		Assert.Equal(new[] { false, false, false, false, true }, plate.stepState);
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_shousi }, guest.needFoodType);
+		GoldControl coin = LevelScene.serve(plate, guest);
+		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleShousiCount"));
+		Assert.Equal(1, GameManager.guestCount);
 		LevelScene.takeCoin(coin, 10);		// the sushi's price at upgrade level 0
 		Assert.Empty(EngineHost.exceptions);
 	}

@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shop 6 (chapter 5): its second level, whose guests order pineapple from the pineapple machine
-/// (the first level plays the shop's tutorial, GuideShop6).
+/// Shop 6 (chapter 5): pineapple from the machine at its second level (the first plays the shop's
+/// tutorial, GuideShop6), soup at level 4 and a pineapple rice bowl with grilled shrimp at level 13.
 /// </summary>
 public class Shop6Tests
 {
@@ -29,6 +29,96 @@ public class Shop6Tests
 		Assert.Equal(1, GameManager.guestCount);
 
 		LevelScene.takeCoin(coin, 10);		// the pineapple's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	/// <summary>Drags the raw shrimp onto a pot or grill as the touches do.</summary>
+	static void dropShrimp(System.Action enter, System.Action exit)
+	{
+		Shop6Scene.shrimp.touchDown();
+		Shop6Scene.shrimp.drag();
+		enter();
+		Shop6Scene.shrimp.touchUp();
+		exit();
+	}
+
+	[Fact]
+	public void SoupCookedWithShrimpAndLadledIntoABowlIsServedToTheGuestWhoOrderedIt()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 3; i++) GameBean.shopBeans[5].level_stars[i] = 3;	// played up to level 4
+		Assert.True(LevelScene.play(5, 3, Shop6Scene.build));
+		Shop6TangGuoControl pot = Shop6Scene.soups.tangGuoList[0];
+		Shop6Scene.soups.OnClick_creatTang();		// the raw soup's button fills the first free pot
+		Assert.True(pot.getStepTangState());
+		dropShrimp(pot.enter, pot.exit);			// soup and shrimp: the pot starts cooking
+		Assert.True(EngineHost.RunUntil(() => pot.i_tang_cooked.activeSelf, 10f));
+
+		Transform warmer = Shop6Scene.soups.group_baowenqi[0].transform;
+		FoodPlate6Control_Tang bowl = warmer.GetChild(0).GetComponent<FoodPlate6Control_Tang>();
+		pot.touchDown();
+		pot.drag();
+		bowl.enter();
+		pot.touchUp();
+		bowl.exit();
+		Assert.True(bowl.stepState[0]);
+		Assert.False(pot.getStepTangState());		// the pot is empty for the next soup
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_tang }, guest.needFoodType);
+		GoldControl coin = LevelScene.serve(bowl, guest);
+		Assert.Equal(1, LevelScene.field<int>(Shop6Scene.kitchen, "saleTangCount"));	// the sale reached the kitchen's burst task
+		Assert.Equal(1, GameManager.guestCount);
+		Assert.True(EngineHost.RunUntil(() => warmer.childCount == 1, 1f));	// a new bowl in the warmer
+		LevelScene.takeCoin(coin, 10);		// the soup's price at upgrade level 0
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void APineappleRiceBowlWithGrilledShrimpIsServedToTheGuestWhoOrderedIt()
+	{
+		TestGame.boot();
+		for (int i = 0; i < 12; i++) GameBean.shopBeans[5].level_stars[i] = 3;	// played up to level 13
+		Assert.True(LevelScene.play(5, 12, Shop6Scene.build));
+		Shop6BoluojiControl machine = Shop6Scene.machine;
+		Shop6KaoxiaControl grill = Shop6Scene.grill;
+		machine.startWorking();		// pineapple portions, and bowls to take
+		Shop6Scene.griddle.startWorking();	// the rice button
+		dropShrimp(grill.enter, grill.exit);
+		Assert.True(grill.isWorking());
+		Assert.True(EngineHost.RunUntil(() => grill.i_trans_cooked.gameObject.activeSelf && Shop6Scene.rice.i_itemList[1].activeSelf && machine.baoluoWan_list[0].gameObject.activeSelf, 10f));
+		EngineHost.RunFrame();
+
+		machine.spawnBoluoFan(machine.baoluoWan_list[0].gameObject);	// a bowl item's button lays a bowl
+		Assert.False(machine.baoluoWan_list[0].gameObject.activeSelf);
+		FoodPlate6Control bowl = Shop6Scene.kitchen.group_canwei_boluofan[0].transform.GetChild(0).GetComponent<FoodPlate6Control>();
+		EngineHost.RunFrame();
+		Shop6Scene.rice.touchDown();
+		bowl.enter();
+		Shop6Scene.rice.touchUp();
+		bowl.exit();
+		grill.touchDown();
+		grill.drag();
+		bowl.enter();
+		grill.touchUp();
+		bowl.exit();
+		Assert.False(grill.isWorking());
+		FoodPlate6Control pineapple = machine.group_canwei_boluorou[0].transform.GetChild(0).GetComponent<FoodPlate6Control>();
+		pineapple.touchDown();
+		pineapple.drag();
+		bowl.enter();
+		pineapple.touchUp();
+		bowl.exit();
+		Assert.Equal(new[] { true, true, true }, bowl.stepState);	// rice, shrimp, pineapple
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluofan }, guest.needFoodType);
+		GoldControl coin = LevelScene.serve(bowl, guest);
+		Assert.False(pineapple);
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);		// the bowl's price at upgrade level 0
 		Assert.Empty(EngineHost.exceptions);
 	}
 }
