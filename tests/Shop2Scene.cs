@@ -96,4 +96,42 @@ public static class Shop2Scene
 
 		return new FoodPlateControl[] { kitchen.pd_plant.GetComponent<FoodPlateControl>(), oyster, chip, drink };
 	}
+	public static GuideShop2 guide;
+	public static AccessoriesItemControl bbqSauce;
+
+	/// <summary>
+	/// The kitchen with the first lesson's parts: the guide overlay, the plate's third part (the
+	/// barbecue sauce) and the sauce with its spoon, the guide's targets.
+	/// </summary>
+	public static FoodPlateControl[] buildWithGuide(Transform root, Transform prefabs)
+	{
+		FoodPlateControl[] orders = build(root, prefabs);
+		FoodPlateControl plate = kitchen.pd_plant.GetComponent<FoodPlateControl>();
+		plate.stepState = new bool[3];
+		plate.img_foods = new GameObject[] { plate.img_foods[0], plate.img_foods[1], GameBoot.obj(plate.transform, "img_food_2", false) };
+
+		Transform t = kitchen.transform;
+		kitchen.guide_panziR = GameBoot.obj(t, "guide_panziR").transform;
+		kitchen.guide_kaorouR = GameBoot.obj(t, "guide_kaorouR").transform;
+		kitchen.guide_kaoroujiangR = GameBoot.obj(t, "guide_kaoroujiangR").transform;
+		kitchen.guide_kaoroujiangShaozi = GameBoot.obj(kitchen.guide_kaoroujiangR, "shaozi").transform;
+		bbqSauce = GameBoot.make<AccessoriesItemControl>(kitchen.guide_kaoroujiangR, "sauce");
+		bbqSauce.gameObject.AddComponent<PolygonCollider2D>();
+		bbqSauce.myData = LevelScene.data("1_1");
+		bbqSauce.mImage = bbqSauce.gameObject.AddComponent<Image>();
+		bbqSauce.pic = LevelScene.sprites("sauce", 2 * bbqSauce.myData.price.Length);
+		bbqSauce.foodType = FoodItemControl.FoodType.shop_plate;
+		bbqSauce.order = 1;
+
+		GameObject overlay = GameBoot.obj(root, "GuideShop2", false);
+		guide = overlay.AddComponent<GuideShop2>();
+		overlay.AddComponent<Image>();
+		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
+		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
+		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
+		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
+		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		overlay.SetActive(true);
+		return orders;
+	}
 }

@@ -94,4 +94,25 @@ public static class Shop3Scene
 		for (int i = 0; i < goods.Length; i++) orders[1 + colours.Length + i] = shelf[i];
 		return orders;
 	}
+	public static GuideShop3 guide;
+
+	/// <summary>The kitchen with the guide overlay and the first lesson's targets (the cup seats, the waffle machine, the flavour).</summary>
+	public static FoodPlateControl[] buildWithGuide(Transform root, Transform prefabs)
+	{
+		FoodPlateControl[] orders = build(root, prefabs);
+		GameObject overlay = GameBoot.obj(root, "GuideShop3", false);
+		guide = overlay.AddComponent<GuideShop3>();
+		guide.transf_panel = overlay.transform;
+		guide.myImage = overlay.AddComponent<Image>();
+		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
+		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
+		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
+		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
+		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		guide.guide_boxR = GameBoot.obj(root, "guide_boxR").transform;
+		guide.guide_waffleM = waffles.transform;
+		guide.guide_ice1 = flavour.transform.parent;
+		overlay.SetActive(true);
+		return orders;
+	}
 }

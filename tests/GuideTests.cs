@@ -1,0 +1,143 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shop tutorials of shops 2 to 6 (GuideShop2..6): started by GameHUD when a shop's first level
+/// opens with the guides on, each advanced through its first lesson by the food controls the player
+/// touches, up to the first dish served.
+/// </summary>
+public class GuideTests : IDisposable
+{
+	// The guides leave GuideManange.isDoGuide set, a static the game keeps; a new run starts without it.
+	public void Dispose()
+	{
+		GuideManange.isDoGuide = false;
+	}
+
+	/// <summary>A new game with the guides switched on (the inspector switch, off by default), in the shop's first level.</summary>
+	static void playFirstLevel(int chapter, LevelScene.ShopBuilder shop)
+	{
+		TestGame.boot();
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		Assert.True(LevelScene.play(chapter, 0, shop));
+		EngineHost.RunFrames(2);
+	}
+
+	/// <summary>Taps the overlay twice: the whole line at once, then on.</summary>
+	static void tapTwice(Action clickBack)
+	{
+		clickBack();
+		clickBack();
+		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void TheSecondShopsGuideTeachesThePlateTheMeatAndTheSauce()
+	{
+		playFirstLevel(1, Shop2Scene.buildWithGuide);
+		GuideShop2 guide = Shop2Scene.guide;
+		Shop2MakeFoodManager kitchen = Shop2Scene.kitchen;
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(guide.gameObject.activeSelf);
+		Assert.True(kitchen.guide_camera.activeSelf);
+
+		tapTwice(guide.clickBack);
+		Assert.Equal(1, GuideManange.guide2Index);
+		Assert.Same(guide.transform, kitchen.guide_panziR.parent);	// "tap here to place the plates"
+
+		kitchen.creatPlant();
+		EngineHost.RunFrames(2);
+		Assert.Equal(2, GuideManange.guide2Index);
+		Assert.Same(kitchen.group_canwei[0].transform, guide.trans_panzi.parent);
+		Assert.Same(guide.transform, kitchen.guide_kaorouR.parent);	// "tap the beef kebabs"
+
+		kitchen.createBbq();
+		EngineHost.RunFrames(2);
+		Assert.Equal(3, GuideManange.guide2Index);
+		Assert.Same(guide.transform, kitchen.guide_kaoroujiangR.parent);	// "drag the sauce to the plate"
+
+		FoodPlateControl plate = guide.trans_panzi.GetComponent<FoodPlateControl>();
+		AccessoriesItemControl sauce = Shop2Scene.bbqSauce;
+		sauce.touchDown();
+		EngineHost.RunFrames(2);
+		Assert.Equal(4, GuideManange.guide2Index);
+		Assert.Same(guide.transform, plate.transform.parent);
+		sauce.drag();
+		plate.enter();
+		sauce.touchUp();
+		plate.exit();
+		Assert.Equal(5, GuideManange.guide2Index);	// the lesson is over and saved
+		Assert.False(GuideManange.isDoGuide);
+		Assert.False(guide.gameObject.activeSelf);
+		Assert.Equal(5, PlayerPrefs.GetInt("guide2Index", 0));
+		Assert.Same(kitchen.group_canwei[0].transform, plate.transform.parent);
+		Assert.Equal(new[] { false, false, true }, plate.stepState);
+
+		FoodItemControl meat = kitchen.group_bbqM[0].transform.GetChild(0).GetComponent<FoodItemControl>();
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && meat.getFoodState() == 1, 30f));
+		EngineHost.RunFrame();
+		LevelScene.putOn(meat, plate);
+		GoldControl coin = LevelScene.serve(plate, guest);
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);
+		Assert.Empty(EngineHost.exceptions);
+	}
+	/// <summary>Drops a dragged item on the plate as the touches do, a frame after it is picked up.</summary>
+	static void dropOn(FoodPlateControl plate, Action touchDown, Action touchUp)
+	{
+		touchDown();
+		EngineHost.RunFrames(2);
+		plate.enter();
+		touchUp();
+		plate.exit();
+		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void TheThirdShopsGuideTeachesTheCupTheWaffleAndTheFlavourUpToTheSale()
+	{
+		playFirstLevel(2, Shop3Scene.buildWithGuide);
+		GuideShop3 guide = Shop3Scene.guide;
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(guide.gameObject.activeSelf);
+
+		tapTwice(guide.clickBack);
+		LobbyScene.wait(1.1f);	// the step waits a second for the banner to go
+		Assert.Equal(1, GuideManange.guide3Index);
+		Assert.Same(guide.transform, guide.guide_boxR.parent);	// "tap to place the cup"
+
+		Shop3Scene.kitchen.creatIceBox();
+		EngineHost.RunFrames(2);
+		Assert.Equal(2, GuideManange.guide3Index);
+		FoodPlateControl cup = guide.guide_box.GetComponent<FoodPlateControl>();
+		Assert.Same(guide.transform, guide.guide_waffleM.parent);	// "tap the waffle machine"
+
+		Shop3Scene.waffles.touchDown();
+		Assert.Equal(3, GuideManange.guide3Index);	// "wait for the waffle"
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guide3Index == 4 && (guest = LevelScene.waitingGuest()), 30f));
+		EngineHost.RunFrames(2);
+		IngredientsControl waffle = guide.guide_waffle.GetComponent<IngredientsControl>();
+		Assert.Same(guide.transform, waffle.transform.parent);	// "drag the waffle to the cup"
+
+		dropOn(cup, waffle.touchDown, waffle.touchUp);
+		Assert.Equal(6, GuideManange.guide3Index);
+		Assert.Same(guide.transform, guide.guide_ice1.parent);	// "add the ice cream"
+		dropOn(cup, Shop3Scene.flavour.touchDown, Shop3Scene.flavour.touchUp);
+		Assert.Equal(8, GuideManange.guide3Index);	// "sell it to the guest"
+		Assert.Equal(new[] { true, true, false, false, false, false, false, false }, cup.stepState);
+		Assert.Same(guest.viewNeedFood.transform, guide.trans_guest1);
+
+		GoldControl coin = LevelScene.serve(cup, guest);
+		Assert.Equal(10, GuideManange.guide3Index);	// the lesson is over and saved
+		Assert.False(GuideManange.isDoGuide);
+		Assert.False(guide.gameObject.activeSelf);
+		Assert.Equal(10, PlayerPrefs.GetInt("guide3Index", 0));
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);
+		Assert.Empty(EngineHost.exceptions);
+	}
+}
