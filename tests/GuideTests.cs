@@ -140,4 +140,140 @@ public class GuideTests : IDisposable
 		LevelScene.takeCoin(coin, 10);
 		Assert.Empty(EngineHost.exceptions);
 	}
+	[Fact]
+	public void TheFourthShopsGuideTeachesTheJianbingWithRoastDuckUpToTheSale()
+	{
+		playFirstLevel(3, Shop4Scene.buildWithGuide);
+		GuideShop4 guide = Shop4Scene.guide;
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(guide.gameObject.activeSelf);
+
+		tapTwice(guide.clickBack);
+		LobbyScene.wait(1.1f);
+		Assert.Equal(1, GuideManange.guide4Index);
+		Assert.Same(guide.transform, guide.guide_boxR.parent);	// "tap to place the jianbing"
+
+		Shop4Scene.kitchen.spawnJianbing();
+		EngineHost.RunFrames(2);
+		Assert.Equal(2, GuideManange.guide4Index);
+		FoodPlateControl box = guide.guide_box.GetComponent<FoodPlateControl>();
+		Assert.Same(guide.transform, guide.guide_duckRaw.parent);	// "put a duck in the oven"
+
+		Shop4Scene.oven.spawnDuck();
+		EngineHost.RunFrames(2);
+		Assert.Equal(3, GuideManange.guide4Index);	// "wait for the roast"
+		Assert.Same(guide.transform, guide.guide_DuckM.parent);
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guide4Index == 4 && (guest = LevelScene.waitingGuest()), 30f));
+		EngineHost.RunFrames(2);
+
+		Shop4Scene.oven.touchDown();	// the roast duck goes to the board
+		EngineHost.RunFrames(2);
+		Assert.Equal(5, GuideManange.guide4Index);
+		Assert.Same(guide.transform, guide.guide_DuckCut.parent);	// "cut the duck"
+		Shop4Scene.board.touchDown();
+		EngineHost.RunFrames(2);
+		Assert.Equal(6, GuideManange.guide4Index);
+		IngredientsControl duck = guide.guide_duckMeat.GetComponent<IngredientsControl>();
+		Assert.Same(guide.transform, duck.transform.parent);	// "put the duck in the jianbing"
+
+		dropOn(box, duck.touchDown, duck.touchUp);
+		Assert.Equal(8, GuideManange.guide4Index);	// "sell it to the guest"
+		Assert.Equal(new[] { true }, box.stepState);
+		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_jianbing }, guest.needFoodType);
+
+		GoldControl coin = LevelScene.serve(box, guest);
+		Assert.Equal(10, GuideManange.guide4Index);	// the lesson is over and saved
+		Assert.False(GuideManange.isDoGuide);
+		Assert.False(guide.gameObject.activeSelf);
+		Assert.Equal(10, PlayerPrefs.GetInt("guide4Index", 0));
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);
+		Assert.Empty(EngineHost.exceptions);
+	}
+	/// <summary>Drops a dragged item on the sushi board as the touches do, a frame after it is picked up.</summary>
+	static void onBoard(Action touchDown, Action touchUp)
+	{
+		touchDown();
+		EngineHost.RunFrames(2);
+		Shop5Scene.board.enter();
+		touchUp();
+		Shop5Scene.board.exit();
+		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void TheFifthShopsGuideTeachesTheRiceTheSalmonSushiAndItsPlateUpToTheSale()
+	{
+		playFirstLevel(4, Shop5Scene.buildWithGuide);
+		GuideShop5 guide = Shop5Scene.guide;
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(guide.gameObject.activeSelf);
+
+		tapTwice(guide.clickBack);
+		Assert.Equal(1, GuideManange.guide5Index);
+		Assert.Same(guide.transform, guide.guide_mifanR.parent);	// the rice cooker
+
+		Shop5Scene.rice.touchDown();
+		EngineHost.RunFrames(2);
+		Assert.Equal(2, GuideManange.guide5Index);	// "wait for the rice"
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guide5Index == 3, 10f));
+		EngineHost.RunFrames(2);
+		Assert.Same(guide.transform, guide.guide_mifan.parent);	// "drag the rice to the board"
+
+		onBoard(Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
+		Assert.Equal(5, GuideManange.guide5Index);
+		Assert.Same(guide.transform, guide.guide_jiemo.parent);
+		onBoard(Shop5Scene.jiemo.touchDown, Shop5Scene.jiemo.touchUp);
+		Assert.Equal(7, GuideManange.guide5Index);
+		Assert.Same(guide.transform, guide.guide_sanwenyu.parent);
+		onBoard(Shop5Scene.salmon.touchDown, Shop5Scene.salmon.touchUp);
+		Assert.Equal(9, GuideManange.guide5Index);
+		Assert.True(Shop5Scene.board.isDone);
+		Assert.Equal(Shop5SushiType.Sanwenyu, Shop5Scene.board.sushiType);
+
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => guest = LevelScene.waitingGuest(), 30f));
+		FoodPlateControl plate = guide.guide_shousiPanzi.GetComponent<FoodPlateControl>();
+		dropOn(plate, Shop5Scene.board.touchDown, Shop5Scene.board.touchUp);
+		Assert.Equal(11, GuideManange.guide5Index);	// "sell it to the guest"
+		Assert.Equal(new[] { true, false, false, false, false }, plate.stepState);
+
+		GoldControl coin = LevelScene.serve(plate, guest);
+		Assert.Equal(13, GuideManange.guide5Index);	// the lesson is over and saved
+		Assert.False(GuideManange.isDoGuide);
+		Assert.False(guide.gameObject.activeSelf);
+		Assert.Equal(13, PlayerPrefs.GetInt("guide5Index", 0));
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);
+		Assert.Empty(EngineHost.exceptions);
+	}
+	[Fact]
+	public void TheSixthShopsGuideTeachesThePineappleMachineThenItsPineappleIsSold()
+	{
+		playFirstLevel(5, Shop6Scene.buildWithGuide);
+		GuideShop6 guide = Shop6Scene.guide;
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(guide.gameObject.activeSelf);
+
+		tapTwice(guide.clickBack);
+		Assert.Equal(1, GuideManange.guide6Index);
+		Assert.Same(guide.transform, guide.guide_boluo.parent);	// "tap here for pineapple"
+
+		Shop6Scene.machine.startWorking();
+		Assert.Equal(2, GuideManange.guide6Index);	// the lesson is over and saved
+		Assert.False(GuideManange.isDoGuide);
+		Assert.False(guide.gameObject.activeSelf);
+		Assert.Equal(2, PlayerPrefs.GetInt("guide6Index", 0));
+		Assert.Same(LevelScene.root, guide.guide_boluo.parent);
+
+		Transform slot = Shop6Scene.machine.group_canwei_boluorou[0].transform;
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => slot.childCount > 0 && (guest = LevelScene.waitingGuest()), 30f));
+		EngineHost.RunFrame();
+		GoldControl coin = LevelScene.serve(slot.GetChild(0).GetComponent<FoodPlateControl>(), guest);
+		Assert.Equal(1, GameManager.guestCount);
+		LevelScene.takeCoin(coin, 10);
+		Assert.Empty(EngineHost.exceptions);
+	}
 }

@@ -139,6 +139,29 @@ public static class Shop4Scene
 		item.ingredientsIndex = index;
 		return item;
 	}
+
+	public static GuideShop4 guide;
+
+	/// <summary>The kitchen with the guide overlay and the first lesson's targets (the jianbing seats, the raw duck, the oven, the board).</summary>
+	public static FoodPlateControl[] buildWithGuide(Transform root, Transform prefabs)
+	{
+		FoodPlateControl[] orders = build(root, prefabs);
+		GameObject overlay = GameBoot.obj(root, "GuideShop4", false);
+		guide = overlay.AddComponent<GuideShop4>();
+		guide.transf_panel = overlay.transform;
+		guide.myImage = overlay.AddComponent<Image>();
+		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
+		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
+		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
+		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
+		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		guide.guide_boxR = GameBoot.obj(root, "guide_boxR").transform;
+		guide.guide_duckRaw = GameBoot.obj(root, "guide_duckRaw").transform;
+		guide.guide_DuckM = oven.transform;
+		guide.guide_DuckCut = board.transform;
+		overlay.SetActive(true);
+		return orders;
+	}
 }
 
 /// <summary>
@@ -307,6 +330,30 @@ public static class Shop5Scene
 		item.type = type;
 		return item;
 	}
+
+	public static GuideShop5 guide;
+
+	/// <summary>The kitchen with the guide overlay and the first lesson's targets (the rice cooker and its stack, the board, the wasabi, the salmon).</summary>
+	public static FoodPlateControl[] buildWithGuide(Transform root, Transform prefabs)
+	{
+		FoodPlateControl[] orders = build(root, prefabs);
+		GameObject overlay = GameBoot.obj(root, "GuideShop5", false);
+		guide = overlay.AddComponent<GuideShop5>();
+		guide.transf_panel = overlay.transform;
+		guide.myImage = overlay.AddComponent<Image>();
+		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
+		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
+		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
+		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
+		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		guide.guide_mifanR = rice.transform;
+		guide.guide_mifan = riceStack.transform;
+		guide.guide_anban = board.transform;
+		guide.guide_jiemo = jiemo.transform.parent;
+		guide.guide_sanwenyu = salmon.transform.parent;
+		overlay.SetActive(true);
+		return orders;
+	}
 }
 
 /// <summary>
@@ -429,5 +476,24 @@ public static class Shop6Scene
 		fill = GameBoot.make<Image>(back.transform, "img_time");
 		light = GameBoot.make<Image>(back.transform, "img_timeLight");
 		blink = back.gameObject.AddComponent<Animation>();
+	}
+
+	public static GuideShop6 guide;
+
+	/// <summary>The kitchen with the guide overlay; the first lesson's target is the pineapple machine.</summary>
+	public static FoodPlateControl[] buildWithGuide(Transform root, Transform prefabs)
+	{
+		FoodPlateControl[] orders = build(root, prefabs);
+		GameObject overlay = GameBoot.obj(root, "GuideShop6", false);
+		guide = overlay.AddComponent<GuideShop6>();
+		guide.transf_panel = overlay.transform;
+		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
+		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
+		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
+		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
+		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		guide.guide_boluo = machine.transform;
+		overlay.SetActive(true);
+		return orders;
 	}
 }
