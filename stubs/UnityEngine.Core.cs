@@ -69,11 +69,6 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_activeSelf; } }
@@ -123,7 +118,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject != null ? m_gameObject.m_transform : null; } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 	}
 
 	/// <summary>
@@ -239,7 +233,6 @@ namespace UnityEngine
 	{
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
-		internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f), m_anchorMax = new Vector2(0.5f, 0.5f);
 		internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 		internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
 
@@ -251,9 +244,9 @@ namespace UnityEngine
 			set { m_localPosition = new Vector3(value.x, value.y, m_localPosition.z); }
 		}
 		public Vector3 anchoredPosition3D { get { return m_localPosition; } set { m_localPosition = value; } }
-		public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
-		public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
-		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot { get { return m_pivot; } }
 
 		public Rect rect
 		{
@@ -296,8 +289,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
 
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-
 		// Unity stops by name only coroutines started by name; the code starts none that way.
 		public void StopCoroutine(string methodName) { }
 
@@ -333,7 +324,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.deltaTime; } }
-		public static float time { get { return (float)Engine.time; } }
 
 		public static float timeScale
 		{

@@ -507,12 +507,6 @@ namespace UnityEngine
 			if (c != null) Stop(c);
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == owner && c.routine == routine) Stop(c);
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
