@@ -82,7 +82,6 @@ namespace UnityEngine
 			gui = new List<string>();
 			guiClick = -1;
 			Debug.unityLogger.logEnabled = true;
-			Application.targetFrameRate = -1;
 			Random.InitState(0);
 			PlayerPrefs.Reload(prefsPath);
 			onReset?.Invoke();

@@ -58,9 +58,9 @@ namespace UnityEngine
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		// Degrees, applied in Unity's order: z, then x, then y.
-		public static Quaternion Euler(float x, float y, float z)
+		public static Quaternion Euler(Vector3 euler)
 		{
-			double rx = x * Math.PI / 360.0, ry = y * Math.PI / 360.0, rz = z * Math.PI / 360.0;
+			double rx = euler.x * Math.PI / 360.0, ry = euler.y * Math.PI / 360.0, rz = euler.z * Math.PI / 360.0;
 			double cx = Math.Cos(rx), sx = Math.Sin(rx), cy = Math.Cos(ry), sy = Math.Sin(ry), cz = Math.Cos(rz), sz = Math.Sin(rz);
 			return new Quaternion(
 				(float)(sx * cy * cz + cx * sy * sz),
@@ -68,7 +68,6 @@ namespace UnityEngine
 				(float)(cx * cy * sz - sx * sy * cz),
 				(float)(cx * cy * cz + sx * sy * sz));
 		}
-		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
 		// For DOTween's rotation tweens.
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
@@ -141,7 +140,6 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
-		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 	}
 
 	/// <summary>Unity's Random over System.Random; EngineHost.Reset seeds it with 0, InitState reseeds.</summary>

@@ -94,7 +94,6 @@ namespace UnityEngine
 	/// <summary>A blank placeholder (no art exists).</summary>
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { m_name = name; }
 	}
 
@@ -199,11 +198,9 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-		public static ScriptableObject CreateInstance(Type type)
+		public static T CreateInstance<T>() where T : ScriptableObject
 		{
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			var so = (T)Activator.CreateInstance(typeof(T), true);
 			so.m_name = "";
 			return so;
 		}
@@ -242,7 +239,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.systemLanguage; } }
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { set { } }
 
 		public static void OpenURL(string url) { EngineHost.openedUrls.Add(url); }
 		public static void Quit() { EngineHost.quitRequested = true; }
@@ -320,7 +317,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>No Java here: constructing or calling throws NotSupportedException.</summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args) { throw new NotSupportedException("AndroidJavaObject: no Java runtime"); }
 
@@ -330,7 +327,6 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException(); }
 		public void CallStatic(string methodName, params object[] args) { throw new NotSupportedException(); }
 		public T CallStatic<T>(string methodName, params object[] args) { throw new NotSupportedException(); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
@@ -338,29 +334,22 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) { throw new NotSupportedException("AndroidJavaClass: no Java runtime"); }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	public class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : Attribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : Attribute
 	{
-		public readonly float height;
-		public SpaceAttribute() { height = 8f; }
-		public SpaceAttribute(float height) { this.height = height; }
+		public SpaceAttribute(float height) { }
 	}
 }

@@ -20,32 +20,13 @@ namespace UnityEngine.Events
 	/// inspector-wired listeners.
 	/// </summary>
 	[Serializable]
-	public abstract class UnityEventBase
+	public class UnityEvent<T0>
 	{
 		List<Delegate> m_calls;
 
-		internal List<Delegate> calls { get { return m_calls ??= new List<Delegate>(); } }
+		List<Delegate> calls { get { return m_calls ??= new List<Delegate>(); } }
 
-		public void RemoveAllListeners() { calls.Clear(); }
-	}
-
-	[Serializable]
-	public class UnityEvent : UnityEventBase
-	{
-		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-
-		public void Invoke()
-		{
-			foreach (Delegate d in calls.ToArray()) ((UnityAction)d)();
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
-	{
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -81,7 +62,6 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
 		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -223,24 +203,11 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
-		/// <summary>targetGraphic as an Image; without one, the object's Image (Unity's editor assigns it when the component is added).</summary>
-		public Image image
-		{
-			get { return targetGraphic as Image ?? (targetGraphic == null ? GetComponent<Image>() : null); }
-			set { targetGraphic = value; }
-		}
+		/// <summary>The object's Image (Unity's editor makes it the target graphic when the component is added).</summary>
+		public Image image { get { return GetComponent<Image>(); } }
 	}
 
-	public class Button : Selectable
-	{
-		[Serializable]
-		public class ButtonClickedEvent : UnityEvent { }
-
-		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-	}
+	public class Button : Selectable { }
 
 	public class Toggle : Selectable
 	{
@@ -265,10 +232,10 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		internal float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
+		float m_Value;
 
 		/// <summary>Clamped to 0..1 (the default range).</summary>
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); } }
+		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
 	}
 
 	public class ScrollRect : UIBehaviour
@@ -302,7 +269,6 @@ namespace UnityEngine.UI
 	{
 		Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
 		Vector2 m_EffectDistance = new Vector2(1f, -1f);
-		bool m_UseGraphicAlpha = true;
 
 		protected Shadow() { }
 
@@ -317,14 +283,14 @@ namespace UnityEngine.UI
 			get { return m_EffectDistance; }
 			set
 			{
-				m_EffectDistance = new Vector2(Mathf.Clamp(value.x, -600f, 600f), Mathf.Clamp(value.y, -600f, 600f));
+				m_EffectDistance = value;
 				if (graphic != null) graphic.SetVerticesDirty();
 			}
 		}
 
 		/// <summary>
 		/// Appends a copy of verts[start, end) and turns the originals into the shadow: moved by (x, y)
-		/// and colored (alpha times the vertex's own when useGraphicAlpha).
+		/// and colored (alpha times the vertex's own, as with useGraphicAlpha).
 		/// </summary>
 		protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
@@ -339,7 +305,7 @@ namespace UnityEngine.UI
 				v.y += y;
 				vt.position = v;
 				Color32 c = color;
-				if (m_UseGraphicAlpha) c.a = (byte)(c.a * verts[i].color.a / 255);
+				c.a = (byte)(c.a * verts[i].color.a / 255);
 				vt.color = c;
 				verts[i] = vt;
 			}
