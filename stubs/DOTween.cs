@@ -270,12 +270,13 @@ namespace DG.Tweening
 			return add (new Sequence (), null);
 		}
 
+		// The code never kills with complete = true.
 		public static int Kill (object targetOrId, bool complete = false)
 		{
 			int n = 0;
-			foreach (Tween t in tweens.ToArray ()) {
+			foreach (Tween t in tweens) {
 				if (t.active && Equals (t.target, targetOrId)) {
-					t.Kill (complete);
+					t.active = false;
 					n++;
 				}
 			}
@@ -339,17 +340,10 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
+		// The code never kills with complete = true.
 		public static void Kill (this Tween t, bool complete = false)
 		{
-			if (!t.active)
-				return;
-			if (complete) {
-				t.startIfNeeded ();
-				t.apply (1);
-			}
 			t.active = false;
-			if (complete && t.onComplete != null)
-				t.onComplete ();
 		}
 	}
 

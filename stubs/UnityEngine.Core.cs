@@ -46,8 +46,7 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
-		public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.Instantiate(original, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original); }
 	}
 
 	public sealed class GameObject : Object
@@ -195,8 +194,6 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (m_parent == p) return;
-			for (Transform a = p; a != null; a = a.m_parent)
-				if (a == this) throw new InvalidOperationException("A transform cannot become a child of its own child.");
 			Vector3 world = position, worldScale = lossyScale;
 			SceneData scene = Engine.SceneOf(m_gameObject);
 			bool wasActive = m_gameObject.activeInHierarchy;

@@ -57,7 +57,6 @@ namespace UnityEngine
 		/// </summary>
 		public static void MarkAsPrefab(GameObject go)
 		{
-			if (go.transform.parent != null) throw new ArgumentException("MarkAsPrefab takes a root object.");
 			go.m_prefab = true;
 			go.m_scene = null;
 			Engine.Refresh(go);
@@ -121,7 +120,6 @@ namespace UnityEngine
 	internal sealed class SceneData
 	{
 		internal string name;
-		internal bool loaded = true;
 
 		internal SceneData(string name) { this.name = name; }
 	}
@@ -520,7 +518,7 @@ namespace UnityEngine
 		/// arrays, List&lt;T&gt; and [Serializable] classes of the game are copied too); then Awake/OnEnable
 		/// run on the active copies.
 		/// </summary>
-		internal static T Instantiate<T>(T original, Transform parent) where T : Object
+		internal static T Instantiate<T>(T original) where T : Object
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.m_gameObject;
@@ -536,15 +534,7 @@ namespace UnityEngine
 			GameObject root = CopyTree(source.m_transform, map, pairs);
 			foreach (var pair in pairs) CopyFields(pair.Key, pair.Value, map);
 			root.m_name = source.m_name + "(Clone)";
-			if (parent != null)
-			{
-				root.m_transform.m_parent = parent;
-				parent.m_children.Add(root.m_transform);
-			}
-			else
-			{
-				root.m_transform.m_localPosition = source.m_transform.position;
-			}
+			root.m_transform.m_localPosition = source.m_transform.position;
 			Refresh(root);
 			return (T)map[original];
 		}

@@ -39,7 +39,7 @@ namespace UnityEngine.SceneManagement
 	/// true. Loading a scene: Single destroys (OnDisable/OnDestroy) every root object except those kept
 	/// by DontDestroyOnLoad, unloads every scene and makes the new one active; Additive adds it. Then
 	/// sceneLoaded(scene, mode) is raised: objects created during the handlers belong to that scene.
-	/// UnloadScene unloads at once. Unloading destroys the scene's objects.
+	/// Unloading destroys the scene's objects.
 	/// </summary>
 	public static class SceneManager
 	{
@@ -64,12 +64,10 @@ namespace UnityEngine.SceneManagement
 			pending.Add(new Request { name = sceneName, mode = mode });
 		}
 
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			var op = new AsyncOperation();
-			pending.Add(new Request { name = sceneName, mode = mode, op = op });
+			pending.Add(new Request { name = sceneName, mode = LoadSceneMode.Single, op = op });
 			return op;
 		}
 
@@ -84,14 +82,6 @@ namespace UnityEngine.SceneManagement
 			var op = new AsyncOperation();
 			pending.Add(new Request { name = sceneName, unload = true, op = op });
 			return op;
-		}
-
-		public static bool UnloadScene(string sceneName)
-		{
-			SceneData s = Find(sceneName);
-			if (s == null) return false;
-			Unload(s);
-			return true;
 		}
 
 		static SceneData Find(string sceneName)
@@ -165,7 +155,6 @@ namespace UnityEngine.SceneManagement
 		static void Unload(SceneData s)
 		{
 			foreach (GameObject go in Engine.Roots(s)) Engine.DestroyNow(go);
-			s.loaded = false;
 			Engine.scenes.Remove(s);
 			if (Engine.activeScene == s && Engine.scenes.Count > 0) Engine.activeScene = Engine.scenes[0];
 		}

@@ -63,9 +63,7 @@ namespace UnityEngine
 			writer.WriteObjectEnd();
 			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
 			Directory.CreateDirectory(dir);
-			string temp = path + ".tmp";
-			File.WriteAllText(temp, writer.ToString(), new UTF8Encoding(false));
-			File.Move(temp, path, true);
+			File.WriteAllText(path, writer.ToString(), new UTF8Encoding(false));
 		}
 
 		// A key holds one type, as in Unity: setting it under another type replaces it.
@@ -98,13 +96,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Reads &lt;AppContext.BaseDirectory&gt;/Resources/&lt;path&gt;.txt (or .json, .bytes) as a TextAsset,
+	/// Reads &lt;AppContext.BaseDirectory&gt;/Resources/&lt;path&gt;.txt (or .json) as a TextAsset,
 	/// answers a blank placeholder Sprite named after the path (no art exists), and null for anything
 	/// else or a missing file.
 	/// </summary>
 	public static class Resources
 	{
-		static readonly string[] textExtensions = { ".txt", ".json", ".bytes" };
+		static readonly string[] textExtensions = { ".txt", ".json" };
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
@@ -132,8 +130,6 @@ namespace UnityEngine
 		/// <summary>As in Unity, not for a ScriptableObject or MonoBehaviour (use CreateInstance and FromJsonOverwrite).</summary>
 		public static T FromJson<T>(string json)
 		{
-			if (typeof(Object).IsAssignableFrom(typeof(T)))
-				throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + ".'");
 			object obj = Activator.CreateInstance(typeof(T), true);
 			FromJsonOverwrite(json, obj);
 			return (T)obj;
