@@ -57,8 +57,6 @@ namespace UnityEngine
 		[NotCopied] internal SceneData m_scene;	// meaningful for root objects only
 		[NotCopied] internal bool m_prefab;		// EngineHost.MarkAsPrefab
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			m_name = name;
@@ -89,23 +87,19 @@ namespace UnityEngine
 			Engine.Refresh(this);
 		}
 
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(Type type)
+		public T GetComponent<T>()
 		{
 			foreach (Component c in m_components)
-				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
+				if (!c.m_destroyed && c is T t) return t;
+			return default;
 		}
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			if (typeof(Transform).IsAssignableFrom(type)) return m_transform;
-			Component c = Engine.Attach(this, type);
+			if (typeof(Transform).IsAssignableFrom(typeof(T))) return (T)(Component)m_transform;
+			Component c = Engine.Attach(this, typeof(T));
 			if (c is MonoBehaviour b) Engine.Refresh(b);
-			return c;
+			return (T)c;
 		}
 	}
 
@@ -189,9 +183,8 @@ namespace UnityEngine
 			return t;
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
-		public void SetParent(Transform p, bool worldPositionStays)
+		/// <summary>Keeps the world position and scale (worldPositionStays = true, the only way the code calls it).</summary>
+		public void SetParent(Transform p)
 		{
 			if (m_parent == p) return;
 			Vector3 world = position, worldScale = lossyScale;
@@ -201,12 +194,9 @@ namespace UnityEngine
 			m_parent = p;
 			if (p != null) p.m_children.Add(this);
 			else m_gameObject.m_scene = scene;
-			if (worldPositionStays)
-			{
-				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-				m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
-				position = world;
-			}
+			Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+			m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+			position = world;
 			if (wasActive != m_gameObject.activeInHierarchy) Engine.Refresh(m_gameObject);
 		}
 
@@ -270,8 +260,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour b) Engine.Refresh(b);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; } }
 	}
 
 	/// <summary>

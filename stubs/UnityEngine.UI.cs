@@ -38,7 +38,7 @@ namespace UnityEngine.EventSystems
 {
 	public class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() { return isActiveAndEnabled; }
+		public virtual bool IsActive() { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
 	}
 
 	/// <summary>One default instance, attached to no object.</summary>
@@ -59,8 +59,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-		public Vector2 position { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -85,7 +83,7 @@ namespace UnityEngine.EventSystems
 
 		List<Entry> m_Delegates;
 
-		public List<Entry> triggers { get { return m_Delegates ??= new List<Entry>(); } set { m_Delegates = value; } }
+		public List<Entry> triggers { get { return m_Delegates ??= new List<Entry>(); } }
 
 		void Execute(EventTriggerType id, BaseEventData eventData)
 		{
@@ -251,10 +249,9 @@ namespace UnityEngine.UI
 
 	public class ContentSizeFitter : UIBehaviour { }
 
-	public abstract class LayoutGroup : UIBehaviour { }
-	public class HorizontalLayoutGroup : LayoutGroup { }
-	public class VerticalLayoutGroup : LayoutGroup { }
-	public class GridLayoutGroup : LayoutGroup { }
+	public class HorizontalLayoutGroup : UIBehaviour { }
+	public class VerticalLayoutGroup : UIBehaviour { }
+	public class GridLayoutGroup : UIBehaviour { }
 
 	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
 	{
