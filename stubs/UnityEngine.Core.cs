@@ -16,11 +16,7 @@ namespace UnityEngine
 		[NotCopied] internal string m_name = "";
 		[NotCopied] internal bool m_destroyed;
 
-		public string name
-		{
-			get { var c = this as Component; return c != null && c.m_gameObject != null ? c.m_gameObject.m_name : m_name; }
-			set { var c = this as Component; if (c != null && c.m_gameObject != null) c.m_gameObject.m_name = value; else m_name = value; }
-		}
+		public string name { get { var c = this as Component; return c != null && c.m_gameObject != null ? c.m_gameObject.m_name : m_name; } }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 

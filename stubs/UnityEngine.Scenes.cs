@@ -11,7 +11,7 @@ namespace UnityEngine
 		internal int m_steps;
 
 		public float progress { get; internal set; }
-		public bool isDone { get; internal set; }
+		internal bool isDone;
 		/// <summary>While false, progress stops at 0.9 and the load waits (and so do the loads queued after it).</summary>
 		public bool allowSceneActivation { get; set; } = true;
 	}

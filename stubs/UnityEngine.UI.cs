@@ -103,7 +103,6 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public Color32 color;
-		public Vector2 uv0;
 	}
 }
 
@@ -163,19 +162,19 @@ namespace UnityEngine.UI
 			m_Mesh.Clear();
 			Rect r = rectTransform.rect;
 			Color32 c = color;
-			AddCorner(r.x, r.y, c, 0f, 0f);
-			AddCorner(r.x, r.y + r.height, c, 0f, 1f);
-			AddCorner(r.x + r.width, r.y + r.height, c, 1f, 1f);
-			AddCorner(r.x + r.width, r.y, c, 1f, 0f);
+			AddCorner(r.x, r.y, c);
+			AddCorner(r.x, r.y + r.height, c);
+			AddCorner(r.x + r.width, r.y + r.height, c);
+			AddCorner(r.x + r.width, r.y, c);
 			m_Mesh.AddTriangle(0, 1, 2);
 			m_Mesh.AddTriangle(2, 3, 0);
 			foreach (Component comp in gameObject.m_components.ToArray())
 				if (comp is IMeshModifier m && (!(comp is Behaviour b) || b.enabled)) m.ModifyMesh(m_Mesh);
 		}
 
-		void AddCorner(float x, float y, Color32 c, float u, float v)
+		void AddCorner(float x, float y, Color32 c)
 		{
-			m_Mesh.AddVert(new UIVertex { position = new Vector3(x, y, 0f), color = c, uv0 = new Vector2(u, v) });
+			m_Mesh.AddVert(new UIVertex { position = new Vector3(x, y, 0f), color = c });
 		}
 	}
 
