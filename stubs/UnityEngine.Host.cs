@@ -390,7 +390,6 @@ namespace UnityEngine
 		{
 			if (obj == null) return;
 			if (obj is GameObject go) DestroyGameObject(go);
-			else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
 			else if (obj is Component c) DestroyComponent(c);
 			else obj.m_destroyed = true;
 		}

@@ -37,14 +37,8 @@ namespace UnityEngine
 			strings = new Dictionary<string, string>();
 			if (!File.Exists(path)) return;
 			JsonData data = JsonMapper.ToObject(File.ReadAllText(path, Encoding.UTF8));
-			foreach (KeyValuePair<string, JsonData> e in Section(data, "int")) ints[e.Key] = (int)e.Value;
-			foreach (KeyValuePair<string, JsonData> e in Section(data, "string")) strings[e.Key] = (string)e.Value;
-		}
-
-		static IEnumerable<KeyValuePair<string, JsonData>> Section(JsonData data, string key)
-		{
-			if (!data.IsObject || !data.ContainsKey(key) || data[key] == null || !data[key].IsObject) yield break;
-			foreach (string k in data[key].Keys) yield return new KeyValuePair<string, JsonData>(k, data[key][k]);
+			foreach (string k in data["int"].Keys) ints[k] = (int)data["int"][k];
+			foreach (string k in data["string"].Keys) strings[k] = (string)data["string"][k];
 		}
 
 		public static void Save()
