@@ -512,7 +512,7 @@ namespace UnityEngine
 		// ---- Instantiate ----
 
 		/// <summary>
-		/// Copies original's object tree (or, for an asset, the object): every instance field of every
+		/// Copies original's object tree (the code instantiates only GameObjects and components): every instance field of every
 		/// component is copied (references to objects of the copied tree are pointed at their copies,
 		/// arrays, List&lt;T&gt; and [Serializable] classes of the game are copied too); then Awake/OnEnable
 		/// run on the active copies.
@@ -522,13 +522,6 @@ namespace UnityEngine
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.m_gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			if (source == null)
-			{
-				var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-				CopyFields(original, copy, map);
-				copy.m_name = original.m_name + "(Clone)";
-				return (T)copy;
-			}
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyTree(source.m_transform, map, pairs);
 			foreach (var pair in pairs) CopyFields(pair.Key, pair.Value, map);
