@@ -102,7 +102,7 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && systemTypeInstance != typeof(Object))
+			if (systemTypeInstance == typeof(TextAsset))
 			{
 				foreach (string ext in textExtensions)
 				{
@@ -235,12 +235,7 @@ namespace UnityEngine
 		public static void Quit() { EngineHost.quitRequested = true; }
 	}
 
-	public interface ILogger
-	{
-		bool logEnabled { get; set; }
-	}
-
-	public class Logger : ILogger
+	public class Logger
 	{
 		public bool logEnabled { get; set; } = true;
 	}
@@ -248,7 +243,7 @@ namespace UnityEngine
 	/// <summary>Lines go to standard output while unityLogger.logEnabled, and always to EngineHost.log.</summary>
 	public static class Debug
 	{
-		public static ILogger unityLogger { get; } = new Logger();
+		public static Logger unityLogger { get; } = new Logger();
 
 		public static void Log(object message) { Write(message?.ToString() ?? "Null"); }
 		public static void LogWarning(object message) { Write("Warning: " + (message?.ToString() ?? "Null")); }

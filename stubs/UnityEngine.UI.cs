@@ -136,11 +136,6 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public interface IMeshModifier
-	{
-		void ModifyMesh(VertexHelper vh);
-	}
-
 	/// <summary>
 	/// SetVerticesDirty rebuilds the mesh at once: a quad over rectTransform.rect in color, then every
 	/// enabled mesh effect on the object in order (nothing draws it).
@@ -169,7 +164,7 @@ namespace UnityEngine.UI
 			m_Mesh.AddTriangle(0, 1, 2);
 			m_Mesh.AddTriangle(2, 3, 0);
 			foreach (Component comp in gameObject.m_components.ToArray())
-				if (comp is IMeshModifier m && (!(comp is Behaviour b) || b.enabled)) m.ModifyMesh(m_Mesh);
+				if (comp is BaseMeshEffect m && m.enabled) m.ModifyMesh(m_Mesh);
 		}
 
 		void AddCorner(float x, float y, Color32 c)
@@ -252,7 +247,7 @@ namespace UnityEngine.UI
 	public class VerticalLayoutGroup : UIBehaviour { }
 	public class GridLayoutGroup : UIBehaviour { }
 
-	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+	public abstract class BaseMeshEffect : UIBehaviour
 	{
 		public Graphic graphic { get { return GetComponent<Graphic>(); } }
 
