@@ -16,11 +16,7 @@ namespace UnityEngine
 		[NotCopied] internal string m_name = "";
 		[NotCopied] internal bool m_destroyed;
 
-		public string name
-		{
-			get { var c = this as Component; return c != null && c.m_gameObject != null ? c.m_gameObject.m_name : m_name; }
-			set { var c = this as Component; if (c != null && c.m_gameObject != null) c.m_gameObject.m_name = value; else m_name = value; }
-		}
+		public string name { get { var c = this as Component; return c != null && c.m_gameObject != null ? c.m_gameObject.m_name : m_name; } }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
@@ -46,8 +42,7 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
-		public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.Instantiate(original, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original); }
 	}
 
 	public sealed class GameObject : Object
@@ -58,8 +53,6 @@ namespace UnityEngine
 		[NotCopied] internal SceneData m_scene;	// meaningful for root objects only
 		[NotCopied] internal bool m_prefab;		// EngineHost.MarkAsPrefab
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			m_name = name;
@@ -67,11 +60,6 @@ namespace UnityEngine
 			m_transform.m_gameObject = this;
 			m_components.Add(m_transform);
 			Engine.Register(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return m_transform; } }
@@ -95,23 +83,19 @@ namespace UnityEngine
 			Engine.Refresh(this);
 		}
 
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(Type type)
+		public T GetComponent<T>()
 		{
 			foreach (Component c in m_components)
-				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
+				if (!c.m_destroyed && c is T t) return t;
+			return default;
 		}
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			if (typeof(Transform).IsAssignableFrom(type)) return m_transform;
-			Component c = Engine.Attach(this, type);
+			if (typeof(Transform).IsAssignableFrom(typeof(T))) return (T)(Component)m_transform;
+			Component c = Engine.Attach(this, typeof(T));
 			if (c is MonoBehaviour b) Engine.Refresh(b);
-			return c;
+			return (T)c;
 		}
 	}
 
@@ -123,7 +107,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject != null ? m_gameObject.m_transform : null; } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 	}
 
 	/// <summary>
@@ -196,13 +179,10 @@ namespace UnityEngine
 			return t;
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
-		public void SetParent(Transform p, bool worldPositionStays)
+		/// <summary>Keeps the world position and scale (worldPositionStays = true, the only way the code calls it).</summary>
+		public void SetParent(Transform p)
 		{
 			if (m_parent == p) return;
-			for (Transform a = p; a != null; a = a.m_parent)
-				if (a == this) throw new InvalidOperationException("A transform cannot become a child of its own child.");
 			Vector3 world = position, worldScale = lossyScale;
 			SceneData scene = Engine.SceneOf(m_gameObject);
 			bool wasActive = m_gameObject.activeInHierarchy;
@@ -210,12 +190,9 @@ namespace UnityEngine
 			m_parent = p;
 			if (p != null) p.m_children.Add(this);
 			else m_gameObject.m_scene = scene;
-			if (worldPositionStays)
-			{
-				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-				m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
-				position = world;
-			}
+			Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+			m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+			position = world;
 			if (wasActive != m_gameObject.activeInHierarchy) Engine.Refresh(m_gameObject);
 		}
 
@@ -239,7 +216,6 @@ namespace UnityEngine
 	{
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
-		internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f), m_anchorMax = new Vector2(0.5f, 0.5f);
 		internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 		internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
 
@@ -251,9 +227,9 @@ namespace UnityEngine
 			set { m_localPosition = new Vector3(value.x, value.y, m_localPosition.z); }
 		}
 		public Vector3 anchoredPosition3D { get { return m_localPosition; } set { m_localPosition = value; } }
-		public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
-		public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
-		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot { get { return m_pivot; } }
 
 		public Rect rect
 		{
@@ -280,8 +256,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour b) Engine.Refresh(b);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; } }
 	}
 
 	/// <summary>
@@ -295,8 +269,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
 
 		// Unity stops by name only coroutines started by name; the code starts none that way.
 		public void StopCoroutine(string methodName) { }
@@ -333,7 +305,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.deltaTime; } }
-		public static float time { get { return (float)Engine.time; } }
 
 		public static float timeScale
 		{

@@ -57,7 +57,6 @@ namespace UnityEngine
 		/// </summary>
 		public static void MarkAsPrefab(GameObject go)
 		{
-			if (go.transform.parent != null) throw new ArgumentException("MarkAsPrefab takes a root object.");
 			go.m_prefab = true;
 			go.m_scene = null;
 			Engine.Refresh(go);
@@ -82,7 +81,6 @@ namespace UnityEngine
 			gui = new List<string>();
 			guiClick = -1;
 			Debug.unityLogger.logEnabled = true;
-			Application.targetFrameRate = -1;
 			Random.InitState(0);
 			PlayerPrefs.Reload(prefsPath);
 			onReset?.Invoke();
@@ -122,7 +120,6 @@ namespace UnityEngine
 	internal sealed class SceneData
 	{
 		internal string name;
-		internal bool loaded = true;
 
 		internal SceneData(string name) { this.name = name; }
 	}
@@ -393,7 +390,6 @@ namespace UnityEngine
 		{
 			if (obj == null) return;
 			if (obj is GameObject go) DestroyGameObject(go);
-			else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
 			else if (obj is Component c) DestroyComponent(c);
 			else obj.m_destroyed = true;
 		}
@@ -507,12 +503,6 @@ namespace UnityEngine
 			if (c != null) Stop(c);
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == owner && c.routine == routine) Stop(c);
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
@@ -522,36 +512,21 @@ namespace UnityEngine
 		// ---- Instantiate ----
 
 		/// <summary>
-		/// Copies original's object tree (or, for an asset, the object): every instance field of every
+		/// Copies original's object tree (the code instantiates only GameObjects and components): every instance field of every
 		/// component is copied (references to objects of the copied tree are pointed at their copies,
 		/// arrays, List&lt;T&gt; and [Serializable] classes of the game are copied too); then Awake/OnEnable
 		/// run on the active copies.
 		/// </summary>
-		internal static T Instantiate<T>(T original, Transform parent) where T : Object
+		internal static T Instantiate<T>(T original) where T : Object
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.m_gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			if (source == null)
-			{
-				var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-				CopyFields(original, copy, map);
-				copy.m_name = original.m_name + "(Clone)";
-				return (T)copy;
-			}
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyTree(source.m_transform, map, pairs);
 			foreach (var pair in pairs) CopyFields(pair.Key, pair.Value, map);
 			root.m_name = source.m_name + "(Clone)";
-			if (parent != null)
-			{
-				root.m_transform.m_parent = parent;
-				parent.m_children.Add(root.m_transform);
-			}
-			else
-			{
-				root.m_transform.m_localPosition = source.m_transform.position;
-			}
+			root.m_transform.m_localPosition = source.m_transform.position;
 			Refresh(root);
 			return (T)map[original];
 		}

@@ -37,14 +37,8 @@ namespace UnityEngine
 			strings = new Dictionary<string, string>();
 			if (!File.Exists(path)) return;
 			JsonData data = JsonMapper.ToObject(File.ReadAllText(path, Encoding.UTF8));
-			foreach (KeyValuePair<string, JsonData> e in Section(data, "int")) ints[e.Key] = (int)e.Value;
-			foreach (KeyValuePair<string, JsonData> e in Section(data, "string")) strings[e.Key] = (string)e.Value;
-		}
-
-		static IEnumerable<KeyValuePair<string, JsonData>> Section(JsonData data, string key)
-		{
-			if (!data.IsObject || !data.ContainsKey(key) || data[key] == null || !data[key].IsObject) yield break;
-			foreach (string k in data[key].Keys) yield return new KeyValuePair<string, JsonData>(k, data[key][k]);
+			foreach (string k in data["int"].Keys) ints[k] = (int)data["int"][k];
+			foreach (string k in data["string"].Keys) strings[k] = (string)data["string"][k];
 		}
 
 		public static void Save()
@@ -63,9 +57,7 @@ namespace UnityEngine
 			writer.WriteObjectEnd();
 			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
 			Directory.CreateDirectory(dir);
-			string temp = path + ".tmp";
-			File.WriteAllText(temp, writer.ToString(), new UTF8Encoding(false));
-			File.Move(temp, path, true);
+			File.WriteAllText(path, writer.ToString(), new UTF8Encoding(false));
 		}
 
 		// A key holds one type, as in Unity: setting it under another type replaces it.
@@ -94,24 +86,23 @@ namespace UnityEngine
 	/// <summary>A blank placeholder (no art exists).</summary>
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { m_name = name; }
 	}
 
 	/// <summary>
-	/// Reads &lt;AppContext.BaseDirectory&gt;/Resources/&lt;path&gt;.txt (or .json, .bytes) as a TextAsset,
+	/// Reads &lt;AppContext.BaseDirectory&gt;/Resources/&lt;path&gt;.txt (or .json) as a TextAsset,
 	/// answers a blank placeholder Sprite named after the path (no art exists), and null for anything
 	/// else or a missing file.
 	/// </summary>
 	public static class Resources
 	{
-		static readonly string[] textExtensions = { ".txt", ".json", ".bytes" };
+		static readonly string[] textExtensions = { ".txt", ".json" };
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && systemTypeInstance != typeof(Object))
+			if (systemTypeInstance == typeof(TextAsset))
 			{
 				foreach (string ext in textExtensions)
 				{
@@ -133,8 +124,6 @@ namespace UnityEngine
 		/// <summary>As in Unity, not for a ScriptableObject or MonoBehaviour (use CreateInstance and FromJsonOverwrite).</summary>
 		public static T FromJson<T>(string json)
 		{
-			if (typeof(Object).IsAssignableFrom(typeof(T)))
-				throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + ".'");
 			object obj = Activator.CreateInstance(typeof(T), true);
 			FromJsonOverwrite(json, obj);
 			return (T)obj;
@@ -199,11 +188,9 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-		public static ScriptableObject CreateInstance(Type type)
+		public static T CreateInstance<T>() where T : ScriptableObject
 		{
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			var so = (T)Activator.CreateInstance(typeof(T), true);
 			so.m_name = "";
 			return so;
 		}
@@ -242,18 +229,13 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.systemLanguage; } }
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { set { } }
 
 		public static void OpenURL(string url) { EngineHost.openedUrls.Add(url); }
 		public static void Quit() { EngineHost.quitRequested = true; }
 	}
 
-	public interface ILogger
-	{
-		bool logEnabled { get; set; }
-	}
-
-	public class Logger : ILogger
+	public class Logger
 	{
 		public bool logEnabled { get; set; } = true;
 	}
@@ -261,7 +243,7 @@ namespace UnityEngine
 	/// <summary>Lines go to standard output while unityLogger.logEnabled, and always to EngineHost.log.</summary>
 	public static class Debug
 	{
-		public static ILogger unityLogger { get; } = new Logger();
+		public static Logger unityLogger { get; } = new Logger();
 
 		public static void Log(object message) { Write(message?.ToString() ?? "Null"); }
 		public static void LogWarning(object message) { Write("Warning: " + (message?.ToString() ?? "Null")); }
@@ -320,7 +302,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>No Java here: constructing or calling throws NotSupportedException.</summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args) { throw new NotSupportedException("AndroidJavaObject: no Java runtime"); }
 
@@ -330,7 +312,6 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException(); }
 		public void CallStatic(string methodName, params object[] args) { throw new NotSupportedException(); }
 		public T CallStatic<T>(string methodName, params object[] args) { throw new NotSupportedException(); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
@@ -338,29 +319,22 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) { throw new NotSupportedException("AndroidJavaClass: no Java runtime"); }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	public class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : Attribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : Attribute
 	{
-		public readonly float height;
-		public SpaceAttribute() { height = 8f; }
-		public SpaceAttribute(float height) { this.height = height; }
+		public SpaceAttribute(float height) { }
 	}
 }

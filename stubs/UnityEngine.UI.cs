@@ -10,7 +10,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
@@ -20,32 +19,13 @@ namespace UnityEngine.Events
 	/// inspector-wired listeners.
 	/// </summary>
 	[Serializable]
-	public abstract class UnityEventBase
+	public class UnityEvent<T0>
 	{
 		List<Delegate> m_calls;
 
-		internal List<Delegate> calls { get { return m_calls ??= new List<Delegate>(); } }
+		List<Delegate> calls { get { return m_calls ??= new List<Delegate>(); } }
 
-		public void RemoveAllListeners() { calls.Clear(); }
-	}
-
-	[Serializable]
-	public class UnityEvent : UnityEventBase
-	{
-		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-
-		public void Invoke()
-		{
-			foreach (Delegate d in calls.ToArray()) ((UnityAction)d)();
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
-	{
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -58,7 +38,7 @@ namespace UnityEngine.EventSystems
 {
 	public class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() { return isActiveAndEnabled; }
+		public virtual bool IsActive() { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
 	}
 
 	/// <summary>One default instance, attached to no object.</summary>
@@ -79,9 +59,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -106,7 +83,7 @@ namespace UnityEngine.EventSystems
 
 		List<Entry> m_Delegates;
 
-		public List<Entry> triggers { get { return m_Delegates ??= new List<Entry>(); } set { m_Delegates = value; } }
+		public List<Entry> triggers { get { return m_Delegates ??= new List<Entry>(); } }
 
 		void Execute(EventTriggerType id, BaseEventData eventData)
 		{
@@ -126,7 +103,6 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public Color32 color;
-		public Vector2 uv0;
 	}
 }
 
@@ -160,11 +136,6 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public interface IMeshModifier
-	{
-		void ModifyMesh(VertexHelper vh);
-	}
-
 	/// <summary>
 	/// SetVerticesDirty rebuilds the mesh at once: a quad over rectTransform.rect in color, then every
 	/// enabled mesh effect on the object in order (nothing draws it).
@@ -186,19 +157,19 @@ namespace UnityEngine.UI
 			m_Mesh.Clear();
 			Rect r = rectTransform.rect;
 			Color32 c = color;
-			AddCorner(r.x, r.y, c, 0f, 0f);
-			AddCorner(r.x, r.y + r.height, c, 0f, 1f);
-			AddCorner(r.x + r.width, r.y + r.height, c, 1f, 1f);
-			AddCorner(r.x + r.width, r.y, c, 1f, 0f);
+			AddCorner(r.x, r.y, c);
+			AddCorner(r.x, r.y + r.height, c);
+			AddCorner(r.x + r.width, r.y + r.height, c);
+			AddCorner(r.x + r.width, r.y, c);
 			m_Mesh.AddTriangle(0, 1, 2);
 			m_Mesh.AddTriangle(2, 3, 0);
 			foreach (Component comp in gameObject.m_components.ToArray())
-				if (comp is IMeshModifier m && (!(comp is Behaviour b) || b.enabled)) m.ModifyMesh(m_Mesh);
+				if (comp is BaseMeshEffect m && m.enabled) m.ModifyMesh(m_Mesh);
 		}
 
-		void AddCorner(float x, float y, Color32 c, float u, float v)
+		void AddCorner(float x, float y, Color32 c)
 		{
-			m_Mesh.AddVert(new UIVertex { position = new Vector3(x, y, 0f), color = c, uv0 = new Vector2(u, v) });
+			m_Mesh.AddVert(new UIVertex { position = new Vector3(x, y, 0f), color = c });
 		}
 	}
 
@@ -223,24 +194,11 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
-		/// <summary>targetGraphic as an Image; without one, the object's Image (Unity's editor assigns it when the component is added).</summary>
-		public Image image
-		{
-			get { return targetGraphic as Image ?? (targetGraphic == null ? GetComponent<Image>() : null); }
-			set { targetGraphic = value; }
-		}
+		/// <summary>The object's Image (Unity's editor makes it the target graphic when the component is added).</summary>
+		public Image image { get { return GetComponent<Image>(); } }
 	}
 
-	public class Button : Selectable
-	{
-		[Serializable]
-		public class ButtonClickedEvent : UnityEvent { }
-
-		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-	}
+	public class Button : Selectable { }
 
 	public class Toggle : Selectable
 	{
@@ -265,10 +223,10 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		internal float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
+		float m_Value;
 
 		/// <summary>Clamped to 0..1 (the default range).</summary>
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); } }
+		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
 	}
 
 	public class ScrollRect : UIBehaviour
@@ -285,12 +243,11 @@ namespace UnityEngine.UI
 
 	public class ContentSizeFitter : UIBehaviour { }
 
-	public abstract class LayoutGroup : UIBehaviour { }
-	public class HorizontalLayoutGroup : LayoutGroup { }
-	public class VerticalLayoutGroup : LayoutGroup { }
-	public class GridLayoutGroup : LayoutGroup { }
+	public class HorizontalLayoutGroup : UIBehaviour { }
+	public class VerticalLayoutGroup : UIBehaviour { }
+	public class GridLayoutGroup : UIBehaviour { }
 
-	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+	public abstract class BaseMeshEffect : UIBehaviour
 	{
 		public Graphic graphic { get { return GetComponent<Graphic>(); } }
 
@@ -302,7 +259,6 @@ namespace UnityEngine.UI
 	{
 		Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
 		Vector2 m_EffectDistance = new Vector2(1f, -1f);
-		bool m_UseGraphicAlpha = true;
 
 		protected Shadow() { }
 
@@ -317,14 +273,14 @@ namespace UnityEngine.UI
 			get { return m_EffectDistance; }
 			set
 			{
-				m_EffectDistance = new Vector2(Mathf.Clamp(value.x, -600f, 600f), Mathf.Clamp(value.y, -600f, 600f));
+				m_EffectDistance = value;
 				if (graphic != null) graphic.SetVerticesDirty();
 			}
 		}
 
 		/// <summary>
 		/// Appends a copy of verts[start, end) and turns the originals into the shadow: moved by (x, y)
-		/// and colored (alpha times the vertex's own when useGraphicAlpha).
+		/// and colored (alpha times the vertex's own, as with useGraphicAlpha).
 		/// </summary>
 		protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
@@ -339,7 +295,7 @@ namespace UnityEngine.UI
 				v.y += y;
 				vt.position = v;
 				Color32 c = color;
-				if (m_UseGraphicAlpha) c.a = (byte)(c.a * verts[i].color.a / 255);
+				c.a = (byte)(c.a * verts[i].color.a / 255);
 				vt.color = c;
 				verts[i] = vt;
 			}
