@@ -15,6 +15,15 @@ public class GuideTests : IDisposable
 		GuideManange.isDoGuide = false;
 	}
 
+	/// <summary>The lesson is over and saved: the guide is off, its overlay gone, its last step in PlayerPrefs.</summary>
+	static void lessonSaved(int step, int index, string key, GameObject overlay)
+	{
+		Assert.Equal(step, index);
+		Assert.False(GuideManange.isDoGuide);
+		Assert.False(overlay.activeSelf);
+		Assert.Equal(step, PlayerPrefs.GetInt(key, 0));
+	}
+
 	/// <summary>A new game with the guides switched on (the inspector switch, off by default), in the shop's first level.</summary>
 	static void playFirstLevel(int chapter, LevelScene.ShopBuilder shop)
 	{
@@ -25,9 +34,11 @@ public class GuideTests : IDisposable
 		EngineHost.RunFrames(2);
 	}
 
-	/// <summary>Taps the overlay twice: the whole line at once, then on.</summary>
-	static void tapTwice(Action clickBack)
+	/// <summary>The guide is on and its overlay shows; taps it twice: the whole line at once, then on.</summary>
+	static void lessonStarts(GameObject overlay, Action clickBack)
 	{
+		Assert.True(GuideManange.isDoGuide);
+		Assert.True(overlay.activeSelf);
 		clickBack();
 		clickBack();
 		EngineHost.RunFrames(2);
@@ -39,11 +50,8 @@ public class GuideTests : IDisposable
 		playFirstLevel(1, Shop2Scene.buildWithGuide);
 		GuideShop2 guide = Shop2Scene.guide;
 		Shop2MakeFoodManager kitchen = Shop2Scene.kitchen;
-		Assert.True(GuideManange.isDoGuide);
-		Assert.True(guide.gameObject.activeSelf);
 		Assert.True(kitchen.guide_camera.activeSelf);
-
-		tapTwice(guide.clickBack);
+		lessonStarts(guide.gameObject, guide.clickBack);
 		Assert.Equal(1, GuideManange.guide2Index);
 		Assert.Same(guide.transform, kitchen.guide_panziR.parent);	// "tap here to place the plates"
 
@@ -68,10 +76,7 @@ public class GuideTests : IDisposable
 		plate.enter();
 		sauce.touchUp();
 		plate.exit();
-		Assert.Equal(5, GuideManange.guide2Index);	// the lesson is over and saved
-		Assert.False(GuideManange.isDoGuide);
-		Assert.False(guide.gameObject.activeSelf);
-		Assert.Equal(5, PlayerPrefs.GetInt("guide2Index", 0));
+		lessonSaved(5, GuideManange.guide2Index, "guide2Index", guide.gameObject);	// the lesson is over and saved
 		Assert.Same(kitchen.group_canwei[0].transform, plate.transform.parent);
 		Assert.Equal(new[] { false, false, true }, plate.stepState);
 
@@ -81,18 +86,16 @@ public class GuideTests : IDisposable
 		EngineHost.RunFrame();
 		LevelScene.putOn(meat, plate);
 		GoldControl coin = LevelScene.serve(plate, guest);
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);
 	}
-	/// <summary>Drops a dragged item on the plate as the touches do, a frame after it is picked up.</summary>
-	static void dropOn(FoodPlateControl plate, Action touchDown, Action touchUp)
+	/// <summary>Drops a dragged item on a plate or the sushi board (its enter and exit) as the touches do, a frame after it is picked up.</summary>
+	static void dropOn(Action enter, Action exit, Action touchDown, Action touchUp)
 	{
 		touchDown();
 		EngineHost.RunFrames(2);
-		plate.enter();
+		enter();
 		touchUp();
-		plate.exit();
+		exit();
 		EngineHost.RunFrames(2);
 	}
 
@@ -101,10 +104,7 @@ public class GuideTests : IDisposable
 	{
 		playFirstLevel(2, Shop3Scene.buildWithGuide);
 		GuideShop3 guide = Shop3Scene.guide;
-		Assert.True(GuideManange.isDoGuide);
-		Assert.True(guide.gameObject.activeSelf);
-
-		tapTwice(guide.clickBack);
+		lessonStarts(guide.gameObject, guide.clickBack);
 		LobbyScene.wait(1.1f);	// the step waits a second for the banner to go
 		Assert.Equal(1, GuideManange.guide3Index);
 		Assert.Same(guide.transform, guide.guide_boxR.parent);	// "tap to place the cup"
@@ -123,32 +123,24 @@ public class GuideTests : IDisposable
 		IngredientsControl waffle = guide.guide_waffle.GetComponent<IngredientsControl>();
 		Assert.Same(guide.transform, waffle.transform.parent);	// "drag the waffle to the cup"
 
-		dropOn(cup, waffle.touchDown, waffle.touchUp);
+		dropOn(cup.enter, cup.exit, waffle.touchDown, waffle.touchUp);
 		Assert.Equal(6, GuideManange.guide3Index);
 		Assert.Same(guide.transform, guide.guide_ice1.parent);	// "add the ice cream"
-		dropOn(cup, Shop3Scene.flavour.touchDown, Shop3Scene.flavour.touchUp);
+		dropOn(cup.enter, cup.exit, Shop3Scene.flavour.touchDown, Shop3Scene.flavour.touchUp);
 		Assert.Equal(8, GuideManange.guide3Index);	// "sell it to the guest"
 		Assert.Equal(new[] { true, true, false, false, false, false, false, false }, cup.stepState);
 		Assert.Same(guest.viewNeedFood.transform, guide.trans_guest1);
 
 		GoldControl coin = LevelScene.serve(cup, guest);
-		Assert.Equal(10, GuideManange.guide3Index);	// the lesson is over and saved
-		Assert.False(GuideManange.isDoGuide);
-		Assert.False(guide.gameObject.activeSelf);
-		Assert.Equal(10, PlayerPrefs.GetInt("guide3Index", 0));
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);
-		Assert.Empty(EngineHost.exceptions);
+		lessonSaved(10, GuideManange.guide3Index, "guide3Index", guide.gameObject);	// the lesson is over and saved
+		LevelScene.firstGuestPaid(coin, 10);
 	}
 	[Fact]
 	public void TheFourthShopsGuideTeachesTheJianbingWithRoastDuckUpToTheSale()
 	{
 		playFirstLevel(3, Shop4Scene.buildWithGuide);
 		GuideShop4 guide = Shop4Scene.guide;
-		Assert.True(GuideManange.isDoGuide);
-		Assert.True(guide.gameObject.activeSelf);
-
-		tapTwice(guide.clickBack);
+		lessonStarts(guide.gameObject, guide.clickBack);
 		LobbyScene.wait(1.1f);
 		Assert.Equal(1, GuideManange.guide4Index);
 		Assert.Same(guide.transform, guide.guide_boxR.parent);	// "tap to place the jianbing"
@@ -177,40 +169,22 @@ public class GuideTests : IDisposable
 		IngredientsControl duck = guide.guide_duckMeat.GetComponent<IngredientsControl>();
 		Assert.Same(guide.transform, duck.transform.parent);	// "put the duck in the jianbing"
 
-		dropOn(box, duck.touchDown, duck.touchUp);
+		dropOn(box.enter, box.exit, duck.touchDown, duck.touchUp);
 		Assert.Equal(8, GuideManange.guide4Index);	// "sell it to the guest"
 		Assert.Equal(new[] { true }, box.stepState);
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_jianbing }, guest.needFoodType);
 
 		GoldControl coin = LevelScene.serve(box, guest);
-		Assert.Equal(10, GuideManange.guide4Index);	// the lesson is over and saved
-		Assert.False(GuideManange.isDoGuide);
-		Assert.False(guide.gameObject.activeSelf);
-		Assert.Equal(10, PlayerPrefs.GetInt("guide4Index", 0));
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);
-		Assert.Empty(EngineHost.exceptions);
+		lessonSaved(10, GuideManange.guide4Index, "guide4Index", guide.gameObject);	// the lesson is over and saved
+		LevelScene.firstGuestPaid(coin, 10);
 	}
-	/// <summary>Drops a dragged item on the sushi board as the touches do, a frame after it is picked up.</summary>
-	static void onBoard(Action touchDown, Action touchUp)
-	{
-		touchDown();
-		EngineHost.RunFrames(2);
-		Shop5Scene.board.enter();
-		touchUp();
-		Shop5Scene.board.exit();
-		EngineHost.RunFrames(2);
-	}
-
 	[Fact]
 	public void TheFifthShopsGuideTeachesTheRiceTheSalmonSushiAndItsPlateUpToTheSale()
 	{
 		playFirstLevel(4, Shop5Scene.buildWithGuide);
 		GuideShop5 guide = Shop5Scene.guide;
-		Assert.True(GuideManange.isDoGuide);
-		Assert.True(guide.gameObject.activeSelf);
-
-		tapTwice(guide.clickBack);
+		Shop5SushiMakeManager board = Shop5Scene.board;
+		lessonStarts(guide.gameObject, guide.clickBack);
 		Assert.Equal(1, GuideManange.guide5Index);
 		Assert.Same(guide.transform, guide.guide_mifanR.parent);	// the rice cooker
 
@@ -221,50 +195,39 @@ public class GuideTests : IDisposable
 		EngineHost.RunFrames(2);
 		Assert.Same(guide.transform, guide.guide_mifan.parent);	// "drag the rice to the board"
 
-		onBoard(Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
+		dropOn(board.enter, board.exit, Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
 		Assert.Equal(5, GuideManange.guide5Index);
 		Assert.Same(guide.transform, guide.guide_jiemo.parent);
-		onBoard(Shop5Scene.jiemo.touchDown, Shop5Scene.jiemo.touchUp);
+		dropOn(board.enter, board.exit, Shop5Scene.jiemo.touchDown, Shop5Scene.jiemo.touchUp);
 		Assert.Equal(7, GuideManange.guide5Index);
 		Assert.Same(guide.transform, guide.guide_sanwenyu.parent);
-		onBoard(Shop5Scene.salmon.touchDown, Shop5Scene.salmon.touchUp);
+		dropOn(board.enter, board.exit, Shop5Scene.salmon.touchDown, Shop5Scene.salmon.touchUp);
 		Assert.Equal(9, GuideManange.guide5Index);
-		Assert.True(Shop5Scene.board.isDone);
-		Assert.Equal(Shop5SushiType.Sanwenyu, Shop5Scene.board.sushiType);
+		Assert.True(board.isDone);
+		Assert.Equal(Shop5SushiType.Sanwenyu, board.sushiType);
 
 		GuestControl guest = null;
 		Assert.True(EngineHost.RunUntil(() => guest = LevelScene.waitingGuest(), 30f));
 		FoodPlateControl plate = guide.guide_shousiPanzi.GetComponent<FoodPlateControl>();
-		dropOn(plate, Shop5Scene.board.touchDown, Shop5Scene.board.touchUp);
+		dropOn(plate.enter, plate.exit, board.touchDown, board.touchUp);
 		Assert.Equal(11, GuideManange.guide5Index);	// "sell it to the guest"
 		Assert.Equal(new[] { true, false, false, false, false }, plate.stepState);
 
 		GoldControl coin = LevelScene.serve(plate, guest);
-		Assert.Equal(13, GuideManange.guide5Index);	// the lesson is over and saved
-		Assert.False(GuideManange.isDoGuide);
-		Assert.False(guide.gameObject.activeSelf);
-		Assert.Equal(13, PlayerPrefs.GetInt("guide5Index", 0));
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);
-		Assert.Empty(EngineHost.exceptions);
+		lessonSaved(13, GuideManange.guide5Index, "guide5Index", guide.gameObject);	// the lesson is over and saved
+		LevelScene.firstGuestPaid(coin, 10);
 	}
 	[Fact]
 	public void TheSixthShopsGuideTeachesThePineappleMachineThenItsPineappleIsSold()
 	{
 		playFirstLevel(5, Shop6Scene.buildWithGuide);
 		GuideShop6 guide = Shop6Scene.guide;
-		Assert.True(GuideManange.isDoGuide);
-		Assert.True(guide.gameObject.activeSelf);
-
-		tapTwice(guide.clickBack);
+		lessonStarts(guide.gameObject, guide.clickBack);
 		Assert.Equal(1, GuideManange.guide6Index);
 		Assert.Same(guide.transform, guide.guide_boluo.parent);	// "tap here for pineapple"
 
 		Shop6Scene.machine.startWorking();
-		Assert.Equal(2, GuideManange.guide6Index);	// the lesson is over and saved
-		Assert.False(GuideManange.isDoGuide);
-		Assert.False(guide.gameObject.activeSelf);
-		Assert.Equal(2, PlayerPrefs.GetInt("guide6Index", 0));
+		lessonSaved(2, GuideManange.guide6Index, "guide6Index", guide.gameObject);	// the lesson is over and saved
 		Assert.Same(LevelScene.root, guide.guide_boluo.parent);
 
 		Transform slot = Shop6Scene.machine.group_canwei_boluorou[0].transform;
@@ -272,8 +235,6 @@ public class GuideTests : IDisposable
 		Assert.True(EngineHost.RunUntil(() => slot.childCount > 0 && (guest = LevelScene.waitingGuest()), 30f));
 		EngineHost.RunFrame();
 		GoldControl coin = LevelScene.serve(slot.GetChild(0).GetComponent<FoodPlateControl>(), guest);
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);
 	}
 }

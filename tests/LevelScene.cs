@@ -305,6 +305,14 @@ public static class LevelScene
 		Assert.Equal((hud.earnGolds + hud.tipGolds).ToString(), hud.t_golds.text);
 	}
 
+	/// <summary>The first guest is served; its coin pays the price (takeCoin) and nothing threw on the way.</summary>
+	public static void firstGuestPaid(GoldControl coin, int price)
+	{
+		Assert.Equal(1, GameManager.guestCount);
+		takeCoin(coin, price);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
 	/// <summary>A private field the kitchen keeps to itself (its sale counters have no public reader).</summary>
 	public static T field<T>(object owner, string name)
 	{

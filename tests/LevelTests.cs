@@ -274,8 +274,6 @@ public class LevelTests
 		Assert.Same(home, topping.transform.parent);			// the topping is back in its place
 
 		GoldControl coin = LevelScene.serve(plate, guest);
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 32);							// plate and bacon at level 0, the topping at level 1: 10 + 10 + 12
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 32);							// plate and bacon at level 0, the topping at level 1: 10 + 10 + 12
 	}
 }

@@ -33,10 +33,7 @@ public class Shop4Tests
 		Assert.False(tea);
 		Assert.Equal(1, Shop4MakeFoodManager.saleTeaCount);		// the sale reached the kitchen's burst task
 		Assert.Equal(0, point.GetChild(0).GetComponent<Shop4DrinksControl>().state);	// a new cup is filling
-		Assert.Equal(1, GameManager.guestCount);
-
-		LevelScene.takeCoin(coin, 10);		// the tea's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the tea's price at upgrade level 0
 	}
 
 	[Fact]
@@ -69,9 +66,7 @@ public class Shop4Tests
 		GoldControl coin = LevelScene.serve(box, guest);
 		Assert.False(duck);						// the portion went into the jianbing
 		Assert.Equal(1, Shop4MakeFoodManager.saleJuanbingCount);	// the sale reached the kitchen's burst task
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);		// the jianbing's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the jianbing's price at upgrade level 0
 	}
 
 	[Fact]
@@ -107,8 +102,6 @@ public class Shop4Tests
 		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_zhajiangmian }, guest.needFoodType);
 		GoldControl coin = LevelScene.serve(bowl, guest);
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);		// the noodles' price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the noodles' price at upgrade level 0
 	}
 }

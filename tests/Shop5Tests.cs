@@ -160,8 +160,6 @@ public class Shop5Tests
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_shousi }, guest.needFoodType);
 		GoldControl coin = LevelScene.serve(plate, guest);
 		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleShousiCount"));
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);		// the sushi's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the sushi's price at upgrade level 0
 	}
 }

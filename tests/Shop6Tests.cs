@@ -26,10 +26,7 @@ public class Shop6Tests
 		Assert.False(pineapple);
 		Assert.Equal(1, LevelScene.field<int>(Shop6Scene.kitchen, "saleBoluorouCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(0, slot.childCount);
-		Assert.Equal(1, GameManager.guestCount);
-
-		LevelScene.takeCoin(coin, 10);		// the pineapple's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the pineapple's price at upgrade level 0
 	}
 
 	/// <summary>Drags the raw shrimp onto a pot or grill as the touches do.</summary>
@@ -117,8 +114,6 @@ public class Shop6Tests
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluofan }, guest.needFoodType);
 		GoldControl coin = LevelScene.serve(bowl, guest);
 		Assert.False(pineapple);
-		Assert.Equal(1, GameManager.guestCount);
-		LevelScene.takeCoin(coin, 10);		// the bowl's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the bowl's price at upgrade level 0
 	}
 }
