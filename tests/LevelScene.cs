@@ -64,6 +64,14 @@ public static class LevelScene
 		return start();
 	}
 
+	/// <summary>A new game (TestGame.boot) whose shop has every level before that one played with three stars, in that level.</summary>
+	public static bool playInNewGame(int chapter, int level, ShopBuilder shopBuilder)
+	{
+		TestGame.boot();
+		for (int i = 0; i < level; i++) GameBean.shopBeans[chapter].level_stars[i] = 3;
+		return play(chapter, level, shopBuilder);
+	}
+
 	static void onSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
 		if (scene.name == gameScene) buildGame();

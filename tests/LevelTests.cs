@@ -212,9 +212,7 @@ public class LevelTests
 	[Fact]
 	public void PopcornAndAColaServedToTheGuestsWhoOrderedThemPayTheirCoins()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 10; i++) GameBean.shopBeans[0].level_stars[i] = 3;	// ten levels played: the popcorn machine is open
-		Assert.True(LevelScene.play(0, 10, Shop1Scene.build));
+		Assert.True(LevelScene.playInNewGame(0, 10, Shop1Scene.build));	// ten levels played: the popcorn machine is open
 		GameHUD hud = GameHUD.instance;
 		Assert.True(Shop1Scene.popcorn.gameObject.activeSelf);
 

@@ -7,9 +7,7 @@ public class Shop2Tests
 	[Fact]
 	public void OystersFromTheStationAreServedToTheGuestWhoOrderedThemAndTheCoinCounts()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 8; i++) GameBean.shopBeans[1].level_stars[i] = 3;	// played up to level 9
-		Assert.True(LevelScene.play(1, 8, Shop2Scene.build));
+		Assert.True(LevelScene.playInNewGame(1, 8, Shop2Scene.build));	// played up to level 9
 		GameHUD hud = GameHUD.instance;
 		OysterManager station = Shop2Scene.oysters;
 		Assert.True(station.gameObject.activeSelf);
@@ -71,9 +69,7 @@ public class Shop2Tests
 	[Fact]
 	public void ChipsAndASausagePlateAreServedToTheGuestWhoOrderedBoth()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 9; i++) GameBean.shopBeans[1].level_stars[i] = 3;	// played up to level 10
-		Assert.True(LevelScene.play(1, 9, Shop2Scene.build));
+		Assert.True(LevelScene.playInNewGame(1, 9, Shop2Scene.build));	// played up to level 10
 		Shop2MakeFoodManager kitchen = Shop2Scene.kitchen;
 		ChipsManager station = Shop2Scene.chips;
 		Assert.True(station.gameObject.activeSelf);
@@ -106,9 +102,7 @@ public class Shop2Tests
 	[Fact]
 	public void BurntChipsDraggedIntoTheBinCostTenAndFreeTheFryer()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 9; i++) GameBean.shopBeans[1].level_stars[i] = 3;
-		Assert.True(LevelScene.play(1, 9, Shop2Scene.build));
+		Assert.True(LevelScene.playInNewGame(1, 9, Shop2Scene.build));
 		ChipsManager station = Shop2Scene.chips;
 		station.touchDown();
 		Assert.True(EngineHost.RunUntil(() => LevelScene.field<int>(station, "state") == 2, 30f));	// done at 5 s, burnt 12 s later
@@ -133,9 +127,7 @@ public class Shop2Tests
 	[Fact]
 	public void BeerFromTheTapIsServedToTheGuestWhoOrderedItAndTheTapRefills()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 3; i++) GameBean.shopBeans[1].level_stars[i] = 3;	// played up to level 4
-		Assert.True(LevelScene.play(1, 3, Shop2Scene.build));
+		Assert.True(LevelScene.playInNewGame(1, 3, Shop2Scene.build));	// played up to level 4
 		BeerManager taps = Shop2Scene.beer;
 		Assert.Equal("beer_0", taps.img_list[1].sprite.name);	// two taps at level 0, with the level's look
 		Assert.Null(taps.img_list[2].sprite);

@@ -7,9 +7,7 @@ public class Shop3Tests
 	[Fact]
 	public void CandyFlossSpunFromSugarIsServedToTheGuestWhoOrderedItAndTheCoinCounts()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 8; i++) GameBean.shopBeans[2].level_stars[i] = 3;	// played up to level 9
-		Assert.True(LevelScene.play(2, 8, Shop3Scene.build));
+		Assert.True(LevelScene.playInNewGame(2, 8, Shop3Scene.build));	// played up to level 9
 		GameHUD hud = GameHUD.instance;
 		CottonCandyManager machine = Shop3Scene.machine;
 		CottonCandyControl sugar = Shop3Scene.sugar;
@@ -80,9 +78,7 @@ public class Shop3Tests
 	[Fact]
 	public void AnOrangeAMaskAndAStrawHatFromTheShelfAreServedToTheGuestWhoOrderedThemAll()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 3; i++) GameBean.shopBeans[2].level_stars[i] = 3;	// played up to level 4
-		Assert.True(LevelScene.play(2, 3, Shop3Scene.build));
+		Assert.True(LevelScene.playInNewGame(2, 3, Shop3Scene.build));	// played up to level 4
 		GuestControl guest = null;
 		Assert.True(EngineHost.RunUntil(() => guest = LevelScene.waitingGuest(), 30f));
 		EngineHost.RunFrame();

@@ -39,9 +39,7 @@ public class Shop4Tests
 	[Fact]
 	public void ADuckRoastedCutAndWrappedInAJianbingIsServedToTheGuestWhoOrderedIt()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 3; i++) GameBean.shopBeans[3].level_stars[i] = 3;	// played up to level 4
-		Assert.True(LevelScene.play(3, 3, Shop4Scene.build));
+		Assert.True(LevelScene.playInNewGame(3, 3, Shop4Scene.build));	// played up to level 4
 		Shop4Scene.kitchen.spawnJianbing();		// the jianbing seat's button
 		FoodPlate4Control box = Shop4Scene.kitchen.group_canwei_juanbing[0].transform.GetChild(0).GetComponent<FoodPlate4Control>();
 
@@ -72,9 +70,7 @@ public class Shop4Tests
 	[Fact]
 	public void NoodlesFromThePotWithSauceFromTheWokAreServedToTheGuestWhoOrderedThem()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 10; i++) GameBean.shopBeans[3].level_stars[i] = 3;	// played up to level 11
-		Assert.True(LevelScene.play(3, 10, Shop4Scene.build));
+		Assert.True(LevelScene.playInNewGame(3, 10, Shop4Scene.build));	// played up to level 11
 		Shop4Scene.kitchen.spawnZhajiangmian();	// the noodle seat's button
 		FoodPlate4Control bowl = Shop4Scene.kitchen.group_canwei_mian[0].transform.GetChild(0).GetComponent<FoodPlate4Control>();
 		Shop4Scene.pot.spawnFood();				// the raw noodles' button

@@ -63,9 +63,7 @@ public class Shop5Tests
 	[Fact]
 	public void AnEggplantFriedAndPlatedIsServedAsTempuraToTheGuestWhoOrderedIt()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 3; i++) GameBean.shopBeans[4].level_stars[i] = 3;	// played up to level 4
-		Assert.True(LevelScene.play(4, 3, Shop5Scene.build));
+		Assert.True(LevelScene.playInNewGame(4, 3, Shop5Scene.build));	// played up to level 4
 		Shop5MGManager trays = Shop5Scene.trays;
 		Shop5ZhaguoControl fryer = Shop5Scene.eggplantFryer;
 		trays.addItem(0);		// the eggplant button puts a piece on the first free tray
@@ -98,9 +96,7 @@ public class Shop5Tests
 	[Fact]
 	public void SakeTakenAtTheMachinesCounterIsServedToTheGuestWhoOrderedIt()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 8; i++) GameBean.shopBeans[4].level_stars[i] = 3;	// played up to level 9
-		Assert.True(LevelScene.play(4, 8, Shop5Scene.build));
+		Assert.True(LevelScene.playInNewGame(4, 8, Shop5Scene.build));	// played up to level 9
 		Shop5DrinksManager sake = Shop5Scene.sake;
 		Shop5DrinksControl bottle = null;
 		GuestControl guest = null;
@@ -127,9 +123,7 @@ public class Shop5Tests
 	[Fact]
 	public void AnEelSushiGrilledWithTheTorchIsServedToTheGuestWhoOrderedIt()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 24; i++) GameBean.shopBeans[4].level_stars[i] = 3;	// played up to level 25
-		Assert.True(LevelScene.play(4, 24, Shop5Scene.build));
+		Assert.True(LevelScene.playInNewGame(4, 24, Shop5Scene.build));	// played up to level 25
 		Shop5SushiMakeManager board = Shop5Scene.board;
 		Shop5KaoqiangControl torch = Shop5Scene.torch;
 		Shop5Scene.rice.touchDown();

@@ -42,9 +42,7 @@ public class Shop6Tests
 	[Fact]
 	public void SoupCookedWithShrimpAndLadledIntoABowlIsServedToTheGuestWhoOrderedIt()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 3; i++) GameBean.shopBeans[5].level_stars[i] = 3;	// played up to level 4
-		Assert.True(LevelScene.play(5, 3, Shop6Scene.build));
+		Assert.True(LevelScene.playInNewGame(5, 3, Shop6Scene.build));	// played up to level 4
 		Shop6TangGuoControl pot = Shop6Scene.soups.tangGuoList[0];
 		Shop6Scene.soups.OnClick_creatTang();		// the raw soup's button fills the first free pot
 		Assert.True(pot.getStepTangState());
@@ -75,9 +73,7 @@ public class Shop6Tests
 	[Fact]
 	public void APineappleRiceBowlWithGrilledShrimpIsServedToTheGuestWhoOrderedIt()
 	{
-		TestGame.boot();
-		for (int i = 0; i < 12; i++) GameBean.shopBeans[5].level_stars[i] = 3;	// played up to level 13
-		Assert.True(LevelScene.play(5, 12, Shop6Scene.build));
+		Assert.True(LevelScene.playInNewGame(5, 12, Shop6Scene.build));	// played up to level 13
 		Shop6BoluojiControl machine = Shop6Scene.machine;
 		Shop6KaoxiaControl grill = Shop6Scene.grill;
 		machine.startWorking();		// pineapple portions, and bowls to take
