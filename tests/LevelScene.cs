@@ -321,6 +321,16 @@ public static class LevelScene
 		Assert.Empty(EngineHost.exceptions);
 	}
 
+	/// <summary>A shop guide's talk box and finger on its overlay: the text, its back, the picture, the finger and its animator.</summary>
+	public static void guideTalk(Transform overlay, out Text talk, out GameObject talkBack, out GameObject pic, out GameObject finger, out Animator fingerAnimator)
+	{
+		talk = text(overlay, "t_talk");
+		talkBack = go(overlay, "i_talkBack");
+		pic = go(overlay, "i_pic");
+		finger = go(overlay, "i_finger");
+		fingerAnimator = finger.AddComponent<Animator>();
+	}
+
 	/// <summary>A private field the kitchen keeps to itself (its sale counters have no public reader).</summary>
 	public static T field<T>(object owner, string name)
 	{

@@ -126,11 +126,7 @@ public static class Shop2Scene
 		GameObject overlay = GameBoot.obj(root, "GuideShop2", false);
 		guide = overlay.AddComponent<GuideShop2>();
 		overlay.AddComponent<Image>();
-		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
-		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
-		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
-		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
-		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		LevelScene.guideTalk(overlay.transform, out guide.t_talk, out guide.i_talkBack, out guide.i_pic, out guide.i_finger, out guide.anim_finger);
 		overlay.SetActive(true);
 		return orders;
 	}

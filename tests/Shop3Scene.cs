@@ -104,11 +104,7 @@ public static class Shop3Scene
 		guide = overlay.AddComponent<GuideShop3>();
 		guide.transf_panel = overlay.transform;
 		guide.myImage = overlay.AddComponent<Image>();
-		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
-		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
-		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
-		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
-		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		LevelScene.guideTalk(overlay.transform, out guide.t_talk, out guide.i_talkBack, out guide.i_pic, out guide.i_finger, out guide.anim_finger);
 		guide.guide_boxR = GameBoot.obj(root, "guide_boxR").transform;
 		guide.guide_waffleM = waffles.transform;
 		guide.guide_ice1 = flavour.transform.parent;

@@ -150,11 +150,7 @@ public static class Shop4Scene
 		guide = overlay.AddComponent<GuideShop4>();
 		guide.transf_panel = overlay.transform;
 		guide.myImage = overlay.AddComponent<Image>();
-		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
-		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
-		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
-		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
-		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		LevelScene.guideTalk(overlay.transform, out guide.t_talk, out guide.i_talkBack, out guide.i_pic, out guide.i_finger, out guide.anim_finger);
 		guide.guide_boxR = GameBoot.obj(root, "guide_boxR").transform;
 		guide.guide_duckRaw = GameBoot.obj(root, "guide_duckRaw").transform;
 		guide.guide_DuckM = oven.transform;
@@ -341,11 +337,7 @@ public static class Shop5Scene
 		guide = overlay.AddComponent<GuideShop5>();
 		guide.transf_panel = overlay.transform;
 		guide.myImage = overlay.AddComponent<Image>();
-		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
-		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
-		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
-		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
-		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		LevelScene.guideTalk(overlay.transform, out guide.t_talk, out guide.i_talkBack, out guide.i_pic, out guide.i_finger, out guide.anim_finger);
 		guide.guide_mifanR = rice.transform;
 		guide.guide_mifan = riceStack.transform;
 		guide.guide_anban = board.transform;
@@ -487,11 +479,7 @@ public static class Shop6Scene
 		GameObject overlay = GameBoot.obj(root, "GuideShop6", false);
 		guide = overlay.AddComponent<GuideShop6>();
 		guide.transf_panel = overlay.transform;
-		guide.t_talk = GameBoot.make<Text>(overlay.transform, "t_talk");
-		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
-		guide.i_pic = GameBoot.obj(overlay.transform, "i_pic");
-		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
-		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
+		LevelScene.guideTalk(overlay.transform, out guide.t_talk, out guide.i_talkBack, out guide.i_pic, out guide.i_finger, out guide.anim_finger);
 		guide.guide_boluo = machine.transform;
 		overlay.SetActive(true);
 		return orders;
