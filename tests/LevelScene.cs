@@ -166,6 +166,21 @@ public static class LevelScene
 		return guest.gameObject;
 	}
 
+	/// <summary>A cooking timer: its back and fill images.</summary>
+	public static void timer(Transform parent, out Image back, out Image fill)
+	{
+		back = image(parent, "img_timeBack");
+		fill = image(back.transform, "img_time");
+	}
+
+	/// <summary>A cooking timer with its light image and its blink animation too.</summary>
+	public static void timer(Transform parent, out Image back, out Image fill, out Image light, out Animation blink)
+	{
+		timer(parent, out back, out fill);
+		light = image(back.transform, "img_timeLight");
+		blink = back.gameObject.AddComponent<Animation>();
+	}
+
 	/// <summary>A dish as a kitchen slot or an order shows it: a plate with one image per part.</summary>
 	public static T plate<T>(Transform parent, string name, FoodItemControl.FoodType type, ShopUpgradeData data, int parts) where T : FoodPlateControl
 	{
@@ -425,8 +440,7 @@ public static class Shop1Scene
 		popcorn.lockList = LevelScene.slots(p, "lock", 4);
 		popcorn.Skeleton_list = new SkeletonGraphic[popcorn.myData.price.Length];
 		for (int i = 0; i < popcorn.Skeleton_list.Length; i++) popcorn.Skeleton_list[i] = GameBoot.make<SkeletonGraphic>(p, "machine_" + i);
-		popcorn.img_timeBack = GameBoot.make<Image>(p, "img_timeBack");
-		popcorn.img_time = GameBoot.make<Image>(popcorn.img_timeBack.transform, "img_time");
+		LevelScene.timer(p, out popcorn.img_timeBack, out popcorn.img_time);
 
 		return new FoodPlateControl[] {
 			kitchen.pb_hanbaoPanzi.GetComponent<FoodPlateControl>(),
@@ -445,8 +459,7 @@ public static class Shop1Scene
 		cup.img_empty = GameBoot.obj(c, "img_empty");
 		cup.img_full = GameBoot.obj(c, "img_full");
 		cup.img_drag = GameBoot.obj(c, "img_drag");
-		cup.img_timeBack = GameBoot.make<Image>(c, "img_timeBack");
-		cup.img_time = GameBoot.make<Image>(cup.img_timeBack.transform, "img_time");
+		LevelScene.timer(c, out cup.img_timeBack, out cup.img_time);
 		EventTrigger touches = cup.gameObject.AddComponent<EventTrigger>();
 		touches.triggers.Add(entry(EventTriggerType.PointerDown, e => cup.touchDown()));
 		touches.triggers.Add(entry(EventTriggerType.Drag, e => cup.drag()));
@@ -476,10 +489,7 @@ public static class Shop1Scene
 			food.img_states[i] = new FoodItemControl.SpxStateList();
 			food.img_states[i].spxs = LevelScene.sprites(name, 3);
 		}
-		food.img_timeBack = GameBoot.make<Image>(t, "img_timeBack");
-		food.img_time = GameBoot.make<Image>(food.img_timeBack.transform, "img_time");
-		food.img_timeLight = GameBoot.make<Image>(food.img_timeBack.transform, "img_timeLight");
-		food.timeAnim = food.img_timeBack.gameObject.AddComponent<Animation>();
+		LevelScene.timer(t, out food.img_timeBack, out food.img_time, out food.img_timeLight, out food.timeAnim);
 		return food.gameObject;
 	}
 

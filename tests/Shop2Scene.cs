@@ -48,8 +48,7 @@ public static class Shop2Scene
 		oysters.lockList = LevelScene.slots(o, "lock", 3);
 		oysters.raw_list = LevelScene.slots(o, "raw", oysters.myData.price.Length);
 		oysters.skeletonAnimation = GameBoot.make<SkeletonGraphic>(o, "skeleton");
-		oysters.img_timeBack = GameBoot.make<Image>(o, "img_timeBack");
-		oysters.img_time = GameBoot.make<Image>(oysters.img_timeBack.transform, "img_time");
+		LevelScene.timer(o, out oysters.img_timeBack, out oysters.img_time);
 
 		// A batch of chips fills the station's free points; each is a plate with its one part present.
 		FoodPlate2Control chip = LevelScene.plate<FoodPlate2Control>(prefabs, "pb_chips", FoodItemControl.FoodType.shop2_chip, LevelScene.data("1_10"), 1);
@@ -64,10 +63,7 @@ public static class Shop2Scene
 		chips.pointList = LevelScene.transforms(c, "point", 5);
 		chips.lockList = LevelScene.slots(c, "lock", 4);
 		chips.skeletonAnimation = GameBoot.make<SkeletonGraphic>(c, "skeleton");
-		chips.img_timeBack = GameBoot.make<Image>(c, "img_timeBack");
-		chips.img_time = GameBoot.make<Image>(chips.img_timeBack.transform, "img_time");
-		chips.img_timeLight = GameBoot.make<Image>(chips.img_timeBack.transform, "img_timeLight");
-		chips.timeAnim = chips.img_timeBack.gameObject.AddComponent<Animation>();
+		LevelScene.timer(c, out chips.img_timeBack, out chips.img_time, out chips.img_timeLight, out chips.timeAnim);
 
 		// A beer fills at the tap, then is dragged as a plate.
 		DrinksControl drink = LevelScene.plate<DrinksControl>(prefabs, "pb_beer", FoodItemControl.FoodType.shop2_beer, LevelScene.data("1_5"), 0);
@@ -75,8 +71,7 @@ public static class Shop2Scene
 		drink.img_empty = GameBoot.obj(drink.transform, "img_empty");
 		drink.img_full = GameBoot.obj(drink.transform, "img_full");
 		drink.img_drag = GameBoot.obj(drink.transform, "img_drag");
-		drink.img_timeBack = GameBoot.make<Image>(drink.transform, "img_timeBack");
-		drink.img_time = GameBoot.make<Image>(drink.img_timeBack.transform, "img_time");
+		LevelScene.timer(drink.transform, out drink.img_timeBack, out drink.img_time);
 
 		beer = GameBoot.make<BeerManager>(root, "BeerManager");
 		Transform b = beer.transform;

@@ -45,8 +45,7 @@ public static class Shop3Scene
 		}
 		machine.pointList = LevelScene.transforms(m, "point", 3);
 		machine.skeletonAnimation = GameBoot.make<SkeletonGraphic>(m, "skeleton");
-		machine.img_timeBack = GameBoot.make<Image>(m, "img_timeBack");
-		machine.img_time = GameBoot.make<Image>(machine.img_timeBack.transform, "img_time");
+		LevelScene.timer(m, out machine.img_timeBack, out machine.img_time);
 
 		sugar = GameBoot.make<CottonCandyControl>(GameBoot.obj(root, "sugar_slot").transform, "sugar_yellow");
 		sugar.gameObject.AddComponent<PolygonCollider2D>();
@@ -66,8 +65,7 @@ public static class Shop3Scene
 		waffles.pointList = LevelScene.transforms(waffles.transform, "point", 2);
 		waffles.lockList = LevelScene.slots(waffles.transform, "lock", 1);
 		waffles.spine_machine = GameBoot.make<SkeletonGraphic>(waffles.transform, "spine");
-		waffles.img_timeBack = GameBoot.make<Image>(waffles.transform, "img_timeBack");
-		waffles.img_time = GameBoot.make<Image>(waffles.img_timeBack.transform, "img_time");
+		LevelScene.timer(waffles.transform, out waffles.img_timeBack, out waffles.img_time);
 
 		flavour = GameBoot.make<AccessoriesItemControl>(GameBoot.obj(root, "flavour_slot").transform, "flavour_0");
 		flavour.gameObject.AddComponent<PolygonCollider2D>();

@@ -58,8 +58,7 @@ public static class Shop4Scene
 		cup.img_empty = GameBoot.obj(c, "img_empty");
 		cup.img_full = GameBoot.obj(c, "img_full");
 		cup.img_drag = GameBoot.obj(c, "img_drag");
-		cup.img_timeBack = GameBoot.make<Image>(c, "img_timeBack");
-		cup.img_time = GameBoot.make<Image>(cup.img_timeBack.transform, "img_time");
+		LevelScene.timer(c, out cup.img_timeBack, out cup.img_time);
 		drinks.pb_drink = cup.gameObject;
 
 		// The duck: roasted in the oven, taken to the board, cut into portions that go on a jianbing.
@@ -82,10 +81,7 @@ public static class Shop4Scene
 		oven.c_cutFood = board;
 		oven.spine_kaoya = GameBoot.make<SkeletonGraphic>(o, "spine");
 		oven.i_trans_brunt = (RectTransform)GameBoot.obj(o, "i_trans_brunt").transform;
-		oven.img_timeBack = GameBoot.make<Image>(o, "img_timeBack");
-		oven.img_time = GameBoot.make<Image>(oven.img_timeBack.transform, "img_time");
-		oven.img_timeLight = GameBoot.make<Image>(oven.img_timeBack.transform, "img_timeLight");
-		oven.timeAnim = oven.img_timeBack.gameObject.AddComponent<Animation>();
+		LevelScene.timer(o, out oven.img_timeBack, out oven.img_time, out oven.img_timeLight, out oven.timeAnim);
 
 		// The noodles: boiled in the pot; the sauce: two raw ingredients fried in the wok.
 		noodles = stack(root, "mian_shu", LevelScene.data("3_7"), 0);
@@ -94,8 +90,7 @@ public static class Shop4Scene
 		pot.c_stack = noodles;
 		pot.spine_skeleton = GameBoot.make<SkeletonGraphic>(pot.transform, "spine");
 		pot.i_trans_brunt = (RectTransform)GameBoot.obj(pot.transform, "i_trans_brunt").transform;
-		pot.img_timeBack = GameBoot.make<Image>(pot.transform, "img_timeBack");
-		pot.img_time = GameBoot.make<Image>(pot.img_timeBack.transform, "img_time");
+		LevelScene.timer(pot.transform, out pot.img_timeBack, out pot.img_time);
 
 		sauce = stack(root, "roumo_shu", LevelScene.data("3_10"), 1);
 		wok = GameBoot.make<Shop4MakeIngredientsContorl>(root, "chaoguo");
@@ -106,8 +101,7 @@ public static class Shop4Scene
 		wok.spine_skeleton = GameBoot.make<SkeletonGraphic>(wok.transform, "spine");
 		wok.mBurntTarget = (RectTransform)GameBoot.obj(wok.transform, "burnt").transform;
 		wok.stepStatus = new bool[2];
-		wok.img_timeBack = GameBoot.make<Image>(wok.transform, "img_timeBack");
-		wok.img_time = GameBoot.make<Image>(wok.img_timeBack.transform, "img_time");
+		LevelScene.timer(wok.transform, out wok.img_timeBack, out wok.img_time);
 		mianjiang = ingredient(root, "mianjiang", 0);
 		roumo = ingredient(root, "roumo_sheng", 1);
 
@@ -230,8 +224,7 @@ public static class Shop5Scene
 		Shop5DrinksControl bottle = LevelScene.plate<Shop5DrinksControl>(prefabs, "pb_drink", FoodItemControl.FoodType.shop5_qingjiu, LevelScene.data("4_7"), 0);
 		bottle.gameObject.AddComponent<Image>();
 		bottle.spine_Animation = GameBoot.make<SkeletonGraphic>(bottle.transform, "spine");
-		bottle.img_timeBack = GameBoot.make<Image>(bottle.transform, "img_timeBack");
-		bottle.img_time = GameBoot.make<Image>(bottle.img_timeBack.transform, "img_time");
+		LevelScene.timer(bottle.transform, out bottle.img_timeBack, out bottle.img_time);
 		// The bottle's EventTrigger, which the machines' counter forwards its touches to.
 		EventTrigger trigger = bottle.gameObject.AddComponent<EventTrigger>();
 		on(trigger, EventTriggerType.PointerDown, e => bottle.touchDown());
@@ -250,8 +243,7 @@ public static class Shop5Scene
 		rice.myData = LevelScene.data("4_0");
 		rice.skItemControl = riceStack;
 		rice.spine_Animation = GameBoot.make<SkeletonGraphic>(rice.transform, "spine");
-		rice.img_timeBack = GameBoot.make<Image>(rice.transform, "img_timeBack");
-		rice.img_time = GameBoot.make<Image>(rice.img_timeBack.transform, "img_time");
+		LevelScene.timer(rice.transform, out rice.img_timeBack, out rice.img_time);
 
 		board = GameBoot.make<Shop5SushiMakeManager>(root, "Shop5SushiMakeManager");
 		Transform b = board.transform;
@@ -300,10 +292,7 @@ public static class Shop5Scene
 		f.i_trans_burnt = (RectTransform)GameBoot.obj(t, "burnt").transform;
 		f.eff_making = GameBoot.obj(t, "eff_making");
 		f.eff_burnt = GameBoot.obj(t, "eff_burnt");
-		f.img_timeBack = GameBoot.make<Image>(t, "img_timeBack");
-		f.img_time = GameBoot.make<Image>(f.img_timeBack.transform, "img_time");
-		f.img_timeLight = GameBoot.make<Image>(f.img_timeBack.transform, "img_timeLight");
-		f.timeAnim = f.img_timeBack.gameObject.AddComponent<Animation>();
+		LevelScene.timer(t, out f.img_timeBack, out f.img_time, out f.img_timeLight, out f.timeAnim);
 		return f;
 	}
 
@@ -393,8 +382,7 @@ public static class Shop6Scene
 		machine.baoluoWan_list = new Transform[2];
 		for (int i = 0; i < 2; i++) machine.baoluoWan_list[i] = GameBoot.obj(machine.group_canwei_boluowan[i].transform, "boluoWan", false).transform;
 		machine.spine_skeleton = new SkeletonGraphic[] { GameBoot.make<SkeletonGraphic>(m, "spine") };
-		machine.img_timeBack = GameBoot.make<Image>(m, "img_timeBack");
-		machine.img_time = GameBoot.make<Image>(machine.img_timeBack.transform, "img_time");
+		LevelScene.timer(m, out machine.img_timeBack, out machine.img_time);
 
 		FoodPlate6Control portion = LevelScene.plate<FoodPlate6Control>(prefabs, "pb_boluorou", FoodItemControl.FoodType.shop6_boluo, LevelScene.data("5_1"), 0);
 		portion.i_item = GameBoot.obj(portion.transform, "i_item");
@@ -413,8 +401,7 @@ public static class Shop6Scene
 		griddle.myData = LevelScene.data("5_6");
 		griddle.myData_rice = LevelScene.data("5_7");
 		griddle.spine_Animation = GameBoot.make<SkeletonGraphic>(griddle.transform, "spine");
-		griddle.img_timeBack = GameBoot.make<Image>(griddle.transform, "img_timeBack");
-		griddle.img_time = GameBoot.make<Image>(griddle.img_timeBack.transform, "img_time");
+		LevelScene.timer(griddle.transform, out griddle.img_timeBack, out griddle.img_time);
 
 		shrimp = GameBoot.make<AccessoriesItemControl_Shop6>(GameBoot.obj(root, "shrimp_slot").transform, "shengXia");
 		shrimp.gameObject.AddComponent<PolygonCollider2D>();
@@ -431,7 +418,7 @@ public static class Shop6Scene
 		grill.i_trans_burnt = (RectTransform)GameBoot.obj(g, "burnt").transform;
 		grill.eff_cooked = GameBoot.make<ParticleSystem>(g, "eff_cooked");
 		grill.eff_burnt = GameBoot.make<ParticleSystem>(g, "eff_burnt");
-		timer(g, out grill.img_timeBack, out grill.img_time, out grill.img_timeLight, out grill.timeAnim);
+		LevelScene.timer(g, out grill.img_timeBack, out grill.img_time, out grill.img_timeLight, out grill.timeAnim);
 
 		// Soup: raw soup and the raw shrimp in a pot, then ladled into a warmer's bowl.
 		soups = GameBoot.make<Shop6TangManager>(root, "Shop6TangManager");
@@ -455,19 +442,10 @@ public static class Shop6Scene
 			pot.i_tang_cooked = GameBoot.obj(p, "i_tang_cooked");
 			pot.i_tang_burnt = GameBoot.obj(p, "i_tang_burnt");
 			pot.spine_tang = GameBoot.make<SkeletonGraphic>(p, "spine");
-			timer(p, out pot.img_timeBack, out pot.img_time, out pot.img_timeLight, out pot.timeAnim);
+			LevelScene.timer(p, out pot.img_timeBack, out pot.img_time, out pot.img_timeLight, out pot.timeAnim);
 			soups.tangGuoList[i] = pot;
 		}
 		return new FoodPlateControl[] { portion, bowl, soup };
-	}
-
-	/// <summary>A cooking timer: its back, fill and light images and its blink animation.</summary>
-	static void timer(Transform parent, out Image back, out Image fill, out Image light, out Animation blink)
-	{
-		back = GameBoot.make<Image>(parent, "img_timeBack");
-		fill = GameBoot.make<Image>(back.transform, "img_time");
-		light = GameBoot.make<Image>(back.transform, "img_timeLight");
-		blink = back.gameObject.AddComponent<Animation>();
 	}
 
 	public static GuideShop6 guide;
