@@ -195,6 +195,40 @@ public static class LevelScene
 		return plate;
 	}
 
+	/// <summary>A dish ready as its machine makes it: a plate with its one part there.</summary>
+	public static T readyPlate<T>(Transform parent, string name, FoodItemControl.FoodType type, ShopUpgradeData data) where T : FoodPlateControl
+	{
+		T ready = plate<T>(parent, name, type, data, 1);
+		ready.stepState[0] = true;
+		ready.img_foods[0].SetActive(true);
+		return ready;
+	}
+
+	/// <summary>A drink cup (a plate of no parts): its images per state and its timer.</summary>
+	public static DrinksControl cup(Transform prefabs, string name, FoodItemControl.FoodType type, ShopUpgradeData data)
+	{
+		DrinksControl cup = plate<DrinksControl>(prefabs, name, type, data, 0);
+		Transform c = cup.transform;
+		cup.gameObject.AddComponent<Image>();
+		cup.img_empty = go(c, "img_empty");
+		cup.img_full = go(c, "img_full");
+		cup.img_drag = go(c, "img_drag");
+		timer(c, out cup.img_timeBack, out cup.img_time);
+		return cup;
+	}
+
+	/// <summary>An item dragged onto a dish (a topping, sauce, flavour or raw ingredient): its image per state.</summary>
+	public static AccessoriesItemControl accessory(Transform parent, string name, ShopUpgradeData data, FoodItemControl.FoodType type)
+	{
+		AccessoriesItemControl item = GameBoot.make<AccessoriesItemControl>(parent, name);
+		item.gameObject.AddComponent<PolygonCollider2D>();
+		item.myData = data;
+		item.mImage = item.gameObject.AddComponent<Image>();
+		item.pic = sprites(name, 2 * data.price.Length);
+		item.foodType = type;
+		return item;
+	}
+
 	/// <summary>The shop's ShopUpgradeData of that key, from GameData.instance.shopUpgradeList[chapter].</summary>
 	public static ShopUpgradeData data(string key)
 	{
@@ -403,12 +437,7 @@ public static class Shop1Scene
 		kitchen.group_hanbaoR = LevelScene.slots(t, "hanbaoR", 5);
 		kitchen.lock_mianbao_canwei = LevelScene.slots(t, "lock_mianbao", 5);
 
-		topping = GameBoot.make<AccessoriesItemControl>(GameBoot.obj(root, "topping_slot").transform, "topping_0");
-		topping.gameObject.AddComponent<PolygonCollider2D>();
-		topping.myData = LevelScene.data("0_13");
-		topping.mImage = topping.gameObject.AddComponent<Image>();
-		topping.pic = LevelScene.sprites("topping_0", 2 * topping.myData.price.Length);
-		topping.foodType = FoodItemControl.FoodType.sanmingzhi;
+		topping = LevelScene.accessory(GameBoot.obj(root, "topping_slot").transform, "topping_0", LevelScene.data("0_13"), FoodItemControl.FoodType.sanmingzhi);
 		topping.link_Lock = GameBoot.obj(root, "topping_lock");
 
 		kitchen.data_wanziM = LevelScene.data("0_3");
@@ -429,9 +458,7 @@ public static class Shop1Scene
 		for (int i = 0; i < 5; i++) drinks.sf_drink[i] = GameBoot.make<ParticleSystem>(drinks.transform, "sf_drink_" + i);
 
 		// A bag of popcorn is ready as the machine makes it: its one part is there.
-		FoodPlateControl bag = LevelScene.plate<FoodPlateControl>(prefabs, "pb_popcorn", FoodItemControl.FoodType.baomihua, LevelScene.data("0_10"), 1);
-		bag.stepState[0] = true;
-		bag.img_foods[0].SetActive(true);
+		FoodPlateControl bag = LevelScene.readyPlate<FoodPlateControl>(prefabs, "pb_popcorn", FoodItemControl.FoodType.baomihua, LevelScene.data("0_10"));
 		popcorn = GameBoot.make<PopcornManager>(root, "PopcornManager");
 		Transform p = popcorn.transform;
 		popcorn.myData = LevelScene.data("0_9");
@@ -453,13 +480,7 @@ public static class Shop1Scene
 	/// <summary>A cola cup: its images per state, its timer, and the EventTrigger the machine forwards touches to.</summary>
 	static DrinksControl cola(Transform prefabs)
 	{
-		DrinksControl cup = LevelScene.plate<DrinksControl>(prefabs, "pb_drink", FoodItemControl.FoodType.kele, LevelScene.data("0_7"), 0);
-		Transform c = cup.transform;
-		cup.gameObject.AddComponent<Image>();
-		cup.img_empty = GameBoot.obj(c, "img_empty");
-		cup.img_full = GameBoot.obj(c, "img_full");
-		cup.img_drag = GameBoot.obj(c, "img_drag");
-		LevelScene.timer(c, out cup.img_timeBack, out cup.img_time);
+		DrinksControl cup = LevelScene.cup(prefabs, "pb_drink", FoodItemControl.FoodType.kele, LevelScene.data("0_7"));
 		EventTrigger touches = cup.gameObject.AddComponent<EventTrigger>();
 		touches.triggers.Add(entry(EventTriggerType.PointerDown, e => cup.touchDown()));
 		touches.triggers.Add(entry(EventTriggerType.Drag, e => cup.drag()));

@@ -36,9 +36,7 @@ public static class Shop2Scene
 		kitchen.group_kaochangEff = LevelScene.slots(t, "kaochangEff", 3);
 
 		// A done oyster is a plate with its one part present.
-		FoodPlate2Control oyster = LevelScene.plate<FoodPlate2Control>(prefabs, "pb_oyster", FoodItemControl.FoodType.shop2_shenghao, LevelScene.data("1_7"), 1);
-		oyster.stepState[0] = true;
-		oyster.img_foods[0].SetActive(true);
+		FoodPlate2Control oyster = LevelScene.readyPlate<FoodPlate2Control>(prefabs, "pb_oyster", FoodItemControl.FoodType.shop2_shenghao, LevelScene.data("1_7"));
 
 		oysters = GameBoot.make<OysterManager>(root, "OysterManager");
 		Transform o = oysters.transform;
@@ -51,9 +49,7 @@ public static class Shop2Scene
 		LevelScene.timer(o, out oysters.img_timeBack, out oysters.img_time);
 
 		// A batch of chips fills the station's free points; each is a plate with its one part present.
-		FoodPlate2Control chip = LevelScene.plate<FoodPlate2Control>(prefabs, "pb_chips", FoodItemControl.FoodType.shop2_chip, LevelScene.data("1_10"), 1);
-		chip.stepState[0] = true;
-		chip.img_foods[0].SetActive(true);
+		FoodPlate2Control chip = LevelScene.readyPlate<FoodPlate2Control>(prefabs, "pb_chips", FoodItemControl.FoodType.shop2_chip, LevelScene.data("1_10"));
 
 		chips = GameBoot.make<ChipsManager>(root, "ChipsManager");
 		Transform c = chips.transform;
@@ -66,12 +62,7 @@ public static class Shop2Scene
 		LevelScene.timer(c, out chips.img_timeBack, out chips.img_time, out chips.img_timeLight, out chips.timeAnim);
 
 		// A beer fills at the tap, then is dragged as a plate.
-		DrinksControl drink = LevelScene.plate<DrinksControl>(prefabs, "pb_beer", FoodItemControl.FoodType.shop2_beer, LevelScene.data("1_5"), 0);
-		drink.gameObject.AddComponent<Image>();
-		drink.img_empty = GameBoot.obj(drink.transform, "img_empty");
-		drink.img_full = GameBoot.obj(drink.transform, "img_full");
-		drink.img_drag = GameBoot.obj(drink.transform, "img_drag");
-		LevelScene.timer(drink.transform, out drink.img_timeBack, out drink.img_time);
+		DrinksControl drink = LevelScene.cup(prefabs, "pb_beer", FoodItemControl.FoodType.shop2_beer, LevelScene.data("1_5"));
 
 		beer = GameBoot.make<BeerManager>(root, "BeerManager");
 		Transform b = beer.transform;
@@ -110,12 +101,7 @@ public static class Shop2Scene
 		kitchen.guide_kaorouR = GameBoot.obj(t, "guide_kaorouR").transform;
 		kitchen.guide_kaoroujiangR = GameBoot.obj(t, "guide_kaoroujiangR").transform;
 		kitchen.guide_kaoroujiangShaozi = GameBoot.obj(kitchen.guide_kaoroujiangR, "shaozi").transform;
-		bbqSauce = GameBoot.make<AccessoriesItemControl>(kitchen.guide_kaoroujiangR, "sauce");
-		bbqSauce.gameObject.AddComponent<PolygonCollider2D>();
-		bbqSauce.myData = LevelScene.data("1_1");
-		bbqSauce.mImage = bbqSauce.gameObject.AddComponent<Image>();
-		bbqSauce.pic = LevelScene.sprites("sauce", 2 * bbqSauce.myData.price.Length);
-		bbqSauce.foodType = FoodItemControl.FoodType.shop_plate;
+		bbqSauce = LevelScene.accessory(kitchen.guide_kaoroujiangR, "sauce", LevelScene.data("1_1"), FoodItemControl.FoodType.shop_plate);
 		bbqSauce.order = 1;
 
 		GameObject overlay = GameBoot.obj(root, "GuideShop2", false);

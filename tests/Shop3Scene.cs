@@ -38,9 +38,7 @@ public static class Shop3Scene
 		for (int i = 0; i < colours.Length; i++)
 		{
 			// A candy floss is a plate with its one part present.
-			FoodPlate3Control candy = LevelScene.plate<FoodPlate3Control>(prefabs, "pb_candy_" + i, colours[i], LevelScene.data("2_4"), 1);
-			candy.stepState[0] = true;
-			candy.img_foods[0].SetActive(true);
+			FoodPlate3Control candy = LevelScene.readyPlate<FoodPlate3Control>(prefabs, "pb_candy_" + i, colours[i], LevelScene.data("2_4"));
 			machine.obj_cottoncandy[i] = candy.gameObject;
 		}
 		machine.pointList = LevelScene.transforms(m, "point", 3);
@@ -67,12 +65,7 @@ public static class Shop3Scene
 		waffles.spine_machine = GameBoot.make<SkeletonGraphic>(waffles.transform, "spine");
 		LevelScene.timer(waffles.transform, out waffles.img_timeBack, out waffles.img_time);
 
-		flavour = GameBoot.make<AccessoriesItemControl>(GameBoot.obj(root, "flavour_slot").transform, "flavour_0");
-		flavour.gameObject.AddComponent<PolygonCollider2D>();
-		flavour.myData = LevelScene.data("2_1");
-		flavour.mImage = flavour.gameObject.AddComponent<Image>();
-		flavour.pic = LevelScene.sprites("flavour_0", 2 * flavour.myData.price.Length);
-		flavour.foodType = FoodItemControl.FoodType.shop3_IceCream;
+		flavour = LevelScene.accessory(GameBoot.obj(root, "flavour_slot").transform, "flavour_0", LevelScene.data("2_1"), FoodItemControl.FoodType.shop3_IceCream);
 
 		// A shelf item never runs out: a drag image follows the finger and goes back under it.
 		FoodItemControl.FoodType[] goods = { FoodItemControl.FoodType.shop3_orange, FoodItemControl.FoodType.shop3_mask, FoodItemControl.FoodType.shop3_strawhat };
@@ -80,9 +73,7 @@ public static class Shop3Scene
 		shelf = new ShopItemManager[goods.Length];
 		for (int i = 0; i < goods.Length; i++)
 		{
-			shelf[i] = LevelScene.plate<ShopItemManager>(s, "item_" + i, goods[i], LevelScene.data("2_" + (5 + i)), 1);
-			shelf[i].stepState[0] = true;
-			shelf[i].img_foods[0].SetActive(true);
+			shelf[i] = LevelScene.readyPlate<ShopItemManager>(s, "item_" + i, goods[i], LevelScene.data("2_" + (5 + i)));
 			shelf[i].targetRectTransform = (RectTransform)GameBoot.obj(shelf[i].transform, "drag").transform;
 		}
 

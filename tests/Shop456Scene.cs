@@ -124,12 +124,7 @@ public static class Shop4Scene
 	/// <summary>A raw sauce ingredient dragged into the wok as its ingredient index.</summary>
 	static AccessoriesItemControl ingredient(Transform root, string name, int index)
 	{
-		AccessoriesItemControl item = GameBoot.make<AccessoriesItemControl>(GameBoot.obj(root, name + "_slot").transform, name);
-		item.gameObject.AddComponent<PolygonCollider2D>();
-		item.myData = LevelScene.data("3_10");
-		item.mImage = item.gameObject.AddComponent<Image>();
-		item.pic = LevelScene.sprites(name, 2 * item.myData.price.Length);
-		item.foodType = mian;
+		AccessoriesItemControl item = LevelScene.accessory(GameBoot.obj(root, name + "_slot").transform, name, LevelScene.data("3_10"), mian);
 		item.ingredientsIndex = index;
 		return item;
 	}
