@@ -181,6 +181,14 @@ public static class LevelScene
 		blink = back.gameObject.AddComponent<Animation>();
 	}
 
+	/// <summary>An EventTrigger entry as the inspector wires it: that touch calls the handler.</summary>
+	public static void on(EventTrigger trigger, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> handler)
+	{
+		EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+		entry.callback.AddListener(handler);
+		trigger.triggers.Add(entry);
+	}
+
 	/// <summary>A dish as a kitchen slot or an order shows it: a plate with one image per part.</summary>
 	public static T plate<T>(Transform parent, string name, FoodItemControl.FoodType type, ShopUpgradeData data, int parts) where T : FoodPlateControl
 	{
@@ -482,18 +490,10 @@ public static class Shop1Scene
 	{
 		DrinksControl cup = LevelScene.cup(prefabs, "pb_drink", FoodItemControl.FoodType.kele, LevelScene.data("0_7"));
 		EventTrigger touches = cup.gameObject.AddComponent<EventTrigger>();
-		touches.triggers.Add(entry(EventTriggerType.PointerDown, e => cup.touchDown()));
-		touches.triggers.Add(entry(EventTriggerType.Drag, e => cup.drag()));
-		touches.triggers.Add(entry(EventTriggerType.PointerUp, e => cup.touchUp()));
+		LevelScene.on(touches, EventTriggerType.PointerDown, e => cup.touchDown());
+		LevelScene.on(touches, EventTriggerType.Drag, e => cup.drag());
+		LevelScene.on(touches, EventTriggerType.PointerUp, e => cup.touchUp());
 		return cup;
-	}
-
-	static EventTrigger.Entry entry(EventTriggerType id, UnityEngine.Events.UnityAction<BaseEventData> call)
-	{
-		EventTrigger.Entry e = new EventTrigger.Entry();
-		e.eventID = id;
-		e.callback.AddListener(call);
-		return e;
 	}
 
 	/// <summary>A raw food that cooks on a grill: its image per state, and its timer images.</summary>

@@ -222,9 +222,9 @@ public static class Shop5Scene
 		LevelScene.timer(bottle.transform, out bottle.img_timeBack, out bottle.img_time);
 		// The bottle's EventTrigger, which the machines' counter forwards its touches to.
 		EventTrigger trigger = bottle.gameObject.AddComponent<EventTrigger>();
-		on(trigger, EventTriggerType.PointerDown, e => bottle.touchDown());
-		on(trigger, EventTriggerType.PointerUp, e => bottle.touchUp());
-		on(trigger, EventTriggerType.Drag, e => bottle.drag());
+		LevelScene.on(trigger, EventTriggerType.PointerDown, e => bottle.touchDown());
+		LevelScene.on(trigger, EventTriggerType.PointerUp, e => bottle.touchUp());
+		LevelScene.on(trigger, EventTriggerType.Drag, e => bottle.drag());
 		sake.pb_drink = bottle.gameObject;
 
 		riceStack = GameBoot.make<Shop5StackItemControl>(root, "riceStack");
@@ -289,14 +289,6 @@ public static class Shop5Scene
 		f.eff_burnt = GameBoot.obj(t, "eff_burnt");
 		LevelScene.timer(t, out f.img_timeBack, out f.img_time, out f.img_timeLight, out f.timeAnim);
 		return f;
-	}
-
-	/// <summary>An EventTrigger entry as the inspector wires it: that touch calls the handler.</summary>
-	static void on(EventTrigger trigger, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> handler)
-	{
-		EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
-		entry.callback.AddListener(handler);
-		trigger.triggers.Add(entry);
 	}
 
 	static AccessoriesSushiControl topping(Transform root, string name, Shop5SushiType type)
