@@ -360,6 +360,15 @@ public static class LevelScene
 		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
 	}
 
+	/// <summary>Waits for a guest whose order is that one dish and hands it over; returns the coin the guest leaves.</summary>
+	public static GoldControl serveTheOrder(FoodItemControl.FoodType food, FoodPlateControl dish)
+	{
+		GuestControl guest = null;
+		Assert.True(EngineHost.RunUntil(() => (guest = waitingGuest()), 30f));
+		Assert.Equal(new[] { food }, guest.needFoodType);
+		return serve(dish, guest);
+	}
+
 	/// <summary>Takes a guest's coin as a touch does: the HUD counts the dish's price and shows it with the tip.</summary>
 	public static void takeCoin(GoldControl coin, int price)
 	{

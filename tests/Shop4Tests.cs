@@ -94,10 +94,7 @@ public class Shop4Tests
 		Assert.Equal(new[] { true, true }, bowl.stepState);
 		Assert.True(sauce.i_itemList[1].activeSelf && !sauce.i_itemList[2].activeSelf);	// the refused portion went back
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_zhajiangmian }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(bowl, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop4_zhajiangmian, bowl);
 		LevelScene.firstGuestPaid(coin, 10);		// the noodles' price at upgrade level 0
 	}
 }

@@ -47,17 +47,11 @@ public class Shop5Tests
 		Assert.Equal(new[] { true, false, false, false, false }, plate.stepState);
 		Assert.False(board.myBaseState);		// the board is clear for the next sushi
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_shousi }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(plate, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop5_shousi, plate);
 		Assert.False(plate);
 		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleShousiCount"));	// the sale reached the kitchen's burst task
-		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
-
-		LevelScene.takeCoin(coin, 10);		// the sushi's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the sushi's price at upgrade level 0
 	}
 
 	[Fact]
@@ -82,15 +76,10 @@ public class Shop5Tests
 		Assert.Equal(new[] { true, false }, plate.stepState);
 		Assert.Equal(-1, fryer.getState());		// the fryer is empty for the next piece
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_tianfuluo }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(plate, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop5_tianfuluo, plate);
 		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleTianfuluoCount"));	// the sale reached the kitchen's burst task
-		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => seat.childCount == 1, 1f));	// a new plate is laid
-		LevelScene.takeCoin(coin, 10);		// the tempura's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the tempura's price at upgrade level 0
 	}
 
 	[Fact]
@@ -149,10 +138,7 @@ public class Shop5Tests
 		plate.exit();
 		Assert.Equal(new[] { false, false, false, false, true }, plate.stepState);
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop5_shousi }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(plate, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop5_shousi, plate);
 		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleShousiCount"));
 		LevelScene.firstGuestPaid(coin, 10);		// the sushi's price at upgrade level 0
 	}

@@ -19,10 +19,7 @@ public class Shop6Tests
 		Assert.Equal(1, Shop6Scene.machine.group_canwei_boluorou[1].transform.childCount);	// two portions a run at level 0
 		FoodPlate6Control pineapple = slot.GetChild(0).GetComponent<FoodPlate6Control>();
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluo }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(pineapple, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop6_boluo, pineapple);
 		Assert.False(pineapple);
 		Assert.Equal(1, LevelScene.field<int>(Shop6Scene.kitchen, "saleBoluorouCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(0, slot.childCount);
@@ -59,15 +56,10 @@ public class Shop6Tests
 		Assert.True(bowl.stepState[0]);
 		Assert.False(pot.getStepTangState());		// the pot is empty for the next soup
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_tang }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(bowl, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop6_tang, bowl);
 		Assert.Equal(1, LevelScene.field<int>(Shop6Scene.kitchen, "saleTangCount"));	// the sale reached the kitchen's burst task
-		Assert.Equal(1, GameManager.guestCount);
 		Assert.True(EngineHost.RunUntil(() => warmer.childCount == 1, 1f));	// a new bowl in the warmer
-		LevelScene.takeCoin(coin, 10);		// the soup's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(coin, 10);		// the soup's price at upgrade level 0
 	}
 
 	[Fact]
@@ -105,10 +97,7 @@ public class Shop6Tests
 		bowl.exit();
 		Assert.Equal(new[] { true, true, true }, bowl.stepState);	// rice, shrimp, pineapple
 
-		GuestControl guest = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()), 30f));
-		Assert.Equal(new[] { FoodItemControl.FoodType.shop6_boluofan }, guest.needFoodType);
-		GoldControl coin = LevelScene.serve(bowl, guest);
+		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop6_boluofan, bowl);
 		Assert.False(pineapple);
 		LevelScene.firstGuestPaid(coin, 10);		// the bowl's price at upgrade level 0
 	}
