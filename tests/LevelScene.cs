@@ -356,6 +356,12 @@ public static class LevelScene
 		guest.enter();
 		dish.touchUp();
 		EngineHost.RunFrame();
+		return coinOf(guest);
+	}
+
+	/// <summary>The coin a guest has left at its spot, if any.</summary>
+	public static GoldControl coinOf(GuestControl guest)
+	{
 		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
 		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
 	}
@@ -563,7 +569,7 @@ public static class Shop1Scene
 			guest.enter();
 			drinks.OnPointerUp(touch);
 			EngineHost.RunFrame();
-			return coinOf(guest);
+			return LevelScene.coinOf(guest);
 		}
 		if (food == FoodItemControl.FoodType.baomihua)
 		{
@@ -637,11 +643,5 @@ public static class Shop1Scene
 		foreach (Transform point in popcorn.pointList)
 			if (point.childCount > 0) return point.GetChild(0).GetComponent<FoodPlateControl>();
 		return null;
-	}
-
-	static GoldControl coinOf(GuestControl guest)
-	{
-		Transform spot = GuestManager.instance.goldsList[Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
-		return spot.childCount > 0 ? spot.GetChild(0).GetComponent<GoldControl>() : null;
 	}
 }

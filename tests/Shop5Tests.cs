@@ -102,11 +102,7 @@ public class Shop5Tests
 		Assert.False(bottle);
 		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleQingjiuCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(0, child<Shop5DrinksControl>(sake.ponit[0]).state);	// a new bottle is filling
-		Assert.Equal(1, GameManager.guestCount);
-
-		Transform spot = GuestManager.instance.goldsList[System.Array.IndexOf(GuestManager.instance.guestsList, guest.transform.parent)];
-		LevelScene.takeCoin(child<GoldControl>(spot), 10);		// the sake's price at upgrade level 0
-		Assert.Empty(EngineHost.exceptions);
+		LevelScene.firstGuestPaid(LevelScene.coinOf(guest), 10);		// the sake's price at upgrade level 0
 	}
 
 	[Fact]
