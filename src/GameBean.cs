@@ -291,6 +291,9 @@ public class GameBean
 
 		isLoaded = true;
 		logicTehuiTime ();
+		// the timers of a 7-day pack past a claim and of a value pack on offer go on
+		if (isBuy7Day == 1 && gemsDay < 7 && gemsDays [gemsDay - 1] == 1) MarketControl.instance.start7DayTimer ();
+		MarketControl.instance.doCutChaozhiLibaoTime ();
 		// the reset is saved: once the Lobby records today's login, a later start would not redo it
 		if (isNewGame || isNewDay) {
 			saveAll ();

@@ -15,12 +15,15 @@ public class MarketTests : IDisposable
 	static MarketControl market { get { return MarketControl.instance; } }
 	static LobbyControl lobby { get { return LobbyScene.lobby; } }
 
-	static void bootMarket()
+	/// <summary>A new game, or the next launch on the saved game prefs.</summary>
+	static string bootMarket(string prefs = null)
 	{
-		TestGame.boot();
+		if (prefs == null) prefs = TestGame.boot();
+		else Assert.True(LobbyScene.restart(prefs));
 		GameBean.isSignToDay = 1;	// signed in today: the lobby puts no sign-in pop-up over the market
 		MarketScene.build();
 		EngineHost.RunFrame();
+		return prefs;
 	}
 
 	static void openMarket(int tab)
@@ -208,6 +211,29 @@ public class MarketTests : IDisposable
 		Assert.Empty(EngineHost.exceptions);
 	}
 
+	[Fact]
+	public void SevenDayPackUnlocksTheNextDayAfterARelaunch()
+	{
+		string prefs = bootMarket();
+		openMarket(2);
+		MarketScene.item7.onBilling();
+		MarketScene.storeAnswers("iap_gem_7");
+		MarketScene.item7.onBilling();
+		MarketScene.package7.onClick_GetGems();
+		// The game is quit, and started again once the next day is due.
+		GameBean.buyTime = GameBean.buyTime.AddDays(-1);
+		GameBean.nextTime = GameBean.nextTime.AddDays(-1);
+		GameBean.save7Day();
+		bootMarket(prefs);
+		Assert.Equal(2, GameBean.gemsDay);
+		int gems = GameBean.playerGems;
+		openMarket(2);
+		MarketScene.item7.onBilling();
+		MarketScene.package7.onClick_GetGems();
+		Assert.Equal(gems + 50, GameBean.playerGems);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
 	/// <summary>The piggy panel opened from the lobby's icon, with the jar's gems set full.</summary>
 	static MarketPiggy openFullJar()
 	{
@@ -378,6 +404,19 @@ public class MarketTests : IDisposable
 		Assert.Equal(gems + 300, GameBean.playerGems);
 		Assert.Equal(1, GameBean.showChaozhiLibaoState);
 		Assert.False(pack.gameObject.activeSelf);
+		Assert.False(lobby.b_chaozhiLibao.activeSelf);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void ValuePackWhoseTimeEndedWhileQuitClosesAtTheNextLaunch()
+	{
+		string prefs = bootMarket();
+		armValuePack();
+		GameBean.chaozhiLibaoTime = DateTime.Now;
+		GameBean.saveChaozhiLibao();
+		bootMarket(prefs);
+		Assert.Equal(1, GameBean.showChaozhiLibaoState);
 		Assert.False(lobby.b_chaozhiLibao.activeSelf);
 		Assert.Empty(EngineHost.exceptions);
 	}
