@@ -38,15 +38,14 @@ public class LevelTests
 		return LevelScene.serve(plate, guest);
 	}
 
-	/// <summary>Keeps the grills busy, serves every guest as it comes and takes each coin at once.</summary>
+	/// <summary>Serves every guest its order as it comes and takes each coin at once.</summary>
 	internal static void playWell(int guests)
 	{
 		for (int served = 0; served < guests; served++)
 		{
 			GuestControl guest = null;
-			FoodItemControl bacon = null;
-			Assert.True(EngineHost.RunUntil(() => { keepGrilling(); guest = LevelScene.waitingGuest(); bacon = cookedBacon(); return guest && bacon; }, 30f));
-			serve(guest, bacon).touchDown();
+			Assert.True(EngineHost.RunUntil(() => guest = LevelScene.waitingGuest(), 30f));
+			Shop1Scene.serveOrder(guest).touchDown();
 		}
 	}
 

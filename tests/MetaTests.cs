@@ -395,8 +395,8 @@ public class MetaTests : IDisposable
 		Assert.Equal(25, GuideManange.guideIndex);
 	}
 
-	/// <summary>The first shop's guide overlay in the Game1 scene; the bread plate is its step-7 target.</summary>
-	static GuideShop1 guideShop1(Transform root, Transform bread)
+	/// <summary>The first shop's guide overlay in the Game1 scene, with its targets: the bread seat, the bacon button and the drinks machine.</summary>
+	static GuideShop1 guideShop1(Transform root)
 	{
 		GameObject overlay = GameBoot.obj(root, "GuideShop1", false);
 		GuideShop1 guide = overlay.AddComponent<GuideShop1>();
@@ -405,22 +405,24 @@ public class MetaTests : IDisposable
 		guide.i_talkBack = GameBoot.obj(overlay.transform, "i_talkBack");
 		guide.i_finger = GameBoot.obj(overlay.transform, "i_finger");
 		guide.anim_finger = guide.i_finger.AddComponent<Animator>();
-		guide.trans_mianbao = bread;
+		guide.trans_mianbao = Shop1Scene.kitchen.group_hanbaoR[0].transform;
+		guide.trans_peigenluo = GameBoot.obj(root, "peigenluo").transform;
+		guide.guide_drinkM = Shop1Scene.drinks.transform;
 		overlay.SetActive(true);
 		return guide;
 	}
 
 	[Fact]
-	public void TheFirstShopsGuideStartsAtTheFirstLevelAndAdvances()
+	public void TheFirstShopsGuideRunsThroughTheFirstLevelAndIsSaved()
 	{
-		TestGame.boot();
-		PlayerPrefs.SetInt("guideIndex", 5);	// the lobby guide has led to the first level
+		string prefs = TestGame.boot();
 		FrameworkInit.instance.isShowGuide = true;
 		GuideManange.readGuideSave();
+		GuideManange.guideIndex = 5;	// the lobby guide has led to the first level
 		GuideShop1 guide = null;
 		Assert.True(LevelScene.play(0, 0, (root, prefabs) => {
 			FoodPlateControl[] orders = Shop1Scene.build(root, prefabs);
-			guide = guideShop1(root, Shop1Scene.kitchen.group_hanbaoR[0].transform);
+			guide = guideShop1(root);
 			return orders;
 		}));
 		Assert.True(GuideManange.isDoGuide);
@@ -435,6 +437,37 @@ public class MetaTests : IDisposable
 		LobbyScene.wait(0.1f);
 		Assert.Same(guide.transform, guide.trans_mianbao.parent);	// "tap here to place the bread"
 		Assert.True(guide.i_talkBack.activeSelf);
+
+		Shop1Scene.kitchen.createPeigenPanzi();
+		LobbyScene.wait(0.1f);
+		Shop1Scene.kitchen.createKaoPeigen();
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guideIndex == 10, 30f));	// the bacon is done
+		LobbyScene.wait(0.1f);
+		FoodPlateControl plate = guide.trans_peigenpan.GetComponent<FoodPlateControl>();
+		LevelScene.putOn(guide.trans_peigen.GetComponent<FoodItemControl>(), plate);
+		LobbyScene.wait(0.1f);
+		LevelScene.serve(plate, LevelScene.waitingGuest());
+		Assert.Equal(14, GuideManange.guideIndex);	// "don't forget the money"
+		LobbyScene.wait(1.1f);
+		guide.trans_golds.GetComponent<GoldControl>().touchDown();
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guideIndex == 16, 30f));	// "this customer needs a drink"
+		LobbyScene.wait(0.1f);
+		guide.clickBack();
+		guide.clickBack();
+		Assert.True(EngineHost.RunUntil(() => GuideManange.guideIndex == 18, 30f));	// the cup is full
+		Shop1Scene.serve(FoodItemControl.FoodType.kele, LevelScene.waitingGuest());
+		Assert.Equal(20, GuideManange.guideIndex);	// the lesson is over and saved
+		Assert.False(GuideManange.isDoGuide);
+		Assert.Equal(2, GameManager.guestCount);
 		Assert.Empty(EngineHost.exceptions);
+
+		Assert.True(GameBoot.bootToLobby(prefs));	// a relaunch starts no guide
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		Assert.Equal(20, GuideManange.guideIndex);
+		LobbyScene.build();
+		LobbyScene.wait(0.5f);
+		Assert.False(GuideLobby.instance.gameObject.activeSelf);
+		Assert.False(GuideManange.isDoGuide);
 	}
 }
