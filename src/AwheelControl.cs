@@ -220,9 +220,7 @@ public class AwheelControl : MonoBehaviour
 	private void setData()
 	{
 		t_rollPrice.text = (spinPrice * rateValue) + "";
-		// The "~" placeholder is replaced only once, so later stake changes do not update this
-		// label.
-		m_price [0].text = m_price [0].text.Replace ("~", (spinPrice * rateValue) + "");
+		m_price [0].text = (priceText = priceText ?? m_price [0].text).Replace ("~", (spinPrice * rateValue) + "");
 
 		for (int i = 0; i < t_valuesList.Length; i++) {
 			t_valuesList [i].text = "x " + GameData.awheelValue [i + offset] * rateValue;
@@ -234,8 +232,8 @@ public class AwheelControl : MonoBehaviour
 			Image _image = _icon.GetComponent<Image> ();
 			_image.sprite = mItem [_type];
 			_image.SetNativeSize ();
-			// Item icons, type 2 and above, are shrunk. The scale is never reset, though, so an
-			// icon stays small after the slot changes back to gold or gems.
+			// Item icons, type 2 and above, are shrunk; gold and gems show at full size.
+			_image.transform.localScale = Vector3.one;
 			if (_type > 1) {
 				_image.transform.localScale = new Vector3 (0.4f, 0.4f, 0.4f);
 			}
@@ -247,6 +245,7 @@ public class AwheelControl : MonoBehaviour
 	public Text[] m_price,m_lvLimt;
 	public UnityEngine.UI.Image[] m_coinIcon;
 	private int offset = 0;
+	private string priceText;
 
 	public void resetWheel()
 	{

@@ -217,6 +217,12 @@ public class MetaTests : IDisposable
 		Assert.Equal(new[] { "Awheel" }, LobbyScene.added.ToArray());
 		wheel.selectRate(stake);
 		Assert.Equal((400 * rate).ToString(), wheel.t_rollPrice.text);
+		Assert.Equal(wheel.t_rollPrice.text, wheel.m_price[0].text);
+		foreach (GameObject s in wheel.mSlot)	// item icons show at 0.4, gold and gems at full size
+		{
+			UnityEngine.UI.Image icon = s.transform.Find("i_icon").GetComponent<UnityEngine.UI.Image>();
+			Assert.Equal(Array.IndexOf(wheel.mItem, icon.sprite) > 1 ? 0.4f : 1f, icon.transform.localScale.x);
+		}
 		int golds = GameBean.playerGolds, gems = GameBean.playerGems;
 		int[] props = (int[])GameBean.playerProp.Clone();
 
