@@ -617,7 +617,7 @@ public class GuestControl : MonoBehaviour
                     // The dictionary key is one-based, while indexPiggy is zero-based.
                     Piggy_bank temp_piggy = GameData.mPiggyBankDic[GameBean.indexPiggy + 1];
 
-                    if (temp_piggy.ceiling <= GameBean.hadPiggyGems)
+                    if (temp_piggy.ceiling < GameBean.hadPiggyGems)
                     {
                         GameBean.hadPiggyGems = temp_piggy.ceiling;
                         GameBean.lossPiggyGems++;

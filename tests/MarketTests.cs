@@ -220,10 +220,11 @@ public class MarketTests : IDisposable
 	public void PiggyFillsFromServedGuestsIsBoughtAndPaysOutPastTheLastJar()
 	{
 		TestGame.boot();
-		GameBean.hadPiggyGems = 98;
+		GameBean.hadPiggyGems = 99;
 		Assert.True(LevelScene.play(0, 0, Shop1Scene.build));
 		LevelTests.playWell(2);
-		Assert.Equal(99, GameBean.hadPiggyGems);		// a gem for every second guest served
+		Assert.Equal(100, GameBean.hadPiggyGems);		// a gem for every second guest served; this one fills the jar
+		Assert.Equal(0, GameBean.lossPiggyGems);
 		EngineHost.RunFrames(60);						// the coins' exp balls land
 		GameHUD.instance.backToLobby();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby" && !LoadingHUDControl.instance, 30f));
@@ -232,12 +233,13 @@ public class MarketTests : IDisposable
 		int gems = GameBean.playerGems;
 		lobby.onClick_showPiggy();
 		MarketPiggy piggy = MarketScene.piggy;
-		Assert.Equal("99/100", piggy.mGemNum.text);
+		Assert.Equal("100/100", piggy.mGemNum.text);
+		Assert.False(piggy.mLostObj.activeSelf);		// no gem was lost
 		Assert.True(piggy.mBtnBugGet.enabled);
 		piggy.onClick_Buy_Get();
 		Assert.Equal(gems, GameBean.playerGems);
 		MarketScene.storeAnswers("iap_gem_piggy");
-		Assert.Equal(gems + 99, GameBean.playerGems);
+		Assert.Equal(gems + 100, GameBean.playerGems);
 		Assert.Equal(6, GameBean.totalPrice);
 		Assert.Equal("0/300", piggy.mGemNum.text);
 
@@ -247,7 +249,7 @@ public class MarketTests : IDisposable
 		piggy.onClick_Close();
 		openFullJar().onClick_Buy_Get();
 		MarketScene.storeAnswers("iap_gem_piggy");
-		Assert.Equal(gems + 99 + 300 + 500, GameBean.playerGems);
+		Assert.Equal(gems + 100 + 300 + 500, GameBean.playerGems);
 		Assert.Equal(6 + 12 + 18, GameBean.totalPrice);
 		Assert.Equal(1, GameBean.isFinishPiggy);
 		Assert.False(lobby.mPiggyIcon.activeSelf);
