@@ -119,7 +119,6 @@ public class DrinksControl : FoodPlateControl
     /// </summary>
     void setIsUse()
     {
-        GameManager.saleFood(foodType);
         DrinksManager.instance.isUse[useIndex] = false;
         DrinksManager.instance.createDrinks();
     }
@@ -209,6 +208,7 @@ public class DrinksControl : FoodPlateControl
             if (GameManager.instance.tempGuest.isEat(this))
             {
                 TaskShop.updateAchievementTask("task_32", 1);
+                GameManager.saleFood(foodType);
                 // The slot is freed before Destroy, but Destroy only takes effect after this
                 // frame, so the order does not matter here.
                 setIsUse();

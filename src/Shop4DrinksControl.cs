@@ -94,8 +94,6 @@ public class Shop4DrinksControl : FoodPlateControl {
 
 	void setIsUse(){
 
-		GameManager.saleFood(foodType);
-
 		// Frees the slot and calls the manager to spawn a fresh cup into it right away.
 		Shop4DrinksManager.instance.isUse[useIndex] = false;
 		Shop4DrinksManager.instance.createDrinks();
@@ -167,6 +165,7 @@ public class Shop4DrinksControl : FoodPlateControl {
 		if(GameManager.instance.tempGuest){
 			if(GameManager.instance.tempGuest.isEat(this)){
 				TaskShop.updateAchievementTask("task_32",1, false);
+				GameManager.saleFood(foodType);
 				setIsUse();
 				Destroy(gameObject);
 			}else{

@@ -121,12 +121,10 @@ public class Shop5DrinksControl : FoodPlateControl
     }
 
     /// <summary>
-    /// Frees the slot and makes the manager refill every empty slot at once. The sale is reported
-    /// even when the drink is binned.
+    /// Frees the slot and makes the manager refill every empty slot at once.
     /// </summary>
     void setIsUse()
     {
-        GameManager.saleFood(foodType);
         Shop5DrinksManager.instance.isUse[useIndex] = false;
         Shop5DrinksManager.instance.createDrinks();
     }
@@ -208,6 +206,7 @@ public class Shop5DrinksControl : FoodPlateControl
             {
                 // The task counts only drinks served to a guest, not binned ones.
                 TaskShop.updateAchievementTask("task_32", 1, false);
+                GameManager.saleFood(foodType);
                 setIsUse();
                 Destroy(gameObject);
             }

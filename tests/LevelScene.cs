@@ -359,6 +359,18 @@ public static class LevelScene
 		return coinOf(guest);
 	}
 
+	/// <summary>Drags a dish into the bin as the touches do, once no guest is left under the finger.</summary>
+	public static void bin(FoodPlateControl dish)
+	{
+		Assert.True(EngineHost.RunUntil(() => !GameManager.instance.tempGuest, 30f));
+		dish.touchDown();
+		dish.drag();
+		rubbish.enter();
+		dish.touchUp();
+		EngineHost.RunFrame();
+		Assert.False(dish);
+	}
+
 	/// <summary>The coin a guest has left at its spot, if any.</summary>
 	public static GoldControl coinOf(GuestControl guest)
 	{

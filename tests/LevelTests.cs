@@ -176,13 +176,8 @@ public class LevelTests
 		LevelScene.putOn(bacon, plate);
 		int price = plate.getPrice();
 
-		plate.touchDown();
-		plate.drag();
-		LevelScene.rubbish.enter();
-		plate.touchUp();
-		EngineHost.RunFrame();
+		LevelScene.bin(plate);
 
-		Assert.False(plate);
 		Assert.Equal(earned - price / 2, hud.earnGolds + hud.tipGolds);
 		Assert.Null(GameManager.instance.tempRubbish);
 		Assert.Equal(1, TaskShop.taskAchievementBeanList["task_75"].value);
@@ -236,6 +231,10 @@ public class LevelTests
 		Assert.Equal(1, Shop1MakeFoodManager.salePopcornCount);
 		LevelScene.takeCoin(coin, 20);				// and the popcorn's
 		Assert.Equal(2, GameManager.guestCount);
+
+		int sold = Shop1MakeFoodManager.saleKeleCount;
+		LevelScene.bin(Shop1Scene.readyDrink());		// a cola thrown away is no sale
+		Assert.Equal(sold, Shop1MakeFoodManager.saleKeleCount);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

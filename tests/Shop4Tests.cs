@@ -34,6 +34,11 @@ public class Shop4Tests
 		Assert.Equal(1, Shop4MakeFoodManager.saleTeaCount);		// the sale reached the kitchen's burst task
 		Assert.Equal(0, point.GetChild(0).GetComponent<Shop4DrinksControl>().state);	// a new cup is filling
 		LevelScene.firstGuestPaid(coin, 10);		// the tea's price at upgrade level 0
+
+		Assert.True(EngineHost.RunUntil(() => tea = fullCup(), 30f));
+		int sold = Shop4MakeFoodManager.saleTeaCount;
+		LevelScene.bin(tea);					// a tea thrown away is no sale
+		Assert.Equal(sold, Shop4MakeFoodManager.saleTeaCount);
 	}
 
 	[Fact]

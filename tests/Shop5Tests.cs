@@ -103,6 +103,11 @@ public class Shop5Tests
 		Assert.Equal(1, LevelScene.field<int>(Shop5Scene.kitchen, "saleQingjiuCount"));	// the sale reached the kitchen's burst task
 		Assert.Equal(0, child<Shop5DrinksControl>(sake.ponit[0]).state);	// a new bottle is filling
 		LevelScene.firstGuestPaid(LevelScene.coinOf(guest), 10);		// the sake's price at upgrade level 0
+
+		Assert.True(EngineHost.RunUntil(() => (bottle = child<Shop5DrinksControl>(sake.ponit[0])) && bottle.state > 0, 30f));
+		int sold = LevelScene.field<int>(Shop5Scene.kitchen, "saleQingjiuCount");
+		LevelScene.bin(bottle);					// a sake thrown away is no sale
+		Assert.Equal(sold, LevelScene.field<int>(Shop5Scene.kitchen, "saleQingjiuCount"));
 	}
 
 	[Fact]
