@@ -163,7 +163,7 @@ public class ActivityTests : IDisposable
 		Assert.Equal(gems + 88, GameBean.playerGems);
 		Assert.Equal(prop + 1, GameBean.playerProp[0]);
 		Assert.Equal(1, GameBean.isBuySDJLibao);
-		Assert.Equal(6, GameBean.totalPrice);
+		Assert.Equal(15, GameBean.totalPrice);		// the 15 the pack shows
 		Assert.False(MarketControl.instance.p_sdj_libao.activeSelf);
 		// The activity panel follows the closed pack.
 		EngineHost.RunFrames(20);
