@@ -143,7 +143,8 @@ public class GameBean
 
 	/// <summary>
 	/// Levels up while the exp reaches the level's row (the rest carries over); stops at the last
-	/// row. The level-up rewards are paid when the panel closes (TipsManager.closeLevelUp).
+	/// row. The panel shows the last level gained and pays its reward when it closes
+	/// (TipsManager.closeLevelUp); a level passed on the way pays its reward at once.
 	/// </summary>
 	public static void addPlayerExp(int value, bool isUpdateUI = true)
 	{
@@ -152,7 +153,10 @@ public class GameBean
 		while (playerLv < exp.Length - 1 && playerExp >= exp [playerLv]) {
 			playerExp -= exp [playerLv];
 			playerLv++;
-			if (TipsManager.instance) {
+			if (playerLv < exp.Length - 1 && playerExp >= exp [playerLv]) {
+				addPlayerGolds (GameData.playerlvData.getGold (), false);
+				addPlayerGems (GameData.playerlvData.getGem (), false);
+			} else if (TipsManager.instance) {
 				TipsManager.instance.showLevelUp ();
 			}
 			MarketControl.updateLevelUp_Eff ();

@@ -46,16 +46,17 @@ public class GameBeanTests
             MarketControl.updateLevelUpEff -= onEff;
             MarketControl.updateHUD -= onHud;
         }
-        Assert.Equal(150, GameBean.playerGolds);
-        Assert.Equal(15, GameBean.playerGems);
+        int golds = 150 + GameData.playerlvData.gold[1], gems = 15 + GameData.playerlvData.gem[1];  // level 2 is passed on the way: its reward is paid
+        Assert.Equal(golds, GameBean.playerGolds);
+        Assert.Equal(gems, GameBean.playerGems);
         Assert.Equal(2, GameBean.playerLv);
         Assert.Equal(50, GameBean.playerExp);
         Assert.Equal(2, effects);
         Assert.Equal(2, huds);
         Assert.Equal(0, GameBean.shopBeans[1].shopState);  // unlocked at level 3
         Assert.Equal(-1, GameBean.shopBeans[2].shopState);
-        Assert.Equal(150, PlayerPrefs.GetInt("playerGolds"));
-        Assert.Equal(15, PlayerPrefs.GetInt("playerGems"));
+        Assert.Equal(golds, PlayerPrefs.GetInt("playerGolds"));
+        Assert.Equal(gems, PlayerPrefs.GetInt("playerGems"));
         Assert.Equal(2, PlayerPrefs.GetInt("playerLv"));
         Assert.Equal(50, PlayerPrefs.GetInt("playerExp"));
 
@@ -68,6 +69,9 @@ public class GameBeanTests
         Assert.Equal("+" + GameData.playerlvData.gold[2], tips.t_goldNum.text);
         Assert.True(tips.t_newShopInfor.gameObject.activeSelf);
         Assert.Equal(GameData.shopDataList[1].unlockInfor_cn, tips.t_newShopInfor.text);
+        tips.closeLevelUp();  // and level 3's when its panel closes
+        Assert.Equal(golds + GameData.playerlvData.gold[2], GameBean.playerGolds);
+        Assert.Equal(gems + GameData.playerlvData.gem[2], GameBean.playerGems);
         Assert.Empty(EngineHost.exceptions);
     }
 
