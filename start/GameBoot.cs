@@ -186,6 +186,7 @@ public static class GameBoot
         market.tog_gold = make<Toggle>(m, "tog_gold");
         market.tog_gem = make<Toggle>(m, "tog_gem");
         market.tog_giftBag = make<Toggle>(m, "tog_giftBag");
+        market.tog_gold.group = market.tog_gem.group = market.tog_giftBag.group = make<ToggleGroup>(m, "tabs");
 
         TipsManager tips = make<TipsManager>(t, "TipsManager");
         Transform tt = tips.transform;

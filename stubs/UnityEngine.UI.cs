@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Events (UnityAction, UnityEvent), UnityEngine.EventSystems (EventSystem,
 // EventTrigger, PointerEventData, the pointer handler interfaces, UIBehaviour) and UnityEngine.UI
-// (Graphic, Image, Text, Selectable, Button, Toggle, Slider, ScrollRect, InputField, layout
+// (Graphic, Image, Text, Selectable, Button, Toggle, ToggleGroup, Slider, ScrollRect, InputField, layout
 // components, and the mesh effects BaseMeshEffect/Shadow/Outline over a real VertexHelper), plus
 // UnityEngine.UIVertex. Nothing is drawn; values are remembered and events invoked.
 using System;
@@ -207,8 +207,12 @@ namespace UnityEngine.UI
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		bool m_IsOn;
+		ToggleGroup m_Group;
 
-		/// <summary>A change invokes onValueChanged.</summary>
+		public ToggleGroup group { set { m_Group = value; value.toggles.Add(this); } }
+
+		/// <summary>A change invokes onValueChanged. In a group, a toggle turned on turns the others
+		/// off, and the group's last toggle on stays on (invoking true).</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -216,9 +220,20 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				m_IsOn = value;
-				onValueChanged.Invoke(value);
+				if (m_Group != null && (m_IsOn || !m_Group.toggles.Exists(t => t.m_IsOn)))
+				{
+					m_IsOn = true;
+					foreach (Toggle t in m_Group.toggles) if (t != this) t.isOn = false;
+				}
+				onValueChanged.Invoke(m_IsOn);
 			}
 		}
+	}
+
+	/// <summary>The toggles whose group it is; allowSwitchOff is false.</summary>
+	public class ToggleGroup : UIBehaviour
+	{
+		internal readonly List<Toggle> toggles = new List<Toggle>();
 	}
 
 	public class Slider : Selectable

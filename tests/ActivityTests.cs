@@ -226,12 +226,12 @@ public class ActivityTests : IDisposable
 	// The event's first day: chapter 0, shop 1.
 	static readonly DateTime day0 = new DateTime(2019, 6, 4, 10, 0, 0);
 
-	/// <summary>Opens the activity panel and the level panel, and starts the level.</summary>
-	static GameHUD startLevel(ActivityMananger a)
+	/// <summary>Opens the activity panel and the level panel, and starts the level (in shop 1 unless another shop's kitchen is given).</summary>
+	static GameHUD startLevel(ActivityMananger a, LevelScene.ShopBuilder shop = null)
 	{
 		a.showActivity();
 		a.showActivityLevelInfor();
-		Assert.True(ActivityScene.startLevel(Shop1Scene.build));
+		Assert.True(ActivityScene.startLevel(shop ?? Shop1Scene.build));
 		return GameHUD.instance;
 	}
 
@@ -362,6 +362,17 @@ public class ActivityTests : IDisposable
 		Assert.True(EngineHost.RunUntil(() => GameHUD.instance && GameHUD.instance != hud, 10f));
 		Assert.True(ActivityMananger.isPlayActivityMode);
 		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void AnActivityLevelInShop4PlaysItsKitchenAtUpgradeLevel2()
+	{
+		ActivityScene.bootAt(new DateTime(2019, 6, 7, 10, 0, 0));	// day index 3: chapter 3, shop 4
+		startLevel(ActivityScene.activityPanel(), Shop4Scene.build);
+		// Level 2 of the tea machines uses four of them; the first guest's tea sells at the level-2 price.
+		Assert.True(EngineHost.RunUntil(() => Shop4Scene.drinks.ponit[3].childCount > 0 && Shop4Scene.fullCup(), 30f));
+		Assert.Equal(0, Shop4Scene.drinks.ponit[4].childCount);
+		LevelScene.firstGuestPaid(LevelScene.serveTheOrder(FoodItemControl.FoodType.shop4_tea, Shop4Scene.fullCup()), 14);
 	}
 
 	[Fact]

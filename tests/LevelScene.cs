@@ -212,6 +212,14 @@ public static class LevelScene
 		return ready;
 	}
 
+	/// <summary>A shelf item (ShopItemManager), a dish that never runs out: a drag image follows the finger and goes back under it.</summary>
+	public static ShopItemManager shelfItem(Transform parent, string name, FoodItemControl.FoodType type, ShopUpgradeData data)
+	{
+		ShopItemManager item = readyPlate<ShopItemManager>(parent, name, type, data);
+		item.targetRectTransform = (RectTransform)go(item.transform, "drag").transform;
+		return item;
+	}
+
 	/// <summary>A drink cup (a plate of no parts): its images per state and its timer.</summary>
 	public static DrinksControl cup(Transform prefabs, string name, FoodItemControl.FoodType type, ShopUpgradeData data)
 	{

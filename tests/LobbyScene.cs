@@ -81,6 +81,7 @@ public static class LobbyScene
 		lobby.b_chaozhiLibao = go(t, "b_chaozhiLibao");
 		lobby.t_chaozhiLibaoTime = text(t, "t_chaozhiLibaoTime");
 		lobby.b_childrenDay_libao = go(t, "b_childrenDay_libao");
+		lobby.t_childrenDay_libao = text(t, "t_childrenDay_libao");
 		lobby.b_tiaozhan_sdj = go(t, "b_tiaozhan_sdj");
 		lobby.b_chongci_sdj = go(t, "b_chongci_sdj");
 		lobby.b_qiandao_sdj = go(t, "b_qiandao_sdj");

@@ -10,7 +10,7 @@ public class Shop3Tests
 		Assert.True(LevelScene.playInNewGame(2, 8, Shop3Scene.build));	// played up to level 9
 		GameHUD hud = GameHUD.instance;
 		CottonCandyManager machine = Shop3Scene.machine;
-		CottonCandyControl sugar = Shop3Scene.sugar;
+		CottonCandyControl sugar = Shop3Scene.sugars[0];
 		Assert.True(machine.gameObject.activeSelf);
 
 		// The yellow sugar dragged onto the machine starts a batch.

@@ -6,9 +6,10 @@ using Spine.Unity;
 /// <summary>
 /// Shop 4's kitchen (chapter 3): the tea machines and their cups; the jianbing seats, the duck oven
 /// and the board whose cut duck goes on a jianbing; the noodle seats, the noodle pot and the sauce
-/// wok with its two raw ingredients, each filling a stack a bowl takes from. Data, the chapter's
-/// ShopUpgradeData: 3_0 tea machine, 3_1 tea, 3_3 duck oven, 3_4 jianbing and duck, 3_5 jianbing
-/// seats, 3_6 noodle pot, 3_7 noodles, 3_8 noodle seats, 3_9 wok, 3_10 sauce.
+/// wok with its two raw ingredients, each filling a stack a bowl takes from; the tanghulu on its
+/// shelf. Data, the chapter's ShopUpgradeData: 3_0 tea machine, 3_1 tea, 3_3 duck oven, 3_4
+/// jianbing and duck, 3_5 jianbing seats, 3_6 noodle pot, 3_7 noodles, 3_8 noodle seats, 3_9 wok,
+/// 3_10 sauce, 3_11 tanghulu. Seats and machines: as many as the most any upgrade level uses.
 /// </summary>
 public static class Shop4Scene
 {
@@ -28,25 +29,25 @@ public static class Shop4Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_canwei_juanbing = LevelScene.data("3_5");
-		kitchen.group_canwei_juanbing = LevelScene.slots(t, "canwei_juanbing", 2);
-		kitchen.group_canweiSuo_juanbing = LevelScene.slots(t, "canweiSuo_juanbing", 2);
+		kitchen.group_canwei_juanbing = LevelScene.slots(t, "canwei_juanbing", 5);
+		kitchen.group_canweiSuo_juanbing = LevelScene.slots(t, "canweiSuo_juanbing", 4);
 		FoodPlate4Control box = LevelScene.plate<FoodPlate4Control>(prefabs, "pd_juanbing", jianbing, LevelScene.data("3_4"), 1);
 		kitchen.pd_juanbing = box.gameObject;
 		kitchen.data_mian = LevelScene.data("3_7");
 		kitchen.view_suo_mian = GameBoot.obj(t, "view_suo_mian");
 		kitchen.data_canwei_mian = LevelScene.data("3_8");
-		kitchen.group_canwei_mian = LevelScene.slots(t, "canwei_mian", 2);
-		kitchen.group_canweiSuo_mian = LevelScene.slots(t, "canweiSuo_mian", 2);
+		kitchen.group_canwei_mian = LevelScene.slots(t, "canwei_mian", 5);
+		kitchen.group_canweiSuo_mian = LevelScene.slots(t, "canweiSuo_mian", 4);
 		FoodPlate4Control bowl = LevelScene.plate<FoodPlate4Control>(prefabs, "pd_mian", mian, LevelScene.data("3_7"), 2);
 		kitchen.pd_mian = bowl.gameObject;
 
 		drinks = GameBoot.make<Shop4DrinksManager>(root, "Shop4DrinksManager");
 		drinks.myData = LevelScene.data("3_0");
 		drinks.myDataItem = LevelScene.data("3_1");
-		drinks.isUse = new bool[2];
-		drinks.ponit = new Transform[2];
-		drinks.spine_skeleton = new SkeletonGraphic[2];
-		for (int i = 0; i < 2; i++)
+		drinks.isUse = new bool[5];
+		drinks.ponit = new Transform[5];
+		drinks.spine_skeleton = new SkeletonGraphic[5];
+		for (int i = 0; i < 5; i++)
 		{
 			drinks.spine_skeleton[i] = GameBoot.make<SkeletonGraphic>(drinks.transform, "machine_" + i);
 			drinks.ponit[i] = GameBoot.obj(drinks.transform, "ponit_" + i).transform;
@@ -105,7 +106,19 @@ public static class Shop4Scene
 		mianjiang = ingredient(root, "mianjiang", 0);
 		roumo = ingredient(root, "roumo_sheng", 1);
 
-		return new FoodPlateControl[] { cup, box, bowl };
+		ShopItemManager tanghulu = LevelScene.shelfItem(GameBoot.obj(root, "shelf").transform, "tanghulu", FoodItemControl.FoodType.shop4_tanghulu, LevelScene.data("3_11"));
+		return new FoodPlateControl[] { cup, box, bowl, tanghulu };
+	}
+
+	/// <summary>A cup the machines have filled.</summary>
+	public static Shop4DrinksControl fullCup()
+	{
+		foreach (Transform point in drinks.ponit)
+		{
+			Shop4DrinksControl cup = point.childCount > 0 ? point.GetChild(0).GetComponent<Shop4DrinksControl>() : null;
+			if (cup && cup.state > 0) return cup;
+		}
+		return null;
 	}
 
 	/// <summary>A stack of cooked portions a bowl takes as its part order.</summary>
@@ -155,7 +168,7 @@ public static class Shop4Scene
 /// Shop5MakeFoodManager lays out; the fryers with the eggplant and shrimp trays that feed them; the
 /// sake machines. Data: 4_0 rice cooker, 4_1 sushi and its ingredients, 4_2 sushi seats, 4_3 fryers
 /// and trays, 4_4 tempura and eggplant, 4_5 tempura seats, 4_6 sake machine, 4_7 sake, 4_9 torch,
-/// 4_10 shrimp.
+/// 4_10 shrimp. Seats, fryer points and machines: as many as the most any upgrade level uses.
 /// </summary>
 public static class Shop5Scene
 {
@@ -177,14 +190,14 @@ public static class Shop5Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_canwei_shousi = LevelScene.data("4_2");
-		kitchen.group_canwei_shousi = LevelScene.slots(t, "canwei_shousi", 2);
-		kitchen.group_canweiSuo_shousi = LevelScene.slots(t, "canweiSuo_shousi", 2);
+		kitchen.group_canwei_shousi = LevelScene.slots(t, "canwei_shousi", 5);
+		kitchen.group_canweiSuo_shousi = LevelScene.slots(t, "canweiSuo_shousi", 4);
 		kitchen.pd_shousi = LevelScene.plate<FoodPlate5Control>(prefabs, "pd_shousi", sushi, LevelScene.data("4_1"), 5).gameObject;
 		kitchen.data_tianfuluo = LevelScene.data("4_4");
 		kitchen.view_suo_tianfuluo = GameBoot.obj(t, "view_suo_tianfuluo");
 		kitchen.data_canwei_tianfuluo = LevelScene.data("4_5");
-		kitchen.group_canwei_tianfuluo = LevelScene.slots(t, "canwei_tianfuluo", 2);
-		kitchen.group_canweiSuo_tianfuluo = LevelScene.slots(t, "canweiSuo_tianfuluo", 2);
+		kitchen.group_canwei_tianfuluo = LevelScene.slots(t, "canwei_tianfuluo", 5);
+		kitchen.group_canweiSuo_tianfuluo = LevelScene.slots(t, "canweiSuo_tianfuluo", 4);
 		FoodPlate5Control tempuraPlate = LevelScene.plate<FoodPlate5Control>(prefabs, "pd_tianfuluo", tempura, LevelScene.data("4_4"), 2);
 		kitchen.pd_tianfuluo = tempuraPlate.gameObject;
 
@@ -193,8 +206,8 @@ public static class Shop5Scene
 		Shop5ZhaguoManager fryers = GameBoot.make<Shop5ZhaguoManager>(root, "Shop5ZhaguoManager");
 		fryers.data_zhaguo = LevelScene.data("4_3");
 		fryers.view_zhaguo = GameBoot.obj(fryers.transform, "view_zhaguo");
-		fryers.suo_zhaguo = LevelScene.slots(fryers.transform, "suo_zhaguo", 2);
-		fryers.point_zhaguo = LevelScene.slots(fryers.view_zhaguo.transform, "point_zhaguo", 2);
+		fryers.suo_zhaguo = LevelScene.slots(fryers.transform, "suo_zhaguo", 5);
+		fryers.point_zhaguo = LevelScene.slots(fryers.view_zhaguo.transform, "point_zhaguo", 5);
 		eggplantFryer = fryer(fryers.point_zhaguo[0].transform, 0);
 		fryers.control_qiezi = new[] { eggplantFryer };
 		fryers.contorl_xia = new[] { fryer(fryers.point_zhaguo[1].transform, 1) };
@@ -213,9 +226,10 @@ public static class Shop5Scene
 		sake = GameBoot.make<Shop5DrinksManager>(root, "Shop5DrinksManager");
 		sake.myData = LevelScene.data("4_6");
 		sake.myDataItem = LevelScene.data("4_7");
-		sake.isUse = new bool[2];
-		sake.ponit = LevelScene.transforms(sake.transform, "ponit", 2);
-		sake.spine_skeleton = new[] { GameBoot.make<SkeletonGraphic>(sake.transform, "machine_0"), GameBoot.make<SkeletonGraphic>(sake.transform, "machine_1") };
+		sake.isUse = new bool[5];
+		sake.ponit = LevelScene.transforms(sake.transform, "ponit", 5);
+		sake.spine_skeleton = new SkeletonGraphic[5];
+		for (int i = 0; i < 5; i++) sake.spine_skeleton[i] = GameBoot.make<SkeletonGraphic>(sake.transform, "machine_" + i);
 		Shop5DrinksControl bottle = LevelScene.plate<Shop5DrinksControl>(prefabs, "pb_drink", FoodItemControl.FoodType.shop5_qingjiu, LevelScene.data("4_7"), 0);
 		bottle.gameObject.AddComponent<Image>();
 		bottle.spine_Animation = GameBoot.make<SkeletonGraphic>(bottle.transform, "spine");
@@ -328,9 +342,10 @@ public static class Shop5Scene
 /// Shop 6's kitchen (chapter 5): the pineapple machine, the portion slots it fills and the bowl
 /// items it reveals; the rice bowl seats, the rice griddle and its stack, the raw shrimp and the
 /// shrimp grills, which fill a bowl's parts 0 and 1 (the pineapple is part 2); the soup pots and the
-/// warmers holding soup bowls. Data: 5_0 pineapple machine, 5_1 pineapple, 5_2 pineapple slots,
-/// 5_3 soup pots, 5_4 soup, 5_5 warmers, 5_6 rice griddle, 5_7 pineapple rice, 5_9 shrimp grills,
-/// 5_10 shrimp, 5_11 bowls.
+/// warmers holding soup bowls; the coconut juice on its shelf. Data: 5_0 pineapple machine, 5_1
+/// pineapple, 5_2 pineapple slots, 5_3 soup pots, 5_4 soup, 5_5 warmers, 5_6 rice griddle, 5_7
+/// pineapple rice, 5_9 shrimp grills, 5_10 shrimp, 5_11 bowls, 5_12 coconut juice. Slots, grills,
+/// pots and warmers: as many as the most any upgrade level uses.
 /// </summary>
 public static class Shop6Scene
 {
@@ -349,10 +364,10 @@ public static class Shop6Scene
 		Transform t = kitchen.transform;
 		kitchen.guide_camera = GameBoot.obj(t, "guide_camera");
 		kitchen.data_kaoxiaM = LevelScene.data("5_9");
-		kitchen.group_kaoxiaMList = LevelScene.slots(t, "kaoxiaM", 2);
+		kitchen.group_kaoxiaMList = LevelScene.slots(t, "kaoxiaM", 5);
 		kitchen.data_canwei_boluofanR = LevelScene.data("5_11");
-		kitchen.group_canwei_boluofan = LevelScene.slots(t, "canwei_boluofan", 2);
-		kitchen.group_canweiSuo_boluofan = LevelScene.slots(t, "canweiSuo_boluofan", 2);
+		kitchen.group_canwei_boluofan = LevelScene.slots(t, "canwei_boluofan", 5);
+		kitchen.group_canweiSuo_boluofan = LevelScene.slots(t, "canweiSuo_boluofan", 4);
 		kitchen.view_boluoWan = GameBoot.obj(t, "view_boluoWan");
 		FoodPlate6Control bowl = LevelScene.plate<FoodPlate6Control>(prefabs, "pd_boluofan", fan, LevelScene.data("5_7"), 3);
 		kitchen.pd_boluofan = bowl.gameObject;
@@ -362,13 +377,14 @@ public static class Shop6Scene
 		machine.data_boluoji = LevelScene.data("5_0");
 		machine.data_boluorouR = LevelScene.data("5_2");
 		machine.data_boluoWanR = LevelScene.data("5_11");
-		machine.group_canwei_boluorou = LevelScene.slots(m, "canwei_boluorou", 2);
-		machine.group_canweiSuo_boluorou = LevelScene.slots(m, "canweiSuo_boluorou", 2);
-		machine.group_canwei_boluowan = LevelScene.slots(m, "canwei_boluowan", 2);
-		machine.group_canweiSuo_boluowan = LevelScene.slots(m, "canweiSuo_boluowan", 2);
-		machine.baoluoWan_list = new Transform[2];
-		for (int i = 0; i < 2; i++) machine.baoluoWan_list[i] = GameBoot.obj(machine.group_canwei_boluowan[i].transform, "boluoWan", false).transform;
-		machine.spine_skeleton = new SkeletonGraphic[] { GameBoot.make<SkeletonGraphic>(m, "spine") };
+		machine.group_canwei_boluorou = LevelScene.slots(m, "canwei_boluorou", 5);
+		machine.group_canweiSuo_boluorou = LevelScene.slots(m, "canweiSuo_boluorou", 4);
+		machine.group_canwei_boluowan = LevelScene.slots(m, "canwei_boluowan", 5);
+		machine.group_canweiSuo_boluowan = LevelScene.slots(m, "canweiSuo_boluowan", 4);
+		machine.baoluoWan_list = new Transform[5];
+		for (int i = 0; i < 5; i++) machine.baoluoWan_list[i] = GameBoot.obj(machine.group_canwei_boluowan[i].transform, "boluoWan", false).transform;
+		machine.spine_skeleton = new SkeletonGraphic[4];		// one per upgrade level: the level's own is shown
+		for (int i = 0; i < 4; i++) machine.spine_skeleton[i] = GameBoot.make<SkeletonGraphic>(m, "spine_" + i);
 		LevelScene.timer(m, out machine.img_timeBack, out machine.img_time);
 
 		FoodPlate6Control portion = LevelScene.plate<FoodPlate6Control>(prefabs, "pb_boluorou", FoodItemControl.FoodType.shop6_boluo, LevelScene.data("5_1"), 0);
@@ -411,12 +427,12 @@ public static class Shop6Scene
 		soups = GameBoot.make<Shop6TangManager>(root, "Shop6TangManager");
 		soups.data_tangguo = LevelScene.data("5_3");
 		soups.data_baowenqi = LevelScene.data("5_5");
-		soups.group_baowenqi = LevelScene.slots(soups.transform, "baowenqi", 2);
+		soups.group_baowenqi = LevelScene.slots(soups.transform, "baowenqi", 5);
 		FoodPlate6Control_Tang soup = LevelScene.plate<FoodPlate6Control_Tang>(prefabs, "pd_tang", FoodItemControl.FoodType.shop6_tang, LevelScene.data("5_4"), 2);
 		soup.stepState = new bool[1];		// one step, shown by both images
 		soups.pd_tang = soup.gameObject;
-		soups.tangGuoList = new Shop6TangGuoControl[2];
-		for (int i = 0; i < 2; i++)
+		soups.tangGuoList = new Shop6TangGuoControl[5];
+		for (int i = 0; i < 5; i++)
 		{
 			Shop6TangGuoControl pot = GameBoot.make<Shop6TangGuoControl>(soups.transform, "tangGuo_" + i);
 			Transform p = pot.transform;
@@ -432,7 +448,8 @@ public static class Shop6Scene
 			LevelScene.timer(p, out pot.img_timeBack, out pot.img_time, out pot.img_timeLight, out pot.timeAnim);
 			soups.tangGuoList[i] = pot;
 		}
-		return new FoodPlateControl[] { portion, bowl, soup };
+		ShopItemManager coconut = LevelScene.shelfItem(GameBoot.obj(root, "shelf").transform, "yezhi", FoodItemControl.FoodType.shop6_yezhi, LevelScene.data("5_12"));
+		return new FoodPlateControl[] { portion, bowl, soup, coconut };
 	}
 
 	public static GuideShop6 guide;

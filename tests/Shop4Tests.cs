@@ -7,17 +7,6 @@ using Xunit;
 /// </summary>
 public class Shop4Tests
 {
-	/// <summary>A cup the machines have filled.</summary>
-	static Shop4DrinksControl fullCup()
-	{
-		foreach (Transform point in Shop4Scene.drinks.ponit)
-		{
-			Shop4DrinksControl cup = point.childCount > 0 ? point.GetChild(0).GetComponent<Shop4DrinksControl>() : null;
-			if (cup && cup.state > 0) return cup;
-		}
-		return null;
-	}
-
 	[Fact]
 	public void ATeaFromTheMachineServedToAGuestPaysItsPrice()
 	{
@@ -25,7 +14,7 @@ public class Shop4Tests
 		Assert.True(LevelScene.play(3, 1, Shop4Scene.build));
 		GuestControl guest = null;
 		Shop4DrinksControl tea = null;
-		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && (tea = fullCup()), 30f));
+		Assert.True(EngineHost.RunUntil(() => (guest = LevelScene.waitingGuest()) && (tea = Shop4Scene.fullCup()), 30f));
 		Assert.Equal(new[] { FoodItemControl.FoodType.shop4_tea }, guest.needFoodType);
 		Transform point = tea.transform.parent;
 
