@@ -220,7 +220,8 @@ public class AwheelControl : MonoBehaviour
 	private void setData()
 	{
 		t_rollPrice.text = (spinPrice * rateValue) + "";
-		m_price [0].text = (priceText = priceText ?? m_price [0].text).Replace ("~", (spinPrice * rateValue) + "");
+		if (priceText == null) priceText = m_price [0].text;
+		m_price [0].text = priceText.Replace ("~", (spinPrice * rateValue) + "");
 
 		for (int i = 0; i < t_valuesList.Length; i++) {
 			t_valuesList [i].text = "x " + GameData.awheelValue [i + offset] * rateValue;

@@ -24,7 +24,7 @@ public class Shop4Tests
 		Assert.Equal(0, point.GetChild(0).GetComponent<Shop4DrinksControl>().state);	// a new cup is filling
 		LevelScene.firstGuestPaid(coin, 10);		// the tea's price at upgrade level 0
 
-		Assert.True(EngineHost.RunUntil(() => tea = fullCup(), 30f));
+		Assert.True(EngineHost.RunUntil(() => tea = Shop4Scene.fullCup(), 30f));
 		int sold = Shop4MakeFoodManager.saleTeaCount;
 		LevelScene.bin(tea);					// a tea thrown away is no sale
 		Assert.Equal(sold, Shop4MakeFoodManager.saleTeaCount);
