@@ -46,6 +46,8 @@ public class MarketTests : IDisposable
 		Assert.True(market.p_gold.activeSelf && !market.p_gem.activeSelf && market.i_gold_icon1.activeSelf);
 		market.tog_giftBag.isOn = true;
 		Assert.True(market.p_gift.activeSelf && !market.p_gold.activeSelf && market.i_giftBag_icon1.activeSelf);
+		market.tog_gold.isOn = true;	// the tabs are one group: the gold tab went off and comes back
+		Assert.True(market.p_gold.activeSelf && !market.p_gift.activeSelf);
 
 		market.closeMarket();
 		Assert.False(market.p_market.activeSelf || market.MarktingCanvas.activeSelf);
