@@ -754,7 +754,7 @@ public class ActivityChongciManager : MonoBehaviour
 
             if (activityTime.TotalSeconds < 0)
             {
-                if (progress_chongci >= 8)
+                if (progress_chongci >= 5)
                 {
                     isOpenChongci = 2;
                     StopAllCoroutines();

@@ -204,6 +204,7 @@ public class AwheelControl : MonoBehaviour
 		b_rate [index].GetComponent<Image> ().SetNativeSize();
 		// offset moves the slots (icons, values and prize) to a 10-entry block of the award table for each stake. Stake
 		// x5 uses entries 10 to 19.
+		rateIdnex = index;
 		if (index == 0) {
 			rateValue = 1;
 			offset = 0;
@@ -282,7 +283,7 @@ public class AwheelControl : MonoBehaviour
 	{
 		System.TimeSpan _time = GameBean.awheelTimeCountDown - FrameworkInit.nowTime;
 
-		if (_time.TotalSeconds > 0f) {
+		if (_time.TotalSeconds > 0f || isStart) {
 			return;
 		}
 
@@ -301,8 +302,8 @@ public class AwheelControl : MonoBehaviour
 
 	void CallBackfinishVideo()
 	{
-		// Set before spin(false) so the 3 hour cooldown starts even if the spin is ignored while
-		// the wheel is turning.
+		// Set before spin(false); click_playVideo starts no video while the wheel is turning, so the
+		// free spin is not ignored.
 		GameBean.awheelTimeCountDown = FrameworkInit.nowTime.AddHours (3d);
 		spin (false);
 

@@ -162,6 +162,7 @@ public static class GameBoot
         chongci.eff_dakai_1 = obj(chongci.transform, "eff_dakai_1");
         chongci.eff_dakai_2 = obj(chongci.transform, "eff_dakai_2");
         chongci.eff_dakai_3 = obj(chongci.transform, "eff_dakai_3");
+        chongci.t_time = make<Text>(chongci.transform, "t_time"); // the countdown Start runs while the event is open
 
         MarketControl market = make<MarketControl>(t, "MarketControl");
         Transform m = market.transform;

@@ -223,6 +223,18 @@ public class ActivityTests : IDisposable
 		Assert.Equal(progress, ActivityChongciManager.progress_num);
 	}
 
+	[Fact]
+	public void ChongciStopsCountingWhenItsLastDayEnds()
+	{
+		ActivityScene.bootAt(new DateTime(1020, 6, 8, 23, 59, 30));
+		Assert.Equal(5, ActivityChongciManager.progress_chongci);
+		Assert.Equal(1, ActivityChongciManager.isOpenChongci);
+		LobbyScene.wait(120f);
+		Assert.Equal(2, ActivityChongciManager.isOpenChongci);	// ended (no lobby scene here to recount the day)
+		Assert.Equal("00小时00分钟", ActivityChongciManager.instance.t_time.text);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
 	// The event's first day: chapter 0, shop 1.
 	static readonly DateTime day0 = new DateTime(2019, 6, 4, 10, 0, 0);
 

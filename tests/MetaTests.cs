@@ -216,6 +216,11 @@ public class MetaTests : IDisposable
 		AwheelControl wheel = openWheel();
 		Assert.Equal(new[] { "Awheel" }, LobbyScene.added.ToArray());
 		wheel.selectRate(stake);
+		for (int row = 0; row < 3; row++)	// each stake's odds row lands on a slot of its own
+		{
+			GameData.awheelOddsList[row].odds = new int[10];
+			GameData.awheelOddsList[row].odds[3 + row] = 1000;
+		}
 		Assert.Equal((400 * rate).ToString(), wheel.t_rollPrice.text);
 		Assert.Equal(wheel.t_rollPrice.text, wheel.m_price[0].text);
 		foreach (GameObject s in wheel.mSlot)	// item icons show at 0.4, gold and gems at full size
@@ -231,6 +236,7 @@ public class MetaTests : IDisposable
 		Assert.True(EngineHost.RunUntil(() => wheel.b_close.activeSelf, 10f));
 
 		int slot = stoppedSlot(wheel);
+		Assert.Equal(3 + stake, slot);
 		int shownType = Array.IndexOf(wheel.mItem, wheel.mSlot[slot].transform.Find("i_icon").GetComponent<UnityEngine.UI.Image>().sprite);
 		int shownValue = int.Parse(wheel.t_valuesList[slot].text.Substring(2));
 		int[] paid = { GameBean.playerGolds - golds + 400 * rate, GameBean.playerGems - gems,
