@@ -1309,14 +1309,15 @@ public class GameHUD : MonoBehaviour {
 
 	public void showADVideo (int type) {
 		if (!TRPlatform.getSwichState ("incentive_ad")) {
+			lookVideoState = true;
 			return;
 		}
 		if (lookVideoState) {
 			return;
 		}
 
-		// With no reward ad available, the offer is marked as used, so the timer does not keep
-		// trying to show it every tick.
+		// With the ad switch off or no reward ad available, the offer is marked as used, so the
+		// timer does not keep trying to show it every tick.
 		if (!TRPlatform.HasRewardAd (ADPlatform.PAGE_RELIVE)) {
 			// 没有激励性广告不显示，或者到达激励性次数上限，不显示，防止无限弹出
 			lookVideoState = true;

@@ -405,7 +405,7 @@ public class LobbyControl : MonoBehaviour
 			ShopUpgradeData sud = GameData.instance.shopUpgradeList [id].list [j];
 			// Types -1 and 3 are left out of the affordability count; type 3 upgrades count only
 			// by their state of 2, checked below.
-			if(sud.type != -1 && sud.type != 3 && isEnough(sb, sud) && !isLvMax(sb, sud))
+			if(sud.type != -1 && sud.type != 3 && !isLvMax(sb, sud) && isEnough(sb, sud))
 			{
 				isEnoughCount++;
 			}
@@ -432,7 +432,7 @@ public class LobbyControl : MonoBehaviour
 		if(getLockState(sb, data)) return false;
 
 		// The current level indexes upgradePrices, so the price array needs an entry for every
-		// level below maxLevel; isLvMax is checked separately by callers.
+		// level below maxLevel; callers check isLvMax first.
 		int level = sb.shopUpgradeList_lv [data.key];
 		if(GameBean.playerGems >= data.upgradePrices [level].gems && GameBean.playerGolds >= data.upgradePrices [level].golds)
 		{

@@ -128,6 +128,7 @@ public class PropManager : MonoBehaviour {
         //解锁数据
         view_unlockItemInfor.SetActive(true);
         b_buyItem.SetActive(false);
+        b_playVideo.SetActive(false);
 
         p_buyProp.SetActive(true);
         MarketControl.closeList.Add(new MarketControl.CloseFunc(p_buyProp, closeBuyProp));

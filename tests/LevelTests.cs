@@ -134,6 +134,36 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ALockedPropsWindowOffersNoVideo()
+	{
+		TestGame.boot();
+		GameBean.playerLv = 1;			// player level 2: prop 0 open, prop 1 locked
+		GameBean.playerProp[0] = 0;
+		PropManager props = GameBoot.make<PropManager>(GameBoot.root.transform, "PropManager");	// goes at the next boot
+		Transform w = (props.p_buyProp = GameBoot.obj(props.transform, "p_buyProp")).transform;
+		props.b_buyItem = GameBoot.obj(w, "b_buyItem");
+		props.view_unlockItemInfor = GameBoot.obj(w, "view_unlockItemInfor");
+		props.b_playVideo = GameBoot.make<UnityEngine.UI.Image>(w, "b_playVideo").gameObject;
+		props.i_propIcon = GameBoot.make<UnityEngine.UI.Image>(w, "i_propIcon");
+		props.sp_propIcon = LevelScene.sprites("prop", 3);
+		props.t_propName = GameBoot.make<UnityEngine.UI.Text>(w, "t_propName");
+		props.t_propInfor = GameBoot.make<UnityEngine.UI.Text>(w, "t_propInfor");
+		props.t_price = GameBoot.make<UnityEngine.UI.Text>(w, "t_price");
+		props.t_unlockItemInfor = GameBoot.make<UnityEngine.UI.Text>(w, "t_unlockItemInfor");
+		props.i_resIocn = new[] { GameBoot.obj(w, "gold"), GameBoot.obj(w, "gem") };
+		PropControl open = LevelScene.prop(props.transform, 0), locked = LevelScene.prop(props.transform, 1);
+		EngineHost.RunFrame();
+
+		open.selectProp();				// none left: its price window, with the video offer
+		Assert.True(props.b_playVideo.activeSelf);
+		props.closeBuyProp();
+		locked.selectProp();
+		Assert.True(props.view_unlockItemInfor.activeSelf);
+		Assert.False(props.b_playVideo.activeSelf);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
 	public void APropUsedInALevelIsSpent()
 	{
 		string prefs = TestGame.boot();
