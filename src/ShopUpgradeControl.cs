@@ -240,6 +240,7 @@ public class ShopUpgradeControl : MonoBehaviour
             lvUp();
             refresh(true);
             ShopInforControl.instance.updateRecommed();
+            GameBean.saveGameData();
         }
         else
         {
@@ -703,13 +704,13 @@ public class ShopUpgradeControl : MonoBehaviour
     void OnDisable()
     {
         StopAllCoroutines();
+        if (mySequence != null)
+        {
+            mySequence.Kill(false);
+        }
         for (int i = 0; i < lv; i++)
         {
             Image targetImage = pointList[i].GetComponent<Image>();
-            if (mySequence != null)
-            {
-                mySequence.Kill(false);
-            }
             targetImage.DOKill();
             targetImage.color = new Color(1, 1, 1, 1);
         }

@@ -563,9 +563,7 @@ public class TRPlatform : MonoBehaviour
 		if (isPhonePlatform())
 		{
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass(JAVA_CLASS);
-			// This uses Call, not CallStatic, on a class object, unlike every other native call
-			// here and unlike ShowStartCustomNativeAd.
-			androidJavaClass.Call("StartCustomNativeAd");
+			androidJavaClass.CallStatic("StartCustomNativeAd");
 		}
 	}
 

@@ -71,7 +71,6 @@ public class MetaTests : IDisposable
 		string prefs = bootToFirstShop(1000);
 		ShopInforControl.instance.onClick_showZhuangshi();
 		ShopUpgradeControl tips = LobbyScene.card("0_14");		// raises the tip limit
-		ShopUpgradeControl patience = LobbyScene.card("0_15");	// raises guests' patience
 		Assert.Equal(0, GameData.instance.getDecoratePlus(0));
 
 		tips.upgrade();
@@ -87,7 +86,14 @@ public class MetaTests : IDisposable
 		Assert.Equal(0, shop0.getUpgradeState("0_14").state);
 		Assert.Equal(1, shop0.shopUpgradeList_lv["0_14"]);
 		Assert.Equal(5, GameData.instance.getDecoratePlus(0));
+		Assert.True(LobbyScene.restart(prefs));	// closed before any other save
+		Assert.Equal(0, shop0.getUpgradeState("0_14").state);
+		Assert.Equal(1, shop0.shopUpgradeList_lv["0_14"]);
+		LobbyScene.build();
+		LobbyScene.openShop(0);
+		ShopInforControl.instance.onClick_showZhuangshi();
 
+		ShopUpgradeControl patience = LobbyScene.card("0_15");	// raises guests' patience
 		patience.upgrade();
 		shop0.getUpgradeState("0_15").upgradeTime = DateTime.Now.AddSeconds(-1);	// its minute has passed
 		LobbyScene.wait(1.1f);	// the card's countdown ticks each second
