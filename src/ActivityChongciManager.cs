@@ -266,7 +266,7 @@ public class ActivityChongciManager : MonoBehaviour
                 initChongciState();
             }
         }
-        else
+        else if (isOpenChongci != 2)
         {
             isOpenChongci = 0;
         }

@@ -228,7 +228,7 @@ public class ActivityMananger : MonoBehaviour
                 initProgress();
             }
         }
-        else
+        else if (isOpenActivity != 2)
         {
             isOpenActivity = 0;
         }

@@ -185,6 +185,7 @@ public class FrameworkInit : MonoBehaviour {
         {
             AndroidJavaClass cs = new AndroidJavaClass(JAVA_CLASS);
             long time = cs.CallStatic<long>("GetStandardTime");
+            cs.Dispose();
             if (time == 0)
             {
                 nowTime = DateTime.Now;

@@ -150,7 +150,10 @@ public class GetResControl : MonoBehaviour {
         // Reached both after the path completes and after the loop stops because the object was
         // already destroyed.
         MusicControl.instance.playSound(MusicControl.soundName.ui_gold_add);
-        Destroy(ss.gameObject);
+        if (ss)
+        {
+            Destroy(ss.gameObject);
+        }
     }
 
     public void createRes(int id, Vector3 startPostion, int num = 10)
@@ -201,7 +204,10 @@ public class GetResControl : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
         MusicControl.instance.playSound(MusicControl.soundName.ui_gold_add);
-        Destroy(ss.gameObject);
+        if (ss)
+        {
+            Destroy(ss.gameObject);
+        }
     }
 
     int[][] tempData;

@@ -302,9 +302,8 @@ public class MusicControl : MonoBehaviour {
         if (c_music)
         {
             c_music.Stop();
+            c_music.clip = clip;
+            c_music.Play();
         }
-
-        c_music.clip = clip;
-        c_music.Play();
     }
 }

@@ -12,6 +12,7 @@ public class ResourceUiControl : MonoBehaviour
     public Text t_lv;
     public Image i_expLine;
     public GameObject eff_levelup;
+    Coroutine cor_closeLevelUpEff;
 
 
     void Start()
@@ -90,7 +91,11 @@ public class ResourceUiControl : MonoBehaviour
         // showing.
         eff_levelup.SetActive(false);
         eff_levelup.SetActive(true);
-        StartCoroutine(closeLevelUpEff());
+        if (cor_closeLevelUpEff != null)
+        {
+            StopCoroutine(cor_closeLevelUpEff);
+        }
+        cor_closeLevelUpEff = StartCoroutine(closeLevelUpEff());
     }
 
     IEnumerator closeLevelUpEff()

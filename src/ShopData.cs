@@ -46,7 +46,7 @@ public class ShopData
 	public int getEarningsGolds(int haveNum,int starNum,int starNumMax)
 	{
 		// 每颗星对应的收入
-		int _value = shopEarnings / starNumMax * starNum;
+		int _value = shopEarnings * starNum / starNumMax;
 
 		// 计算收益加成
 		float _plus = 0;

@@ -312,6 +312,7 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException(); }
 		public void CallStatic(string methodName, params object[] args) { throw new NotSupportedException(); }
 		public T CallStatic<T>(string methodName, params object[] args) { throw new NotSupportedException(); }
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -230,7 +230,7 @@ public class ActivityTests : IDisposable
 		Assert.Equal(5, ActivityChongciManager.progress_chongci);
 		Assert.Equal(1, ActivityChongciManager.isOpenChongci);
 		LobbyScene.wait(120f);
-		Assert.Equal(2, ActivityChongciManager.isOpenChongci);	// ended (no lobby scene here to recount the day)
+		Assert.Equal(2, ActivityChongciManager.isOpenChongci);	// ended
 		Assert.Equal("00小时00分钟", ActivityChongciManager.instance.t_time.text);
 		Assert.Empty(EngineHost.exceptions);
 	}
