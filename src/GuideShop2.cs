@@ -64,7 +64,7 @@ public class GuideShop2 : MonoBehaviour {
     /// <summary>
     /// Moves the target under this overlay so it draws above it, and remembers its old parent. Only
     /// one target is held at a time. A second call before resetTagParent overwrites the saved
-    /// parent, and the first target is never put back.
+    /// parent, and the first target is never put back; setTagParent2 holds a second one.
     /// </summary>
     public void setTagParent(Transform trans, bool isSetFinger = true) {
         tempTrans = trans;
@@ -82,12 +82,25 @@ public class GuideShop2 : MonoBehaviour {
     }
 
     /// <summary>
-    /// Needs a target set by setTagParent. With tempTrans null, the SetParent call throws.
+    /// Puts back the target set by setTagParent; with none held it only hides the finger.
     /// </summary>
     public void resetTagParent() {
         i_finger.SetActive(false);
-        tempTrans.SetParent(tempTransformParent);
+        if (tempTrans) tempTrans.SetParent(tempTransformParent);
         tempTrans = null;
+    }
+
+    // The second slot holds the spoon through the sauce drag of step 4, while the first holds the plate.
+    Transform tempTransformParent2;
+    Transform tempTrans2;
+    void setTagParent2(Transform trans) {
+        tempTrans2 = trans;
+        tempTransformParent2 = trans.parent;
+        trans.SetParent(transform);
+    }
+    void resetTagParent2() {
+        if (tempTrans2) tempTrans2.SetParent(tempTransformParent2);
+        tempTrans2 = null;
     }
 
     void resetFingerParent() {
@@ -222,13 +235,14 @@ public class GuideShop2 : MonoBehaviour {
                 //还原手指父集 以及小手的位置
                 resetTagParent();
                 resetFingerParent();
-                // The spoon stays attached through step 4 and is released by resetTagParent in
+                // The spoon stays attached through step 4 and is released by resetTagParent2 in
                 // case 4.
-                setTagParent(Shop2MakeFoodManager.instance.guide_kaoroujiangShaozi, false);
+                setTagParent2(Shop2MakeFoodManager.instance.guide_kaoroujiangShaozi);
                 break;
             case 4:
                 //还原手指父集 以及小手的位置
                 resetTagParent();
+                resetTagParent2();
                 resetFingerParent();
                 i_finger.transform.DOKill();
                 vec_start = Vector3.zero;
@@ -246,6 +260,8 @@ public class GuideShop2 : MonoBehaviour {
         }
 
         GuideManange.guide2Index++;
+        // Stops the old step's typing so it cannot run on beside the new step's.
+        StopAllCoroutines();
 
         // Indexes 5 and 9 are the first step after each section. Reaching one hides the overlay,
         // ends the guide and saves progress, so a later start resumes at the next section.
@@ -263,23 +279,28 @@ public class GuideShop2 : MonoBehaviour {
 
                 break;
             case 1:
+                resetTagParent();
                 break;
             case 2:
-
+                resetTagParent();
                 break;
             case 3:
+                resetTagParent();
                 break;
             case 4:
                 resetTagParent();
+                resetTagParent2();
                 break;
             case 5:
                 resetTagParent();
                 break;
             case 6:
+                resetTagParent();
                 break;
             case 7:
                 break;
             case 8:
+                resetTagParent();
                 break;
         }
         // The index goes back without a lower bound. Calling this at step 0 gives -1, which no
@@ -343,7 +364,7 @@ public class GuideShop2 : MonoBehaviour {
                     StopAllCoroutines();
                     // Typing was cut short, so the finger and its animation are set here as
                     // talkStrAction would have done at the end.
-                    i_finger.SetActive(true);
+                    if (tempTrans) i_finger.SetActive(true);
                     isDoStrAction = false;
                     t_talk.text = str_talk;
                     setAnimation();

@@ -78,6 +78,7 @@ public class GuideTests : IDisposable
 		plate.exit();
 		lessonSaved(5, GuideManange.guide2Index, "guide2Index", guide.gameObject);	// the lesson is over and saved
 		Assert.Same(kitchen.group_canwei[0].transform, plate.transform.parent);
+		Assert.Same(kitchen.guide_kaoroujiangR, kitchen.guide_kaoroujiangShaozi.parent);	// the spoon lifted for the drag is back
 		Assert.Equal(new[] { false, false, true }, plate.stepState);
 
 		FoodItemControl meat = kitchen.group_bbqM[0].transform.GetChild(0).GetComponent<FoodItemControl>();
