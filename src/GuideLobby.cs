@@ -328,6 +328,8 @@ public class GuideLobby : MonoBehaviour {
                 resetGameobject();
                 resetGameobject2();
                 guide_upgradeItem1.SetAsFirstSibling();
+                if (ShopInforControl.instance)
+                    ShopInforControl.instance.sw_FoodContent.GetComponent<HorizontalLayoutGroup>().enabled = true;
                 break;
             case 22:
                 resetGameobject();
@@ -452,7 +454,8 @@ public class GuideLobby : MonoBehaviour {
             case 2:
                 if (isDoStrAction) {
                     // Stopping by name only halts coroutines started by name; talkStrAction is
-                    // started from its enumerator, so it may keep typing.
+                    // started from its enumerator, so strindex is put at the end: its next tick
+                    // writes the whole line and ends it.
                     StopCoroutine("talkStrAction");
                     isDoStrAction = false;
                     t_talk.text = str_talk;
@@ -475,6 +478,7 @@ public class GuideLobby : MonoBehaviour {
                     i_finger.SetActive(true);
                     isDoStrAction = false;
                     t_talk.text = str_talk;
+                    strindex = str_talk.Length;
                     anim_finger.SetBool("Idle", false);
                 }
                 break;

@@ -362,6 +362,10 @@ public class MetaTests : IDisposable
 		LobbyScene.wait(0.5f);
 		Transform shop1 = lobby.sg_shopList[0].transform.parent;
 		Assert.Same(guide.transform, shop1.parent);	// the first shop is lifted over the dark layer
+		guide.clickBack();	// a tap while the hint types shows the whole line, and it stays whole
+		string line = guide.t_talk.text;
+		LobbyScene.wait(0.2f);
+		Assert.Equal(line, guide.t_talk.text);
 
 		LobbyScene.openShop(0);
 		Assert.Equal(2, GuideManange.guideIndex);	// the shop screen's welcome
