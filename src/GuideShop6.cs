@@ -683,8 +683,8 @@ public class GuideShop6 : MonoBehaviour
             case 19:
                 if (isDoStrAction)
                 {
-                    // StopAllCoroutines also stops a doGuideStep that is still waiting, such as
-                    // step 10 or 14 during their 0.2 second wait.
+                    // StopAllCoroutines also stops a doGuideStep that is still waiting; these
+                    // steps set up nothing after their typing starts.
                     StopAllCoroutines();
                     isDoStrAction = false;
                     t_talk.text = str_talk;
@@ -697,7 +697,9 @@ public class GuideShop6 : MonoBehaviour
             default:
                 if (isDoStrAction)
                 {
-                    StopAllCoroutines();
+                    // Puts the typing at its end instead of stopping every coroutine, so a
+                    // doGuideStep still in its 0.2 second wait (steps 10 and 14) goes on.
+                    strindex = str_talk.Length;
                     showFinger();
                     isDoStrAction = false;
                     t_talk.text = str_talk;

@@ -238,4 +238,26 @@ public class GuideTests : IDisposable
 		GoldControl coin = LevelScene.serve(slot.GetChild(0).GetComponent<FoodPlateControl>(), guest);
 		LevelScene.firstGuestPaid(coin, 10);
 	}
+	[Fact]
+	public void TheSixthShopsShrimpLessonLiftsTheShrimpAgainWhenItsHintIsTappedAfterAMissedDrop()
+	{
+		TestGame.boot();
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		GuideManange.guide6Index = 14;	// the grilled shrimp lesson of level 13
+		for (int i = 0; i < 12; i++) GameBean.shopBeans[5].level_stars[i] = 3;
+		Assert.True(LevelScene.play(5, 12, Shop6Scene.buildWithGuide));
+		LobbyScene.wait(0.4f);
+		Transform shrimp = Shop6Scene.shrimp.transform;
+		Assert.Same(Shop6Scene.guide.transform, shrimp.parent);	// "drag the shrimp to the grill"
+
+		Shop6Scene.shrimp.touchDown();
+		EngineHost.RunFrames(2);
+		Shop6Scene.shrimp.touchUp();	// dropped on nothing: the guide steps back to 14
+		EngineHost.RunFrames(2);
+		Assert.Equal(14, GuideManange.guide6Index);
+		Shop6Scene.guide.clickBack();	// the whole line at once, within the step's 0.2 s wait
+		LobbyScene.wait(0.4f);
+		Assert.Same(Shop6Scene.guide.transform, shrimp.parent);
+	}
 }

@@ -463,6 +463,8 @@ public static class Shop6Scene
 		guide.transf_panel = overlay.transform;
 		LevelScene.guideTalk(overlay.transform, out guide.t_talk, out guide.i_talkBack, out guide.i_pic, out guide.i_finger, out guide.anim_finger);
 		guide.guide_boluo = machine.transform;
+		guide.guide_shengXia = shrimp.transform;	// the shrimp lesson: shrimp onto the grill
+		guide.guide_kaolu = grill.transform;
 		overlay.SetActive(true);
 		return orders;
 	}
