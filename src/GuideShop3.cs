@@ -271,7 +271,7 @@ public class GuideShop3 : MonoBehaviour
                 i_talkBack.SetActive(false);
                 i_finger.SetActive(true);
                 // This uses the second slot because the first slot still holds the item from step
-                // 6, which nextStep releases in step 7.
+                // 6; nextStep releases both in step 7.
                 setTagParent2(guide_box);
                 guide_box.SetAsFirstSibling();
 
@@ -545,6 +545,7 @@ public class GuideShop3 : MonoBehaviour
                 break;
             case 7:
                 resetTagParent();
+                resetTagParent2();
                 resetFingerParent();
                 DOTween.Kill(i_finger.transform);
                 vec_start = Vector3.zero;
@@ -566,6 +567,7 @@ public class GuideShop3 : MonoBehaviour
                 break;
             case 12:
                 resetTagParent();
+                resetTagParent2();
                 resetFingerParent();
                 DOTween.Kill(i_finger.transform);
                 vec_start = Vector3.zero;
