@@ -755,8 +755,9 @@ public class GuideShop5 : MonoBehaviour
     }
 
     /// <summary>
-    /// Goes back one step and rebuilds it. On even steps only the drop target from setTagParent is
-    /// put back; the previous step then lifts its own items again.
+    /// Goes back one step and rebuilds it. On even drag steps only the drop target from setTagParent
+    /// is put back, as is the target of steps 1, 2, 14 and 15; the previous step then lifts its own
+    /// items again.
     /// </summary>
     public void backStep()
     {
@@ -776,8 +777,10 @@ public class GuideShop5 : MonoBehaviour
 
             //介绍要点击米饭
             case 1:
+                resetTagParent();
                 break;
             case 2:
+                resetTagParent();
                 break;
             #endregion
 
@@ -805,8 +808,10 @@ public class GuideShop5 : MonoBehaviour
                 break;
 
             case 14:
+                resetTagParent();
                 break;
             case 15:
+                resetTagParent();
                 break;
             case 16:
                 break;
