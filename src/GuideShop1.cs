@@ -453,8 +453,6 @@ public class GuideShop1 : MonoBehaviour
                 break;
             case 40:
                 (i_talkBack.transform as RectTransform).anchoredPosition = new Vector2(-130, 0);
-                // backStep at 40 calls this again without a reset first, so the stored parent
-                // becomes the overlay itself.
                 setTagParent(trans_shala, false);
                 trans_shala.SetAsFirstSibling();
                 i_finger.SetActive(true);
@@ -753,7 +751,7 @@ public class GuideShop1 : MonoBehaviour
                 myImage.raycastTarget = true;
                 break;
             case 40:
-                setTagParent(trans_shala, false);
+                resetTagParent();
                 break;
             case 41:
                 resetTagParent();
@@ -1044,8 +1042,8 @@ public class GuideShop1 : MonoBehaviour
 
     string[] talksOther_cn = { "糊掉的食物需要扔掉才行",
                                 "要收到钱客人才会来"};
-    string[] talksOther_en = { "en糊掉的食物需要扔掉才行",
-                                "en要收到钱客人才会来"};
+    string[] talksOther_en = { "Burnt food has to be thrown away.",
+                                "Customers only come once you collect the money."};
 
     /// <summary>
     /// Burnt-food track: step 0 shows the hint and animates a drag from the burnt food to the bin.

@@ -480,4 +480,25 @@ public class MetaTests : IDisposable
 		Assert.False(GuideLobby.instance.gameObject.activeSelf);
 		Assert.False(GuideManange.isDoGuide);
 	}
+
+	[Fact]
+	public void TheFirstShopsBurntFoodHintIsInEnglishForAnEnglishPlayer()
+	{
+		TestGame.boot();
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		GuideManange.guideIndex = 20;	// the first lesson is done
+		GameBean.gameLanguage = 1;
+		GuideShop1 guide = null;
+		Assert.True(LevelScene.play(0, 0, (root, prefabs) => {
+			FoodPlateControl[] orders = Shop1Scene.build(root, prefabs);
+			guide = guideShop1(root);
+			return orders;
+		}));
+		guide.trans_rubbish = LevelScene.rubbish.transform;
+		Shop1Scene.kitchen.createKaoPeigen();
+		Assert.True(EngineHost.RunUntil(() => GuideManange.isDoGuide, 60f));	// the bacon has burnt
+		LobbyScene.wait(3f);
+		Assert.Equal("Burnt food has to be thrown away.", guide.t_talk.text);
+	}
 }
