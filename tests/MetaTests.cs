@@ -374,6 +374,10 @@ public class MetaTests : IDisposable
 		LobbyScene.wait(0.5f);
 		Transform shop1 = lobby.sg_shopList[0].transform.parent;
 		Assert.Same(guide.transform, shop1.parent);	// the first shop is lifted over the dark layer
+		guide.clickBack();	// a tap while the hint types shows the whole line, and it stays whole
+		string line = guide.t_talk.text;
+		LobbyScene.wait(0.2f);
+		Assert.Equal(line, guide.t_talk.text);
 
 		LobbyScene.openShop(0);
 		Assert.Equal(2, GuideManange.guideIndex);	// the shop screen's welcome
@@ -487,5 +491,26 @@ public class MetaTests : IDisposable
 		LobbyScene.wait(0.5f);
 		Assert.False(GuideLobby.instance.gameObject.activeSelf);
 		Assert.False(GuideManange.isDoGuide);
+	}
+
+	[Fact]
+	public void TheFirstShopsBurntFoodHintIsInEnglishForAnEnglishPlayer()
+	{
+		TestGame.boot();
+		FrameworkInit.instance.isShowGuide = true;
+		GuideManange.readGuideSave();
+		GuideManange.guideIndex = 20;	// the first lesson is done
+		GameBean.gameLanguage = 1;
+		GuideShop1 guide = null;
+		Assert.True(LevelScene.play(0, 0, (root, prefabs) => {
+			FoodPlateControl[] orders = Shop1Scene.build(root, prefabs);
+			guide = guideShop1(root);
+			return orders;
+		}));
+		guide.trans_rubbish = LevelScene.rubbish.transform;
+		Shop1Scene.kitchen.createKaoPeigen();
+		Assert.True(EngineHost.RunUntil(() => GuideManange.isDoGuide, 60f));	// the bacon has burnt
+		LobbyScene.wait(3f);
+		Assert.Equal("Burnt food has to be thrown away.", guide.t_talk.text);
 	}
 }
