@@ -169,7 +169,7 @@ public class AccessoriesSushiControl : MonoBehaviour
             if (Shop5SushiMakeManager.instance.tempShop5SushiMake.foodType == foodType)
             {
                 // Enlarges the target plate only while it matches this ingredient's food type.
-                Shop5SushiMakeManager.instance.setEnterBig(true, order, type);
+                Shop5SushiMakeManager.instance.tempShop5SushiMake.setEnterBig(true, order, type);
             }
         }
     }

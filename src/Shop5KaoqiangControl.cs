@@ -79,11 +79,11 @@ public class Shop5KaoqiangControl : MonoBehaviour {
             updatePoint();
             // Time only counts while the tool is over a sushi whose combination is done; otherwise
             // the idle animation plays.
-            if (Shop5SushiMakeManager.instance && Shop5SushiMakeManager.instance.tempShop5SushiMake && Shop5SushiMakeManager.instance.isManyuZuheDone)
+            if (Shop5SushiMakeManager.instance && Shop5SushiMakeManager.instance.tempShop5SushiMake && Shop5SushiMakeManager.instance.tempShop5SushiMake.isManyuZuheDone)
             {
-                if (!Shop5SushiMakeManager.instance.isBurned)
+                if (!Shop5SushiMakeManager.instance.tempShop5SushiMake.isBurned)
                 {
-                    if (!Shop5SushiMakeManager.instance.isDone)
+                    if (!Shop5SushiMakeManager.instance.tempShop5SushiMake.isDone)
                     {
                         makeTime -= Time.deltaTime;
                         if (makeTime <= 0)
@@ -93,8 +93,8 @@ public class Shop5KaoqiangControl : MonoBehaviour {
                                 MusicControl.instance.playSound(MusicControl.soundName.sfx_cooking_over);
                             }
 
-                            Shop5SushiMakeManager.instance.setManyuState(1);
-                            Shop5SushiMakeManager.instance.isDone = true;
+                            Shop5SushiMakeManager.instance.tempShop5SushiMake.setManyuState(1);
+                            Shop5SushiMakeManager.instance.tempShop5SushiMake.isDone = true;
 
                             // During this guide step, finishing the cook releases the tool
                             // automatically.
@@ -124,8 +124,8 @@ public class Shop5KaoqiangControl : MonoBehaviour {
                             {
                                 MusicControl.instance.playSound(sfx_burnt);
                             }
-                            Shop5SushiMakeManager.instance.setManyuState(2);
-                            Shop5SushiMakeManager.instance.isBurned = true;
+                            Shop5SushiMakeManager.instance.tempShop5SushiMake.setManyuState(2);
+                            Shop5SushiMakeManager.instance.tempShop5SushiMake.isBurned = true;
                         }
                     }
                 }

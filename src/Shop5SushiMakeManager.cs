@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// One sushi board. Rice comes first, then a single sushi type chosen by the first fish, and the
 /// built sushi is dragged to a plate or the bin. The static instance is the last board to wake, and
-/// the drag code reads tempShop5SushiMake from it.
+/// the drag code reads tempShop5SushiMake from it, where each board's enter puts itself.
 /// </summary>
 public class Shop5SushiMakeManager : MonoBehaviour
 {
@@ -124,7 +124,7 @@ public class Shop5SushiMakeManager : MonoBehaviour
 
     public void enter()
     {
-        tempShop5SushiMake = this;
+        instance.tempShop5SushiMake = this;
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ public class Shop5SushiMakeManager : MonoBehaviour
     /// </summary>
     public void exit()
     {
-        tempShop5SushiMake = null;
+        instance.tempShop5SushiMake = null;
         setEnterBig(false, 0, Shop5SushiType.none);
 
     }

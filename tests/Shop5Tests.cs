@@ -116,6 +116,8 @@ public class Shop5Tests
 		Assert.True(LevelScene.playInNewGame(4, 24, Shop5Scene.build));	// played up to level 25
 		Shop5SushiMakeManager board = Shop5Scene.board;
 		Shop5KaoqiangControl torch = Shop5Scene.torch;
+		Object.Instantiate(board.gameObject).transform.SetParent(board.transform.parent);	// a second board, the last to wake
+		EngineHost.RunFrame();
 		Shop5Scene.rice.touchDown();
 		Assert.True(EngineHost.RunUntil(() => Shop5Scene.riceStack.i_itemList[0].activeSelf, 10f));
 		onBoard(Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
