@@ -233,6 +233,7 @@ public class ChipsManager : MonoBehaviour
 			// The food object appears half a second later, filling every free unlocked slot.
 			StartCoroutine(createChips());
 			state = -1;
+			failTime = failTimeConst;
 			img_timeBack.gameObject.SetActive(false);
 			if (GuideManange.isDoGuide && GuideManange.guide2Index == 8)
 			{

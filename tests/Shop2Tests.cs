@@ -125,6 +125,22 @@ public class Shop2Tests
 	}
 
 	[Fact]
+	public void ChipsTakenOutBeforeTheyBurnLeaveTheNextBatchItsFullTimeToBurn()
+	{
+		Assert.True(LevelScene.playInNewGame(1, 9, Shop2Scene.build));
+		ChipsManager station = Shop2Scene.chips;
+		station.touchDown();
+		Assert.True(EngineHost.RunUntil(() => LevelScene.field<int>(station, "state") == 1, 30f));
+		EngineHost.RunFrames(10 * 60);							// 10 of the 12 s before they burn
+		station.touchDown();									// taken out
+		station.touchDown();									// the next batch
+		Assert.True(EngineHost.RunUntil(() => LevelScene.field<int>(station, "state") == 1, 30f));
+		EngineHost.RunFrames(11 * 60);
+		Assert.Equal(1, LevelScene.field<int>(station, "state"));	// still waiting to be taken out
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
 	public void BeerFromTheTapIsServedToTheGuestWhoOrderedItAndTheTapRefills()
 	{
 		Assert.True(LevelScene.playInNewGame(1, 3, Shop2Scene.build));	// played up to level 4
