@@ -102,6 +102,7 @@ public class Shop5KaoqiangControl : MonoBehaviour {
                             {
                                 GuideShop5.instance.nextStep();
                                 touchUp();
+                                return;
                             }
                         }
                     }

@@ -218,6 +218,33 @@ public class GuideTests : IDisposable
 		LevelScene.firstGuestPaid(coin, 10);
 	}
 	[Fact]
+	public void InTheFifthShopsTorchLessonTheGrilledEelPutsTheTorchAwayWithItsSoundOff()
+	{
+		Assert.True(LevelScene.playInNewGame(4, 24, Shop5Scene.buildWithGuide));
+		Shop5SushiMakeManager board = Shop5Scene.board;
+		Shop5KaoqiangControl torch = Shop5Scene.torch;
+		Shop5Scene.rice.touchDown();
+		Assert.True(EngineHost.RunUntil(() => Shop5Scene.riceStack.i_itemList[0].activeSelf, 10f));
+		dropOn(board.enter, board.exit, Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
+		dropOn(board.enter, board.exit, Shop5Scene.eel.touchDown, Shop5Scene.eel.touchUp);
+		dropOn(board.enter, board.exit, Shop5Scene.yolkSauce.touchDown, Shop5Scene.yolkSauce.touchUp);
+		GuideShop5 guide = Shop5Scene.guide;
+		guide.guide_kaoqiang = torch.transform;
+		GuideManange.isDoGuide = true;			// the lesson at its "drag the torch" step
+		GuideManange.guide5Index = 32;
+		guide.gameObject.SetActive(true);
+		GameHUD.instance.StartCoroutine(guide.doGuideStep());
+		EngineHost.RunFrames(2);
+
+		torch.touchDown();
+		board.enter();
+		Assert.True(EngineHost.RunUntil(() => board.isDone, 10f));	// grilled: the guide puts the torch away
+		Assert.Equal(34, GuideManange.guide5Index);
+		Assert.True(torch.img_kaoqiang.activeSelf);
+		Assert.False(torch.GetComponent<AudioSource>().isPlaying);
+		Assert.Empty(EngineHost.exceptions);
+	}
+	[Fact]
 	public void TheSixthShopsGuideTeachesThePineappleMachineThenItsPineappleIsSold()
 	{
 		playFirstLevel(5, Shop6Scene.buildWithGuide);
