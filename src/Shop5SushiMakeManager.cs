@@ -77,8 +77,7 @@ public class Shop5SushiMakeManager : MonoBehaviour
 
 
         }
-        // Scales by 1.2 on each press; resetPoint puts only mRectTransform back to one, not this
-        // transform.
+        // Scales by 1.2 on each press; resetPoint puts it and mRectTransform back to one.
         transform.localScale = transform.localScale * 1.2f;
         isDrag = true;
 
@@ -112,9 +111,9 @@ public class Shop5SushiMakeManager : MonoBehaviour
 
 
         }
-        // The bin check runs even after a successful serve, so both can happen on one release; the
+        // Only a board with rice on it is charged at the bin (a serve has already cleared it); the
         // charge is half the rice price at the current level.
-        if (GameManager.instance.tempRubbish)
+        if (GameManager.instance.tempRubbish && myBaseState)
         {
             GameManager.instance.tempRubbish.reduceGold(myRiceData.price[riceLv] / 2);
             resetData();
@@ -158,6 +157,7 @@ public class Shop5SushiMakeManager : MonoBehaviour
         mRectTransform.SetParent(transform);
         mRectTransform.localScale = Vector3.one;
         mRectTransform.anchoredPosition = Vector2.zero;
+        transform.localScale = Vector3.one;
         GameManager.instance.tempGameobject = null;
         isDrag = false;
         if (GuideManange.isDoGuide)

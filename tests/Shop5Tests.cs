@@ -46,6 +46,7 @@ public class Shop5Tests
 		plate.exit();
 		Assert.Equal(new[] { true, false, false, false, false }, plate.stepState);
 		Assert.False(board.myBaseState);		// the board is clear for the next sushi
+		Assert.Equal(Vector3.one, board.transform.localScale);	// and back to its size
 
 		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop5_shousi, plate);
 		Assert.False(plate);
