@@ -119,6 +119,7 @@ public class Shop4RawFoodControl : MonoBehaviour
         mRectTransformChild.transform.SetParent(transform);
         mRectTransformChild.localScale = Vector3.one;
         mRectTransformChild.anchoredPosition = Vector2.zero;
+        transform.localScale = Vector3.one;
         isDrag = false;
     }
 

@@ -31,6 +31,22 @@ public class Shop4Tests
 	}
 
 	[Fact]
+	public void ARawIngredientDraggedAndLetGoOfIsBackToItsSize()
+	{
+		Assert.True(LevelScene.playInNewGame(3, 10, Shop4Scene.build));
+		Shop4RawFoodControl raw = GameBoot.make<Shop4RawFoodControl>(LevelScene.root, "raw");
+		raw.gameObject.AddComponent<PolygonCollider2D>();
+		raw.gameObject.AddComponent<UnityEngine.UI.Image>();
+		raw.myData = LevelScene.data("3_10");
+		raw.mRectTransformChild = (RectTransform)GameBoot.obj(raw.transform, "drag").transform;
+		EngineHost.RunFrame();
+		raw.touchDown();
+		Assert.Equal(Vector3.one * 1.2f, raw.transform.localScale);	// enlarged while held
+		raw.touchUp();
+		Assert.Equal(Vector3.one, raw.transform.localScale);
+	}
+
+	[Fact]
 	public void ADuckRoastedCutAndWrappedInAJianbingIsServedToTheGuestWhoOrderedIt()
 	{
 		Assert.True(LevelScene.playInNewGame(3, 3, Shop4Scene.build));	// played up to level 4
