@@ -195,8 +195,8 @@ public class Shop5StackItemControl : MonoBehaviour
             GameManager.instance.tempRubbish.reduceGold(myData.price[lv] / 2);
         }
 
-        // The refund is capped at 3, not maxNum, so with a larger maxNum a refund above 3 is lost.
-        if (isDragFood && surplusNum < 3)
+        // The refund is capped at maxNum, the stack's full count.
+        if (isDragFood && surplusNum < maxNum)
         {
             surplusNum++;
         }

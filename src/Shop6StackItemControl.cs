@@ -120,9 +120,8 @@ public class Shop6StackItemControl : MonoBehaviour {
 			// Binning refunds nothing; half the upgrade-level price is passed to reduceGold.
 			GameManager.instance.tempRubbish.reduceGold (myData.price [lv]/2);
 		}
-		// An undelivered item goes back to the stack, capped at 3 even if the machine capacity
-		// differs.
-		if (isDragFood && surplusNum < 3) {
+		// An undelivered item goes back to the stack, capped at the machine's capacity.
+		if (isDragFood && surplusNum < myData_machine.useNum [lv_machine]) {
 			surplusNum++;
 		}
 		isDragFood = false;

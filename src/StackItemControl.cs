@@ -171,8 +171,8 @@ public class StackItemControl : MonoBehaviour
             // Binning refunds half the upgrade price; integer division makes price 5 give 2.
             GameManager.instance.tempRubbish.reduceGold(myData.price[lv] / 2);
         }
-        // The refund caps at 3, a fixed number separate from maxNum.
-        if (isDragFood && surplusNum < 3)
+        // The refund caps at maxNum, the stack's full count.
+        if (isDragFood && surplusNum < maxNum)
         {
             surplusNum++;
         }
