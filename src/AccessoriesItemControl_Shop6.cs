@@ -69,7 +69,7 @@ public class AccessoriesItemControl_Shop6 : MonoBehaviour
         }
         if (GuideManange.isDoGuide)
         {
-            if (GameBean.select_chapter == 5)
+            if (GameBean.select_chapter == 5 && (GuideManange.guide6Index == 14 || GuideManange.guide6Index == 21))
             {
                 GuideShop6.instance.nextStep();
             }

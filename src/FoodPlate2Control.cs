@@ -43,7 +43,7 @@ public class FoodPlate2Control : FoodPlateControl
 				resetPoint();
 			}
 		}
-		else if ((bool)GameManager.instance.tempRubbish)
+		else if ((bool)GameManager.instance.tempRubbish && !GuideManange.isDoGuide)
 		{
 			GameManager.instance.tempRubbish.reduceGold(getPrice() / 2);
 			Object.Destroy(base.gameObject);

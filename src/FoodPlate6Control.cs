@@ -153,7 +153,7 @@ public class FoodPlate6Control : FoodPlateControl
         base.updatePoint();
         if (GameManager.instance.tempEnterFoodPlate && (GameManager.instance.tempEnterFoodPlate.foodType == FoodItemControl.FoodType.shop6_boluofan) && foodType == FoodItemControl.FoodType.shop6_boluo)
         {
-            GameManager.instance.tempEnterFoodPlate.setEnterBig(true, 0);
+            GameManager.instance.tempEnterFoodPlate.setEnterBig(true, blRouOrder);
         }
     }
 

@@ -166,7 +166,7 @@ public class Shop5MakeFoodManager : MonoBehaviour
                 }
 
                 // In guide step 11 the new bowl becomes the guide target and the guide moves on.
-                if (GuideManange.isDoGuide && GuideManange.guide4Index == 11)
+                if (GuideManange.isDoGuide && GameBean.select_chapter == 3 && GuideManange.guide4Index == 11)
                 {
                     GuideShop4.instance.guide_wan = pd.transform;
                     GuideShop4.instance.nextStep();
