@@ -326,7 +326,8 @@ public class ChipsManager : MonoBehaviour
 	public IEnumerator createChips()
 	{
 		yield return new WaitForSeconds(0.5f);
-		if ((bool)as_sfx_making)
+		// A batch started during the wait keeps its cooking sound.
+		if ((bool)as_sfx_making && state != 0)
 		{
 			as_sfx_making.Stop();
 		}

@@ -154,7 +154,8 @@ public class RiceManager : MonoBehaviour
     {
         // Waits for the lid to open before filling the stack and playing the done sound.
         yield return new WaitForSeconds(0.5f);
-        if (as_sfx_making)
+        // A batch started during the wait keeps its cooking sound.
+        if (as_sfx_making && !isMakeing)
         {
             as_sfx_making.Stop();
         }

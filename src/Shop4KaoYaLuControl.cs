@@ -158,6 +158,7 @@ public class Shop4KaoYaLuControl : MonoBehaviour
                     state = 2;
                     img_timeBack.gameObject.SetActive(false);
                     setSoundClip(sfx_burnting, true);
+                    playerSound();
 
                     //烤糊
                     spine_kaoya_State.SetAnimation(0, sp_burnt, true);

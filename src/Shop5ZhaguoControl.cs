@@ -147,6 +147,7 @@ public class Shop5ZhaguoControl : MonoBehaviour
                     img_timeBack.gameObject.SetActive(false);
                     state = 2;
                     setSoundClip(sfx_burnting, true);
+                    playerSound();
                 }
 
 
@@ -166,6 +167,7 @@ public class Shop5ZhaguoControl : MonoBehaviour
         resetPoint(i_trans_burnt);
         makeTime = makeTimeMax;
         failTime = failTimeConst;
+        img_timeBack.gameObject.SetActive(false);
         stopSound();
         state = -1;
         GameManager.instance.tempGameobject = null;

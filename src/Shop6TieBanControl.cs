@@ -98,7 +98,8 @@ public class Shop6TieBanControl : MonoBehaviour {
 	public IEnumerator spawnItem(){
 		yield return new WaitForSeconds(0.1f);
 		
-		if(as_sfx_making)
+		// A batch started during the wait keeps its cooking sound.
+		if(as_sfx_making && !isMaking)
 			as_sfx_making.Stop();
 
 		sItem.setNumFull();
