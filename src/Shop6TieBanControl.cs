@@ -57,8 +57,8 @@ public class Shop6TieBanControl : MonoBehaviour {
 		if(isMaking){
 			makeTime -= Time.deltaTime;
 			// Fill climbs from 0 to 1 as time runs down; with makeTimeMax 6 and 1.5 seconds left
-			// it shows 0.75.
-			img_time.fillAmount = 1f - (makeTime/makeTimeMax);
+			// it shows 0.75. A tutorial batch is measured against its own third.
+			img_time.fillAmount = 1f - (makeTime/(GuideManange.isDoGuide ? makeTimeMax/3f : makeTimeMax));
 			if(makeTime <= 0)
 			{
 				img_timeBack.gameObject.SetActive(false);
