@@ -233,6 +233,7 @@ public class ChipsManager : MonoBehaviour
 			// The food object appears half a second later, filling every free unlocked slot.
 			StartCoroutine(createChips());
 			state = -1;
+			failTime = failTimeConst;
 			img_timeBack.gameObject.SetActive(false);
 			if (GuideManange.isDoGuide && GuideManange.guide2Index == 8)
 			{
@@ -325,7 +326,8 @@ public class ChipsManager : MonoBehaviour
 	public IEnumerator createChips()
 	{
 		yield return new WaitForSeconds(0.5f);
-		if ((bool)as_sfx_making)
+		// A batch started during the wait keeps its cooking sound.
+		if ((bool)as_sfx_making && state != 0)
 		{
 			as_sfx_making.Stop();
 		}

@@ -57,8 +57,8 @@ public class Shop6TieBanControl : MonoBehaviour {
 		if(isMaking){
 			makeTime -= Time.deltaTime;
 			// Fill climbs from 0 to 1 as time runs down; with makeTimeMax 6 and 1.5 seconds left
-			// it shows 0.75.
-			img_time.fillAmount = 1f - (makeTime/makeTimeMax);
+			// it shows 0.75. A tutorial batch is measured against its own third.
+			img_time.fillAmount = 1f - (makeTime/(GuideManange.isDoGuide ? makeTimeMax/3f : makeTimeMax));
 			if(makeTime <= 0)
 			{
 				img_timeBack.gameObject.SetActive(false);
@@ -98,7 +98,8 @@ public class Shop6TieBanControl : MonoBehaviour {
 	public IEnumerator spawnItem(){
 		yield return new WaitForSeconds(0.1f);
 		
-		if(as_sfx_making)
+		// A batch started during the wait keeps its cooking sound.
+		if(as_sfx_making && !isMaking)
 			as_sfx_making.Stop();
 
 		sItem.setNumFull();

@@ -46,6 +46,7 @@ public class Shop5Tests
 		plate.exit();
 		Assert.Equal(new[] { true, false, false, false, false }, plate.stepState);
 		Assert.False(board.myBaseState);		// the board is clear for the next sushi
+		Assert.Equal(Vector3.one, board.transform.localScale);	// and back to its size
 
 		GoldControl coin = LevelScene.serveTheOrder(FoodItemControl.FoodType.shop5_shousi, plate);
 		Assert.False(plate);
@@ -116,6 +117,8 @@ public class Shop5Tests
 		Assert.True(LevelScene.playInNewGame(4, 24, Shop5Scene.build));	// played up to level 25
 		Shop5SushiMakeManager board = Shop5Scene.board;
 		Shop5KaoqiangControl torch = Shop5Scene.torch;
+		Object.Instantiate(board.gameObject).transform.SetParent(board.transform.parent);	// a second board, the last to wake
+		EngineHost.RunFrame();
 		Shop5Scene.rice.touchDown();
 		Assert.True(EngineHost.RunUntil(() => Shop5Scene.riceStack.i_itemList[0].activeSelf, 10f));
 		onBoard(Shop5Scene.riceStack.touchDown, Shop5Scene.riceStack.touchUp);
