@@ -122,7 +122,8 @@ public class ChipsManager : MonoBehaviour
 		{
 		case 0:
 			makeTime -= Time.deltaTime;
-			img_time.fillAmount = 1f - makeTime / makeTimeMax;
+			// A tutorial batch is measured against its own third.
+			img_time.fillAmount = 1f - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3f : makeTimeMax);
 			if (makeTime <= 0f)
 			{
 				state = 1;

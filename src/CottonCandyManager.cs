@@ -151,7 +151,8 @@ public class CottonCandyManager : MonoBehaviour
             makeTime -= Time.deltaTime;
             // Fill grows from 0 to 1 as time runs out; with 5 seconds left of 5 it is 0, with 1
             // left it is 0.8.
-            img_time.fillAmount = 1 - makeTime / makeTimeMax;
+            // A tutorial batch is measured against its own third.
+            img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3 : makeTimeMax);
             if (makeTime <= 0)
             {
                 isMakeing = false;

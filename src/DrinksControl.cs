@@ -149,7 +149,8 @@ public class DrinksControl : FoodPlateControl
                 makeTime -= Time.deltaTime;
                 // Fill grows from 0 to 1 as makeTime falls to 0. With a 5 s max and 2 s left, fill
                 // is 0.6.
-                img_time.fillAmount = 1 - makeTime / makeTimeMax;
+                // A tutorial batch is measured against its own third.
+                img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3 : makeTimeMax);
                 if (makeTime <= 0)
                 {
                     state = 1;

@@ -81,7 +81,8 @@ public class PopcornManager : MonoBehaviour
         {
             makeTime -= Time.deltaTime;
             // Fill grows from 0 to 1, e.g. 2 s left of 5 gives 0.6.
-            img_time.fillAmount = 1 - makeTime / makeTimeMax;
+            // A tutorial batch is measured against its own third.
+            img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3f : makeTimeMax);
             if (makeTime <= 0)
             {
                 img_timeBack.gameObject.SetActive(false);

@@ -100,7 +100,8 @@ public class RiceManager : MonoBehaviour
         {
             makeTime -= Time.deltaTime;
 
-            img_time.fillAmount = 1 - makeTime / makeTimeMax;
+            // A tutorial batch is measured against its own third.
+            img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3 : makeTimeMax);
 
             if (makeTime <= 0)
             {

@@ -108,7 +108,8 @@ public class Shop4ZhuguoControl : MonoBehaviour
 
                 // Fill grows from 0 to 1 as makeTime falls; with makeTimeMax 6 and 1.5 s left,
                 // fill is 1 - 1.5/6 = 0.75.
-                img_time.fillAmount = 1 - makeTime / makeTimeMax;
+                // A tutorial batch is measured against its own third.
+                img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3 : makeTimeMax);
                 if (makeTime <= 0)
                 {
                     img_timeBack.gameObject.SetActive(false);
@@ -145,6 +146,7 @@ public class Shop4ZhuguoControl : MonoBehaviour
                     failTime = failTimeConst;
                     state = 2;
                     setSoundClip(sfx_burnting, true);
+                    playerSound();
                     spine_State.SetAnimation(0, sp_burnt, true);
                 }
                 break;

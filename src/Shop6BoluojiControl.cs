@@ -125,7 +125,8 @@ public class Shop6BoluojiControl : MonoBehaviour
             makeTime -= Time.deltaTime;
             // Fill rises from 0 to 1 over the run; with makeTimeMax 6 and 1.5 s left the fill is
             // 0.75.
-            img_time.fillAmount = 1 - makeTime / makeTimeMax;
+            // A tutorial batch is measured against its own third.
+            img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3 : makeTimeMax);
             if (makeTime <= 0)
             {
                 img_timeBack.gameObject.SetActive(false);

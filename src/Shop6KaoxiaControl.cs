@@ -171,6 +171,7 @@ public class Shop6KaoxiaControl : MonoBehaviour
                     img_timeBack.gameObject.SetActive(false);
                     state = 2;
                     setSoundClip(sfx_burnting, true);
+                    playerSound();
                 }
                 break;
             case 2:

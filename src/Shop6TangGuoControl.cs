@@ -227,6 +227,7 @@ public class Shop6TangGuoControl : MonoBehaviour {
 				i_tang_cooked.SetActive(false);
 				i_tang_burnt.SetActive(true);
 				setSoundClip (sfx_burnting, true);
+				playerSound ();
 			}
 			break;
 		case 2:

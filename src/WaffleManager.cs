@@ -75,7 +75,8 @@ public class WaffleManager : MonoBehaviour {
 			makeTime -= Time.deltaTime;
 			// Fill goes from 0 to 1 as makeTime falls. With makeTimeMax 5 and makeTime 2, the fill
 			// is 0.6.
-			img_time.fillAmount = 1 - makeTime / makeTimeMax;
+			// A tutorial batch is measured against its own third.
+			img_time.fillAmount = 1 - makeTime / (GuideManange.isDoGuide ? makeTimeMax / 3 : makeTimeMax);
 			if(makeTime <= 0){
 				isMakeing = false;
 				// The timer is reset before the waffles are spawned, so the next touchDown starts
