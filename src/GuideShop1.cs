@@ -531,9 +531,9 @@ public class GuideShop1 : MonoBehaviour
     {
 
         myImage.color = new Color(0, 0, 0, 0);
-        StartCoroutine(nnn());
+        StartCoroutine(hideTalkAndNextStep());
     }
-    IEnumerator nnn()
+    IEnumerator hideTalkAndNextStep()
     {
         isDoStrAction = false;
         i_talkBack.SetActive(false);
