@@ -103,7 +103,7 @@ public class GuideShop6 : MonoBehaviour
     }
 
     /// <summary>
-    /// Typed prefix length; starts at 1 so the first visible frame already shows one character.
+    /// Typed prefix length; it starts at 1 and is raised first, so two characters show at first.
     /// </summary>
     private int strindex = 1;
     /// <summary>
