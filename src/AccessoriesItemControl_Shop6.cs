@@ -130,15 +130,15 @@ public class AccessoriesItemControl_Shop6 : MonoBehaviour
 
     private void updatePoint()
     {
-        Vector2 mV2;
+        Vector2 localPoint;
         // Converts against the current parent, which is the canvas or the slot depending on the
         // tutorial branch in touchDown.
         if (RectTransformUtility.ScreenPointToLocalPointInRectangle(transform.parent as RectTransform,
             Input.mousePosition,
             GameManager.instance.mCamera,
-            out mV2))
+            out localPoint))
         {
-            mRectTransform.anchoredPosition = mV2;
+            mRectTransform.anchoredPosition = localPoint;
         }
         if (GameManager.instance.tempEnterFoodPlate && (GameManager.instance.tempEnterFoodPlate.foodType == foodType))
         {

@@ -179,8 +179,8 @@ public class ChipsManager : MonoBehaviour
 					isColorChanged = false;
 				}
 			}
-			float num = cookedColor / 255f;
-			skeletonAnimation.color = new Color(1f, num, num);
+			float tint = cookedColor / 255f;
+			skeletonAnimation.color = new Color(1f, tint, tint);
 			if (failTime <= 0f)
 			{
 				if (ActivityMananger.isPlayActivityMode && GameManager.gameType == 2)
@@ -340,10 +340,10 @@ public class ChipsManager : MonoBehaviour
 		{
 			if (i < myData.useNum[GameBean.getShopBean().shopUpgradeList_lv[myData.key]] && pointList[i].childCount == 0)
 			{
-				GameObject gameObject = Object.Instantiate(pb_chips);
-				gameObject.transform.SetParent(pointList[i]);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				GameObject chips = Object.Instantiate(pb_chips);
+				chips.transform.SetParent(pointList[i]);
+				chips.transform.localScale = Vector3.one;
+				chips.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 			}
 		}
 	}

@@ -81,13 +81,13 @@ public class DrinksManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
                 {
                     as_drinkM_run.Play();
                 }
-                GameObject temp = Instantiate(pb_drink);
-                temp.transform.SetParent(ponit[i]);
-                temp.transform.localScale = pb_drink.transform.localScale;
-                temp.transform.localPosition = Vector3.zero;
-                temp.GetComponent<DrinksControl>().setMakeTime(data.makeTime[lv]);
-                temp.GetComponent<DrinksControl>().setIndex(i);
-                drinkList.Add(temp.GetComponent<DrinksControl>());
+                GameObject drink = Instantiate(pb_drink);
+                drink.transform.SetParent(ponit[i]);
+                drink.transform.localScale = pb_drink.transform.localScale;
+                drink.transform.localPosition = Vector3.zero;
+                drink.GetComponent<DrinksControl>().setMakeTime(data.makeTime[lv]);
+                drink.GetComponent<DrinksControl>().setIndex(i);
+                drinkList.Add(drink.GetComponent<DrinksControl>());
                 isUse[i] = true;
                 sf_drink[i].Play();
             }

@@ -217,8 +217,8 @@ public class FoodItemControl : MonoBehaviour
                             isColorChanged = false;
                         }
                     }
-                    float s = cookedColor / 255;
-                    mImage.color = new Color(1, s, s);
+                    float tint = cookedColor / 255;
+                    mImage.color = new Color(1, tint, tint);
 
                     // Burning ends a daily activity run and records the burn for the HUD.
                     if (failTime <= 0)

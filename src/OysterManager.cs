@@ -134,10 +134,10 @@ public class OysterManager : MonoBehaviour
 		{
 			if (i < myData.useNum[GameBean.getShopBean().shopUpgradeList_lv[myData.key]] && pointList[i].childCount == 0)
 			{
-				GameObject gameObject = Object.Instantiate(pb_oyster);
-				gameObject.transform.SetParent(pointList[i]);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				GameObject oyster = Object.Instantiate(pb_oyster);
+				oyster.transform.SetParent(pointList[i]);
+				oyster.transform.localScale = Vector3.one;
+				oyster.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 			}
 		}
 	}

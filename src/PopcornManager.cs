@@ -133,10 +133,10 @@ public class PopcornManager : MonoBehaviour
             // Occupied slots are skipped, so uncollected popcorn is never doubled.
             if (pointList[i].childCount == 0 && i < myData.useNum[GameBean.getShopBean().shopUpgradeList_lv[myData.key]])
             {
-                GameObject temp = Instantiate(pb_popcorn);
-                temp.transform.SetParent(pointList[i]);
-                temp.transform.localScale = Vector3.one;
-                temp.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                GameObject popcorn = Instantiate(pb_popcorn);
+                popcorn.transform.SetParent(pointList[i]);
+                popcorn.transform.localScale = Vector3.one;
+                popcorn.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             }
         }
     }

@@ -108,24 +108,24 @@ public class WaffleManager : MonoBehaviour {
 		// its slot is never replaced.
 		for(int i = 0; i < pointList.Length; i ++){
 			if(i < myData.useNum[lv] && pointListTemp[i] == null){
-				GameObject pb = Instantiate(obj_waffle);
-				pb.transform.SetParent(pointList[i]);
+				GameObject waffle = Instantiate(obj_waffle);
+				waffle.transform.SetParent(pointList[i]);
 
-				pb.transform.localScale = Vector3.one;
-				pb.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				waffle.transform.localScale = Vector3.one;
+				waffle.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 
 				if(MusicControl.instance){
 					MusicControl.instance.playSound(sfx_waffle_appear);
 				}
 
 				if(GuideManange.isDoGuide && GuideManange.guide3Index == 3){
-					GuideShop3.instance.guide_waffle = pb.transform;
+					GuideShop3.instance.guide_waffle = waffle.transform;
 					GuideShop3.instance.nextStep();
 				}
 
 				// The slot counts as occupied from here on. It only frees up once the waffle
 				// object is destroyed, because a destroyed object compares equal to null.
-				pointListTemp[i] = pb;
+				pointListTemp[i] = waffle;
 
 				// Waffles appear one per frame rather than all at once.
 				yield return new WaitForEndOfFrame();
