@@ -114,7 +114,7 @@ public class ChipsManager : MonoBehaviour
 
 	private void Update()
 	{
-		if ((bool)GameHUD.instance && GameHUD.instance.isPauseGame)
+		if (GameHUD.instance && GameHUD.instance.isPauseGame)
 		{
 			return;
 		}
@@ -130,7 +130,7 @@ public class ChipsManager : MonoBehaviour
 				setTimeSprite(1);
 				skeletonAnimationState.SetAnimation(0, sp_ok, loop: true);
 				makeTime = makeTimeMax;
-				if ((bool)MusicControl.instance)
+				if (MusicControl.instance)
 				{
 					MusicControl.instance.playSound(MusicControl.soundName.sfx_cooking_over);
 				}
@@ -163,7 +163,7 @@ public class ChipsManager : MonoBehaviour
 			if (!isColorChanged)
 			{
 				// Steps of 5 per frame, so one sweep from 255 down to 75 takes 36 frames.
-				cookedColor -= (float)colorAmount;
+				cookedColor -= colorAmount;
 				if (cookedColor <= 75f)
 				{
 					cookedColor = 75f;
@@ -172,7 +172,7 @@ public class ChipsManager : MonoBehaviour
 			}
 			else
 			{
-				cookedColor += (float)colorAmount;
+				cookedColor += colorAmount;
 				if (cookedColor >= 255f)
 				{
 					cookedColor = 255f;
@@ -206,7 +206,7 @@ public class ChipsManager : MonoBehaviour
 		switch (state)
 		{
 		case -1:
-			if ((bool)as_sfx_making && GameBean.isSoundOn == 1 && !as_sfx_making.isPlaying)
+			if (as_sfx_making && GameBean.isSoundOn == 1 && !as_sfx_making.isPlaying)
 			{
 				as_sfx_making.Play();
 			}
@@ -248,7 +248,7 @@ public class ChipsManager : MonoBehaviour
 			mRectTransform.SetParent(GameManager.instance.mCanvas.transform);
 			updatePoint();
 			skeletonAnimation.color = Color.white;
-			if ((bool)as_sfx_making)
+			if (as_sfx_making)
 			{
 				as_sfx_making.Stop();
 			}
@@ -265,7 +265,7 @@ public class ChipsManager : MonoBehaviour
 		{
 			// Dropping on the bin costs 10 gold and returns the station to idle; dropping anywhere
 			// else restores the burnt state and its loop sound.
-			if ((bool)GameManager.instance.tempRubbish)
+			if (GameManager.instance.tempRubbish)
 			{
 				GameManager.instance.tempRubbish.reduceGold(10);
 				state = -1;
@@ -274,7 +274,7 @@ public class ChipsManager : MonoBehaviour
 			{
 				skeletonAnimationState.SetAnimation(0, sp_burnt, loop: true);
 				effPlay(eff_burned);
-				if ((bool)as_sfx_making)
+				if (as_sfx_making)
 				{
 					as_sfx_making.Play();
 				}
@@ -310,7 +310,7 @@ public class ChipsManager : MonoBehaviour
 
 	public void effStop(ParticleSystem eff)
 	{
-		if ((bool)eff)
+		if (eff)
 		{
 			eff.Stop();
 		}
@@ -318,7 +318,7 @@ public class ChipsManager : MonoBehaviour
 
 	public void effPlay(ParticleSystem eff)
 	{
-		if ((bool)eff)
+		if (eff)
 		{
 			eff.Play();
 		}
@@ -328,11 +328,11 @@ public class ChipsManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		// A batch started during the wait keeps its cooking sound.
-		if ((bool)as_sfx_making && state != 0)
+		if (as_sfx_making && state != 0)
 		{
 			as_sfx_making.Stop();
 		}
-		if ((bool)MusicControl.instance)
+		if (MusicControl.instance)
 		{
 			MusicControl.instance.playSound(MusicControl.soundName.sfx_cooking_over);
 		}
@@ -353,7 +353,7 @@ public class ChipsManager : MonoBehaviour
 	/// </summary>
 	private void PuaseGame()
 	{
-		if ((bool)as_sfx_making && as_sfx_making.isPlaying)
+		if (as_sfx_making && as_sfx_making.isPlaying)
 		{
 			as_sfx_making.Pause();
 			isPlaySound = true;
@@ -362,7 +362,7 @@ public class ChipsManager : MonoBehaviour
 
 	private void ResumeGame()
 	{
-		if ((bool)as_sfx_making && isPlaySound && GameBean.isSoundOn == 1)
+		if (as_sfx_making && isPlaySound && GameBean.isSoundOn == 1)
 		{
 			as_sfx_making.Play();
 		}
@@ -371,7 +371,7 @@ public class ChipsManager : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)as_sfx_making && as_sfx_making.isPlaying)
+		if (as_sfx_making && as_sfx_making.isPlaying)
 		{
 			as_sfx_making.Stop();
 		}

@@ -19,7 +19,7 @@ public class FoodPlate2Control : FoodPlateControl
 
 	public override void touchUp()
 	{
-		if ((bool)GameManager.instance.tempGuest)
+		if (GameManager.instance.tempGuest)
 		{
 			if (GameManager.instance.tempGuest.isEat(this))
 			{
@@ -43,7 +43,7 @@ public class FoodPlate2Control : FoodPlateControl
 				resetPoint();
 			}
 		}
-		else if ((bool)GameManager.instance.tempRubbish && !GuideManange.isDoGuide)
+		else if (GameManager.instance.tempRubbish && !GuideManange.isDoGuide)
 		{
 			GameManager.instance.tempRubbish.reduceGold(getPrice() / 2);
 			Object.Destroy(base.gameObject);
@@ -86,7 +86,7 @@ public class FoodPlate2Control : FoodPlateControl
 			if (needList != null && needList[i] == 1)
 			{
 				stepState[i] = true;
-				if (img_foods != null && img_foods.Length > i && (bool)img_foods[i])
+				if (img_foods != null && img_foods.Length > i && img_foods[i])
 				{
 					img_foods[i].SetActive(value: true);
 				}

@@ -81,7 +81,7 @@ public class OysterManager : MonoBehaviour
 
 	private void Update()
 	{
-		if ((bool)GameHUD.instance && GameHUD.instance.isPauseGame)
+		if (GameHUD.instance && GameHUD.instance.isPauseGame)
 		{
 			return;
 		}
@@ -106,7 +106,7 @@ public class OysterManager : MonoBehaviour
 	{
 		if (!isMakeing)
 		{
-			if ((bool)as_sfx_making && GameBean.isSoundOn == 1 && !as_sfx_making.isPlaying)
+			if (as_sfx_making && GameBean.isSoundOn == 1 && !as_sfx_making.isPlaying)
 			{
 				as_sfx_making.Play();
 			}
@@ -122,11 +122,11 @@ public class OysterManager : MonoBehaviour
 	{
 		// Waits one frame before creating the oysters.
 		yield return 0;
-		if ((bool)as_sfx_making)
+		if (as_sfx_making)
 		{
 			as_sfx_making.Stop();
 		}
-		if ((bool)MusicControl.instance)
+		if (MusicControl.instance)
 		{
 			MusicControl.instance.playSound(MusicControl.soundName.sfx_cooking_over);
 		}
@@ -144,7 +144,7 @@ public class OysterManager : MonoBehaviour
 
 	private void PuaseGame()
 	{
-		if ((bool)as_sfx_making && as_sfx_making.isPlaying)
+		if (as_sfx_making && as_sfx_making.isPlaying)
 		{
 			as_sfx_making.Pause();
 			isPlaySound = true;
@@ -153,7 +153,7 @@ public class OysterManager : MonoBehaviour
 
 	private void ResumeGame()
 	{
-		if ((bool)as_sfx_making && isPlaySound && GameBean.isSoundOn == 1)
+		if (as_sfx_making && isPlaySound && GameBean.isSoundOn == 1)
 		{
 			as_sfx_making.Play();
 		}
@@ -162,7 +162,7 @@ public class OysterManager : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)as_sfx_making && as_sfx_making.isPlaying)
+		if (as_sfx_making && as_sfx_making.isPlaying)
 		{
 			as_sfx_making.Stop();
 		}
