@@ -152,9 +152,9 @@ public class Shop1MakeFoodManager : MonoBehaviour
 		}
 		else
 		{
-			for (int num = 0; num < lock_jipai_canwei.Length; num++)
+			for (int i = 0; i < lock_jipai_canwei.Length; i++)
 			{
-				lock_jipai_canwei[num].SetActive(false);
+				lock_jipai_canwei[i].SetActive(false);
 			}
 		}
 	}
@@ -169,17 +169,17 @@ public class Shop1MakeFoodManager : MonoBehaviour
 		{
 			if (group_wanziR[i].activeSelf && group_wanziR[i].transform.childCount == 0)
 			{
-				GameObject gameObject = Object.Instantiate(pd_wanziBox);
-				gameObject.transform.SetParent(group_wanziR[i].transform);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-				if ((bool)MusicControl.instance)
+				GameObject box = Object.Instantiate(pd_wanziBox);
+				box.transform.SetParent(group_wanziR[i].transform);
+				box.transform.localScale = Vector3.one;
+				box.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				if (MusicControl.instance)
 				{
 					MusicControl.instance.playSound(sfx_box_appear);
 				}
 				if (GuideManange.guideIndex == 32)
 				{
-					GuideShop1.instance.trans_jipaipan = gameObject.transform;
+					GuideShop1.instance.trans_jipaipan = box.transform;
 				}
 				break;
 			}
@@ -200,22 +200,22 @@ public class Shop1MakeFoodManager : MonoBehaviour
 		{
 			if (group_hanbaoR[i].transform.childCount == 0)
 			{
-				GameObject gameObject = Object.Instantiate(pb_hanbaoPanzi);
-				gameObject.transform.SetParent(group_hanbaoR[i].transform);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-				if ((bool)MusicControl.instance)
+				GameObject plate = Object.Instantiate(pb_hanbaoPanzi);
+				plate.transform.SetParent(group_hanbaoR[i].transform);
+				plate.transform.localScale = Vector3.one;
+				plate.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				if (MusicControl.instance)
 				{
 					MusicControl.instance.playSound(sfx_bread_appear);
 				}
 				if (GuideManange.guideIndex == 7 || GuideManange.guideIndex == 39)
 				{
-					GuideShop1.instance.trans_peigenpan = gameObject.transform;
+					GuideShop1.instance.trans_peigenpan = plate.transform;
 				}
 				break;
 			}
 		}
-		if ((bool)GuideShop1.instance && (GuideManange.guideIndex == 7 || GuideManange.guideIndex == 39))
+		if (GuideShop1.instance && (GuideManange.guideIndex == 7 || GuideManange.guideIndex == 39))
 		{
 			GuideShop1.instance.nextStep();
 		}
@@ -227,19 +227,19 @@ public class Shop1MakeFoodManager : MonoBehaviour
 	/// </summary>
 	public void createKaoWanzi()
 	{
-		int num = GameBean.getShopBean().shopUpgradeList_lv[data_wanziM.key];
+		int lv = GameBean.getShopBean().shopUpgradeList_lv[data_wanziM.key];
 		for (int i = 0; i < group_wanziM.Length; i++)
 		{
 			if (group_wanziM[i].transform.childCount == 0)
 			{
-				GameObject gameObject = Object.Instantiate(pb_wanzi_sheng);
-				gameObject.transform.SetParent(group_wanziM[i].transform);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-				gameObject.GetComponent<FoodItemControl>().setTime(data_wanziM.makeTime[num]);
+				GameObject wanzi = Object.Instantiate(pb_wanzi_sheng);
+				wanzi.transform.SetParent(group_wanziM[i].transform);
+				wanzi.transform.localScale = Vector3.one;
+				wanzi.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				wanzi.GetComponent<FoodItemControl>().setTime(data_wanziM.makeTime[lv]);
 				if (GuideManange.guideIndex == 33)
 				{
-					GuideShop1.instance.trans_jipai = gameObject.transform;
+					GuideShop1.instance.trans_jipai = wanzi.transform;
 				}
 				break;
 			}
@@ -252,19 +252,19 @@ public class Shop1MakeFoodManager : MonoBehaviour
 
 	public void createKaoPeigen()
 	{
-		int num = GameBean.getShopBean().shopUpgradeList_lv[data_peigenM.key];
+		int lv = GameBean.getShopBean().shopUpgradeList_lv[data_peigenM.key];
 		for (int i = 0; i < group_peigenM.Length; i++)
 		{
 			if (group_peigenM[i].transform.childCount == 0)
 			{
-				GameObject gameObject = Object.Instantiate(pb_peigen_sheng);
-				gameObject.transform.SetParent(group_peigenM[i].transform);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-				gameObject.GetComponent<FoodItemControl>().setTime(data_peigenM.makeTime[num]);
+				GameObject peigen = Object.Instantiate(pb_peigen_sheng);
+				peigen.transform.SetParent(group_peigenM[i].transform);
+				peigen.transform.localScale = Vector3.one;
+				peigen.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+				peigen.GetComponent<FoodItemControl>().setTime(data_peigenM.makeTime[lv]);
 				if (GuideManange.guideIndex == 8)
 				{
-					GuideShop1.instance.trans_peigen = gameObject.transform;
+					GuideShop1.instance.trans_peigen = peigen.transform;
 				}
 				break;
 			}
