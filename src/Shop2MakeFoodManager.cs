@@ -42,10 +42,10 @@ public class Shop2MakeFoodManager : MonoBehaviour
     public GameObject[] group_sausageM;
 
 
-    private bool isSaleWanzi = false;
-    private bool isSalePeigen = false;
-    private bool isSaleKele = false;
-    private bool isSalePopcorn = false;
+    private bool isSaleChip = false;
+    private bool isSaleKaorou = false;
+    private bool isSaleBeer = false;
+    private bool isSaleShenghao = false;
 
     /// <summary>
     /// Static counters are shared by every instance and outlive the scene, which is why init resets
@@ -56,7 +56,7 @@ public class Shop2MakeFoodManager : MonoBehaviour
     [HideInInspector]
     public static int saleKaorouCount;
     [HideInInspector]
-    public static int saleBeefCount;
+    public static int saleBeerCount;
     [HideInInspector]
     public static int saleShenghaoCount;
 
@@ -91,7 +91,7 @@ public class Shop2MakeFoodManager : MonoBehaviour
 
         saleChipCount = 0;
         saleKaorouCount = 0;
-        saleBeefCount = 0;
+        saleBeerCount = 0;
         saleShenghaoCount = 0;
 
         guide_camera.SetActive(true);
@@ -177,10 +177,10 @@ public class Shop2MakeFoodManager : MonoBehaviour
         {
             if (group_canwei[i].activeSelf && group_canwei[i].transform.childCount == 0)
             {
-                GameObject iceBox = Instantiate(pd_plant);
-                iceBox.transform.SetParent(group_canwei[i].transform);
-                iceBox.transform.localScale = Vector3.one;
-                iceBox.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                GameObject plate = Instantiate(pd_plant);
+                plate.transform.SetParent(group_canwei[i].transform);
+                plate.transform.localScale = Vector3.one;
+                plate.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 
                 if (MusicControl.instance)
                 {
@@ -191,7 +191,7 @@ public class Shop2MakeFoodManager : MonoBehaviour
                 // next step can point at it.
                 if (GuideManange.isDoGuide && GuideManange.guide2Index == 1)
                 {
-                    GuideShop2.instance.trans_panzi = iceBox.transform;
+                    GuideShop2.instance.trans_panzi = plate.transform;
                     GuideShop2.instance.nextStep();
                 }
 
@@ -270,7 +270,7 @@ public class Shop2MakeFoodManager : MonoBehaviour
         }
         // Clearing the count and the flag together lets the next sale open a fresh window.
         saleChipCount = 0;
-        isSaleWanzi = false;
+        isSaleChip = false;
     }
 
     IEnumerator logicRouchuan()
@@ -281,18 +281,18 @@ public class Shop2MakeFoodManager : MonoBehaviour
             TaskShop.updateChapterTask("1_20", 1);
         }
         saleKaorouCount = 0;
-        isSalePeigen = false;
+        isSaleKaorou = false;
     }
 
     IEnumerator logicBeer()
     {
         yield return new WaitForSeconds(1 * 10);
-        if (saleBeefCount >= 3)
+        if (saleBeerCount >= 3)
         {
             TaskShop.updateChapterTask("1_21", 1);
         }
-        saleBeefCount = 0;
-        isSaleKele = false;
+        saleBeerCount = 0;
+        isSaleBeer = false;
     }
 
     IEnumerator logicShenghao()
@@ -303,7 +303,7 @@ public class Shop2MakeFoodManager : MonoBehaviour
             TaskShop.updateChapterTask("1_22", 1);
         }
         saleShenghaoCount = 0;
-        isSalePopcorn = false;
+        isSaleShenghao = false;
     }
 
     void onSale(FoodItemControl.FoodType type)
@@ -315,9 +315,9 @@ public class Shop2MakeFoodManager : MonoBehaviour
                     // Counts before the flag check, so the sale that opens the window is counted
                     // too.
                     saleChipCount++;
-                    if (!isSaleWanzi)
+                    if (!isSaleChip)
                     {
-                        isSaleWanzi = true;
+                        isSaleChip = true;
                         StartCoroutine(logicChips());
                     }
                 }
@@ -326,19 +326,19 @@ public class Shop2MakeFoodManager : MonoBehaviour
             case FoodItemControl.FoodType.shop_plate:
                 {
                     saleKaorouCount++;
-                    if (!isSalePeigen)
+                    if (!isSaleKaorou)
                     {
-                        isSalePeigen = true;
+                        isSaleKaorou = true;
                         StartCoroutine(logicRouchuan());
                     }
                 }
                 break;
             case FoodItemControl.FoodType.shop2_beer:
                 {
-                    saleBeefCount++;
-                    if (!isSaleKele)
+                    saleBeerCount++;
+                    if (!isSaleBeer)
                     {
-                        isSaleKele = true;
+                        isSaleBeer = true;
                         StartCoroutine(logicBeer());
                     }
                 }
@@ -346,9 +346,9 @@ public class Shop2MakeFoodManager : MonoBehaviour
             case FoodItemControl.FoodType.shop2_shenghao:
                 {
                     saleShenghaoCount++;
-                    if (!isSalePopcorn)
+                    if (!isSaleShenghao)
                     {
-                        isSalePopcorn = true;
+                        isSaleShenghao = true;
                         StartCoroutine(logicShenghao());
                     }
                 }

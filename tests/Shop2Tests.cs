@@ -156,7 +156,7 @@ public class Shop2Tests
 
 		GoldControl coin = LevelScene.serve(beer, guest);
 		Assert.Equal(1, GameManager.guestCount);
-		Assert.Equal(1, Shop2MakeFoodManager.saleBeefCount);	// the sale reached the kitchen's burst task
+		Assert.Equal(1, Shop2MakeFoodManager.saleBeerCount);	// the sale reached the kitchen's burst task
 		Assert.Equal(1, TaskShop.taskAchievementBeanList["task_32"].value);
 		Assert.False(beer);
 		Assert.Equal(0, taps.ponit[0].GetChild(0).GetComponent<DrinksControl>().state);	// a new glass is filling
