@@ -152,16 +152,16 @@ public class Shop4DrinksManager : MonoBehaviour , IPointerDownHandler , IPointer
 		spine_State[index].SetAnimation(0, sp_daocha_end, false);
 		spine_State[index].AddAnimation(0, sp_idle, true, 0f);
 
-		bool unDo = true;
+		bool allDone = true;
 		// The shared running loop stops only when no cup is still filling.
 		for(int i = 0; i < drinkList.Count; i ++){
 			if(drinkList[i] && drinkList[i].state == 0){
-				unDo = false;
+				allDone = false;
 				break;
 			}
 		}
 
-		if(as_drinkM_run && unDo ){
+		if(as_drinkM_run && allDone ){
 			as_drinkM_run.Stop();
 		}
 	}

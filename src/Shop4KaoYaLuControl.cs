@@ -235,7 +235,7 @@ public class Shop4KaoYaLuControl : MonoBehaviour
 
     void updatePoint()
     {
-        Vector2 vh;
+        Vector2 localPoint;
 
         // Only moves the icon when the pointer maps onto the canvas rectangle; otherwise it keeps
         // its last position.
@@ -244,10 +244,10 @@ public class Shop4KaoYaLuControl : MonoBehaviour
                     (GameManager.instance.mCanvas.transform as RectTransform,
                      Input.mousePosition,
                      GameManager.instance.mCamera,
-                     out vh))
+                     out localPoint))
            )
         {
-            i_trans_brunt.anchoredPosition = vh;
+            i_trans_brunt.anchoredPosition = localPoint;
         }
     }
 

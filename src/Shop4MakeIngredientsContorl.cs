@@ -337,17 +337,17 @@ public class Shop4MakeIngredientsContorl : MonoBehaviour
 
     void updatePoint()
     {
-        Vector2 vh;
+        Vector2 localPoint;
 
         if (
                  (RectTransformUtility.ScreenPointToLocalPointInRectangle
                      (GameManager.instance.mCanvas.transform as RectTransform,
                       Input.mousePosition,
                       GameManager.instance.mCamera,
-                      out vh))
+                      out localPoint))
            )
         {
-            mBurntTarget.anchoredPosition = vh;
+            mBurntTarget.anchoredPosition = localPoint;
         }
     }
 

@@ -91,7 +91,7 @@ public class Shop4RawFoodControl : MonoBehaviour
 
     void updatePoint()
     {
-        Vector2 vh;
+        Vector2 localPoint;
 
         // Maps against the copy's current parent, so it works whether or not it was moved to the
         // canvas.
@@ -100,10 +100,10 @@ public class Shop4RawFoodControl : MonoBehaviour
                     (mRectTransformChild.transform.parent as RectTransform,
                      Input.mousePosition,
                      GameManager.instance.mCamera,
-                     out vh))
+                     out localPoint))
            )
         {
-            mRectTransformChild.anchoredPosition = vh;
+            mRectTransformChild.anchoredPosition = localPoint;
         }
 
         if (GameManager.instance.tempEnterFoodPlate && GameManager.instance.tempEnterFoodPlate.foodType == foodType)
