@@ -206,7 +206,7 @@ public class Shop5KaoqiangControl : MonoBehaviour {
         drag_rectTranform.anchoredPosition = Vector2.zero;
 
         // Releasing the tool during guide step 33 moves the guide back one step. This also happens
-        // after the automatic release at line 557.
+        // after the automatic release in Update.
         if (GuideManange.isDoGuide && GameBean.select_chapter == 4 && GuideManange.guide5Index == 33)
         {
             GuideShop5.instance.backStep();

@@ -98,7 +98,7 @@ public class Shop5MakeFoodManager : MonoBehaviour
                     group_canwei_tianfuluo[i].SetActive(true);
                 }
             }
-            // This hides locks like line 729, but only once the tempura seats are unlocked.
+            // This hides locks like the sushi seat loop above, but only once the tempura seats are unlocked.
             for (int i = 0; i < data_canwei_tianfuluo.useNum[GameBean.getShopBean().shopUpgradeList_lv[data_canwei_tianfuluo.key]] - 1; i++)
             {
                 group_canweiSuo_tianfuluo[i].SetActive(false);
