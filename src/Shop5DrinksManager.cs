@@ -175,15 +175,15 @@ public class Shop5DrinksManager : MonoBehaviour, IPointerDownHandler, IPointerUp
     public void stopMachine(int index) {
         spine_State[index].SetAnimation(0, sp_idle, true);
 
-        bool MStop = true;
+        bool allDone = true;
         for (int i = 0; i < drinkList.Count; i++)
         {
             if (drinkList[i] && drinkList[i].state == 0) {
-                MStop = false;
+                allDone = false;
                 break;
             }
         }
-        if (as_drinkM_run && MStop) {
+        if (as_drinkM_run && allDone) {
             as_drinkM_run.Stop();
         }
     }
