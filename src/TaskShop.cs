@@ -55,29 +55,29 @@ public class TaskShop : MonoBehaviour {
 		TaskShop.taskShopMissionBeanList.Clear();
 		for (int i = 0; i < this.dataTaskShopList.Length; i++)
 		{
-			string[] array = MyTools.splitTxt(this.dataTaskShopList[i].text);
-			TaskShop.taskShopData[i] = new TaskShopData[array.Length - 1];
+			string[] lines = MyTools.splitTxt(this.dataTaskShopList[i].text);
+			TaskShop.taskShopData[i] = new TaskShopData[lines.Length - 1];
 			for (int j = 0; j < TaskShop.taskShopData[i].Length; j++)
 			{
 				// Columns are chapter, id, needValue, two names, two descriptions, then exp, gold
 				// and gem rewards; a short row throws here.
-				string[] array2 = array[j + 1].Split(new char[]
+				string[] columns = lines[j + 1].Split(new char[]
 				{
 					'\t'
 				});
 				TaskShopData taskShopData = new TaskShopData();
 				taskShopData.name = new string[2];
 				taskShopData.infor = new string[2];
-				taskShopData.chapter = int.Parse(array2[0]);
-				taskShopData.id = int.Parse(array2[1]);
-				taskShopData.needValue = int.Parse(array2[2]);
-				taskShopData.name[0] = array2[3];
-				taskShopData.name[1] = array2[4];
-				taskShopData.infor[0] = array2[5];
-				taskShopData.infor[1] = array2[6];
-				taskShopData.awards_exp = int.Parse(array2[7]);
-				taskShopData.awards_gold = int.Parse(array2[8]);
-				taskShopData.awards_gems = int.Parse(array2[9]);
+				taskShopData.chapter = int.Parse(columns[0]);
+				taskShopData.id = int.Parse(columns[1]);
+				taskShopData.needValue = int.Parse(columns[2]);
+				taskShopData.name[0] = columns[3];
+				taskShopData.name[1] = columns[4];
+				taskShopData.infor[0] = columns[5];
+				taskShopData.infor[1] = columns[6];
+				taskShopData.awards_exp = int.Parse(columns[7]);
+				taskShopData.awards_gold = int.Parse(columns[8]);
+				taskShopData.awards_gems = int.Parse(columns[9]);
 				TaskShop.taskShopData[i][j] = taskShopData;
 				TaskBean taskBean = new TaskBean();
 				taskBean.needValue = taskShopData.needValue;
@@ -95,26 +95,26 @@ public class TaskShop : MonoBehaviour {
 	private void loadGameAchievement()
 	{
 		TaskShop.taskAchievementBeanList.Clear();
-		string[] array = MyTools.splitTxt(this.dataAchievement.text);
-		TaskShop.taskAchievementData = new TaskAchievementData[array.Length - 1];
+		string[] lines = MyTools.splitTxt(this.dataAchievement.text);
+		TaskShop.taskAchievementData = new TaskAchievementData[lines.Length - 1];
 		for (int i = 0; i < TaskShop.taskAchievementData.Length; i++)
 		{
-			string[] array2 = array[i + 1].Split(new char[]
+			string[] columns = lines[i + 1].Split(new char[]
 			{
 				'\t'
 			});
 			TaskAchievementData taskAchievementData = new TaskAchievementData();
 			taskAchievementData.name = new string[2];
 			taskAchievementData.infor = new string[2];
-			taskAchievementData.key = array2[0];
-			taskAchievementData.needValue = int.Parse(array2[1]);
-			taskAchievementData.name[0] = array2[2];
-			taskAchievementData.name[1] = array2[3];
-			taskAchievementData.infor[0] = array2[4];
-			taskAchievementData.infor[1] = array2[5];
-			taskAchievementData.awards_exp = int.Parse(array2[6]);
-			taskAchievementData.awards_gold = int.Parse(array2[7]);
-			taskAchievementData.awards_gems = int.Parse(array2[8]);
+			taskAchievementData.key = columns[0];
+			taskAchievementData.needValue = int.Parse(columns[1]);
+			taskAchievementData.name[0] = columns[2];
+			taskAchievementData.name[1] = columns[3];
+			taskAchievementData.infor[0] = columns[4];
+			taskAchievementData.infor[1] = columns[5];
+			taskAchievementData.awards_exp = int.Parse(columns[6]);
+			taskAchievementData.awards_gold = int.Parse(columns[7]);
+			taskAchievementData.awards_gems = int.Parse(columns[8]);
 			TaskShop.taskAchievementData[i] = taskAchievementData;
 			TaskBean taskBean = new TaskBean();
 			taskBean.needValue = taskAchievementData.needValue;
@@ -144,56 +144,56 @@ public class TaskShop : MonoBehaviour {
 	/// </summary>
 	public void loadTaskBean()
 	{
-		string @string = PlayerPrefs.GetString("taskShopBean", string.Empty);
-		string string2 = PlayerPrefs.GetString("taskAchievementBean", string.Empty);
+		string missionJson = PlayerPrefs.GetString("taskShopBean", string.Empty);
+		string achievementJson = PlayerPrefs.GetString("taskAchievementBean", string.Empty);
 		// With nothing saved yet, the fresh beans are written so later loads find an entry.
-		if (string.IsNullOrEmpty(string2))
+		if (string.IsNullOrEmpty(achievementJson))
 		{
 			TaskShop.saveTaskAchievementBean();
 		}
 		else
 		{
-			Dictionary<string, TaskBean> dictionary = JsonMapper.ToObject<Dictionary<string, TaskBean>>(string2);
-			foreach (KeyValuePair<string, TaskBean> keyValuePair in dictionary)
+			Dictionary<string, TaskBean> savedAchievements = JsonMapper.ToObject<Dictionary<string, TaskBean>>(achievementJson);
+			foreach (KeyValuePair<string, TaskBean> keyValuePair in savedAchievements)
 			{
 				TaskShop.taskAchievementBeanList[keyValuePair.Key] = keyValuePair.Value;
 			}
 		}
-		if (string.IsNullOrEmpty(@string))
+		if (string.IsNullOrEmpty(missionJson))
 		{
 			TaskShop.saveTaskShopBean();
 		}
 		else
 		{
-			Dictionary<string, TaskBean> dictionary2 = JsonMapper.ToObject<Dictionary<string, TaskBean>>(@string);
-			foreach (KeyValuePair<string, TaskBean> keyValuePair2 in dictionary2)
+			Dictionary<string, TaskBean> savedMissions = JsonMapper.ToObject<Dictionary<string, TaskBean>>(missionJson);
+			foreach (KeyValuePair<string, TaskBean> keyValuePair in savedMissions)
 			{
-				TaskShop.taskShopMissionBeanList[keyValuePair2.Key] = keyValuePair2.Value;
+				TaskShop.taskShopMissionBeanList[keyValuePair.Key] = keyValuePair.Value;
 			}
 		}
 		// States appear to be 0 in progress, 1 ready to claim and 2 done: anything reaching its
 		// goal is promoted, and only state 0 is ever promoted.
-		foreach (KeyValuePair<string, TaskBean> keyValuePair3 in TaskShop.taskShopMissionBeanList)
+		foreach (KeyValuePair<string, TaskBean> keyValuePair in TaskShop.taskShopMissionBeanList)
 		{
-			if (keyValuePair3.Value.state == 0 && keyValuePair3.Value.value >= keyValuePair3.Value.needValue)
+			if (keyValuePair.Value.state == 0 && keyValuePair.Value.value >= keyValuePair.Value.needValue)
 			{
-				keyValuePair3.Value.state = 1;
+				keyValuePair.Value.state = 1;
 			}
 			// This flag forces every mission to 1, including ones already at 2.
 			if (FrameworkInit.instance.isMissionAllDone)
 			{
-				keyValuePair3.Value.state = 1;
+				keyValuePair.Value.state = 1;
 			}
 		}
-		foreach (KeyValuePair<string, TaskBean> keyValuePair4 in TaskShop.taskAchievementBeanList)
+		foreach (KeyValuePair<string, TaskBean> keyValuePair in TaskShop.taskAchievementBeanList)
 		{
-			if (keyValuePair4.Value.state == 0 && keyValuePair4.Value.value >= keyValuePair4.Value.needValue)
+			if (keyValuePair.Value.state == 0 && keyValuePair.Value.value >= keyValuePair.Value.needValue)
 			{
-				keyValuePair4.Value.state = 1;
+				keyValuePair.Value.state = 1;
 			}
 			if (FrameworkInit.instance.isMissionAllDone)
 			{
-				keyValuePair4.Value.state = 1;
+				keyValuePair.Value.state = 1;
 			}
 		}
 	}
@@ -222,7 +222,7 @@ public class TaskShop : MonoBehaviour {
 	public static bool isMarkMissionButton(int chapter)
 	{
 		bool result = false;
-		List<int> list = new List<int>();
+		List<int> states = new List<int>();
 		foreach (KeyValuePair<string, TaskBean> keyValuePair in TaskShop.taskShopMissionBeanList)
 		{
 			if (int.Parse(keyValuePair.Key.Split(new char[]
@@ -230,12 +230,12 @@ public class TaskShop : MonoBehaviour {
 				'_'
 			})[0]) == chapter)
 			{
-				list.Add(keyValuePair.Value.state);
+				states.Add(keyValuePair.Value.state);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < states.Count; i++)
 		{
-			if (list[i] == 1)
+			if (states[i] == 1)
 			{
 				result = true;
 				break;
@@ -798,7 +798,7 @@ public class TaskShop : MonoBehaviour {
 	public static int getMissionCanGetNum(int chapter)
 	{
 		int result = 0;
-		List<int> list = new List<int>();
+		List<int> states = new List<int>();
 		foreach (KeyValuePair<string, TaskBean> keyValuePair in TaskShop.taskShopMissionBeanList)
 		{
 			if (int.Parse(keyValuePair.Key.Split(new char[]
@@ -806,12 +806,12 @@ public class TaskShop : MonoBehaviour {
 				'_'
 			})[0]) == chapter)
 			{
-				list.Add(keyValuePair.Value.state);
+				states.Add(keyValuePair.Value.state);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < states.Count; i++)
 		{
-			if (list[i] == 1)
+			if (states[i] == 1)
 			{
 				result++;
 			}
@@ -825,8 +825,8 @@ public class TaskShop : MonoBehaviour {
 	/// </summary>
 	public static float getMissionProgress(int chapter)
 	{
-		int num = 0;
-		List<int> list = new List<int>();
+		int doneCount = 0;
+		List<int> states = new List<int>();
 		foreach (KeyValuePair<string, TaskBean> keyValuePair in TaskShop.taskShopMissionBeanList)
 		{
 			if (int.Parse(keyValuePair.Key.Split(new char[]
@@ -834,17 +834,17 @@ public class TaskShop : MonoBehaviour {
 				'_'
 			})[0]) == chapter)
 			{
-				list.Add(keyValuePair.Value.state);
+				states.Add(keyValuePair.Value.state);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < states.Count; i++)
 		{
-			if (list[i] == 2)
+			if (states[i] == 2)
 			{
-				num++;
+				doneCount++;
 			}
 		}
-		return (float)num / (float)list.Count;
+		return (float)doneCount / (float)states.Count;
 	}
 
 	/// <summary>
@@ -852,15 +852,15 @@ public class TaskShop : MonoBehaviour {
 	/// </summary>
 	public static float getAchievementProgress()
 	{
-		int num = 0;
+		int doneCount = 0;
 		foreach (KeyValuePair<string, TaskBean> keyValuePair in TaskShop.taskAchievementBeanList)
 		{
 			if (keyValuePair.Value.state == 2)
 			{
-				num++;
+				doneCount++;
 			}
 		}
-		return (float)num / (float)TaskShop.taskAchievementBeanList.Count;
+		return (float)doneCount / (float)TaskShop.taskAchievementBeanList.Count;
 	}
 
 	/// <summary>
