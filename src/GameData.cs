@@ -20,12 +20,12 @@ public class GameData : MonoBehaviour {
     public TextAsset shopDataTxt;
     public TextAsset[] waiterDataTxt;
     public static ShopData[] shopDataList;
-    private string jsonToStr(TextAsset _path)
+    private string jsonToStr(TextAsset _asset)
     {
         // JsonUtility cannot parse a bare top-level array, so the table text is wrapped as the
         // "root" field of an object; the TextAsset is concatenated directly, which relies on its
         // string form being the asset text.
-        string json = "{\"root\":" + _path + "}";
+        string json = "{\"root\":" + _asset + "}";
         return json;
     }
 

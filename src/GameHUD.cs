@@ -893,13 +893,13 @@ public class GameHUD : MonoBehaviour {
 		b_getFreeGems.SetActive (false);
 		GameBean.watchVideoWinNum++;
 		PlayerPrefs.SetInt ("watchVideoWinNum", GameBean.watchVideoWinNum);
-		int num = 1;
+		int rewardGems = 1;
 		int[][] list = new int[1][];
 		// One reward row of {1, 1, 1} is passed to GetResControl for display, alongside adding 1
 		// gem.
 		list [0] = new int[3]{1, 1, 1};
 		GetResControl.instance.setDate (list);
-		GameBean.addPlayerGems (num);
+		GameBean.addPlayerGems (rewardGems);
 		GameBean.savePlayerData ();
 	}
 

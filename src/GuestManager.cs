@@ -226,7 +226,7 @@ public class GuestManager : MonoBehaviour
         // Spawning uses up one postponed spawn.
         if (guestsNum > 0)
             guestsNum -= 1;
-        int num = 0;
+        int prefabIndex = 0;
         bool isHasNull = false;
         for (int i = 0; i < isGuestsOnStageList.Length; i++)
         {
@@ -236,28 +236,28 @@ public class GuestManager : MonoBehaviour
                 break;
             }
         }
-        // Picks a random prefab not already on stage; when all are in use, num stays 0 and prefab
-        // 0 is reused.
+        // Picks a random prefab not already on stage; when all are in use, prefabIndex stays 0 and
+        // prefab 0 is reused.
         while (isHasNull)
         {
-            num = Random.Range(0, isGuestsOnStageList.Length);
-            if (isGuestsOnStageList[num])
+            prefabIndex = Random.Range(0, isGuestsOnStageList.Length);
+            if (isGuestsOnStageList[prefabIndex])
             {
                 continue;
             }
             else
             {
-                isGuestsOnStageList[num] = true;
+                isGuestsOnStageList[prefabIndex] = true;
                 break;
             }
         }
-        GameObject temp = Instantiate(pb_guest[num]);
+        GameObject temp = Instantiate(pb_guest[prefabIndex]);
         temp.transform.SetParent(parent);
         parent.SetAsFirstSibling();
         temp.transform.localScale = Vector3.one;
         // Experience and wanted food are taken by guestIndex modulo the guestExp length, so
         // guestWantFood must be at least that long.
-        temp.GetComponent<GuestControl>().setData(num, guestDatas.guestExp[guestIndex % guestDatas.guestExp.Length], guestDatas.guestWantFood[guestIndex % guestDatas.guestExp.Length], goldsList[index]);
+        temp.GetComponent<GuestControl>().setData(prefabIndex, guestDatas.guestExp[guestIndex % guestDatas.guestExp.Length], guestDatas.guestWantFood[guestIndex % guestDatas.guestExp.Length], goldsList[index]);
         // 0 enters from the left point and walks right toward the right point; 1 does the reverse.
         int status = Random.Range(0, 2);
         if (status == 0)
