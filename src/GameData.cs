@@ -381,25 +381,25 @@ public class GameData : MonoBehaviour {
             int _lv = GameBean.getShopBean().shopUpgradeList_lv[item.key];
             switch (type)
             {
-                case 0:
+                case decorateType.item_5:
                     if (item.upperLimitTip != null && _lv < item.upperLimitTip.Length)
                     {
                         _Value += item.upperLimitTip[_lv];
                     }
                     break;
-                case 1:
+                case decorateType.item_8:
                     if (item.upperWaitTime != null && _lv < item.upperWaitTime.Length)
                     {
                         _Value += item.upperWaitTime[_lv];
                     }
                     break;
-                case 2:
+                case decorateType.item_9:
                     if (item.upperPatience != null && _lv < item.upperPatience.Length)
                     {
                         _Value += item.upperPatience[_lv];
                     }
                     break;
-                case 3:
+                case decorateType.item_12:
                     if (item.upperGuestCount != null && _lv < item.upperGuestCount.Length)
                     {
                         _Value += item.upperGuestCount[_lv];

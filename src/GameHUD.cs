@@ -624,7 +624,7 @@ public class GameHUD : MonoBehaviour {
 			
 			// In activity game types 0 and 3, every guest must be served. Any guest left over
 			// makes the round a loss even with stars.
-			if (GameManager.gameType == 0 || GameManager.gameType == 3) {
+			if (GameManager.gameType == (int)ActivityMananger.gameType.needs || GameManager.gameType == (int)ActivityMananger.gameType.time) {
 				if (GameManager.instance.data_guestMaxNum - GameManager.guestCount > 0) {
 					isActivityWin = false;
 				}

@@ -213,7 +213,7 @@ public class GuestManager : MonoBehaviour
                 else
                 {
                     // No spot was free: remember one postponed spawn, up to 4.
-                    if (guestsNum < 4)
+                    if (guestsNum < guestsWaitNumMax)
                     {
                         guestsNum += 1;
                     }
