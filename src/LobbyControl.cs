@@ -553,7 +553,7 @@ public class LobbyControl : MonoBehaviour
     {
         for(int i = 0; i < TaskShop.taskAchievementData.Length; i++)
         {
-            GameObject go = Instantiate(pb_Achievement) as GameObject;
+            GameObject go = Instantiate(pb_Achievement);
             go.transform.SetParent(sv_taskAchievement);
             go.transform.localScale = Vector3.one;
             (go.transform as RectTransform).anchoredPosition3D = Vector3.zero;

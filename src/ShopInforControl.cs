@@ -142,7 +142,7 @@ public class ShopInforControl : MonoBehaviour {
 		LevelData data = GameData.getLevelData();
 		for (int i = 0; i < data.getLevelMax(); i++)
 		{
-			GameObject go = Instantiate(pb_level) as GameObject;
+			GameObject go = Instantiate(pb_level);
 			go.transform.SetParent(sw_LevelContent);
 			go.transform.localScale = Vector3.one;
 			go.GetComponent<LevelControl>().setData(GameBean.select_chapter, i, data);
@@ -156,7 +156,7 @@ public class ShopInforControl : MonoBehaviour {
 		TaskShopData[] list = TaskShop.taskShopData[GameBean.select_chapter];
 		for (int i = 0; i < list.Length; i++)
 		{
-			GameObject go = Instantiate(pb_mission) as GameObject;
+			GameObject go = Instantiate(pb_mission);
 			go.transform.SetParent(sv_task);
 			go.transform.localScale = Vector3.one;
 			go.GetComponent<MissionControl>().setData(list[i]);
@@ -173,7 +173,7 @@ public class ShopInforControl : MonoBehaviour {
 		ShopUpgradeData[] list = GameData.instance.shopUpgradeList[GameBean.select_chapter].list;
 		for (int i = 0; i < list.Length; i++)
 		{
-			GameObject go = Instantiate(pb_upgradeItem) as GameObject;
+			GameObject go = Instantiate(pb_upgradeItem);
 			go.transform.SetParent(list[i].type == 3 ? sw_ZhuangshiContent : sw_FoodContent);
 			go.transform.localScale = Vector3.one;
 			ShopUpgradeControl item = go.GetComponent<ShopUpgradeControl>();
