@@ -54,7 +54,7 @@ public class PropControl : MonoBehaviour
 	public void selectProp()
 	{
 		MusicControl.instance.playSound(MusicControl.soundName.ui_click);
-		string name = GameBean.gameLanguage == 0 ? data.infor_cn : data.infor_en ;
+		string infor = GameBean.gameLanguage == 0 ? data.infor_cn : data.infor_en ;
 		string title = GameBean.gameLanguage == 0 ? data.name_cn : data.name_en ;
 		if(GameBean.playerLv + 1 >= data.unlockLevel || ActivityMananger.isPlayActivityMode)
 		{
@@ -75,12 +75,12 @@ public class PropControl : MonoBehaviour
 				// for gold and 1 for gems.
 				int priceType = data.priceGems > 0 ? 1 : 0;
 				int priceNum = data.priceGems > 0 ? data.priceGems : data.priceGolds;
-				PropManager.instance.openBuyPropWindow(id, title, name, priceType, priceNum, this);
+				PropManager.instance.openBuyPropWindow(id, title, infor, priceType, priceNum, this);
 			}
 		}else
 		{
 			// For a locked prop, the window gets the unlock level instead of a price.
-			PropManager.instance.openBuyPropWindow(id, title, name, data.unlockLevel, this);
+			PropManager.instance.openBuyPropWindow(id, title, infor, data.unlockLevel, this);
 		}
 	}
 

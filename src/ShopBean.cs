@@ -133,12 +133,12 @@ public class ShopBean
 
 	public int getLevelAllStar()
 	{
-		int _startCount = 0;
+		int _starCount = 0;
 		for (int i = 0; i < level_stars.Length; i++) {
 			
-			_startCount += level_stars [i];
+			_starCount += level_stars [i];
 		}
-		return _startCount;
+		return _starCount;
 	}
 
 	public int get3StarCount()
