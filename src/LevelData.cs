@@ -31,31 +31,30 @@ public class LevelData
 	/// </summary>
 	public LevelData(string st)
 	{
-		string _temp = st;
-		string[] _temp1 = MyTools.splitTxt (_temp);
-		chapterIndex = new int[_temp1.Length - 1];
-		levelIndex = new int[_temp1.Length - 1];
-		guestMaxNum = new int[_temp1.Length - 1];
-		openTime = new int[_temp1.Length - 1];
-		targetGolds = new int[_temp1.Length - 1];
-		tip = new int[_temp1.Length - 1];
-		getExp = new int[_temp1.Length - 1];
-		awardsGems = new int[_temp1.Length - 1];
-		newFood = new int[_temp1.Length - 1];
-		targetType = new int[_temp1.Length - 1];
+		string[] _lines = MyTools.splitTxt (st);
+		chapterIndex = new int[_lines.Length - 1];
+		levelIndex = new int[_lines.Length - 1];
+		guestMaxNum = new int[_lines.Length - 1];
+		openTime = new int[_lines.Length - 1];
+		targetGolds = new int[_lines.Length - 1];
+		tip = new int[_lines.Length - 1];
+		getExp = new int[_lines.Length - 1];
+		awardsGems = new int[_lines.Length - 1];
+		newFood = new int[_lines.Length - 1];
+		targetType = new int[_lines.Length - 1];
 
 		for (int i = 0; i < levelIndex.Length; i++) {
-			string[] _temp2 = _temp1 [i + 1].Split ('\t');
-			chapterIndex [i] = int.Parse (_temp2 [0]);
-			levelIndex [i] = int.Parse (_temp2 [1]);
-			guestMaxNum [i] = int.Parse (_temp2 [2]);
-			openTime [i] = int.Parse (_temp2 [3]);
-			targetGolds [i] = int.Parse (_temp2 [4]);
-			tip [i] = int.Parse (_temp2 [5]);
-			newFood [i] = int.Parse (_temp2 [6]);
-			getExp [i] = int.Parse (_temp2 [7]);
-			awardsGems [i] = int.Parse (_temp2 [8]);
-			targetType [i] = int.Parse (_temp2 [9]);
+			string[] _columns = _lines [i + 1].Split ('\t');
+			chapterIndex [i] = int.Parse (_columns [0]);
+			levelIndex [i] = int.Parse (_columns [1]);
+			guestMaxNum [i] = int.Parse (_columns [2]);
+			openTime [i] = int.Parse (_columns [3]);
+			targetGolds [i] = int.Parse (_columns [4]);
+			tip [i] = int.Parse (_columns [5]);
+			newFood [i] = int.Parse (_columns [6]);
+			getExp [i] = int.Parse (_columns [7]);
+			awardsGems [i] = int.Parse (_columns [8]);
+			targetType [i] = int.Parse (_columns [9]);
 		}
 	}
 

@@ -11,19 +11,19 @@ public class PlayerLvData
 	public PlayerLvData(string txt)
 	{
 		// Skips the header row. Columns are level, exp, gold and gem.
-		string[] _temp = MyTools.splitTxt (txt);
+		string[] _lines = MyTools.splitTxt (txt);
 
-		playerlv = new int[_temp.Length - 1];
+		playerlv = new int[_lines.Length - 1];
 		exp = new int[playerlv.Length];
 		gold = new int[playerlv.Length];
 		gem = new int[playerlv.Length];
 
 		for (int i = 0; i < playerlv.Length; i++) {
-			string[] _temp2 = _temp [i + 1].Split ('\t');
-			playerlv[i] = int.Parse(_temp2 [0]);
-			exp[i] = int.Parse(_temp2 [1]);
-			gold[i] = int.Parse(_temp2 [2]);
-			gem[i] = int.Parse(_temp2 [3]);
+			string[] _columns = _lines [i + 1].Split ('\t');
+			playerlv[i] = int.Parse(_columns [0]);
+			exp[i] = int.Parse(_columns [1]);
+			gold[i] = int.Parse(_columns [2]);
+			gem[i] = int.Parse(_columns [3]);
 		}
 	}
 

@@ -28,18 +28,18 @@ public class ShopData
 	public ShopData(string waiterData)
 	{
 		// Row 0 is a header. The waiter count is the shop's hiring cap.
-		string[] _temp1 = MyTools.splitTxt (waiterData);
+		string[] _lines = MyTools.splitTxt (waiterData);
 
-		waiterDataList = new WaiterData[_temp1.Length - 1];
+		waiterDataList = new WaiterData[_lines.Length - 1];
 		waiterMaxNum = waiterDataList.Length;
 		for (int i = 0; i < waiterDataList.Length; i++) {
-			string[] _temp2 = _temp1[i + 1].Split('\t');
+			string[] _columns = _lines[i + 1].Split('\t');
 			waiterDataList [i] = new WaiterData (); 
-			waiterDataList [i].id = int.Parse(_temp2 [0]);
-			waiterDataList [i].priceGolds = int.Parse(_temp2 [1]);
-			waiterDataList [i].priceGems = int.Parse(_temp2 [2]);
-			waiterDataList [i].plusEarningsGolds = int.Parse(_temp2 [3]);
-			waiterDataList [i].unlockProgress = int.Parse (_temp2 [4]);
+			waiterDataList [i].id = int.Parse(_columns [0]);
+			waiterDataList [i].priceGolds = int.Parse(_columns [1]);
+			waiterDataList [i].priceGems = int.Parse(_columns [2]);
+			waiterDataList [i].plusEarningsGolds = int.Parse(_columns [3]);
+			waiterDataList [i].unlockProgress = int.Parse (_columns [4]);
 		}
 	}
 
