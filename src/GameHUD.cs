@@ -387,7 +387,7 @@ public class GameHUD : MonoBehaviour {
 		yield return new WaitForEndOfFrame ();
 		// The fill is value divided by the target. Example: target 1000 and value 850 gives 0.85,
 		// which reaches the 2-star threshold (0.85) but not 3 stars.
-		float ss = value / (float)GameManager.instance.data_targetGolds;
+		float fill = value / (float)GameManager.instance.data_targetGolds;
 		bool isDown = false;
 		// This compares a raw coin value with a 0..1 fill amount, so isDown is true only when
 		// value is below the current fill.
@@ -396,7 +396,7 @@ public class GameHUD : MonoBehaviour {
 		}
 
 		i_progress.DOKill ();
-		i_progress.DOFillAmount (ss, 0.3f);		// 进度条动画方式进行显示
+		i_progress.DOFillAmount (fill, 0.3f);		// 进度条动画方式进行显示
 
 		if (!isDown) {
 			// The star celebration plays only when that star's icon is not yet active. The effect

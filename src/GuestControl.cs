@@ -687,17 +687,17 @@ public class GuestControl : MonoBehaviour
         {
             if (GuideManange.guideGoldIndex == 0)
             {
-                int temp_num = 0;
+                int coinCount = 0;
                 foreach (GoldControl f in GameHUD.instance.goldsList)
                 {
                     if (f)
                     {
-                        temp_num++;
+                        coinCount++;
                     }
                 }
                 // Starts the chapter 0 coin tutorial once exactly four uncollected coins are lying
                 // about.
-                if (temp_num == 4)
+                if (coinCount == 4)
                 {
                     StartCoroutine(GuideShop1.instance.doGuideGoldStep());
                 }
