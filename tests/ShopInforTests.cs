@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The shop screen (issue 7): its lists, the level start, waiters, star chests and closing.</summary>
+/// <summary>The shop screen: its lists, the level start, waiters, star chests and closing.</summary>
 public class ShopInforTests : System.IDisposable
 {
     public void Dispose() { LobbyScene.teardown(); }
