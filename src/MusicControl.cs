@@ -103,69 +103,69 @@ public class MusicControl : MonoBehaviour {
         // The AudioClip overloads skip this check and rely on SoundPlay's own.
         if (GameBean.isSoundOn == 1)
         {
-            switch ((int)name)
+            switch (name)
             {
-                case (int)soundName.ui_click:
+                case soundName.ui_click:
                     sPlay.playSound(ui_click, musicVolume);
                     break;
-                case (int)soundName.ui_clickClose:
+                case soundName.ui_clickClose:
                     sPlay.playSound(ui_clickClose, musicVolume);
                     break;
-                case (int)soundName.sfx_cooking_over:
+                case soundName.sfx_cooking_over:
                     sPlay.playSound(sfx_cooking_over, musicVolume);
                     break;
-                case (int)soundName.ui_gold_add:
+                case soundName.ui_gold_add:
                     sPlay.playSound(ui_gold_add, musicVolume);
                     break;
-                case (int)soundName.ui_gem_add:
+                case soundName.ui_gem_add:
                     sPlay.playSound(ui_gem_add, musicVolume);
                     break;
-                case (int)soundName.ui_buy:
+                case soundName.ui_buy:
                     sPlay.playSound(ui_buy, musicVolume);
                     break;
-                case (int)soundName.ui_getreward:
+                case soundName.ui_getreward:
                     sPlay.playSound(ui_getreward, musicVolume);
                     break;
-                case (int)soundName.ui_lastCutTime:
+                case soundName.ui_lastCutTime:
                     sPlay.playSound(ui_lastCutTime, musicVolume);
                     break;
-                case (int)soundName.lev_win:
+                case soundName.lev_win:
                     sPlay.playSound(lev_win, musicVolume);
                     break;
-                case (int)soundName.lev_win2:
+                case soundName.lev_win2:
                     sPlay.playSound(lev_win2, musicVolume);
                     break;
-                case (int)soundName.lev_fail:
+                case soundName.lev_fail:
                     sPlay.playSound(lev_fail, musicVolume);
                     break;
-                case (int)soundName.lev_gold_down:
+                case soundName.lev_gold_down:
                     sPlay.playSound(lev_gold_down, musicVolume);
                     break;
-                case (int)soundName.lev_gold_up:
+                case soundName.lev_gold_up:
                     sPlay.playSound(lev_gold_up, musicVolume);
                     break;
-                case (int)soundName.lev_ribbon:
+                case soundName.lev_ribbon:
                     sPlay.playSound(lev_ribbon, musicVolume);
                     break;
-                case (int)soundName.lev_sell:
+                case soundName.lev_sell:
                     sPlay.playSound(lev_sell, musicVolume);
                     break;
-                case (int)soundName.lev_star:
+                case soundName.lev_star:
                     sPlay.playSound(lev_star, musicVolume);
                     break;
-                case (int)soundName.lev_target:
+                case soundName.lev_target:
                     sPlay.playSound(lev_target, musicVolume);
                     break;
-                case (int)soundName.lev_time_up:
+                case soundName.lev_time_up:
                     sPlay.playSound(lev_time_up, musicVolume);
                     break;
-                case (int)soundName.star_1:
+                case soundName.star_1:
                     sPlay.playSound(star_1, musicVolume);
                     break;
-                case (int)soundName.star_2:
+                case soundName.star_2:
                     sPlay.playSound(star_2, musicVolume);
                     break;
-                case (int)soundName.star_3:
+                case soundName.star_3:
                     sPlay.playSound(star_3, musicVolume);
                     break;
             }
@@ -220,27 +220,27 @@ public class MusicControl : MonoBehaviour {
                 c_music.Stop();
             }
 
-            switch ((int)name)
+            switch (name)
             {
-                case (int)musicName.bg_lobby:
+                case musicName.bg_lobby:
                     setMusicClip(bg_lobby);
                     break;
-                case (int)musicName.bg_shop1:
+                case musicName.bg_shop1:
                     setMusicClip(bg_shop1);
                     break;
-                case (int)musicName.bg_shop2:
+                case musicName.bg_shop2:
                     setMusicClip(bg_shop2);
                     break;
-                case (int)musicName.bg_shop3:
+                case musicName.bg_shop3:
                     setMusicClip(bg_shop3);
                     break;
-                case (int)musicName.bg_shop4:
+                case musicName.bg_shop4:
                     setMusicClip(bg_shop4);
                     break;
-                case (int)musicName.bg_shop5:
+                case musicName.bg_shop5:
                     setMusicClip(bg_shop5);
                     break;
-                case (int)musicName.bg_shop6:
+                case musicName.bg_shop6:
                     setMusicClip(bg_shop6);
                     break;
             }
