@@ -55,22 +55,22 @@ public class GetResControl : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         for (int i = 0; i < datas.Length; i++)
         {
-            int idd = datas[i][0];
-            int values = datas[i][1];
-            int num = 0;
+            int itemIndex = datas[i][0];
+            int amount = datas[i][1];
+            int effectCount = 0;
             if (datas[i].Length > 2)
             {
-                num = datas[i][2];
+                effectCount = datas[i][2];
             }
             // The item index selects i_item, t_item, tr_item and eff_ together, so these four
             // arrays must stay aligned by index.
-            i_item[idd].SetActive(true);
+            i_item[itemIndex].SetActive(true);
             MusicControl.instance.playSound(MusicControl.soundName.ui_getreward);
             yield return new WaitForSeconds(0.1f);
-            DOTween.To(() => 0, v => t_item[idd].text = "x " + v, values, 1).SetEase(Ease.OutExpo).OnComplete(() =>
+            DOTween.To(() => 0, v => t_item[itemIndex].text = "x " + v, amount, 1).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 // The fly effects start only after the one-second count-up has finished.
-                StartCoroutine(doCreateItemEff(idd, num));
+                StartCoroutine(doCreateItemEff(itemIndex, effectCount));
             });
             yield return new WaitForSeconds(0.05f);
         }
@@ -85,15 +85,15 @@ public class GetResControl : MonoBehaviour {
         while (true)
         { 
             yield return new WaitForSeconds(0.1f);
-            bool isOpen = true;
+            bool allHidden = true;
             for (int i = 0; i < i_item.Length; i++)
             {
                 if (i_item[i].activeSelf)
                 {
-                    isOpen = false;
+                    allHidden = false;
                 }
             }
-            if (isOpen)
+            if (allHidden)
             {
                 break;
             }
@@ -108,27 +108,27 @@ public class GetResControl : MonoBehaviour {
         });
     }
 
-    IEnumerator doCreateItemEff(int id, int num)
+    IEnumerator doCreateItemEff(int id, int count)
     {
         yield return new WaitForSeconds(0.3f);
         // Capped at 60 flying copies so a large reward does not create an object per unit.
-        if (num > 60)
+        if (count > 60)
         {
-            num = 60;
+            count = 60;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
-            GameObject ss = Instantiate(eff_[id]) as GameObject;
-            ss.transform.SetParent(MarketControl.instance.p_getres.transform.parent);
+            GameObject effect = Instantiate(eff_[id]);
+            effect.transform.SetParent(MarketControl.instance.p_getres.transform.parent);
             float size = Random.Range(0.35f, 0.65f);
-            ss.transform.localScale = new Vector3(1, 1, 1) * size;
-            ss.transform.position = i_item[id].transform.position;
+            effect.transform.localScale = new Vector3(1, 1, 1) * size;
+            effect.transform.position = i_item[id].transform.position;
             yield return new WaitForSeconds(0.005f);
-            StartCoroutine(move(id, ss.transform));
+            StartCoroutine(move(id, effect.transform));
         }
     }
 
-    IEnumerator move(int id, Transform ss)
+    IEnumerator move(int id, Transform effect)
     {
         float x1 = Random.Range(-3f, 3f);
         float y1 = Random.Range(-8f, 3f);
@@ -137,9 +137,9 @@ public class GetResControl : MonoBehaviour {
         // Fifty-one steps of 0.02 sample the curve from t = 0 to t = 1, one step per frame.
         for (int i = 0; i <= 50; i++)
         {
-            if (ss)
+            if (effect)
             {
-                ss.transform.position = myBezier.GetPointAtTime((float)(i * 0.02));
+                effect.transform.position = myBezier.GetPointAtTime((float)(i * 0.02));
             }
             else
             {
@@ -150,9 +150,9 @@ public class GetResControl : MonoBehaviour {
         // Reached both after the path completes and after the loop stops because the object was
         // already destroyed.
         MusicControl.instance.playSound(MusicControl.soundName.ui_gold_add);
-        if (ss)
+        if (effect)
         {
-            Destroy(ss.gameObject);
+            Destroy(effect.gameObject);
         }
     }
 
@@ -173,19 +173,19 @@ public class GetResControl : MonoBehaviour {
     {
         for (int i = 0; i < num; i++)
         {
-            GameObject ss = Instantiate(eff_[id]) as GameObject;
-            ss.transform.SetParent(MarketControl.instance.p_getres.transform.parent);
+            GameObject effect = Instantiate(eff_[id]);
+            effect.transform.SetParent(MarketControl.instance.p_getres.transform.parent);
             float size = Random.Range(0.35f, 0.65f);
-            ss.transform.localScale = new Vector3(1, 1, 1) * size;
-            ss.transform.position = startPostion;
+            effect.transform.localScale = new Vector3(1, 1, 1) * size;
+            effect.transform.position = startPostion;
             yield return new WaitForSeconds(0.005f);
-            StartCoroutine(move2(id, startPostion, ss.transform, endPosition));
+            StartCoroutine(move2(id, startPostion, effect.transform, endPosition));
         }
         yield return new WaitForSeconds(0.6f);
         MarketControl.updateUI();
     }
 
-    IEnumerator move2(int id, Vector3 startPosition, Transform ss, Vector3 endPosition)
+    IEnumerator move2(int id, Vector3 startPosition, Transform effect, Vector3 endPosition)
     {
         float x1 = Random.Range(-3f, 3f);
         float y1 = Random.Range(-8f, 3f);
@@ -193,9 +193,9 @@ public class GetResControl : MonoBehaviour {
             endPosition);
         for (int i = 0; i <= 50; i++)
         {
-            if (ss)
+            if (effect)
             {
-                ss.transform.position = myBezier.GetPointAtTime((float)(i * 0.02));
+                effect.transform.position = myBezier.GetPointAtTime((float)(i * 0.02));
             }
             else
             {
@@ -204,9 +204,9 @@ public class GetResControl : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
         MusicControl.instance.playSound(MusicControl.soundName.ui_gold_add);
-        if (ss)
+        if (effect)
         {
-            Destroy(ss.gameObject);
+            Destroy(effect.gameObject);
         }
     }
 
