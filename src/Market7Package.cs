@@ -69,21 +69,21 @@ public class Market7Package : MonoBehaviour
         this.mGet.transform.GetComponent<Image>().material = FrameworkInit.instance.mat_grey;
 
         // gemsDays must hold at least gemsDay entries.
-        for (int num = 0; num < GameBean.gemsDay; num++)
+        for (int day = 0; day < GameBean.gemsDay; day++)
         {
-            if (GameBean.gemsDays[num] == 0)
+            if (GameBean.gemsDays[day] == 0)
             {
-                this.mImgCard[num].sprite = this.mCardSpr[1];
-                this.mColorTxt[num].effectColor = this.mTextColor[1];
+                this.mImgCard[day].sprite = this.mCardSpr[1];
+                this.mColorTxt[day].effectColor = this.mTextColor[1];
                 this.mGetTitle.text = this.mGetTitleStr[0];
                 this.mGet.transform.GetComponent<Image>().material = null;
                 this.mGet.enabled = true;
             }
-            else if (GameBean.gemsDays[num] == 1)
+            else if (GameBean.gemsDays[day] == 1)
             {
-                this.mImgCard[num].sprite = this.mCardSpr[2];
-                this.mColorTxt[num].effectColor = this.mTextColor[2];
-                this.mImgSign[num].SetActive(true);
+                this.mImgCard[day].sprite = this.mCardSpr[2];
+                this.mColorTxt[day].effectColor = this.mTextColor[2];
+                this.mImgSign[day].SetActive(true);
                 this.getGems += 50;
             }
         }
@@ -116,16 +116,16 @@ public class Market7Package : MonoBehaviour
     public void onClick_GetGems()
     {
         // Counts unclaimed days first so that nothing is granted or saved when there are none.
-        int num = 0;
+        int unclaimedDays = 0;
         for (int i = 0; i < GameBean.gemsDay; i++)
         {
             if (GameBean.gemsDays[i] == 0)
             {
-                num++;
+                unclaimedDays++;
             }
         }
 
-        if (num == 0) return;
+        if (unclaimedDays == 0) return;
 
         for (int i = 0; i < GameBean.gemsDay; i++)
         {
@@ -142,7 +142,7 @@ public class Market7Package : MonoBehaviour
 
         // Missed days are paid together. For example, three unclaimed days give 150 gems in one
         // grant.
-        int gemsNum = 50 * num;
+        int gemsNum = 50 * unclaimedDays;
         this.getGems += gemsNum;
 
         int[][] vals = new int[][] {
@@ -164,7 +164,7 @@ public class Market7Package : MonoBehaviour
             MarketControl.instance.start7DayTimer();
         }
         //统计 n天 第N个领取 共购买多少次
-        callUmengEvent(GameBean.gemsDay, num);
+        callUmengEvent(GameBean.gemsDay, unclaimedDays);
         // Refreshes the button and may clear the whole package once all seven days are claimed.
         this.resetData();
     }
@@ -196,16 +196,16 @@ public class Market7Package : MonoBehaviour
 
         if (GameBean.gemsDay >= 7)
         {
-            int num = 0;
+            int claimedDays = 0;
 
             for (int i = 0; i < 7; i++)
             {
-                if (GameBean.gemsDays[i] == 1) num++;
+                if (GameBean.gemsDays[i] == 1) claimedDays++;
             }
 
             // When all seven days are claimed, every package field is reset, so the package can be
             // bought again.
-            if (num >= 7)
+            if (claimedDays >= 7)
             {
                 GameBean.isBuy7Day = 0;
                 GameBean.gemsDay = 0;

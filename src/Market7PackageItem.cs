@@ -112,14 +112,14 @@ public class Market7PackageItem : MonoBehaviour
         if (GameBean.isBuy7Day != 1) return;
 
 
-        int num = 0;
+        int claimedDays = 0;
         for (int i = 0; i < 7; i++)
         {
-            if (GameBean.gemsDays[i] == 1) num++;
+            if (GameBean.gemsDays[i] == 1) claimedDays++;
         }
 
 
-        if (num < 7)
+        if (claimedDays < 7)
         {
 
             // Once the last day has unlocked, the button only offers claiming until all seven are
@@ -154,15 +154,15 @@ public class Market7PackageItem : MonoBehaviour
             }
         }
 
-        int num1 = 0;
+        int claimedCount = 0;
         for (int i = 0; i < 7; i++)
         {
-            if (GameBean.gemsDays[i] == 1) num1++;
+            if (GameBean.gemsDays[i] == 1) claimedCount++;
         }
 
 
         // Remaining days, for example "剩下5/7天" after two claims.
-        this.mTitle.text = string.Format(this.mTitleLastDay, 7 - num1);
+        this.mTitle.text = string.Format(this.mTitleLastDay, 7 - claimedCount);
 
         GameBean.save7Day();
     }

@@ -64,9 +64,8 @@ public class MarketItemControl : MonoBehaviour {
 
 	public void callBackTimeUp() {
 		b_buy.color = Color.white;
-		var txt1 = free_name_cn;
 		if (t_name)
-			t_name.text = txt1.Replace("~", (GameBean.adOpenMaxValues - GameBean.adOpenValues)+"");
+			t_name.text = free_name_cn.Replace("~", (GameBean.adOpenMaxValues - GameBean.adOpenValues)+"");
 	}
 
 	public void showCountTime() {
@@ -90,10 +89,10 @@ public class MarketItemControl : MonoBehaviour {
 				// Bought discounts are greyed out but still clickable; onBilling shows the tip
 				// that they can be bought once.
 				if (GameBean.isBuytehuiItem[index] == 1) {
-					var b = transform.Find("b_buy").GetComponent<Image>();
-					var c = ((Image)t_price.transform.parent.GetComponent<Image>());
-					b.material = FrameworkInit.instance.mat_grey;
-					c.material = FrameworkInit.instance.mat_grey;
+					var buyImage = transform.Find("b_buy").GetComponent<Image>();
+					var priceBack = t_price.transform.parent.GetComponent<Image>();
+					buyImage.material = FrameworkInit.instance.mat_grey;
+					priceBack.material = FrameworkInit.instance.mat_grey;
 					t_price.material = FrameworkInit.instance.mat_grey;
 				}
 				break;

@@ -237,10 +237,10 @@ public class MarketPiggy : MonoBehaviour
             callUmengEvent();
         }
 
-        int[][] referrerRewardArray = new int[][]{
+        int[][] rewards = new int[][]{
             new int[]{ 1, GameBean.hadPiggyGems, 10 },
         };
-        GetResControl.instance.setDate(referrerRewardArray);
+        GetResControl.instance.setDate(rewards);
         // The reward popup and the gem grant both read hadPiggyGems, so they must come before it
         // is zeroed.
         GameBean.addPlayerGems(GameBean.hadPiggyGems, true);
@@ -280,9 +280,9 @@ public class MarketPiggy : MonoBehaviour
         ShopBean shopBean = GameBean.getLastShopBean();
         int nowProgress = shopBean.getOpenProgress();
         // Shop id is shown one-based in the label, as is the player level.
-        int openPown = shopBean.id + 1;
+        int shopNumber = shopBean.id + 1;
         label = String.Format(label, 
-                              GameBean.playerLv + 1, openPown,nowProgress, GameBean.buyPiggyCount);
+                              GameBean.playerLv + 1, shopNumber,nowProgress, GameBean.buyPiggyCount);
         label2 = String.Format(label2,GameBean.playerGolds,GameBean.playerGems);
         label3 = String.Format(label3, GameBean.hadPiggyGems);
 
