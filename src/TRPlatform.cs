@@ -47,13 +47,13 @@ public class TRPlatform : MonoBehaviour
 
 	public static string GetIMEI()
 	{
-		string text = "021345678120";
+		string imei = "021345678120";
 		if (isPhonePlatform())
 		{
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass(JAVA_CLASS);
-			text = androidJavaClass.CallStatic<string>("GetIMEI");
+			imei = androidJavaClass.CallStatic<string>("GetIMEI");
 		}
-		return text;
+		return imei;
 	}
 
 	public static int GetVersionCode()
@@ -69,24 +69,24 @@ public class TRPlatform : MonoBehaviour
 
 	public static string GetVersionName()
 	{
-		string text = "1.0.0";
+		string versionName = "1.0.0";
 		if (isPhonePlatform())
 		{
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass(JAVA_CLASS);
-			text = androidJavaClass.CallStatic<string>("GetVersionName");
+			versionName = androidJavaClass.CallStatic<string>("GetVersionName");
 		}
-		return text;
+		return versionName;
 	}
 
 	public static string GetPackageName()
 	{
-		string text = "com.my.unitygame";
+		string packageName = "com.my.unitygame";
 		if (isPhonePlatform())
 		{
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass(JAVA_CLASS);
-			text = androidJavaClass.CallStatic<string>("GetPackageName");
+			packageName = androidJavaClass.CallStatic<string>("GetPackageName");
 		}
-		return text;
+		return packageName;
 	}
 
 	public static bool IsOpenNetWork()
@@ -648,10 +648,10 @@ public class TRPlatform : MonoBehaviour
 	public void onFinishOffer(string info)
 	{
 		// The whole string must parse as an int, or int.Parse throws before any handler runs.
-		int obj = int.Parse(info);
+		int coins = int.Parse(info);
 		if (TRPlatform.FinishOffer != null)
 		{
-			TRPlatform.FinishOffer(obj);
+			TRPlatform.FinishOffer(coins);
 		}
 	}
 
@@ -722,13 +722,12 @@ public class TRPlatform : MonoBehaviour
 	public static void CustomEventLevelSuccess(string levelName, int star, int lastMan, int complete = 0)
 	{
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		string text = levelName;
-		dictionary.Add("level_star", text + "_star_" + star + "_complete_" + complete);
-		dictionary.Add("level_man", text + "_man_" + lastMan);
-		dictionary.Add("level_completetimes", text + "_complete_" + complete);
+		dictionary.Add("level_star", levelName + "_star_" + star + "_complete_" + complete);
+		dictionary.Add("level_man", levelName + "_man_" + lastMan);
+		dictionary.Add("level_completetimes", levelName + "_complete_" + complete);
 		// Activity levels are recognised only by "dw" appearing in the level name while the
 		// activity flag equals 1.
-		if (ActivityMananger.isOpenActivity == 1 && text.Contains("dw"))
+		if (ActivityMananger.isOpenActivity == 1 && levelName.Contains("dw"))
 		{
 			UnityEngine.Debug.Log("活动成功打点");
 			StatisticsCustomEvent("dw_level_success", dictionary, 0);
@@ -742,34 +741,33 @@ public class TRPlatform : MonoBehaviour
 
 	public static void CustomEventLevelFail(string levelName, int lastMan, int percent)
 	{
-		string empty = string.Empty;
+		string bucket = string.Empty;
 		// Buckets are inclusive upper bounds, e.g. 35 gives "21_40". A percent over 100 leaves the
 		// bucket empty and the key becomes "level_complete_".
 		if (percent <= 20)
 		{
-			empty = "0_20";
+			bucket = "0_20";
 		}
 		else if (percent <= 40)
 		{
-			empty = "21_40";
+			bucket = "21_40";
 		}
 		else if (percent <= 60)
 		{
-			empty = "41_60";
+			bucket = "41_60";
 		}
 		else if (percent <= 80)
 		{
-			empty = "61_80";
+			bucket = "61_80";
 		}
 		else if (percent <= 100)
 		{
-			empty = "81_100";
+			bucket = "81_100";
 		}
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		string text = levelName;
-		dictionary.Add("level_man", text + "_man_" + lastMan);
-		dictionary.Add("level_complete_" + empty, text + "_complete_" + percent);
-		if (ActivityMananger.isOpenActivity == 1 && text.Contains("dw"))
+		dictionary.Add("level_man", levelName + "_man_" + lastMan);
+		dictionary.Add("level_complete_" + bucket, levelName + "_complete_" + percent);
+		if (ActivityMananger.isOpenActivity == 1 && levelName.Contains("dw"))
 		{
 			UnityEngine.Debug.Log("活动失败打点");
 			StatisticsCustomEvent("dw_level_fail", dictionary, 0);
@@ -803,13 +801,13 @@ public class TRPlatform : MonoBehaviour
 		{
 			return;
 		}
-		string text = "YOUR_WECHAT_APP_ID";
-		string text2 = "YOUR_MINI_PROGRAM_ID";
+		string appId = "YOUR_WECHAT_APP_ID";
+		string miniProgramId = "YOUR_MINI_PROGRAM_ID";
 		if (isPhonePlatform())
 		{
 			StatisticsCustomEvent("miniprogram");
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass(JAVA_CLASS);
-			androidJavaClass.CallStatic("openWX", text, text2);
+			androidJavaClass.CallStatic("openWX", appId, miniProgramId);
 		}
 	}
 
