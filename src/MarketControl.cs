@@ -585,16 +585,16 @@ public class MarketControl : MonoBehaviour {
 	}
 
 	public void closeNoadsInfor() {
-		string gemsText = "消费{0}元即可除去广告";
+		string noAdText = "消费{0}元即可除去广告";
 		float fullPrice = TRPlatform.getNoADPayAmount();
 		float payValue = TRPlatform.getPayAmount();
-		gemsText = string.Format(gemsText, fullPrice);
+		noAdText = string.Format(noAdText, fullPrice);
 		bool isNoad = TRPlatform.getSwichState("removead");
 		bool showAd = TRPlatform.showAdTip();
 		i_noadsInfor.SetActive(false);
 		if (FrameworkInit.isAdMode) {
 			if (isNoad && showAd) {
-				m_noADMaxTxt.text = gemsText;
+				m_noADMaxTxt.text = noAdText;
 				// The bar fills with the share of the ad-removal amount already paid. For example,
 				// 6 paid of 30 gives 0.2. A fullPrice of 0 would give infinity or NaN.
 				m_noADProcessImg.fillAmount = payValue / fullPrice;

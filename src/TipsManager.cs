@@ -71,11 +71,11 @@ public class TipsManager : MonoBehaviour {
 	}
 
 	public void showTipes(string str){
-		GameObject g1 = GameObject.Instantiate (pb_tips);
-		g1.GetComponent<TipsControl> ().setText (str);
-		g1.transform.SetParent (transform);
-		g1.transform.localScale=Vector3.one;
-		(g1.transform as RectTransform).anchoredPosition3D = Vector3.zero;
+		GameObject tip = GameObject.Instantiate (pb_tips);
+		tip.GetComponent<TipsControl> ().setText (str);
+		tip.transform.SetParent (transform);
+		tip.transform.localScale=Vector3.one;
+		(tip.transform as RectTransform).anchoredPosition3D = Vector3.zero;
 	}
 
 	public void showLevelUp(){
@@ -256,12 +256,12 @@ public class TipsManager : MonoBehaviour {
 	}
 
 	public void create_t_deductGold(int num,Vector3 position){
-		GameObject g1 = GameObject.Instantiate (pb_t_deductGold);
-		g1.GetComponent<DeductGoldControl> ().setData (num);
-		g1.transform.SetParent (transform);
-		g1.transform.localScale = Vector3.one;
+		GameObject deductGold = GameObject.Instantiate (pb_t_deductGold);
+		deductGold.GetComponent<DeductGoldControl> ().setData (num);
+		deductGold.transform.SetParent (transform);
+		deductGold.transform.localScale = Vector3.one;
 		// Uses a world position, unlike showTipes, which centres in anchored space.
-		g1.transform.position = position;
+		deductGold.transform.position = position;
 	}
 
 	public void showSign(){
