@@ -113,20 +113,20 @@ public class ActivityChongciManager : MonoBehaviour
             Debug.LogError("ta_chongci.text为Null!!!");
             return;
         }
-        string[] tempStr = MyTools.splitTxt(ta_chongci.text);
+        string[] lines = MyTools.splitTxt(ta_chongci.text);
 
         chongciData.Clear();
 
         // Starts at index 1, so the header line is never parsed. Every row needs at least eight
         // columns, and int.Parse throws on a malformed number.
-        for (int i = 0; i < tempStr.Length - 1; i++)
+        for (int i = 0; i < lines.Length - 1; i++)
         {
-            string[] str = tempStr[i + 1].Split('\t');
+            string[] columns = lines[i + 1].Split('\t');
 
             ChongCiData data = new ChongCiData();
-            data.id = int.Parse(str[0]);
-            data.type = int.Parse(str[1]);
-            string[] targetNum_STR = str[2].Split(',');
+            data.id = int.Parse(columns[0]);
+            data.type = int.Parse(columns[1]);
+            string[] targetNum_STR = columns[2].Split(',');
             data.targetNum = new int[targetNum_STR.Length];
             for (int j = 0; j < data.targetNum.Length; j++)
             {
@@ -134,9 +134,9 @@ public class ActivityChongciManager : MonoBehaviour
             }
 
             // A reward cell such as "0,100;1,5" becomes itemType [0,1] and itemNum [100,5].
-            string[] awardeValue_STR1 = str[3].Split(';');
-            string[] awardeValue_STR2 = str[4].Split(';');
-            string[] awardeValue_STR3 = str[5].Split(';');
+            string[] awardeValue_STR1 = columns[3].Split(';');
+            string[] awardeValue_STR2 = columns[4].Split(';');
+            string[] awardeValue_STR3 = columns[5].Split(';');
             data.awardeValue.Clear();
 
             ChongCiAwarde data1 = new ChongCiAwarde();
@@ -172,8 +172,8 @@ public class ActivityChongciManager : MonoBehaviour
             }
             data.awardeValue.Add(data3);
 
-            data.infor_cn = str[6];
-            data.infor_en = str[7];
+            data.infor_cn = columns[6];
+            data.infor_en = columns[7];
             chongciData.Add(data);
         }
 

@@ -273,10 +273,10 @@ public class ActivityMananger : MonoBehaviour
         rewardsNum = new int[lineList.Length - 1][];
         for (int i = 0; i < lineList.Length - 1; i++)
         {
-            string[] arry = lineList[i + 1].Split('	');
-            string[] tempType = arry[0].Split(',');
-            string[] tempValue = arry[1].Split(',');
-            string[] tempNum = arry[2].Split(',');
+            string[] columns = lineList[i + 1].Split('	');
+            string[] tempType = columns[0].Split(',');
+            string[] tempValue = columns[1].Split(',');
+            string[] tempNum = columns[2].Split(',');
             rewardsType[i] = new int[tempType.Length];
             rewardsValue[i] = new int[tempValue.Length];
             rewardsNum[i] = new int[tempNum.Length];

@@ -131,30 +131,30 @@ public class ActivitySignManager : MonoBehaviour
             return;
         }
         int gemsAdd = 0;
-        GameObject temp = null;
+        GameObject effect = null;
         if (signDay == 2)
         {
             gemsAdd = 20;
-            temp = Instantiate(eff_box_2);
-            temp.transform.SetParent(img_backList[signDay].transform.parent);
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = Vector3.zero;
+            effect = Instantiate(eff_box_2);
+            effect.transform.SetParent(img_backList[signDay].transform.parent);
+            effect.transform.localScale = Vector3.one;
+            effect.transform.localPosition = Vector3.zero;
         }
         else if (signDay == 5)
         {
             gemsAdd = 25;
-            temp = Instantiate(eff_box_2);
-            temp.transform.SetParent(img_backList[signDay].transform.parent);
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = Vector3.zero;
+            effect = Instantiate(eff_box_2);
+            effect.transform.SetParent(img_backList[signDay].transform.parent);
+            effect.transform.localScale = Vector3.one;
+            effect.transform.localPosition = Vector3.zero;
         }
         else
         {
             gemsAdd = 3;
-            temp = Instantiate(eff_getNormal);
-            temp.transform.SetParent(img_backList[signDay].transform.parent);
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = Vector3.zero;
+            effect = Instantiate(eff_getNormal);
+            effect.transform.SetParent(img_backList[signDay].transform.parent);
+            effect.transform.localScale = Vector3.one;
+            effect.transform.localPosition = Vector3.zero;
         }
         GameBean.addPlayerGems(gemsAdd);
 
@@ -211,10 +211,10 @@ public class ActivitySignManager : MonoBehaviour
 
     private IEnumerator showAwardeTips(int index)
     {
-        Vector3 vec3 = img_backList[index].transform.position;
+        Vector3 cellPos = img_backList[index].transform.position;
         // Stops any running scale tween before restarting the pop-in.
         view_awarde.transform.DOKill();
-        view_awarde.transform.position = new Vector3(vec3.x, vec3.y + 0.3f, 0);
+        view_awarde.transform.position = new Vector3(cellPos.x, cellPos.y + 0.3f, 0);
         view_awarde.SetActive(true);
         view_awarde.transform.DOScale(1, 0.5f).SetEase(Ease.OutBack);
         yield return new WaitForSeconds(2f);

@@ -119,11 +119,11 @@ public class SignInControl : MonoBehaviour {
         }
         GameBean.savePlayerData();
         // Passes the same data arrays, not copies, so the popup shows the doubled amount.
-        int[][] get = new int[signResData.Length][];
-        for (int i = 0; i < get.Length;i++){
-            get[i] = signResData[i].data;
+        int[][] rewards = new int[signResData.Length][];
+        for (int i = 0; i < rewards.Length;i++){
+            rewards[i] = signResData[i].data;
         }
-        GetResControl.instance.setDate(get);
+        GetResControl.instance.setDate(rewards);
     }
 
     public bool hasGoldType()
