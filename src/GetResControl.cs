@@ -210,13 +210,13 @@ public class GetResControl : MonoBehaviour {
         }
     }
 
-    int[][] tempData;
+    int[][] boxRewards;
     public void getBoxRewards(int[][] resData)
     {
         cg.color = new Color(0, 0, 0, 170f / 255f);
         MarketControl.instance.p_getres.SetActive(true);
         eff_boxOpen.SetActive(false);
-        tempData = resData;
+        boxRewards = resData;
         spine_box.color = Color.white;
         spine_box.gameObject.SetActive(true);
         // The handler removes itself once the "open" event fires, so each call adds it exactly
@@ -233,7 +233,7 @@ public class GetResControl : MonoBehaviour {
         {
             MusicControl.instance.playSound(MusicControl.soundName.ui_getreward);
             eff_boxOpen.SetActive(true);
-            setDate(tempData);
+            setDate(boxRewards);
             spine_box.AnimationState.Event -= boxStateEvent;
         }
         

@@ -12,7 +12,7 @@ public class MarketControl : MonoBehaviour {
 
 	public delegate void _FuncWithNoArgs();
 	public delegate void _FuncWithString(string time);
-	public delegate void _FuncWithStringEx(string time, TimeSpan _obj);
+	public delegate void _FuncWithStringEx(string time, TimeSpan remaining);
 
 	public static event _FuncWithNoArgs updateHUD;
 	public static event _FuncWithNoArgs updateLevelUpEff;
@@ -556,9 +556,9 @@ public class MarketControl : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Backspace)) {
 			// The first pass removes entries whose window is gone or hidden. With nothing left
 			// open, the platform exit dialog is shown.
-			for (int a = closeList.Count - 1; a >= 0; a--) {
-				if (!(closeList[a].obj && closeList[a].obj.activeInHierarchy)) {
-					closeList.RemoveAt(a);
+			for (int i = closeList.Count - 1; i >= 0; i--) {
+				if (!(closeList[i].obj && closeList[i].obj.activeInHierarchy)) {
+					closeList.RemoveAt(i);
 				}
 				if (closeList.Count == 0) {
 					break;

@@ -16,7 +16,7 @@ using UnityEngine.UI;
                 return;
 
             int capacity = verts.Count * 9;
-            int newVertexCount = verts.Count;
+            int vertexCount = verts.Count;
             if (verts.Capacity < capacity)
                 verts.Capacity = capacity;
 
@@ -28,7 +28,7 @@ using UnityEngine.UI;
                 {
                     // A zero offset would only cover the graphic itself.
                     if (x == 0 && y == 0) continue;
-                    int next = start + newVertexCount;
+                    int next = start + vertexCount;
                     ApplyShadow(verts, effectColor, start, next, effectDistance.x * x, effectDistance.y * y);
                     start = next;
                 }

@@ -38,9 +38,9 @@ public class SignInControl : MonoBehaviour {
     public Outline t_name;
 
 	public void setState(int day){
-        // cha > 1 and cha == 1 are future cells, 0 is the current day, negative are days already
-        // claimed.
-        int cha = today - day;
+        // daysAhead > 1 and daysAhead == 1 are future cells, 0 is the current day, negative are
+        // days already claimed.
+        int daysAhead = today - day;
         img_lock.SetActive(false);
         if (img_lockTomorrow)
             img_lockTomorrow.SetActive(false); 
@@ -53,7 +53,7 @@ public class SignInControl : MonoBehaviour {
             t_value[i].text = "x" + signResData[i].data[1];
         }
 
-        if (cha > 1){
+        if (daysAhead > 1){
             img_itemBack.sprite = spx_normalBack;
             img_lock.SetActive(true);
 
@@ -62,12 +62,12 @@ public class SignInControl : MonoBehaviour {
 
             setValueTextColor(c_pass);
         }
-        else if (cha == 0) {
+        else if (daysAhead == 0) {
             if (t_name)
                 t_name.effectColor = c_today;
 
             setValueTextColor(c_today);
-        }else if (cha == 1) {
+        }else if (daysAhead == 1) {
 
             if (img_lockTomorrow)
                 img_lockTomorrow.SetActive(true);
