@@ -74,8 +74,7 @@ public class MarketPiggy : MonoBehaviour
         int ceiling = piggy.ceiling;
         int price = piggy.price;
 
-        string tipsTemp = tips.Replace("~", "" + ceiling);//描述文字
-        mTips.text = tipsTemp;
+        mTips.text = tips.Replace("~", "" + ceiling);//描述文字
         // On the first visit the help overlay replaces the jar view until onClick_CloseHelp
         // records it as seen.
         if (GameBean.isFirstPiggy == 0)
@@ -117,11 +116,9 @@ public class MarketPiggy : MonoBehaviour
 
         mGemNum.text = string.Empty + GameBean.hadPiggyGems + "/" + ceiling;
 
-        string lostGemTemp = lostGemNum.Replace("~", "" + GameBean.lossPiggyGems);//流失的宝石数量
-        mLossGemTxt.text = lostGemTemp;
+        mLossGemTxt.text = lostGemNum.Replace("~", "" + GameBean.lossPiggyGems);//流失的宝石数量
 
-        string buyGemTemp = buyGem.Replace("~", "" + price);//购买宝石的价格显示
-        mBtnBuyTxt.text = buyGemTemp;
+        mBtnBuyTxt.text = buyGem.Replace("~", "" + price);//购买宝石的价格显示
 
         //未购买，按钮文字为购买状态
         if (GameBean.isBuyPiggy[GameBean.indexPiggy] == 0)
