@@ -105,12 +105,12 @@ public class FrameworkInit : MonoBehaviour {
     private IEnumerator logicNoTouch() {
         int countTime = 0;
         //获取当前选中的GameObject
-        string tempS = "";
+        string lastSelected = "";
         while (true) {
-            tempS = EventSystem.current.ToString();  
+            lastSelected = EventSystem.current.ToString();  
             yield return new WaitForSeconds(1f);//没秒检测一次
             countTime++;
-            if (!tempS.Equals(EventSystem.current.ToString()) || !LobbyControl.instance) {
+            if (!lastSelected.Equals(EventSystem.current.ToString()) || !LobbyControl.instance) {
                 countTime = 0;
             }
             if (countTime >= 30) {
