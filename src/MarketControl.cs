@@ -12,7 +12,7 @@ public class MarketControl : MonoBehaviour {
 
 	public delegate void _FuncWithNoArgs();
 	public delegate void _FuncWithString(string time);
-	public delegate void _FuncWithStringEx(string time, TimeSpan _obj);
+	public delegate void _FuncWithStringEx(string time, TimeSpan remaining);
 
 	public static event _FuncWithNoArgs updateHUD;
 	public static event _FuncWithNoArgs updateLevelUpEff;
@@ -556,9 +556,9 @@ public class MarketControl : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Backspace)) {
 			// The first pass removes entries whose window is gone or hidden. With nothing left
 			// open, the platform exit dialog is shown.
-			for (int a = closeList.Count - 1; a >= 0; a--) {
-				if (!(closeList[a].obj && closeList[a].obj.activeInHierarchy)) {
-					closeList.RemoveAt(a);
+			for (int i = closeList.Count - 1; i >= 0; i--) {
+				if (!(closeList[i].obj && closeList[i].obj.activeInHierarchy)) {
+					closeList.RemoveAt(i);
 				}
 				if (closeList.Count == 0) {
 					break;
@@ -585,16 +585,16 @@ public class MarketControl : MonoBehaviour {
 	}
 
 	public void closeNoadsInfor() {
-		string gemsText = "消费{0}元即可除去广告";
+		string noAdText = "消费{0}元即可除去广告";
 		float fullPrice = TRPlatform.getNoADPayAmount();
 		float payValue = TRPlatform.getPayAmount();
-		gemsText = string.Format(gemsText, fullPrice);
+		noAdText = string.Format(noAdText, fullPrice);
 		bool isNoad = TRPlatform.getSwichState("removead");
 		bool showAd = TRPlatform.showAdTip();
 		i_noadsInfor.SetActive(false);
 		if (FrameworkInit.isAdMode) {
 			if (isNoad && showAd) {
-				m_noADMaxTxt.text = gemsText;
+				m_noADMaxTxt.text = noAdText;
 				// The bar fills with the share of the ad-removal amount already paid. For example,
 				// 6 paid of 30 gives 0.2. A fullPrice of 0 would give infinity or NaN.
 				m_noADProcessImg.fillAmount = payValue / fullPrice;

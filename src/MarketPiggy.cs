@@ -74,8 +74,7 @@ public class MarketPiggy : MonoBehaviour
         int ceiling = piggy.ceiling;
         int price = piggy.price;
 
-        string tipsTemp = tips.Replace("~", "" + ceiling);//描述文字
-        mTips.text = tipsTemp;
+        mTips.text = tips.Replace("~", "" + ceiling);//描述文字
         // On the first visit the help overlay replaces the jar view until onClick_CloseHelp
         // records it as seen.
         if (GameBean.isFirstPiggy == 0)
@@ -117,11 +116,9 @@ public class MarketPiggy : MonoBehaviour
 
         mGemNum.text = string.Empty + GameBean.hadPiggyGems + "/" + ceiling;
 
-        string lostGemTemp = lostGemNum.Replace("~", "" + GameBean.lossPiggyGems);//流失的宝石数量
-        mLossGemTxt.text = lostGemTemp;
+        mLossGemTxt.text = lostGemNum.Replace("~", "" + GameBean.lossPiggyGems);//流失的宝石数量
 
-        string buyGemTemp = buyGem.Replace("~", "" + price);//购买宝石的价格显示
-        mBtnBuyTxt.text = buyGemTemp;
+        mBtnBuyTxt.text = buyGem.Replace("~", "" + price);//购买宝石的价格显示
 
         //未购买，按钮文字为购买状态
         if (GameBean.isBuyPiggy[GameBean.indexPiggy] == 0)
@@ -237,10 +234,10 @@ public class MarketPiggy : MonoBehaviour
             callUmengEvent();
         }
 
-        int[][] referrerRewardArray = new int[][]{
+        int[][] rewards = new int[][]{
             new int[]{ 1, GameBean.hadPiggyGems, 10 },
         };
-        GetResControl.instance.setDate(referrerRewardArray);
+        GetResControl.instance.setDate(rewards);
         // The reward popup and the gem grant both read hadPiggyGems, so they must come before it
         // is zeroed.
         GameBean.addPlayerGems(GameBean.hadPiggyGems, true);
@@ -280,9 +277,9 @@ public class MarketPiggy : MonoBehaviour
         ShopBean shopBean = GameBean.getLastShopBean();
         int nowProgress = shopBean.getOpenProgress();
         // Shop id is shown one-based in the label, as is the player level.
-        int openPown = shopBean.id + 1;
+        int shopNumber = shopBean.id + 1;
         label = String.Format(label, 
-                              GameBean.playerLv + 1, openPown,nowProgress, GameBean.buyPiggyCount);
+                              GameBean.playerLv + 1, shopNumber,nowProgress, GameBean.buyPiggyCount);
         label2 = String.Format(label2,GameBean.playerGolds,GameBean.playerGems);
         label3 = String.Format(label3, GameBean.hadPiggyGems);
 
