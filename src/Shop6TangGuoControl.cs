@@ -63,7 +63,7 @@ public class Shop6TangGuoControl : MonoBehaviour {
 	public Image img_time;
 	public Image img_timeBack;
 	public Image img_timeLight;
-	public UnityEngine.Animation timeAnim;
+	public Animation timeAnim;
 
 	bool isDragFood;
 	bool isUpcomingBurnt;

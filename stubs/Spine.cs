@@ -6,11 +6,11 @@ using UnityEngine;
 
 namespace Spine
 {
-	public class Animation
+	public class SpineAnimation
 	{
 		public string name;
 
-		public Animation (string name)
+		public SpineAnimation (string name)
 		{
 			this.name = name;
 		}
@@ -38,7 +38,7 @@ namespace Spine
 
 	public class TrackEntry
 	{
-		public Animation animation;
+		public SpineAnimation animation;
 		internal bool loop;
 		internal float delay;		// start time after the previous entry's start
 		internal float trackTime;	// time since this entry started (negative while it waits)
@@ -67,7 +67,7 @@ namespace Spine
 		public TrackEntry SetAnimation (int trackIndex, string animationName, bool loop)
 		{
 			queue (trackIndex).Clear ();
-			TrackEntry entry = new TrackEntry { animation = new Animation (animationName), loop = loop };
+			TrackEntry entry = new TrackEntry { animation = new SpineAnimation (animationName), loop = loop };
 			current [trackIndex] = entry;
 			return entry;
 		}
@@ -76,7 +76,7 @@ namespace Spine
 		// (the end of its running loop when it loops).
 		public TrackEntry AddAnimation (int trackIndex, string animationName, bool loop, float delay)
 		{
-			TrackEntry entry = new TrackEntry { animation = new Animation (animationName), loop = loop };
+			TrackEntry entry = new TrackEntry { animation = new SpineAnimation (animationName), loop = loop };
 			List<TrackEntry> q = queue (trackIndex);
 			TrackEntry last = q.Count > 0 ? q [q.Count - 1] : null;
 			if (last == null)
